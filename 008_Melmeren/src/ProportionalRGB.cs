@@ -1,0 +1,17 @@
+namespace Melmeren;
+
+/// <summary>
+/// As a record struct, equality compares R, G and B; all three must match.
+/// </summary>
+public readonly record struct ProportionalRGB<T> where T : System.Numerics.IFloatingPoint<T>, System.Numerics.IMinMaxValue<T>
+{
+    public readonly VorzeichensintervallStelle<T> R;
+
+    public readonly VorzeichensintervallStelle<T> G;
+
+    public readonly VorzeichensintervallStelle<T> B;
+
+    public override string ToString() => Itemsgruppen.ToChSV<T, T, T>((R.Wert, G.Wert, B.Wert), ',');
+
+    public string ToStringEN() => Itemsgruppen.ToDSV_EN<T>((R.Wert, G.Wert, B.Wert), new char[] { ',' });
+}
