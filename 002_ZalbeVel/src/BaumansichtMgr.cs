@@ -10,7 +10,7 @@ namespace ZalbeVel;
 
 using Melmeren;
 
-using VDrawModellbereich;
+using static ZalbeVel.VDrawModellbereich;
 
 [Anwendungskontext($"20.11.2025 15:54 von Tag: DateipfadXML für Project und Bauteil ODER Bamlayerkenner ODER Lage2CharsEN für {nameof(GrundBewDlg)}.")]
 #pragma warning disable IDE1006 // Namensstile

@@ -1,7 +1,5 @@
 using Melmeren;
 using Microsoft.VisualBasic;
-using Microsoft.WindowsAPICodePack.Dialogs;
-using Microsoft.WindowsAPICodePack.Dialogs.Controls;
 using OneOf;
 using RebarGroup;
 using SharedVDraw;

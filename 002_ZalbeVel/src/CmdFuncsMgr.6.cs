@@ -6,12 +6,11 @@ namespace ZalbeVel {
     using System.Windows.Forms;
     using System.Xml.Serialization;
     using Melmeren;
-    using MelmerenLIB.Extensions;
     using EntityCollections;
     using Microsoft.CodeAnalysis;
     using Microsoft.Extensions.Primitives;
     using SharedVDraw;
-    using VDrawModellbereich;
+    using static VDrawModellbereich;
     using MiviTro.Geometry;
     using MiviTro.Professional.vdCollections;
     using MiviTro.Professional.vdFigures;
@@ -302,19 +301,19 @@ namespace ZalbeVel {
 
             // NGB is handled on its own and leaves the outlines list empty.
             if (phase == Bamlayerkenner.NGB) {
-                return NGB_UmrissContainerChecksOK(doc, lage, stumm, true);
+                return ha(doc, lage, stumm, true);
             }
 
 
             List<(vdPolyline poly, Gemeinbereiche fuellNGBinGGF)> gleichgefuelleNGBs;
-            umrisse = Polyfamilien_HoleUmrisse(lage, phase, doc, out gleichgefuelleNGBs);
+            umrisse = hc(lage, phase, doc, out gleichgefuelleNGBs);
 
             if (umrisse.Count == 0) {
-                return FehlendeUmrisseBewerten(lage, phase, stumm.stumm);
+                return hf(lage, phase, stumm.stumm);
             }
             // Only the first entry is evaluated, even if there are several.
             if (gleichgefuelleNGBs.Count > 0) {
-                return GleichgefuellteNGBSind_ggf_mehr_als_eine_polyline(gleichgefuelleNGBs[0], lage, phase);
+                return hg(gleichgefuelleNGBs[0], lage, phase);
             }
 
             if (phase == Bamlayerkenner.Grundriss || phase == Bamlayerkenner.UeberrolLoch) {
@@ -345,7 +344,7 @@ namespace ZalbeVel {
                 bool isvalidBfu = CheckUmriss(umrisse, stumm.stumm, Bamlayerkenner.BewF, lage);
                 // The hole counts of the field outlines are compared against the families of the
                 // UeberrolLoch phase fetched without a Lage.
-                var doknochList = Polyfamilien_HoleUmrisse(LageDE.UNBESTIMMT, Bamlayerkenner.UeberrolLoch, doc, out _);
+                var doknochList = hc(LageDE.UNBESTIMMT, Bamlayerkenner.UeberrolLoch, doc, out _);
                 if (isvalidBfu) {
                     string bedingungstitel = BamSprache.Uebersetzung(922, "Bewehrungsfeldumriss");
                     // lochanzahl des Bewehrungsfeldumrisses mit der des Grundrisses vergleichen
@@ -505,7 +504,7 @@ namespace ZalbeVel {
                     }
                 }
 
-                vdDocument doc = Gl.NeuesDokument(dir, phase, neuesDocumentErstellen);
+                vdDocument doc = hh(dir, phase, neuesDocumentErstellen);
 
                 (ToolStripDropDownButton button, Tastenstatus clrBtn)[] buttons = {
                 (Gl.MdiParent.ortho,Tastenstatus.Betaetigbarer(doc.OrthoMode)  )

@@ -17,7 +17,7 @@ namespace ZalbeVel
         /// initialized, so every listed method must exist with the delegate signature CommandFunc
         /// expects.
         /// </summary>
-        static readonly  ReadOnlyArray<CommandFunc> Commands = new ReadOnlyArray<CommandFunc>(
+        static readonly  ReadOnlyArray<CommandFunc> Commands = new ReadOnlyArray<CommandFunc>([
       //Kommandozeile Fokus setzen
       new CommandFunc("focuscmd", AufVDrawKommandozeileFokussieren, OsnapMode.NONE, default, false, "NP focus to cmdline wnd"),
       //Checkfunktionen
@@ -229,7 +229,7 @@ namespace ZalbeVel
 
       //MELMEREN Elemente lagenübergreifend neu durchnummernieren.
       ,new CommandFunc("renumelemsacrlayers", TeppichMgr.LfdNrn.LagenDurchnummerieren, OsnapMode.NONE, default, false, "MELMEREN Elemente lagenübergreifend neu durchnummerieren")
-      );
+     ]);
      
       }
 

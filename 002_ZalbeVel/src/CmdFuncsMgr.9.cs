@@ -8,7 +8,6 @@ using LinkDotNet.StringBuilder;
 
 using Microsoft.CodeAnalysis;
 
-using Ookii.Dialogs.WinForms;
 
 using RebarGroup;
 
@@ -193,10 +192,10 @@ namespace ZalbeVel {
 
 		#region IaN
 
-		private static void gi(ref bl b) {
-			b.alleSgrpn.Dispose();
-			b.nbbSgrpn.Dispose();
-			foreach ((BamTeppich _,vdSelection i) in b.teppiche) {
+		private static void gi(ref vdSelection alleSgrpn, ref vdSelection nbbSgrpn, List<(BamTeppich, vdSelection)> teppiche) {
+			alleSgrpn.Dispose();
+			nbbSgrpn.Dispose();
+			foreach ((BamTeppich _,vdSelection i) in teppiche) {
 				i.Dispose();
 			}
 		}
@@ -538,10 +537,10 @@ namespace ZalbeVel {
 		[MethodImpl(MethodImplOptions.AggressiveInlining)]
 		private static void gz(
 				List<vdPolyline> polylinien,
-				ref CmdFuncsMgr.bk b
+				vdDocument doc
 				) {
 			foreach (vdPolyline pl in polylinien) {
-				b.doc.ZeichnungsreihenfolgeNachHinten(pl);
+				doc.ZeichnungsreihenfolgeNachHinten(pl);
 			}
 		}
 

@@ -1,8 +1,6 @@
 using System.Diagnostics.CodeAnalysis;
 using System.Runtime.CompilerServices;
-using Ookii.Dialogs.WinForms;
 using Melmeren;
-using MelmerenLIB;
 using Xbim.IO;
 using MiviTro.Geometry;
 using MiviTro.Professional.vdObjects;

@@ -472,12 +472,12 @@ namespace ZalbeVel
                 MsgBox.Inform("IFC = null", SprachenMgr.IFCladen);
                 return;
             }
-            // The flag is true only while nd() runs and is cleared again after a caught exception
+            // The flag is true only while IfcDatenZeichnen() runs and is cleared again after a caught exception
             // too.
             Gl.LoadIFC_Clicked = true;
             try
             {
-                nd();
+                IfcDatenZeichnen();
             }
             catch (Exception ex)
             {

@@ -1,8 +1,6 @@
 using ZalreTix;
 using Melmeren;
 using Microsoft.CodeAnalysis;
-using Microsoft.WindowsAPICodePack.Dialogs;
-using Ookii.Dialogs.WinForms;
 using SharedVDraw;
 using System;
 using System.Collections.Generic;
@@ -22,13 +20,12 @@ using MiviTro.Professional.vdFigures;
 using MiviTro.Professional.vdObjects;
 using MiviTro.Professional.vdPrimaries;
 using MiviTro.Serialize;
-using RadioGroupBox;
 using RebarGroup;
 using ToolStripMenuItem = System.Windows.Forms.ToolStripMenuItem;
 
 namespace ZalbeVel
 {
-	public sealed partial class ParentMDI : MiviTro.Professional.ActionUtilities.GenericForm
+	public sealed partial class ParentMDI : GenericForm
 	{
 
 		public static Color TastenfunktionAktivstatusFarbe { get; } = Color.FromArgb(128, 255, 128);

@@ -20,7 +20,7 @@ namespace ZalbeVel
 		/// is not visible yet. ModellbereichToolset2 is hidden in dialog mode and left unchanged in
 		/// model mode.
 		/// </summary>
-		internal void SymbolleistenAufSichtbarkeitUmschalten(Melmeren.Schaltzustand zielzustand, bool zielzustandErzwingen = false, Bamlayerkenner phase = new Bamlayerkenner())
+		internal void SymbolleistenAufSichtbarkeitUmschalten(Melmeren.Schaltzustand zielzustand, bool zielzustandErzwingen = false, Bamlayerkenner phase = default)
 		{
 			if (zielzustand == Melmeren.Schaltzustand.ein)
 			{
@@ -176,7 +176,7 @@ namespace ZalbeVel
 		{
 			// Keys that CmdFuncsMgr leaves unprocessed go on to default handling.
 			bool keyProcessed = false;
-			CmdFuncsMgr.HandleKeyDown(e, ref keyProcessed);
+			CmdFuncsMgr.HandleKeyDown(e, ref keyProcessed, false);
 			e.Handled = keyProcessed;
 		}
 
@@ -254,7 +254,7 @@ namespace ZalbeVel
 
 			// Geänderte Daten im aktiven Dialog abspeichern, damit sich (im Ordner des Projekts) keine verschiedenen Anzahlen neuer Bauteile ergeben.
 			if (HasActiveChanged() && Aktiv != Gl.ProjectDlg || Aktiv == Gl.VD)
-				Sicherungsmgr.Dialogdatenspeichern(speichernVorSpeicherungsabfrage: Melmeren.Bool3states.keine, erzwingeBackup: true, zuspeichern: Melmeren.Bool3states.keine);
+				Sicherungsmgr.Dialogdatenspeichern(aktiveGenericFormChanged: Melmeren.Bool3states.keine, ggfGlobalPrjOrBauteilDateiLesen: true, CADsichern: Melmeren.Bool3states.keine);
 
 			var projektknoten = BaumansichtMgr.Projektknoten();
 
@@ -301,7 +301,7 @@ namespace ZalbeVel
 				// Unlike a new component, this saves with zuspeichern set to ja.
 				if (HasActiveChanged() || Aktiv == Gl.VD)
 				{
-					Sicherungsmgr.Dialogdatenspeichern(speichernVorSpeicherungsabfrage: Melmeren.Bool3states.keine, erzwingeBackup: true, zuspeichern: Melmeren.Bool3states.ja);
+					Sicherungsmgr.Dialogdatenspeichern(aktiveGenericFormChanged: Melmeren.Bool3states.keine, ggfGlobalPrjOrBauteilDateiLesen: true, CADsichern: Melmeren.Bool3states.ja);
 				}
 			}
 
@@ -748,7 +748,7 @@ namespace ZalbeVel
 
 		private void CAD_bandMove_Click(object sender, System.EventArgs e)
 		{
-			CmdFuncsMgr.PostExecute("dobandmove");
+			CmdFuncsMgr.PostExecute("bver");
 		}
 
 		private void CAD_bandMove2_Click(object sender, System.EventArgs e)
@@ -925,7 +925,7 @@ namespace ZalbeVel
 		private void Speichern_Click(object sender, EventArgs e)
 		{
 			// Saves with a forced backup and without a prior query.
-			Sicherungsmgr.Dialogdatenspeichern(speichernVorSpeicherungsabfrage: Melmeren.Bool3states.keine, erzwingeBackup: true, zuspeichern: Melmeren.Bool3states.ja);
+			Sicherungsmgr.Dialogdatenspeichern(aktiveGenericFormChanged: Melmeren.Bool3states.keine, ggfGlobalPrjOrBauteilDateiLesen: true, CADsichern: Melmeren.Bool3states.ja);
 		}
 
 		private void CAD_Union_Click(object sender, EventArgs e)

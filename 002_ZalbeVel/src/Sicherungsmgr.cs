@@ -7,7 +7,6 @@ using System.Windows.Forms;
 using System.Xml;
 using MelmerenVdraw;
 using Melmeren;
-using Melmeren.iTextSharp.text.pdf;
 using Melmeren.MiviTroExts;
 using MiviTro.Professional.vdObjects;
 using MiviTro.Render;

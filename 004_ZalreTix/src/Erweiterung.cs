@@ -820,7 +820,7 @@ internal static partial class Erweiterung {
     }
     /// <param name="kurve">Prinzipiell können alle Punkte blind in eine Liste gegeben werden,
     /// ein IfcPolyline ist nicht notwendig.</param>
-    public static List<Indexfolge> Kurvensegmente(Span<Punkt3D> kurve)
+    public static List<Indexfolge> Kurvensegmente(this Span<Punkt3D> kurve)
     {
         /// Ziel des Algorithmus ist es, schwach gefasst, ständig geradlinigen Segmente als Folge zu
         /// identifizieren.

@@ -220,7 +220,7 @@ namespace ZalreTix
 
                             foreach (var stabquelle in ifcStabQuellen)
                             {
-                                restoff = ImportIFC.Betonstahlkoerper(stabquelle, out Matrix4x4 translMat);
+                                restoff = ImportIFC.Betonstahlkoerper(stabquelle, out Matrix4x4 translMat, 1d);
                                 if (restoff.Value is IIfcSweptDiskSolid sDiscSolid)
                                 {
                                     if (FuerMelmerenNichtgeeignet(sDiscSolid))

@@ -1,5 +1,3 @@
-using MelmerenLIB.Fehlerstack;
-
 namespace ZalreTix;
 
 /// <inheritdoc cref="FehlerIfcImport{TCode}"/>
@@ -19,4 +17,18 @@ public enum FehlercodeIfcImport
     Plattenform,
     Stabdmsr,
     UnbekannteAusnahme,
+    IFC_Import_kein_Geometry_Body,
+    PolygonOverlap,
+    IFC_Import_kein_IfcProduct,
+
+    // The names the import (004) and the program (002) use for the codes above.
+    IFC_Import_Datei_fehlt = Dateipfad,
+    Schemanichterkannt = Version,
+    IFC_Import_Version_nicht_supported = Version,
+    Einheit = Einheitensystem,
+    NichtIfcIo = Projekt,
+    IFC_Import_kein_Projekt = Projekt,
+    MehrereSites = MehrereBaustellen,
+    IFC_Import_kein_Bauteil_Grundriss = Plattenform,
+    IFC_Import_kein_Stabtyp_in_Stahlsorte = Stabdmsr,
 }

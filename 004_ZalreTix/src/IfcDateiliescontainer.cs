@@ -14,6 +14,8 @@ public sealed class IfcDateiliescontainer
     public ushort[] WarnungscodeVorkommen;
     public string Info;
     public List<Beschreibungssatz<Linie>> Raster;
+    /// <summary>From the file's length unit to the target unit (set once the units are read).</summary>
+    public Laengeneinheitenpaar Importeinheitenroute { get; internal set; }
     public IfcDateiliescontainer()
     {
         Bauteile = [];
@@ -138,6 +140,7 @@ public sealed class IfcDateiliescontainer
                 }
             }
         }
+        GroessterAusennmriss = bauteile.IndexGroessterAusennmriss();
         // Openings already cut into a slab through its own relations are removed before the rest
         // is assigned by geometry, so no hole is added twice.
         var loecher = elementeImGeschoss.Count == 0 ? model.Instances.OfType<IIfcOpeningElement>().ToList() : (elementeImGeschoss?.OfType<IIfcOpeningElement>()?.ToList() ?? []);
@@ -160,6 +163,7 @@ public sealed class IfcDateiliescontainer
                 bauteile.Add(betonkoerper);
             }
         }
+        GroessterAusennmriss = bauteile.IndexGroessterAusennmriss();
         // The warning is raised when no component exists at all, including slabs added earlier.
         if (bauteile.Count == 0)
         {
@@ -463,6 +467,21 @@ public sealed class IfcDateiliescontainer
             ErstelleStaebe_gruppe(achsKnoten.AsSpan(), schnitt, nxtStabgruppenindex++, drehungNachEbeneXY, stabgruppen, bewehrungshoehen);
         }
         return bewehrungshoehen;
+    }
+    /// <summary>
+    /// The axes (U, V and W) of the grids as plan lines named by their tags.
+    /// </summary>
+    internal void Hinzufuege(IEnumerable<IIfcGrid> raster, in Geometrieverarbeitungsnuetzlichen verarbeitungsgrundlagen)
+    {
+        foreach (var gitter in raster)
+        {
+            if (gitter.ObjectPlacement is not IIfcLocalPlacement platzierung)
+                continue;
+            // The axis points are in file units, so the whole placement is scaled, not only its origin.
+            var objectPlacement = PlacementMgmt.Skaliert(Xbim.Ifc.Extensions.PlacementExtensions.ToMatrix3D(platzierung).ToMatrix4x4(), verarbeitungsgrundlagen.Einheitenfaktor);
+            foreach (var achse in gitter.UAxes.Concat(gitter.VAxes).Concat(gitter.WAxes))
+                AddGridAxis(achse, in objectPlacement, in verarbeitungsgrundlagen);
+        }
     }
     /// <summary>
     /// Points are moved to global coordinates, then projected onto the two axes of the Cartesian

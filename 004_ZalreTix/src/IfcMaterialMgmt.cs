@@ -1,6 +1,8 @@
+using Melmeren;
+using Xbim.Ifc4.Interfaces;
 namespace ZalreTix;
 
-internal static class IfcMaterialMgmt
+internal static partial class IfcMaterialMgmt
 {
 	const StringComparison Materialguetebezeichnungsvergleichstyp= StringComparison.OrdinalIgnoreCase;
 

@@ -97,8 +97,11 @@ public static partial class ImportIFC
         // A missing length unit would throw here. The unit's full name drives both the scaling
         // factor and the storey elevation column header.
         string name = project.UnitsInContext.GetLengthUnit()!.FullName;//https://docs.xbim.net/architecture/Xbim.Ifc2x3.MeasureResource.IfcLengthMeasure.html
+        if (einstellungen.ZieleinheitWieDatei)
+            einstellungen.ZieleinheitImperial = Melmeren.Einheiten.BeziehungMitLaengenbasis(name, false).Zustand.IsImperial();
         var zuZiellängeErforderlichesFaktiesSozusagenSkalierungsdreisatzvektorErhalten = Melmeren.Einheiten.BeziehungMitLaengenbasis(name, einstellungen.ZieleinheitImperial);
         double einheitenfaktor = zuZiellängeErforderlichesFaktiesSozusagenSkalierungsdreisatzvektorErhalten.Routenfaktor;
+        ergebnis.Importeinheitenroute = zuZiellängeErforderlichesFaktiesSozusagenSkalierungsdreisatzvektorErhalten;
         // A factor of zero means the source unit could not be related to the target unit. Every
         // length would then collapse to zero, so the import stops.
         if (0.0 == einheitenfaktor)

@@ -32,7 +32,7 @@ namespace ZalreTix
             AuchBetonstahlmatten = auchBetonstahlmattenImportieren == Bool.True;
             // The caller's list is stored, not copied, so later changes through either reference
             // show in both. Null becomes an empty list.
-            RebarDiameters = zuaktualisierenderStabdmsrcontainer ?? new List<float>();
+            Stabdmsrn = zuaktualisierenderStabdmsrcontainer ?? new List<float>();
             IfcWallImport = ifcWallImport;
             Bogensegmentierungsanzahl = vorschlagBogensegmentierungsanzahl;
             AufPlaneSetzen = aufPlaneSetzen;
@@ -47,9 +47,32 @@ namespace ZalreTix
             LaengenmaszGenakt = new(nachkommastellenanzahl, 5);
         }
 
+        /// <summary>
+        /// As the constructor above. <see cref="Bool3states.Undef"/> lets the target unit follow the
+        /// file's length unit: imperial exactly when the file's unit is.
+        /// </summary>
+        public Importeinstellungen(
+            Bool3states zieleinheitImperial,
+            HexadezNumSys nachkommastellenanzahl,
+            ref List<float> zuaktualisierenderStabdmsrcontainer,
+            Bool auchBetonstahlmattenImportieren,
+            bool ifcWallImport,
+            int vorschlagBogensegmentierungsanzahl = default,
+            in Auftrag<Ebenenneigung<float>> aufPlaneSetzen = default,
+            QuaternaryNumSys lagenGruppierungsverfahren = default,
+            double auszurichtendeQuerentfernung_MMbzwZoll = default)
+            : this(zieleinheitImperial.IsTrue(), nachkommastellenanzahl, ref zuaktualisierenderStabdmsrcontainer, auchBetonstahlmattenImportieren, ifcWallImport,
+                  vorschlagBogensegmentierungsanzahl, in aufPlaneSetzen, lagenGruppierungsverfahren, auszurichtendeQuerentfernung_MMbzwZoll)
+        {
+            ZieleinheitWieDatei = zieleinheitImperial == Bool3states.Undef;
+        }
+
         public const HexadezNumSys VernuenftigeLaengenmaszAnzNkommast = HexadezNumSys.hex2;
 
-        public List<float> RebarDiameters;
+        /// <summary>The target unit is taken from the file (see <see cref="ZieleinheitImperial"/>).</summary>
+        public bool ZieleinheitWieDatei;
+
+        public List<float> Stabdmsrn;
         public Auftrag<Ebenenneigung<float>> AufPlaneSetzen;
         public double AuszurichtendesStabquermaszInZieleinheit;
         public int

@@ -20,4 +20,14 @@ public enum WarnungscodeIfcImport
     FalschMinStababstand,
     IgnorierbarAusnahme,
     StabdmsrStimmtMitBetonstahlkoerperNicht,
+
+    // The names the program (002) uses for the codes above.
+    Bauteil_nicht_im_Model = KeinBauteil,
+    SlabCountGreaterThanOne = MehrereBauteile,
+    InvalidProjektName = FalschIfcProjektname,
+    StraightProfileEliminated = GeradeEisenNichtImportiert,
+    NoStraightProfileGirde = NichtGeradeStaebe,
+    AngeledProfiles = SchraegStaebe,
+    SomeGroups_NotIn_Slabobb = StabgruppenDraussen,
+    MinStabachsabstandUnterschritten = FalschMinStababstand,
 }

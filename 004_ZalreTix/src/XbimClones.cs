@@ -68,7 +68,7 @@ namespace ZalreTix
             newunit.Exponent = unit.Exponent;
             return newunit;
         }
-        [return: NichtErwartet]
+        [return: NichtErwartet(null)]
         internal static IIfcUnit CloneTo(this IIfcUnit unit, IModel newModel)
         {
             if (unit is IIfcSIUnit sIUnit) return sIUnit.CloneTo(newModel);
@@ -114,7 +114,7 @@ namespace ZalreTix
             if (dir.Dim == 2L) return ModelInstancesNew.NewIfcDirection(newModel, dir.X, dir.Y);
             return ModelInstancesNew.NewIfcDirection(newModel, dir.X, dir.Y, dir.Z);
         }
-        [return: NichtErwartet]
+        [return: NichtErwartet(null)]
         internal static IIfcAxis2Placement CloneTo(this IIfcAxis2Placement axis2Placement, IModel newModel)
         {
             if (axis2Placement is IIfcAxis2Placement2D placement2D)

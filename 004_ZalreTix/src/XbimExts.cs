@@ -1,7 +1,5 @@
 using System.Runtime.InteropServices;
 using Melmeren;
-using Processor3DComponents;
-using ProcessorUtilities;
 using Xbim.Common.Geometry;
 
 namespace ZalreTix;

@@ -367,12 +367,9 @@ public partial class Etikettform : Form
         string musterZielDateiname = Maschinendateityp().Dateisuchmuster();
         // Non-numeric or empty depth text gives 0, which searches only the chosen folder itself.
         byte b = ((tsBoxUnterordnertiefe.Text?.Ganzzahl()) ?? 0);
-        Dateiensuchdaten dateiensuchdaten = default(Dateiensuchdaten);
-        dateiensuchdaten.MusterZielDateiname = musterZielDateiname;
-        dateiensuchdaten.Rekursionstiefe = b;
         // Files inside backup folders are excluded from the search.
-        dateiensuchdaten.SucheNichtInOrdnernamen = [BamGlo.Backupverzeichnis];
-        return WinExplorer.GetFiles(ref dateiensuchdaten, Program.Registrynode.ZuletztOrdnerpfadauswahl(), erzeugeIOP: false, Program.Registrynode.SetzeOrdnerpfadauswahl);
+        Dateiensuchdaten dateiensuchdaten = new(musterZielDateiname, b, [BamGlo.Backupverzeichnis]);
+        return WinExplorer.GetFiles<IOPfadortsnamenkennung>(in dateiensuchdaten, Program.Registrynode.ZuletztOrdnerpfadauswahl(), false, Program.Registrynode.SetzeOrdnerpfadauswahl);
     }
 
     private void Lockmode_Click(object sender, EventArgs e)

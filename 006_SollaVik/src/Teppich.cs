@@ -9,7 +9,7 @@ namespace SollaVik
     /// <summary>
     /// Repräsentiert einen Teppich für Tag, mit einem Bauteil und mehreren Stäben.
     /// </summary>
-    public class Teppich : Melmeren.Teppichdaten
+    public partial class Teppich : Melmeren.Teppichdaten
     {
         public void Init()
         {

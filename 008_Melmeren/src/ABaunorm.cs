@@ -1,11 +1,9 @@
-using Melmeren.Mathe;
 using System;
 using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
 using System.Runtime.CompilerServices;
 using Microsoft.Extensions.Logging;
-using static Melmeren.Experimenteller_Bereich;
 
 namespace Melmeren;
 

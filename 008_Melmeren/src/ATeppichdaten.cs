@@ -7,7 +7,6 @@ using System.Text.Json;
 using System.Text.Json.Serialization;
 using static Melmeren.BamTeppich;
 using static Melmeren.BamTeppich_;
-using static Melmeren.Huj.BamJsonSerializer;
 using JsonNames = System.Text.Json.Serialization.JsonPropertyNameAttribute;
 namespace Melmeren
 {

@@ -128,9 +128,9 @@ namespace Melmeren {
     public static void SetzeAbgerundeteRegion(Control control, int basisEckenradius, bool mitBoundsrahmen = false, int rahmenoffsetImLKSysRaum = 0) {
       if (control.Width <= 0 || control.Height <= 0) return; // Ungültige Größe
 
-      Rectangle Abmessfigur = mitBoundsrahmen ? control.Bounds.Abmessfigur() : control.ClientRectangle;
+      Rectangle Abmessfigur = mitBoundsrahmen ? GeomGrundformenExts.Abmessfigur(control.Bounds) : control.ClientRectangle;
       if (rahmenoffsetImLKSysRaum != 0)
-        Abmessfigur = Abmessfigur.OffsetImLKS(rahmenoffsetImLKSysRaum);
+        Abmessfigur = GeomGrundformenExts.OffsetImLKS(Abmessfigur, rahmenoffsetImLKSysRaum);
 
       var region = new Region(Pfad(Abmessfigur.Width, Abmessfigur.Height, GrafikMgr.EffektivesAbrundeckenradius(control.Size, basisEckenradius, control.DeviceDpi), Abmessfigur.X, Abmessfigur.Y));
       control.Region?.Dispose();

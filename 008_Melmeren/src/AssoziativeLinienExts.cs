@@ -15,7 +15,7 @@ internal static class AssoziativeLinienExts
 
         for (int i = 0; i < referenzquelle.Length; i++)
         {
-            TalletraMaszlinien.ParallelerNachbarVon(in referenzquelle[i], in nachbarsuchbereich, idAussenUmr, out Index nachbarsuchbereichsIndex,
+            BamMaszlinien.ParallelerNachbarVon(in referenzquelle[i], in nachbarsuchbereich, idAussenUmr, out Index nachbarsuchbereichsIndex,
                                                                                                        out double distanz, out Vektor VecNachbar);
             // References without a parallel neighbour are left out, so the result can be shorter
             // than the input.

@@ -1,3 +1,4 @@
+using System.Runtime.InteropServices;
 using System.Diagnostics.CodeAnalysis;
 using System.Runtime.CompilerServices;
 using System.Transactions;
@@ -104,7 +105,7 @@ internal partial class AusbeulPolygon
     public static double Segmentradius(
         double sehnenLaenge,
         double ausbeulfaktor,
-        Faktor<double> ausbeulschwelle = VernuenftigeAusbeulfaktorschwelle,
+        [Optional, DefaultParameterValue(VernuenftigeAusbeulfaktorschwelle)] Faktor<double> ausbeulschwelle,
         double minSehnenlaenge = 1E-3)
     {
         // Either test returns 0 before SegmentRadius runs, which would otherwise divide by zero
@@ -129,7 +130,7 @@ internal partial class AusbeulPolygon
             in Punkt bogenstart,
             in Punkt bogenende,
             double ausbeulfaktor,
-            Faktor<double> ausbeulschwelle = VernuenftigeAusbeulfaktorschwelle,
+            [Optional, DefaultParameterValue(VernuenftigeAusbeulfaktorschwelle)] Faktor<double> ausbeulschwelle,
             double minSehenenlaenge = 1E-3)
 
         => Segmentradius(bogenstart.AbstandZum(bogenende), ausbeulfaktor, ausbeulschwelle, minSehenenlaenge);
@@ -153,7 +154,7 @@ internal partial class AusbeulPolygon
     /// <param name="ausbeulschwelle">Schwelle der Ausbeulung (in Meter, normalerweise 0.1% =<see cref="VernuenftigeAusbeulfaktorschwelle"/> )</param>
     /// <param name="minSehenenlaenge">Schwelle der Bogenlänge (in Meter, normalerweise 1E-3)</param>
     public double Umfang(
-        Faktor<double> ausbeulschwelle = VernuenftigeAusbeulfaktorschwelle,
+        [Optional, DefaultParameterValue(VernuenftigeAusbeulfaktorschwelle)] Faktor<double> ausbeulschwelle,
         double minSehenenlaenge = 1E-3
     )
     {
@@ -205,7 +206,7 @@ internal partial class AusbeulPolygon
     /// <param name="ausbeulschwelle">Schwelle der Ausbeulung (in Meter, normalerweise 0.1% =<see cref="VernuenftigeAusbeulfaktorschwelle"/> )</param>
     /// <param name="minSehnenlaenge">Schwelle der Bogenlänge (in Meter, normalerweise 1E-3)</param>
     public WertvorzeichenAngabe<double> Flaeche(
-            Faktor<double> ausbeulschwelle = VernuenftigeAusbeulfaktorschwelle,
+            [Optional, DefaultParameterValue(VernuenftigeAusbeulfaktorschwelle)] Faktor<double> ausbeulschwelle,
             double minSehnenlaenge = 1E-3)
     {
         int anzahl = Knoten.Length;

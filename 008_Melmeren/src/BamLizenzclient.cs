@@ -370,7 +370,15 @@ internal partial class BamLizenzclient:Form
         }
         return (Verbunden,grundstättigeVerbindung);
     }
-    public static IPEndPoint Zielserver()=>ExternerServerzugriff;
+    /// <summary> The server set in the registry values RemoteHost/RemotePort (SocketdatenLesen);
+    /// without a RemoteHost the built-in external server. </summary>
+    public static IPEndPoint Zielserver()
+    {
+        var (socketIP,socketPort)=SocketdatenLesen();
+        return IPAddress.TryParse(socketIP,out var adresse)
+            ?new IPEndPoint(adresse,socketPort>0?socketPort:ExternerServerzugriff.Port)
+            :ExternerServerzugriff;
+    }
 
     public void WaitForServerData(double dauer2warten)
     {
@@ -587,7 +595,7 @@ internal partial class BamLizenzclient:Form
         {
             if(Paketabwicklungsabschluss(asyn,out var bcount)==Vorgangssteuerung.Abbrechen)
                 return;
-            var eingangsdaten=new ac(Datapuffer,bcount,Programdata.Name,out Exception datenanördnungsfehler);
+            var eingangsdaten=new LicenseResponse(Datapuffer,bcount,Programdata.Name,out Exception datenanördnungsfehler);
             if(datenanördnungsfehler!=null)
                 throw datenanördnungsfehler;
 
@@ -629,7 +637,7 @@ internal partial class BamLizenzclient:Form
     }
     internal DialogResult Updatedownload(Softwareupdatemgr downloadmgr,BamAnwendung exename)
     {
-        var alb=WebLinkMgmt.BamALB(BamGlo.Einsatzmgr.Sprach,out var label1,out var webadresse);
+        var alb=WebLinkMgmt.LicenseDocumentUrl(BamGlo.Einsatzmgr.Sprach,out var label1,out var webadresse);
         var verfuegbareVersionsnummer=downloadmgr.Version.Zahl;var downloadpfad=downloadmgr.Downloadlink;
         var (y,n)=(new Beschreibungssatz<DialogResult>(DialogResult.Yes,BamSprache.Uebersetzung(723)),WinformSprachenmgr.Dialogtext(DialogResult.Cancel,BamGlo.Einsatzmgr.Sprach));
         var frageAufdownload=MsgBox.Ask(this,BamSprache.Uebersetzung(722,new Zeichenfolge(Zahlen_.ToStringEN(verfuegbareVersionsnummer)))+Environment.NewLine+BamSprache.Uebersetzung(723)+" ?",Enum_.ToStr(exename),webadresse,out var ACLstatusdownloadfrage,y,n,default,NumericDat.N0,new ListBis2<BinaryNumSys>(BinaryNumSys.N0),(MsgBox.FormatiereUriAlsTaskDialogLink(alb,label1),true));
@@ -1050,7 +1058,7 @@ internal partial class BamLizenzclient:Form
         byteCount=0;
         return Vorgangssteuerung.Abbrechen;
     }
-    internal static Vorgangssteuerung Eingangsdatenpruefung(ac eingangsdaten)
+    internal static Vorgangssteuerung Eingangsdatenpruefung(LicenseResponse eingangsdaten)
     {
         if(eingangsdaten.EingangspaketNichtauswertbar)
         {

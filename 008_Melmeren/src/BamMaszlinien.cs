@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Runtime.CompilerServices;
-using Kapsel_Einstell;
 using Microsoft.CodeAnalysis;
 using ValueCollections;
 

@@ -1,4 +1,3 @@
-using Bam.Center;
 using System;
 using System.IO;
 
@@ -122,7 +121,7 @@ namespace Melmeren
                         var ecken = new Punkt[anzEcken];
                         for (int j = 0; j < anzEcken; j++)
                             ecken[j] = BinaryWriterReader.ReadYX_DBL(laufenderBinReader);
-                        ngb.Umriss = new(ecken, -1, (Bool)false);
+                        ngb.Umriss = new(ecken, -1, Bool.No);
 
                         // The layer is created on demand in case it is null.
                         this[iLage] ??= [];
@@ -177,7 +176,7 @@ namespace Melmeren
                             var x = laufenderBinReader.ReadInt32();
                             ecken[j] = new(laufenderBinReader.ReadInt32(), x);
                         }
-                        ngb.Umriss = new(ecken, -1, (Bool)false);
+                        ngb.Umriss = new(ecken, -1, Bool.No);
 
                         this[iLage] ??= [];
                         this[iLage].Add(ngb);

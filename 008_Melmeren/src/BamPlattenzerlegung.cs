@@ -1,7 +1,5 @@
-using Melmeren.BauteilDaten;
 
 
-using Melmeren.Raster;
 using System.Runtime.CompilerServices;
 using System.Runtime.InteropServices;
 

@@ -1,5 +1,4 @@
 using System;
-using static Melmeren.AlgDaten;
 
 namespace Melmeren
 {

@@ -20,6 +20,8 @@ public readonly partial struct BamRollenstuetzteil(RebarDiameter stabdmsr, Zahlw
         readonly get => barDiameter;
         init => barDiameter = value;
     }
+    /// <summary>Der Stabdurchmesser (<see cref="BarDiameter"/>).</summary>
+    public RebarDiameter Stabdmsr => barDiameter;
     public readonly Zahlwertangabe<float> Stablaengenangabe = stablaenge;
     /// <summary>Ganzzahl empfohlen. Min: <see cref="MinWindungszahl"/>, Max: <see cref="MaxWindungszahl"/></summary>
     public readonly float Windungszahl = windungszahl;
@@ -207,6 +209,12 @@ public readonly partial struct BamRollenstuetzteil(RebarDiameter stabdmsr, Zahlw
         }
         sb.Append('}');
         return sb.ToString();
+    }
+
+    private bool PrintMembers(StringBuilder builder)
+    {
+        builder.Append("BarDiameter = ").Append(barDiameter).Append(", Stablaengenangabe = ").Append(Stablaengenangabe).Append(", Windungszahl = ").Append(Windungszahl);
+        return true;
     }
 
     public static bool operator !=(BamRollenstuetzteil left, BamRollenstuetzteil right) => !(left == right);

@@ -1,8 +1,5 @@
 namespace Melmeren;
 
-using BamGrundriss_Methoden;
-using Planquadrat;
-using TsudaKageyu;
 
 public static partial class BamStabgruppe_
 {

@@ -3,9 +3,6 @@ using System.Runtime.Intrinsics;
 
 namespace Melmeren;
 
-using BamGrundriss_Methoden;
-using Planquadrat;
-using TsudaKageyu;
 
 public static partial class BamStabgruppe_
 {

@@ -1,4 +1,3 @@
-using Melmeren.BaumKatas;
 
 namespace Melmeren
 {

@@ -410,7 +410,7 @@ public sealed partial class BamTeppich : ATeppichdaten, ICloneable<BamTeppich>
         }
         // The first direction is kept in split. If the removal below still fails, the groups are
         // restored and this direction is returned.
-        var erg = tk(out var zusatzablaufNötig);
+        var erg = Ausrollrichtung(out var zusatzablaufNötig);
         var split = erg;
         if (zusatzablaufNötig && Stabgruppen.Count > 1 && zumSeparierenFuerBreitNachSchmal != null)
         {
@@ -423,11 +423,11 @@ public sealed partial class BamTeppich : ATeppichdaten, ICloneable<BamTeppich>
                     split == Koordinatenbewegung.Ab ? Stabgruppen.Count - 1 : 0;
                 zumSeparierenFuerBreitNachSchmal.Add(Stabgruppen[ix]);
                 Stabgruppen.RemoveAt(ix);
-                erg = tk(out zusatzablaufNötig);
+                erg = Ausrollrichtung(out zusatzablaufNötig);
             }
             if (zusatzablaufNötig && Stabgruppen.Count == 1)
             {
-                erg = tk(out zusatzablaufNötig);
+                erg = Ausrollrichtung(out zusatzablaufNötig);
             }
             if (zusatzablaufNötig)
             {

@@ -2,7 +2,7 @@ namespace Melmeren;
 
 using System.Runtime.InteropServices;
 using System.Runtime.Intrinsics;
- using Bewehrungsplatzierung = IBandstelleGen.Bewehrungsplatzierung;
+using LinkDotNet.StringBuilder;
 
 public sealed partial class BamTeppich: ATeppichdaten
    ,ICloneable<BamTeppich>
@@ -110,7 +110,7 @@ BamTepPruefungsbericht CheckLaengsmin(bool checkLaengsminEquals0 = false)
       ,Text = BamSprache.Uebersetzung(370)
      };
   }else
-     return CheckLaengsminAnMaschine();
+     return LaengsminPruefen();
 }
 
 public void StabgruppeLoeschen(int iGruppe)
@@ -473,6 +473,7 @@ public bool Dateischreiben(string? ordnerpfad = null, bool bezeichnungGenerieren
      var wr = new ValueStringBuilder( stackalloc char[capacity] );
      var wq = wr.Capacity;
 
+     KopfdatenSchreiben( ref wr );
      BamPrjDatDfo_.WritePrjDaten( ref wr, BamGlo.Projekt, BamGlo.Einstell.AktivBandstMT );
      BamBauTDatDfo_.WritePrjDaten( ref wr, BamGlo.Projekt, BamGlo.Bauteil, BamGlo.Einstell.AktivBandstMT );
      var sgs = Stabgruppen.AsSpan();

@@ -6,12 +6,9 @@ using System.Windows.Forms;
 using System.Security.Policy;
 using System.Xml.Linq;
 using System.Linq.Expressions;
-using KUKA.ExtGraphics;
 using System.Numerics;
-using BAMCommon.Xtensions;
 using System.Runtime.CompilerServices;
 using System.Runtime.InteropServices;
-using Melmeren.BTClasses2D;
 #if NET
 using DocumentFormat.OpenXml;
 using System.Runtime.Intrinsics;
@@ -172,7 +169,7 @@ namespace Melmeren
         {
             if (Stabgruppen.Count == 0) return Array.Empty<Linie>();
             Linie[] linien = new Linie[BamStabgruppe_.AnzahlRandstaebe(Stabgruppen)];
-            Matrix4x4 drehmatrix = Matrix4x4.DrehmatrixUm(Raumachse.z, Stabgruppen[0].QuerrichtungsInklination, inGrad: true, in Ort.ToPunkt3D(0));
+            Matrix4x4 drehmatrix = Matrix4x4.DrehmatrixUm(Raumachse.z, Stabgruppen[0].QuerrichtungsInklination, winkelInRad: true, Ort.ToPunkt3D(0));
             int zaehl = 0;
             foreach (BamStabgruppe s in Stabgruppen)
             {
@@ -186,7 +183,7 @@ namespace Melmeren
         {
             if (Stabgruppen.Count == 0) return Array.Empty<LinienParallelitaet>();
             LinienParallelitaet[] linien = new LinienParallelitaet[BamStabgruppe_.AnzahlRandstaebe(Stabgruppen)];
-            Matrix4x4 drehmatrix = Matrix4x4.DrehmatrixUm(Raumachse.z, Stabgruppen[0].QuerrichtungsInklination, inGrad: true, in Ort.ToPunkt3D(0));
+            Matrix4x4 drehmatrix = Matrix4x4.DrehmatrixUm(Raumachse.z, Stabgruppen[0].QuerrichtungsInklination, winkelInRad: true, Ort.ToPunkt3D(0));
             int zaehl = 0;
             foreach (BamStabgruppe s in Stabgruppen)
             {

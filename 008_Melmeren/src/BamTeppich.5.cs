@@ -114,18 +114,18 @@ public sealed partial class BamTeppich : ATeppichdaten, ICloneable<BamTeppich>
         Bandoffset0 = new Bandoffset(Bandoffset.ErstesInnenextreme.Miteinschliesst(idealBtrOfFt) ? idealBtrOfFt : Bandoffset.Erstes.Ideal, false);
     }
 
-    internal static double AbsAllerminDiagonalwinkel { get; } = Math.Sin(BamGlo.Bauteil.QuerabweichendeLaengsmassanknupfunggenugtun * 2);
-    public static float MinMasse { get; } = CollectionExts.First(BamGlo.Bauteil.ZulStabanzByMasse).Mi * BamGlo.Bauteil.StabMinimalIdealgewicht;
+    internal static double AbsAllerminDiagonalwinkel { get; } = Math.Sin(BamBauteil.QuerabweichendeLaengsmassanknupfunggenugtun * 2);
+    public static float MinMasse { get; } = CollectionExts.First(BamBauteil.ZulStabanzByMasse).Mi * BamBauteil.StabMinimalIdealgewicht;
     public static IdealGrenzwerte</*kg/m*/byte> RollenmasseProMlenBereich { get; } =
-                                             new((byte)Math.Ceiling(BamGlo.Bauteil.MindestRollenmasseProLaenge),
-                                                 (byte)Math.Ceiling(BamGlo.Bauteil.IdealRollenmasseProLaenge),
-                                                 (byte)Math.Max(1, (((byte)Math.Ceiling(BamGlo.Bauteil.ZulMaxRollenmasseProLaenge)) - 1)));
+                                             new((byte)Math.Ceiling(BamBauteil.MindestRollenmasseProLaenge),
+                                                 (byte)Math.Ceiling(BamBauteil.IdealRollenmasseProLaenge),
+                                                 (byte)Math.Max(1, (((byte)Math.Ceiling(BamBauteil.ZulMaxRollenmasseProLaenge)) - 1)));
     /// <summary>
     /// Converts the per-metre range to a per-foot range using the factor 0.3046.
     /// </summary>
     public static IdealGrenzwerte<float> /*kg/ft*/ _RollenmasseProFtlenBereich { get; } = new(RollenmasseProMlenBereich * 0.3046f);
-    public static IdealGrenzwerte<short> /*kg*/ Massenbereich { get; } = new(BamGlo.Bauteil.MindestTeppichmasse, BamGlo.Bauteil.IdealTeppichmasse, BamGlo.Bauteil.ZulTeppichmasse);
-    public static IdealGrenzwerte<float> /*m*/ Laengenbereich { get; } = new(BamGlo.Bauteil.MinTeppichlaenge, BamGlo.Bauteil.IdealTeppichlaenge, BamGlo.Bauteil.ZulTeppichlaenge);
+    public static IdealGrenzwerte<short> /*kg*/ Massenbereich { get; } = new(BamBauteil.MindestTeppichmasse, BamBauteil.IdealTeppichmasse, BamBauteil.ZulMaxTeppichmasse);
+    public static IdealGrenzwerte<float> /*m*/ Laengenbereich { get; } = new(BamBauteil.MinTeppichlaenge, BamBauteil.IdealTeppichlaenge, BamBauteil.ZulTeppichlaenge);
 
     internal double ZulRollenmasseProMlaengeAbweichung()
     {

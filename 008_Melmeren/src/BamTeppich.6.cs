@@ -23,7 +23,7 @@ namespace Melmeren
             Span<Punkt_Index> hirnRandMin, ref List<Index<int>> idZuIgnorePmin, Span<Punkt_Index> hirnRandMax, ref List<Index<int>> idZuIgnorePmax)
         {
             // KOpie aller Randreihenpunkte:
-            List<Punkt_Index> qrpktgpyKomplett = Randreihenpunktegesamtvorrat(randStaebeInQuerSortiert, sgrpnschenkel,
+            List<Punkt_Index> qrpktgpyKomplett = uo(randStaebeInQuerSortiert, sgrpnschenkel,
                 hirnRandMax, ref idZuIgnorePmax,
                 hirnRandMin, ref idZuIgnorePmin,
                 koordtoleranz.Wert);
@@ -45,7 +45,7 @@ namespace Melmeren
             List<Punkt_Index> teilrandmax = new(qrpktgpyKomplett.Count) { new(hirnRandMin.Last().P, hirnRandMin.Last().Index) };
 
             // Liste der genutzten Reihenpunkte erstellen:
-            Reihenpunktefolge(ref teilrandmax, randStaebeInQuerSortiert, qrpktgpyKomplett, 1);
+            uq(ref teilrandmax, randStaebeInQuerSortiert, qrpktgpyKomplett, 1);
 
 
             teilrandmax.Add(new(hirnRandMax.Last().P, hirnRandMax.Last().Index));
@@ -68,14 +68,14 @@ namespace Melmeren
             }
 
             // Überflüssige Punkte, welche aus der Ortsselektierung am Rand stammen, herausfiltern bzw. ignorieren:
-            UnvTggenordnUeberfl(ref teilrandmax, randStaebeInQuerSortiert, 1);
+            ur(ref teilrandmax, randStaebeInQuerSortiert, 1);
 
 
             // Erster LTKS-Reihenpunkt:
             List<Punkt_Index> teilrandmin = new(qrpktgpyKomplett.Count) { new(hirnRandMin.First().P, hirnRandMin.First().Index) };
 
             // Liste der genutzten Reihenpunkte erstellen:
-            Reihenpunktefolge(ref teilrandmin, randStaebeInQuerSortiert, qrpktgpyKomplett, 1);
+            uq(ref teilrandmin, randStaebeInQuerSortiert, qrpktgpyKomplett, 1);
             teilrandmin.Add(new(hirnRandMax.First().P, hirnRandMax.First().Index));
 
             // Start- und ende der Folge ggf. abtauschen:
@@ -94,7 +94,7 @@ namespace Melmeren
             }
 
             // Überflüssige Punkte, welche aus der Ortsselektierung am Rand stammen, herausfiltern bzw. ignorieren:
-            UnvTggenordnUeberfl(ref teilrandmin, randStaebeInQuerSortiert, 1);
+            ur(ref teilrandmin, randStaebeInQuerSortiert, 1);
             return (teilrandmin, teilrandmax);
         }
 
@@ -502,17 +502,17 @@ namespace Melmeren
 
         #region Zeileninterpretation
         [MethodImpl(MethodImplOptions.AggressiveInlining)]
-        private BamStabgruppe StabgruppeAusZeile(ReadOnlySpan<char> formatOhnePraefix, Span<Range> puffer, string zusatzbeschriftung = "")
+        private BamStabgruppe StabgruppeAusZeile(ReadOnlySpan<char> formatOhnePraefix, Span<System.Range> puffer, string zusatzbeschriftung = "")
         {
             // Fields are separated by single spaces, and runs of spaces give no empty fields.
-            Span<Range> tuber = puffer[..formatOhnePraefix.Split(puffer, BamGlo.EinLeerzeichenArr, StringSplitOptions.RemoveEmptyEntries)];
+            Span<System.Range> tuber = puffer[..formatOhnePraefix.Split(puffer, BamGlo.EinLeerzeichenArr, StringSplitOptions.RemoveEmptyEntries)];
 
             // Shorter rows are copied into a 16-slot array so that indices up to 0xf exist. Slots
             // without a field keep a default Range.
             if (tuber.Length < 0x10)
             {
                 puffer = tuber;
-                tuber = new Range[0x10];
+                tuber = new System.Range[0x10];
                 puffer.CopyTo(tuber);
             }
 

@@ -6,10 +6,8 @@ using System.Diagnostics.CodeAnalysis;
 using System.Runtime.CompilerServices;
 using System.Text.Json;
 using System.Text.Json.Serialization;
-using static Melmeren.BamGitterrost_;
 using static Melmeren.BamTeppich;
 using static Melmeren.BamTeppich_;
-using static Melmeren.Huj.BamJsonSerializer;
 using JsonNames = System.Text.Json.Serialization.JsonPropertyNameAttribute;
 namespace Melmeren
 {

@@ -1,23 +1,14 @@
-using Melmeren.Bauteile;
-using Melmeren.dimax;
-using Melmeren.SchnittstellenExtensions;
-using BCL;
-using BcLTest;
-using Schnittstellen;
 using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Runtime.CompilerServices;
-using ModuleModell;
-using Fertigdatenbank.Unterteppiche.StrukturbestimmendeEigenschaften;
 using static System.Math;
 using static Melmeren.BamMaschinendaten;
 using static Melmeren.Bandoffset;
-using static Schnittstellen.BamSprache;
+using static Melmeren.BamSprache;
 using static Melmeren.BamGlo;
 using static Melmeren.BamStabgruppe_;
-using static Schnittstellen.Angelegenheitstand;
-using Vektor = BcLTest.Vektor;
+using static Melmeren.Angelegenheitstand;
 
 namespace Melmeren;
 
@@ -341,12 +332,12 @@ public sealed partial class BamTeppich :ATeppichdaten, ICloneable<BamTeppich>
         // is neither flat nor sloped, the previous group's value is carried over.
         summe += teppichDifferenz;
         if(summe > Einstell.BamMaschine.Laenge) {
-          bericht.SetzeAnliegen(this, i, -1, Fehler);
+          bericht.SetzeAnliegen(this, i, -1, Angelegenheitstand.Fehler);
           max = Max(summe, max);
         }
       }
       if(bericht.AnzStabgrpn > 0) {
-        bericht.Fall = new(Fehler, 105);
+        bericht.Fall = new(Angelegenheitstand.Fehler, 105);
         bericht.Titel = BamSprache.Uebersetzung(932);
         bericht.Text = Aufgabenbericht.ErrorInfo(362, max, Einheiten.LaengeneinheitStufePaar(1));
         Herstellbar = false;
@@ -368,7 +359,7 @@ public sealed partial class BamTeppich :ATeppichdaten, ICloneable<BamTeppich>
 
     BamTepPruefungsbericht bericht = new();
     if (BreitePasstAnMaschine(out double stabendestelle) == false) {
-      bericht.Fall = new(Fehler, 105);
+      bericht.Fall = new(Angelegenheitstand.Fehler, 105);
       bericht.Titel = BamSprache.Uebersetzung(932);
       bericht.Text = Aufgabenbericht.ErrorInfo(362, stabendestelle, Einheiten.LaengeneinheitStufePaar(1));
       Herstellbar = false;
@@ -465,7 +456,7 @@ public sealed partial class BamTeppich :ATeppichdaten, ICloneable<BamTeppich>
     // failing bar is still reported.
     if (baenderAmStab.Count < 2
         || baenderAmStab.Count == 2 && !Staebe_.BandoffsetVomEndeOK(stab, stabsueberstandAnErstemBand, teppichbaender, baenderAmStab, bandstatusKombi, BamGlo.Bauteil.ZulStabendeBandoffset)) {
-      fall = Fehler;
+      fall = Angelegenheitstand.Fehler;
       if (++fehleranzahl > 1) {
         aktion = Vorgangssteuerung.Abbrechen;
       }
@@ -555,15 +546,15 @@ public sealed partial class BamTeppich :ATeppichdaten, ICloneable<BamTeppich>
       // some bar crossed fewer, a separate missing-straps message is set, and the mat is marked as
       // not producible.
       if (!fehler.auffFehlenVonSchnittpunktenPruefen) {
-        tg(ref zustand, Fehler, BamGlo.Bauteil.ZulStabendeBandoffset);
+        BandoffsetZustandSetzen(ref zustand, Angelegenheitstand.Fehler, BamGlo.Bauteil.ZulStabendeBandoffset);
       } else {
         zustand.Titel = BamSprache.Uebersetzung(1007);
         zustand.Text = BamSprache.Uebersetzung(279);
-        zustand.Fall = new(Fehler, 101);
+        zustand.Fall = new(Angelegenheitstand.Fehler, 101);
         this.Herstellbar = false;
       }
     } else if(minBandoffsetVomStabende.IsProblematisch()) {
-      tg(ref zustand, minBandoffsetVomStabende, 30f);
+      BandoffsetZustandSetzen(ref zustand, minBandoffsetVomStabende, 30f);
     }
   }
   #endregion private

@@ -1,4 +1,3 @@
-using Melmeren.Mutables;
 using System.Runtime.CompilerServices;
 
 

@@ -1,7 +1,6 @@
 namespace Melmeren;
 using System.Collections.ObjectModel;
 using System.Text;
-using static BvbsPhysik.Phys;
 
 /// <summary>
 ///     Diese Klasse enthält die Voreinstellungen von Melmeren, die in der gleichnamigen

@@ -1,7 +1,6 @@
-using MelmerenAllgemein;
 using System;
 using System.Xml;
-using static MelmerenAllgemein.BamPXML;
+using static Melmeren.BamPXML;
 
 namespace Melmeren
 {

@@ -1,5 +1,3 @@
-using Melmeren.Attributes;
-using Melmeren.LaufendeNummern;
 using System.Diagnostics.CodeAnalysis;
 using System.Numerics;
 using System.Text;

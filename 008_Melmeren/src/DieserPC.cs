@@ -1,4 +1,3 @@
-using IWshRuntimeLibrary;
 using System;
 using System.Management;
 using System.Numerics;
@@ -59,7 +58,7 @@ public static class DieserPC
 	{
 		try
 		{
-			IWshRuntimeLibrary.IWshNetwork shell = (IWshRuntimeLibrary.IWshNetwork)Activator.CreateInstance(Type.GetTypeFromProgID("WScript.Network")!)!;
+			dynamic shell = Activator.CreateInstance(Type.GetTypeFromProgID("WScript.Network")!)!;
 			ex = null!;
 			return shell.UserDomain;
 		}
@@ -153,7 +152,7 @@ public static class DieserPC
 		{ excep = e; }
 		return string.Empty;
 	}
-	[NichtGetestet("", "", TestAuswert.NachtestNoetig)]
+	[NichtGetestet("Nachtest nötig")]
 	internal static string PhysicalAddr()
 	{
 		// Takes the MAC address of the first adapter configuration flagged IPEnabled.

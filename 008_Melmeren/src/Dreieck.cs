@@ -86,7 +86,7 @@ public readonly struct Dreieck
 		+(p0.X-p2.X)*(p0.Y+p2.Y);
 	}
 
-	internal (double a,double b,double y) Baryzentrisch(in Punkt p,RechtsoffenIntervall01stelle<double> nullerweiterungZurDegeneriertheit=0.000001)
+	internal (double a,double b,double y) Baryzentrisch(in Punkt p,[Optional, DefaultParameterValue(0.000001)] RechtsoffenIntervall01stelle<double> nullerweiterungZurDegeneriertheit)
 	{
 		// Flaeche is half the determinant, and the cross products below are divided by this same
 		// value, so the factor 1/2 on both sides has to stay consistent.
@@ -224,7 +224,7 @@ public readonly struct Dreieck
 				ref var refet=ref k[i];
 				Linie r=new Linie(in ptRef,in refet);
 
-				if(richtung.IsParallelTo_(r.ToVektor(),(0.001)).parallel)
+				if(richtung.IsParallelTo_(r.ToVektor(),(0.001)).IsParallelEbeneArgument)
 				{
 					return r;
 				}
@@ -248,7 +248,7 @@ public readonly struct Dreieck
 				//andere->aktueller Punkt
 				if(!knoten.Equals(anfangPunkt))
 				{
-					if(parallelDir.IsParallelTo_(knoten.VektorZu(anfangPunkt),(0.001)).parallel)
+					if(parallelDir.IsParallelTo_(knoten.VektorZu(anfangPunkt),(0.001)).IsParallelEbeneArgument)
 					{
 						erfolgreich=true;
 						return knoten;

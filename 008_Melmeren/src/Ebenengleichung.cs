@@ -1,4 +1,4 @@
-using BerndsCSharpToolBox;
+using System.Runtime.InteropServices;
 using Microsoft.CodeAnalysis;
 using System;
 using System.Collections.Generic;
@@ -69,8 +69,8 @@ namespace Melmeren
 		/// <br/>
 		/// Fall das gesamte Ergebnis erwünscht ist, ist (optional) auf Ungültigkeit natürlich nichts mehr zu prüfen.
 		/// </summary>
-		internal Optional<Vektorgleichung3D> SchnittgeradeMit(in Ebenengleichung andere, RechtsoffenIntervall01stelle<double>
-			minSchnittgeradeLaengenquadrat = 1e-6)
+		internal Optional<Vektorgleichung3D> SchnittgeradeMit(in Ebenengleichung andere, [Optional, DefaultParameterValue(1e-6)] RechtsoffenIntervall01stelle<double>
+			minSchnittgeradeLaengenquadrat)
 		{
 			Vektor3D schnittstelleMit = SchnittstelleMit(andere);
 			Vektor3D vektorquadrat = Vektor3D.Komponentenprodukt(schnittstelleMit, schnittstelleMit);

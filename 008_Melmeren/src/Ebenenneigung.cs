@@ -1,4 +1,3 @@
-using BerndsCSharpToolBox;
 using OneOf;
 using System;
 using System.Collections.Generic;

@@ -4,10 +4,8 @@ using System.Numerics;
 using static System.Numerics.IFloatingPointIeee754<double>;
 using static System.Numerics.IFloatingPointIeee754<float>;
 using System.Runtime.CompilerServices;
-using Brinovel;
 using System.Diagnostics.CodeAnalysis;
 using System.Windows.Forms;
-using DotIntersect;
 using System.Runtime.Intrinsics;
 using System.Buffers;
 using System.Collections.Frozen;
@@ -546,7 +544,7 @@ namespace Melmeren
             return puffer[..i];
         }
         }
-        public static class FootInchFractionSys
+        public static partial class FootInchFractionSys
     {
         /// <summary>
         /// MaxZeichenlaenge of 48 sizes the stack buffers used for formatted feet-inch-fraction

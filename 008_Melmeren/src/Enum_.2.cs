@@ -300,7 +300,7 @@ namespace Melmeren
         public static Vorzeichen Negiert(this Vorzeichen instanz) => (Vorzeichen)Negiert<int>(instanz);
         /// <summary>prä: '-1' für die Negation</summary>
         /// <returns>Das entgegengesetzte Vorzeichen der Eingabe</returns>
-        public static Rechenoperator Negiert(this Rechenoperator op) => (Rechenoperator)-(sbyte)op;
+        public static Rechenoperator Negiert(this Rechenoperator op) => (Rechenoperator)(-(sbyte)op);
         /// <summary>
         /// Only the zero value maps to Min; every other boundary maps to Max.
         /// </summary>

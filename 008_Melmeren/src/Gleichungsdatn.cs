@@ -1,3 +1,11 @@
+using static System.Runtime.CompilerServices.MethodImplOptions;
+using System.Collections;
+using System.Diagnostics.CodeAnalysis;
+using System.Runtime.CompilerServices;
+using System.Runtime.Intrinsics;
+using Microsoft.CodeAnalysis;
+using static System.Math;
+using System.Runtime.InteropServices;
 namespace Melmeren;
 
 public sealed class Baubeteiligtenkontaktinfo : ICloneable<Baubeteiligtenkontaktinfo>, IEnumerable<Kontaktdaten>
@@ -296,7 +304,7 @@ public readonly struct Geradengleichung : IGerade
 
     /// <returns>True bei einer orthogonalen Richtungsvektor dieser Gerade mit dem Betrag 1.</returns>
     [MethodImpl(AggressiveInlining)]
-    public bool IsHessescheNormalform(RechtsoffenIntervall01stelle<double> nulltoleranz = 1E-6)
+    public bool IsHessescheNormalform([Optional, DefaultParameterValue(1E-6)] RechtsoffenIntervall01stelle<double> nulltoleranz)
         => Abs(Vektorlaengenquadrat() - 1d) <= nulltoleranz.Wert;
 
     /// <summary>
@@ -316,14 +324,14 @@ public readonly struct Geradengleichung : IGerade
     internal double SkalarproduktAB(Geradengleichung andere) => A * andere.A + B * andere.B;
 
     [MethodImpl(AggressiveInlining)]
-    internal bool IsParallelZu(in Geradengleichung andere, TasksguenstigeToleranz<double> toleranz = 1e-6)
+    internal bool IsParallelZu(in Geradengleichung andere, [Optional, DefaultParameterValue(1e-6)] TasksguenstigeToleranz<double> toleranz)
         => Abs(Determinante(this, andere)) <= toleranz.Tolerance;
 
     public static double Determinante(in Geradengleichung matrixZeile1, in Geradengleichung matrixZeile2) =>
         matrixZeile1.A * matrixZeile2.B - matrixZeile2.A * matrixZeile1.B;
 
     [MethodImpl(AggressiveInlining)]
-    internal bool IsOrthogonalZu(in Geradengleichung andere, TasksguenstigeToleranz<double> toleranz = 1e-6)
+    internal bool IsOrthogonalZu(in Geradengleichung andere, [Optional, DefaultParameterValue(1e-6)] TasksguenstigeToleranz<double> toleranz)
         => Abs(SkalarproduktAB(andere)) <= toleranz.Tolerance;
 
     /// <summary>
@@ -385,7 +393,7 @@ public readonly struct Geradengleichung : IGerade
     [Ermittlung("Perpendikular")]
     public Vektor Richtungsweg() => new(-B, A);
 
-    internal bool IsPunktDarauf(in Punkt p, TasksguenstigeToleranz<double> nullerweiterung = 1e-6)
+    internal bool IsPunktDarauf(in Punkt p, [Optional, DefaultParameterValue(1e-6)] TasksguenstigeToleranz<double> nullerweiterung)
         => Abs(Ersatzergebnis(in p)) <= nullerweiterung.Tolerance;
 
     /// <returns>Das nötige Vorzeichen am Radikanden √(A² + B²) zu beachten.</returns>

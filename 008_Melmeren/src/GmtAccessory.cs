@@ -9,7 +9,8 @@ namespace Melmeren
         /// doubles.
         /// </summary>
         public ref struct KoordinatenRef {public ref double Quer; public ref double Laengs; }
-        public ref struct Laengskoord {public ref double LaengsQmin; public ref double LaengsQmax;}
+        public ref struct Laengskoord {public ref double LaengsQmin; public ref double LaengsQmax;
+            public Laengskoord(ref double laengsQmin, ref double laengsQmax) { LaengsQmin = ref laengsQmin; LaengsQmax = ref laengsQmax; }}
 
         public readonly struct Schleifendaten
         {

@@ -1,4 +1,3 @@
-using MelmerenAllgemein;
 
 namespace Melmeren
 {

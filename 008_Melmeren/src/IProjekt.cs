@@ -1,5 +1,4 @@
 using System;
-using Melmeren.Daten.Rechengenauigkeit;
 using static System.BitConverter;
 
 namespace Melmeren;

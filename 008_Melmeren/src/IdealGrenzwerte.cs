@@ -4,7 +4,7 @@ namespace Melmeren;
 /// <summary>
 /// Holds a minimum, an ideal and a maximum value of one quantity.
 /// </summary>
-public readonly struct IdealGrenzwerte<T>(T min, T standard, T max) where T : INumber<T>
+public readonly partial struct IdealGrenzwerte<T>(T min, T standard, T max) where T : INumber<T>
 {
   public readonly T Min = min, Ideal = standard, Max = max;
 

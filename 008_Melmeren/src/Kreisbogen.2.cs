@@ -1,5 +1,3 @@
-using Melmeren.Collections;
-using MileVan.BenutzerdefinierteStrukturen;
 using System;
 using System.Collections.Generic;
 using System.Linq;

@@ -1,3 +1,4 @@
+using System.Runtime.InteropServices;
 using System;
 using System.Linq;
 using System.Runtime.CompilerServices;
@@ -37,7 +38,7 @@ namespace Melmeren
 		/// <para><b>true</b>: Bei <i>vollkreis</i> wird der Inkreis des Dreiecks bestimmt.</para>
 		/// </param>
 		public Kreisbogen(in Punkt start, in Punkt zwischenliegend, in Punkt ende, bool vollkreis,
-			RechtsoffenIntervall01stelle<Double> kollinearitaetsbegünstigende_Flaechentoleranz = 1E-06,
+			[Optional, DefaultParameterValue(1E-06)] RechtsoffenIntervall01stelle<Double> kollinearitaetsbegünstigende_Flaechentoleranz,
 			Bool vollkreisAlsInkreis = Bool.No, bool ausnahmeAusloesenBeikollinearitaet = false)
 		{
 			Zentrum = default;
@@ -136,7 +137,7 @@ namespace Melmeren
 		/// </summary>
 		public bool IsVollkreis() => StartWinkel == 0 && EndWinkel == 2 * Math.PI;
 		public bool IsApproxVollkreis() => Winkel.Equals(StartWinkel, 0, 0.001) && Winkel.Equals(EndWinkel, 2 * Math.PI, 0.001);
-		public bool IsEinheitskreis(RechtsoffenIntervall01stelle<double> toleranz = 1E-06)
+		public bool IsEinheitskreis([Optional, DefaultParameterValue(1E-06)] RechtsoffenIntervall01stelle<double> toleranz)
 		{
 			// The fourth lane is a constant 0, so it always passes the check; only the centre and
 			// the radius deviation decide.
@@ -155,7 +156,7 @@ namespace Melmeren
 
 		[NichtGetestet]
 		internal static (double StartWinkel, double EndWinkel) NormalisiereWinkel(double startwinkelRad, double endwinkelRad
-			, RechtsoffenIntervall01stelle<double> toleranzZurVollkreisEinstufung = 0.001)
+			, [Optional, DefaultParameterValue(0.001)] RechtsoffenIntervall01stelle<double> toleranzZurVollkreisEinstufung)
 		{
 			var normaleStartwinkel = Winkel.NormalisierterWinkel(startwinkelRad);
 			var normaleEndwinkel = Winkel.NormalisierterWinkel(endwinkelRad);

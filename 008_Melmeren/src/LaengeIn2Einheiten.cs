@@ -1,5 +1,4 @@
 using Melmeren;
-using Brinovel;
 using System;
 using System.Buffers;
 using System.Numerics;

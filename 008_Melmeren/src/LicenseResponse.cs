@@ -13,7 +13,7 @@ namespace Melmeren
         /// <summary>
         /// Being a ref struct lets it hold spans, but it can never be boxed or kept on the heap.
         /// </summary>
-        internal ref struct LicenseResponse
+        internal ref partial struct LicenseResponse
         {
             internal readonly string Eingangspaketinhalt;
 
@@ -22,7 +22,7 @@ namespace Melmeren
             public readonly bool QuellkennerStimmtNicht;
             readonly ReadOnlySpan<Char> Quellkenner;
 
-            public readonly SelrevioNutzungsantragthema Thema;
+            public readonly BamwareNutzungsantragthema Thema;
 
             public readonly ReadOnlySpan<Char> Rohantwort;
             public readonly ReadOnlySpan<Char> Antworterlaeuterung;

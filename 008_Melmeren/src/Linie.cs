@@ -62,12 +62,12 @@ public readonly partial struct Linie : IGerade, ILinie<Linie>, IEquatable<Linie>
 	public bool EqualsHeadToTail(in Linie l) => P0.X == l.P1.X && P0.Y == l.P1.Y && P1.X == l.P0.X && P1.Y == l.P0.Y;
 	#endregion Equality
 	#region Erweiterungsmethoden
-	public bool P0orP2Equals(in Punkt pt, HexadezNumSys dezimal) => P0.Equals(pt, dezimal) || P1.Equals(pt, dezimal);
+	public bool P0orP2Equals(in Punkt pt, HexadezNumSys dezimal = HexadezNumSys.N3) => P0.Equals(pt, dezimal) || P1.Equals(pt, dezimal);
 	/// <param name="absToleranz">Toleranz der Länge zweier Linien</param>
 	[MethodImpl(MethodImplOptions.AggressiveInlining)] internal static bool LaengenGleich(in Linie l0, in Linie l1, double absToleranz)
 	{
 		Vector128<double> laengs = Laengen(l0, l1);
-		return EqualsApprox(laengs[0], laengs[1], absToleranz);
+		return Zahlen_.EqualsApprox(laengs[0], laengs[1], absToleranz);
 	}
 	#region Indexzugriff
 	public InlineArray2<Punkt> Knoten() => _Inlinesammlungsausdruecke.Create2(P0, P1);
@@ -269,11 +269,11 @@ public readonly partial struct Linie : IGerade, ILinie<Linie>, IEquatable<Linie>
 	#endregion KosinusWinkel
 	#endregion Winkel
 	#region Laenge
-	public double Laenge() => Sqrt(Quadrat(this.DeltaX()) + Quadrat(this.DeltaY()));
-	internal double Laengenquadrat(out double dx, out double dy) => (dx = Quadrat(DeltaX())) + (dy = Quadrat(DeltaY()));
+	public double Laenge() => Sqrt(Zahlen_.Quadrat(this.DeltaX()) + Zahlen_.Quadrat(this.DeltaY()));
+	internal double Laengenquadrat(out double dx, out double dy) => (dx = Zahlen_.Quadrat(DeltaX())) + (dy = Zahlen_.Quadrat(DeltaY()));
 	/// <returns>Summe aus: (XLinie0 - XLinie1)ˆ2 + (YLinie0 - YLinie1)ˆ2</returns>
-	public double Laengenquadrat() => Quadrat(DeltaX()) + Quadrat(DeltaY());
-	[MethodImpl(MethodImplOptions.AggressiveInlining)] internal static double Laengenquadrat(double deltaX, double deltaY) => Quadrat(deltaX) + Quadrat(deltaY);
+	public double Laengenquadrat() => Zahlen_.Quadrat(DeltaX()) + Zahlen_.Quadrat(DeltaY());
+	[MethodImpl(MethodImplOptions.AggressiveInlining)] internal static double Laengenquadrat(double deltaX, double deltaY) => Zahlen_.Quadrat(deltaX) + Zahlen_.Quadrat(deltaY);
 	internal static Vector256<double> Streckenlaengen(in Punkt p0, in Punkt p1, in Punkt p2, in Punkt p3, in Punkt p4)
 		=> Vector256.Sqrt(Vector256.Create(p0.AbstandsquadratZum(p1), p1.AbstandsquadratZum(p2), p2.AbstandsquadratZum(p3), p3.AbstandsquadratZum(p4)));
 	/// <param name="p0">Startkoordinaten Linie0</param>
@@ -1078,7 +1078,7 @@ public readonly partial struct Linie : IGerade, ILinie<Linie>, IEquatable<Linie>
 	}
 	public Geradenreferenzbezug Intercepts(in Linie l2, out Punkt schnittPt, Intervall01stelle<double> absToleranz_AbstandZurLinie)
 	{
-		Geradenreferenzbezug b = Intercepts(l2, out var deltaQDeterminante, absToleranz_AbstandZurLinie);
+		Geradenreferenzbezug b = Intercepts(l2, out double deltaQDeterminante, absToleranz_AbstandZurLinie);
 		// Value is read without a check because a Schnittstelle result implies a determinant of at
 		// least 1e-06, so the Optional always holds a point here.
 		schnittPt = b != Geradenreferenzbezug.Schnittstelle ? default : GleichungsSchnittpunkt(this, l2, deltaQDeterminante).Value;

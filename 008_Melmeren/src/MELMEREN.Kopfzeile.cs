@@ -1,12 +1,9 @@
-using Melmeren.Extensions;
 
 #pragma warning disable IDE0130 // Der Namespace entspricht nicht der Ordnerstruktur
 namespace Melmeren;
 
 using static Zahlen_;
 
-using Stahlbetondeckenteppicharten;
-using Bauteile;
 
 using System.Collections.ObjectModel;
 using System.Globalization;
@@ -112,9 +109,9 @@ partial class MelmeRen
 	/// the line.
 	/// </summary>
 	[MethodImpl(MethodImplOptions.AggressiveInlining)]
-	static internal Stab3D ParseStabLine(ReadOnlySpan<char> stabzeile, Span<Range> stabzeilebereichepuffer)
+	static internal Stab3D ParseStabLine(ReadOnlySpan<char> stabzeile, Span<System.Range> stabzeilebereichepuffer)
 	{
-		Span<Range> spaltenbereiche = stabzeilebereichepuffer[..stabzeile.Split(stabzeilebereichepuffer, (ReadOnlySpan<char>)BamGlo.EinLeerzeichenArr, StringSplitOptions.RemoveEmptyEntries)];
+		Span<System.Range> spaltenbereiche = stabzeilebereichepuffer[..stabzeile.Split(stabzeilebereichepuffer, (ReadOnlySpan<char>)BamGlo.EinLeerzeichenArr, StringSplitOptions.RemoveEmptyEntries)];
 		Stab3D stab = new Stab3D
 		{
 			Laengenpuffer = double.Parse(stabzeile[spaltenbereiche[2]], CultureInfo.InvariantCulture),

@@ -1,18 +1,13 @@
-using Melmeren.Extensions;
 using System.Runtime.Intrinsics;
 using static Melmeren.BamGlo;
 
 namespace Melmeren;
 
 using static String_;
-using static IO_;
 using static Zahlen_;
 
 using static Vektor3D;
-using static DateTime_;
 
-using Stahlbetondeckenteppicharten;
-using Bauteile;
 
 using GridBandofsI32 = ReadOnlySpan<int>;
 using System.Runtime.CompilerServices;

@@ -1,4 +1,3 @@
-using Melmeren.ALLGEMEINES.EINHEITEN;
 using System.Runtime.Intrinsics;
 
 namespace Melmeren;

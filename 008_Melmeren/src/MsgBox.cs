@@ -201,6 +201,10 @@ public static class MsgBox
 	private const string TaskDialogLinkformatPrefix = "<A HREF=\"";
 	private const string TaskDialogLinkformat_Uri_TextTrenner = "\">";
 	private const string TaskDialogLinkformatSuffix = "</A>";
+	/// <summary> Writes a link as &lt;A HREF="URI"&gt;TEXT&lt;/A&gt;, the format a TaskDialog page with EnableLinks shows
+	/// and <see cref="ExtrahiereUriAusTaskDialogLinkformat"/> reads back. </summary>
+	public static string FormatiereUriAlsTaskDialogLink(string uri, string linkText) =>
+		$"{TaskDialogLinkformatPrefix}{uri}{TaskDialogLinkformat_Uri_TextTrenner}{linkText}{TaskDialogLinkformatSuffix}";
 	/// <summary>
 	/// Parses exactly &lt;A HREF="URI"&gt;TEXT&lt;/A&gt;. The prefix and suffix are matched
 	/// case-insensitively and the separator case-sensitively. Any mismatch returns

@@ -5,7 +5,6 @@ using System.Diagnostics.CodeAnalysis;
 using System.Runtime.CompilerServices;
 using System.Windows.Forms;
 using Microsoft.CodeAnalysis;
-using Bam.Center;
 
 namespace Melmeren
 {
@@ -104,7 +103,7 @@ namespace Melmeren
 
         #region _CTor_
         public NichtGrundBewehrung() { }
-        public NichtGrundBewehrung(Punkt[] knoten, short iNgbDrunter = -1) : this(new Polygon(knoten, -1, (Bool)false), iNgbDrunter) { }
+        public NichtGrundBewehrung(Punkt[] knoten, short iNgbDrunter = -1) : this(new Polygon(knoten, -1, Bool.No), iNgbDrunter) { }
         /// <summary>
         /// The constructor arguments pass NaN to the base, and the caller's distance is applied
         /// only after the base constructor has run.

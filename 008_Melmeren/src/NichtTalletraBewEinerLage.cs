@@ -8,15 +8,15 @@ namespace Melmeren
     using System.Numerics;
     using System.Text.Json.Serialization;
 
-    public sealed partial class NichtTalletraBewEinerLage
+    public sealed partial class NichtBamBewEinerLage
     {
-        public static (int Item1,string Item2, bool ausLSStabgrpnAbgeleitet) DefaultPositionierungsbasis => (1, "",false);
+        public static (int NachkommaSt, string NachkommaVonPfad, bool LaengeFuerPos) DefaultPositionierungsbasis => (1, "",false);
         public (int Item1, string Item2, bool Item3) Positionierung = DefaultPositionierungsbasis;
         public List<string[]> Tabellenzeilen;
         public List<Stabposition> Positionen;
         public int Positionenanzahl => Positionen is not null ? Positionen.Count : 0;
         public CircaGleichheit<double, double> LaengenvergleichZurPositionierung;
-        public List<TalletraStabgruppe> Stabgruppen;
+        public List<BamStabgruppe> Stabgruppen;
         public required short Lage;
         private const string VersionsloseDateiendung = ".bz";
 
@@ -25,7 +25,7 @@ namespace Melmeren
         /// falls pos == null dann Defaultwerte, falls nicht null aber lückenhaft wird gecheckt
         /// </param>
         [SetsRequiredMembers]
-        public NichtTalletraBewEinerLage(int iLage, int stabgruppenanzahl = 0, (int, string, bool) pos = default)
+        public NichtBamBewEinerLage(int iLage, int stabgruppenanzahl = 0, (int, string, bool) pos = default)
         {
             Tabellenzeilen = [];
             // The positioning tuple is only taken over when its first item is a valid running
@@ -37,7 +37,7 @@ namespace Melmeren
             Lage = (short)iLage;
         }
         [SetsRequiredMembers]
-        public NichtTalletraBewEinerLage(int iLage, string dateipfad, int anzStabgrpn = 0) : this(iLage, anzStabgrpn)
+        public NichtBamBewEinerLage(int iLage, string dateipfad, int anzStabgrpn = 0) : this(iLage, anzStabgrpn)
             => Dateilesen(dateipfad);
 
         public void AufNullKontrollieren()
@@ -59,7 +59,7 @@ namespace Melmeren
         public bool Tabellengenerierung(string rolloutplanNr)
             => !(Tabellenzeilen = TabelleGenerieren(rolloutplanNr, Stabgruppen.AsSpan(), out LaengenvergleichZurPositionierung, out Positionen, Positionierung)).IsNullOrEmpty();
 #nullable disable
-        public bool StabgruppeAppend(TalletraStabgruppe nbb)
+        public bool StabgruppeAppend(BamStabgruppe nbb)
         {
             try
             {
@@ -67,7 +67,7 @@ namespace Melmeren
                 Stabgruppen.Add(nbb);
                 return true;
             }
-            catch (Exception e) { TalletraGlo.Einsatzmgr.SchreibeLog("F", nameof(TalletraNBB), "StabgruppeAppend",
+            catch (Exception e) { BamGlo.Einsatzmgr.SchreibeLog("F", nameof(BamNBB), "StabgruppeAppend",
                 $"iLage: {Lage} Stabgruppenanzahl: {Stabgruppen.Count} Error: {e.Message}");
                 return false;
             }
@@ -83,7 +83,7 @@ namespace Melmeren
                 return true;
             }
             catch (Exception e) {
-                TalletraGlo.Einsatzmgr.SchreibeLog("F", nameof(TalletraNBB), "StabgruppeDelete",
+                BamGlo.Einsatzmgr.SchreibeLog("F", nameof(BamNBB), "StabgruppeDelete",
                 $"iLage: {Lage} Stabgruppenindex: {iGruppe} Error: {e.Message}");
                 return false; 
             }
@@ -103,7 +103,7 @@ namespace Melmeren
             // The 9 to 10 migration flips the sign of the four length limits for non-vertical
             // groups only.
             if (Stabgruppen is null) return;
-            foreach (TalletraStabgruppe sg in Stabgruppen)
+            foreach (BamStabgruppe sg in Stabgruppen)
             {
                 if(!sg.IsVert)
                 {
@@ -116,7 +116,7 @@ namespace Melmeren
         {
             if (Stabgruppen is null) return;
             const double π_Halbe = Math.PI * .5d;
-            foreach (TalletraStabgruppe sg in Stabgruppen)
+            foreach (BamStabgruppe sg in Stabgruppen)
             {
                 if(!sg.IsVert)
                 {
@@ -131,15 +131,15 @@ namespace Melmeren
 
         public static string Dateiname(int iLage, Versionszahl version = default)
         => "Zusatz_" +
-           TalletraLage.OrdnernameDeGr(iLage) + Dateiendung_(version);
+           BamLage.OrdnernameDeGr(iLage) + Dateiendung_(version);
         public static string Dateiendung_(Versionszahl version = default)
             => version.IsUngueltig() ? Dateiendung : VersionsloseDateiendung + version.HauptBez;
         public static string Dateiendung { get; } = VersionsloseDateiendung + Builddaten.LibraryVersion.HauptBez;
         public static string DateiSuchmuster { get; } = "*" + Dateiendung;
         public string Dateipfad()
-            => Dateipfad(Lage, TalletraGlo.Bauteil.OrdnerPfad);
+            => Dateipfad(Lage, BamGlo.Bauteil.OrdnerPfad);
         public static string Dateipfad(int iLage, string bauteilOrdnerPfad, Versionszahl version = default)
-            => Path.Combine(bauteilOrdnerPfad, TalletraLage.OrdnernameDeGr(iLage), Dateiname(iLage, version));
+            => Path.Combine(bauteilOrdnerPfad, BamLage.OrdnernameDeGr(iLage), Dateiname(iLage, version));
         public bool Dateilesen(string? dateipfad = null)
         {
             BinaryReader? br = null;
@@ -149,14 +149,14 @@ namespace Melmeren
                 Stabgruppen = [];
                 if (!File.Exists(dateipfad))
                 {
-                    TalletraGlo.Einsatzmgr.SchreibeLog("D", nameof(TalletraNBB), "Dateilesen", $"Datei nicht gefunden: ({dateipfad})");
+                    BamGlo.Einsatzmgr.SchreibeLog("D", nameof(BamNBB), "Dateilesen", $"Datei nicht gefunden: ({dateipfad})");
                     return false;
                 }
 
                 using (br = new(new FileStream(dateipfad, FileMode.Open)))
                 {
                     float version = br.ReadSingle();
-                    bool isVert = TalletraLage.IsETA(Lage);
+                    bool isVert = BamLage.IsETA(Lage);
 
                     // Files older than version 11 are reread from scratch by the old reader, using
                     // the path rebuilt with that version's extension; the reader is closed first
@@ -170,7 +170,7 @@ namespace Melmeren
                     // 12.203, older files get the default false.
                     if (version >= 12.13f) // seit 12.13 associative Stabpositionierungen
                     {
-                        Positionierung = (br.ReadInt32(), br.ReadString(), version >= 12.203f ? br.ReadBoolean() : DefaultPositionierungsbasis.ausLSStabgrpnAbgeleitet);
+                        Positionierung = (br.ReadInt32(), br.ReadString(), version >= 12.203f ? br.ReadBoolean() : DefaultPositionierungsbasis.LaengeFuerPos);
                     }
                     // Capacity guess of roughly one group per 50 bytes; a 1000 byte file reserves
                     // 21 slots.
@@ -182,7 +182,7 @@ namespace Melmeren
                     {
                         // Field order must match Dateischreiben exactly; optional fields are gated
                         // by the file version read above.
-                        TalletraStabgruppe nbb = new()
+                        BamStabgruppe nbb = new()
                         {
                             Dmsr = br.ReadSingle(), IsVert = isVert, Quermin = br.ReadDouble(), Quermax = br.ReadDouble(),
                             LaengsmaxQmin = br.ReadDouble(), LaengsminQmin = br.ReadDouble(),
@@ -201,7 +201,7 @@ namespace Melmeren
             catch (Exception e)
             {
                 br?.Close();
-                TalletraGlo.Einsatzmgr.SchreibeLog("F", nameof(TalletraNBB),"Dateilesen", "iLage: " + Lage.ToString() + " Pfad: " + dateipfad.Trim() + " Error: " + e.Message);
+                BamGlo.Einsatzmgr.SchreibeLog("F", nameof(BamNBB),"Dateilesen", "iLage: " + Lage.ToString() + " Pfad: " + dateipfad.Trim() + " Error: " + e.Message);
                 return DateiLiesVers9_10(Path.ChangeExtension(dateipfad!, Dateiendung_(new(10f)))) ||
                        DateiLiesVers9_10(Path.ChangeExtension(dateipfad!, Dateiendung_(new(9f))));
             }
@@ -214,7 +214,7 @@ namespace Melmeren
                 {
                     if (!File.Exists(dateipfad))
                     {
-                        TalletraGlo.Einsatzmgr.SchreibeLog("D", nameof(TalletraNBB), "DateiLiesVers9_10", "Datei nicht gefunden:( " + dateipfad + ")");
+                        BamGlo.Einsatzmgr.SchreibeLog("D", nameof(BamNBB), "DateiLiesVers9_10", "Datei nicht gefunden:( " + dateipfad + ")");
                         Stabgruppen = [];
                         return false;
                     }
@@ -232,11 +232,11 @@ namespace Melmeren
                     groese = 50;
                 }
 
-                bool isVert = TalletraLage.IsETA(Lage);
+                bool isVert = BamLage.IsETA(Lage);
                 Stabgruppen = new(1 + (byteArr.Length / groese));
                 while (i < byteArr.Length)
                 {
-                    TalletraStabgruppe nbb = new() { Dmsr = BitConverter.ToSingle(byteArr, i) };
+                    BamStabgruppe nbb = new() { Dmsr = BitConverter.ToSingle(byteArr, i) };
                     i += 4;
                     nbb.IsVert = isVert;
                     // Old formats store the cross and length limits as 32-bit integers, widened
@@ -264,7 +264,7 @@ namespace Melmeren
                 }
                 return true;
             }
-            catch (Exception e) { TalletraGlo.Einsatzmgr.SchreibeLog("F", nameof(TalletraNBB), "DateiLiesVers9_10",
+            catch (Exception e) { BamGlo.Einsatzmgr.SchreibeLog("F", nameof(BamNBB), "DateiLiesVers9_10",
                 $"iLage: {Lage} Pfad: {dateipfad} Error: {e.Message}")
             ; }
             return false;
@@ -285,7 +285,7 @@ namespace Melmeren
                     BinaryWriterReader.Write(bw, Builddaten.LibraryVersion); bw.Write(Positionierung.Item1); bw.Write(Positionierung.Item2); bw.Write(Positionierung.Item3);
                     for (int i = 0; i < Stabgruppen.Count; i++)
                     {
-                        TalletraStabgruppe nbb_i = Stabgruppen[i];
+                        BamStabgruppe nbb_i = Stabgruppen[i];
                         bw.Write(nbb_i.Dmsr); bw.Write(nbb_i.Quermin); bw.Write(nbb_i.Quermax);
                         bw.Write(nbb_i.LaengsmaxQmin); bw.Write(nbb_i.LaengsminQmin); bw.Write(nbb_i.LaengsmaxQmax); bw.Write(nbb_i.LaengsminQmax);
                         bw.Write(nbb_i.Stabanzahl); bw.Write(nbb_i.QuerrichtungsInklination);
@@ -295,11 +295,11 @@ namespace Melmeren
                     }
                     return true;
                 }
-                TalletraGlo.Einsatzmgr.SchreibeLog("D", nameof(TalletraNBB), "Dateischreiben", $"iLage: {Lage} sg = null ");
+                BamGlo.Einsatzmgr.SchreibeLog("D", nameof(BamNBB), "Dateischreiben", $"iLage: {Lage} sg = null ");
                 return false;
             }
             catch (Exception e) {
-                TalletraGlo.Einsatzmgr.SchreibeLog("F", nameof(TalletraNBB), "Dateischreiben",
+                BamGlo.Einsatzmgr.SchreibeLog("F", nameof(BamNBB), "Dateischreiben",
                     $"iLage: {Lage} Pfad: {dateipfad.Trim()} Error: {e.Message}");
                 return false;
             }
@@ -317,7 +317,7 @@ namespace Melmeren
             // list.
             bool isImperialReinforcement = Rundstahlmasz.IsImperialBarDiameter(positionen[0].Dmsr);
             laengenvergleichZurPositionierung = isImperialReinforcement ?
-                TalletraGlo.Projekt.StabpositionLaengentoleranzZollGR() : TalletraGlo.Projekt.StabpositionLaengentoleranzGR();
+                BamGlo.Projekt.StabpositionLaengentoleranzZollGR() : BamGlo.Projekt.StabpositionLaengentoleranzGR();
             VordefiniertePositionenAnwenden(positionen, laengenvergleichZurPositionierung, csvDateipfad, isImperialReinforcement);
         }
 
@@ -333,7 +333,7 @@ namespace Melmeren
     using System.Collections.Generic;
     using System.Numerics;    
 
-    public sealed partial class NichtTalletraBewEinerLage
+    public sealed partial class NichtBamBewEinerLage
     {
         internal static float ImperialeStabnummer(float astmBarDiameter_Inch) => Rundstahlmasz.ImperialBarNrOf(astmBarDiameter_Inch);
         internal static Optional<T> ImperialeLaengeGerundet<T>(string imperialDist) where T : IFloatingPoint<T>
@@ -390,17 +390,17 @@ namespace Melmeren
                 AktuelleSeitenNr = 1;
                 // 30 position rows per page; 61 positions give 3 pages.
                 Seitenanzahl = (int)Math.Ceiling(positionenCount / (double)StabpositionszeilenanzahlProSeite);
-                Zeichenfolge stahlBez = new(TalletraGlo.Projekt.Stahlbez);
+                Zeichenfolge stahlBez = new(BamGlo.Projekt.Stahlbez);
                 string rm = units.Laengenbasis == LaengeneinheitStufe.mm ? "Ø " + units.Laengenbasis.ToString() : "Ø #";
                 string restMeter = Einheiten.Bezeichnung(units.LaengeNaechsteStufe);
-                Kopfzeilen = [[$"{TalletraGlo.Bauteil.Vollname} | " +
-                               $"{TalletraSprache.Uebersetzung(797)} {rolloutplanNr}"],
-                              [TalletraSprache.Uebersetzung(791, stahlBez)],
+                Kopfzeilen = [[$"{BamGlo.Bauteil.Vollname} | " +
+                               $"{BamSprache.Uebersetzung(797)} {rolloutplanNr}"],
+                              [BamSprache.Uebersetzung(791, stahlBez)],
                               [SeitennummerBeschriftung()],
-                              [TalletraSprache.Uebersetzung(638), TalletraSprache.Uebersetzung(401), TalletraSprache.Uebersetzung(1782),
-                              TalletraSprache._1x_Laenge, TalletraSprache.Sigma_Laenge, TalletraSprache.Uebersetzung(795)],
-                              ["[" + TalletraSprache.Uebersetzung(796) +
-                              "]", "[" + TalletraSprache.Uebersetzung(93) +
+                              [BamSprache.Uebersetzung(638), BamSprache.Uebersetzung(401), BamSprache.Uebersetzung(1782),
+                              BamSprache._1x_Laenge, BamSprache.Sigma_Laenge, BamSprache.Uebersetzung(795)],
+                              ["[" + BamSprache.Uebersetzung(796) +
+                              "]", "[" + BamSprache.Uebersetzung(93) +
                               "]", "[" + rm + //Ø [mm]
                               "]", "[" + restMeter + //1x Länge
                               "]", "[" + restMeter + //Σ Länge
@@ -412,7 +412,7 @@ namespace Melmeren
             }
             public string SeitennummerBeschriftung()
             {
-                return "" + $"{TalletraSprache.Page} " + $"{AktuelleSeitenNr}" + $"/" + $"{Seitenanzahl}";
+                return "" + $"{BamSprache.Page} " + $"{AktuelleSeitenNr}" + $"/" + $"{Seitenanzahl}";
             }
             public void NeueSeiteHinzufuegenIn(List<string[]> stahllistezeilen, bool fusszeilenDavorEinschliessen = true)
             {

@@ -1,3 +1,4 @@
+using Microsoft.CodeAnalysis;
 using System.Runtime.CompilerServices;
 using System.Runtime.InteropServices;
 

@@ -1,6 +1,5 @@
 namespace Melmeren
 {
-	using static Raume;
 
 	public static class Orientierungsobjekte
 	{

@@ -1,4 +1,3 @@
-using Melmeren.IO;
 using System;
 using System.Collections.Generic;
 using System.ComponentModel.DataAnnotations;
@@ -1300,7 +1299,7 @@ namespace Melmeren
                 {
                     var bruch = Pmax();
                     if (ray == null)
-                        ray = new(bruch, polygon);
+                        ray = new(bruch, polygon, bBox);
                     else
                         ray.StrahlUpdatenFuer(bruch, polygonKanten);
                     if (!bruch.IsIm(bBox, true))
@@ -1319,8 +1318,8 @@ namespace Melmeren
             {
                 var p = Pmax();
 
-                if (p.IstIm(polygon.Knoten.AsSpan(), true, false, bBox))
-                    return Pmin().IstIm(polygon.Knoten.AsSpan(), true, false, bBox);
+                if (p.IstIm(polygon.Knoten, true, false, bBox))
+                    return Pmin().IstIm(polygon.Knoten, true, false, bBox);
                 return false;
             }
         }

@@ -1,8 +1,7 @@
+using static Melmeren.Mathe_;
 namespace Melmeren;
 
 using static System.MathF;
-using static Melmeren.Geometrie.Geometriesonderfaelle;
-using static Melmeren.Geometrie.Relation2D;
 
 public static class PfeiferTraverse
 {

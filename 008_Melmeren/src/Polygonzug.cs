@@ -1,3 +1,4 @@
+using System.Runtime.InteropServices;
 using System;
 using System.Collections.Generic;
 using System.Runtime.CompilerServices;
@@ -70,7 +71,7 @@ public static partial class Polygonzug
     /// Swaps two neighbouring nodes when neither the edge into the middle node nor the edge out of
     /// it is axis-parallel, but skipping the middle node would give an axis-parallel edge.
     /// </summary>
-    internal static void DurchKnotenaustauschAchsparallelisieren(Span<Punkt> poly, Streckenzugende typ, RechtsoffenIntervall01stelle<double> winkelgleichheitstoleranz = 0.001, bool nurVertikalisieren = false)
+    internal static void DurchKnotenaustauschAchsparallelisieren(Span<Punkt> poly, Streckenzugende typ, [Optional, DefaultParameterValue(0.001)] RechtsoffenIntervall01stelle<double> winkelgleichheitstoleranz, bool nurVertikalisieren = false)
     {
         // Reference angles 0 and PI/2, compared in one vector operation against the absolute
         // tangent slope.
@@ -564,7 +565,7 @@ public static partial class Polygonzug
         return deckenbelagsabstand;
     }
     [NichtGetestet("")]
-    internal static bool NichtselbstkreuzenderIsKonvex(ReadOnlySpan<Punkt> poly, Streckenzugende typ, RechtsoffenIntervall01stelle<double> nullgleichheitsobergrenze = 1e-6, bool knotenanzahldefaultRueckgabe = false)
+    internal static bool NichtselbstkreuzenderIsKonvex(ReadOnlySpan<Punkt> poly, Streckenzugende typ, [Optional, DefaultParameterValue(1e-6)] RechtsoffenIntervall01stelle<double> nullgleichheitsobergrenze, bool knotenanzahldefaultRueckgabe = false)
     {
         // Two or fewer nodes return the caller's default; a triangle is always convex.
         if(poly.Length <= 2)
@@ -627,7 +628,7 @@ public static partial class Polygonzug
 
     [Ermittlung("Vorzeichenbehaftete2malFlaeche hier nie verwenden!!!")]
     [Ermittlung("kollinearitaetsbegünstigende_2malFlaechentoleranz: idealerweise für Kollinearität dreier Knoten (Dreieck) = 2*VernuenftigeToleranzFuerMMorZollorMorFt*VernuenftigeToleranzFuerMMorZollorMorFt/2")]
-    internal static Orientierung Gesamtorientierung(TasksunguenstigeToleranz<double> kollinearitaetsbegünstigende_2malFlaechentoleranz = 1e-6, params ReadOnlySpan<Punkt> streckenzug)
+    internal static Orientierung Gesamtorientierung([Optional, DefaultParameterValue(1e-6)] TasksunguenstigeToleranz<double> kollinearitaetsbegünstigende_2malFlaechentoleranz, params ReadOnlySpan<Punkt> streckenzug)
     {
         if(streckenzug.Length < 3)
             return Orientierung.Kollinear;
@@ -676,7 +677,7 @@ public static partial class Polygonzug
         return Orientation(puffer, Orientierung.Kollinear);
     }
 
-    internal static Orientierung Ein_AusgangOrientierung(TasksunguenstigeToleranz<double> kollinearitaetsbegünstigende_2malFlaechentoleranz = 1e-6, params ReadOnlySpan<Punkt> streckenzug)
+    internal static Orientierung Ein_AusgangOrientierung([Optional, DefaultParameterValue(1e-6)] TasksunguenstigeToleranz<double> kollinearitaetsbegünstigende_2malFlaechentoleranz, params ReadOnlySpan<Punkt> streckenzug)
     {
         if(streckenzug.Length < 3)
             return Orientierung.Kollinear;

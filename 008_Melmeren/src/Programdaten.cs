@@ -129,7 +129,7 @@ public readonly struct Versionszahl
 	public string Stempel(string anwendungsname, in DateTime erstellzeit) => $"{anwendungsname} V {this} ({erstellzeit})";
 }
 
-public record BamBuildinfo<TAnwendung>(TAnwendung Anwendung, FileVersionInfo Dateiversion, Versionszahl Hauptnebenversion, in DateTime Zeit, in Guid GUID)
+public partial record BamBuildinfo<TAnwendung>(TAnwendung Anwendung, FileVersionInfo Dateiversion, Versionszahl Hauptnebenversion, in DateTime Zeit, in Guid GUID)
 {
 	public string NummerStr => Hauptnebenversion.ToString();
 

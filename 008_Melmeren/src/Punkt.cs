@@ -1,4 +1,3 @@
-using static Melmeren.Diagnostik.Ermittlung;
 using System;
 using System.Collections.Generic;
 using System.Diagnostics;
@@ -441,7 +440,7 @@ namespace Melmeren
                     if (IsAn(in polygonLinie, HexadezNumSys.N0)) return true;
                 }
             }
-            if (ray is null) ray = new(in this, polygon);
+            if (ray is null) ray = new(in this, polygon, in bBox);
             for (int indOfPolLin = 0; indOfPolLin < polygon.Length; indOfPolLin++)
             { ref Linie kante = ref polygon[indOfPolLin];
                 // The squared distance to every edge is collected, not only to edges the ray
@@ -718,7 +717,7 @@ namespace Melmeren
         internal bool IsAn_(in Linie linie, double absToleranz = DefaultToleranzFuerPunktAnLinie) => IstAn(in linie, (TasksguenstigeToleranz<double>)absToleranz).Item1;
 
         [MethodImpl(MethodImplOptions.AggressiveInlining)]
-        internal (bool, AngabewertOrNaN<double>) IstAn(in Linie linie, TasksguenstigeToleranz<double> absToleranz = DefaultToleranzFuerPunktAnLinie, bool abstandVomP0_unbedingtBerechnen = false)
+        internal (bool, AngabewertOrNaN<double>) IstAn(in Linie linie, [Optional, DefaultParameterValue(DefaultToleranzFuerPunktAnLinie)] TasksguenstigeToleranz<double> absToleranz, bool abstandVomP0_unbedingtBerechnen = false)
         {
             // The box prefilter widened by the tolerance avoids the square roots for points
             // clearly off the segment.
@@ -994,7 +993,7 @@ namespace Melmeren
             return klaxoProjiziert;
         }
         /// <param name="zulKnotenentfernungZumProjizierterPtAnLinie"> Toleranz zum _Rohwert<=abstandVomP0 (Abstand zum projizierten Punkt auf die Gleichung, gemessen vom ersten beim Aufruf angegebenen Punkt der Gleichung) zwischen 0 und Vektorlänge</param>
-        public (Punkt, bool, AngabewertOrNaN<double>) ProjektionAuf(in Linie linie, TasksguenstigeToleranz<double> zulKnotenentfernungZumProjizierterPtAnLinie = DefaultToleranzFuerPunktAnLinie, bool abstandP0zumProjizierter_unbedingtBerechnen = false)
+        public (Punkt, bool, AngabewertOrNaN<double>) ProjektionAuf(in Linie linie, [Optional, DefaultParameterValue(DefaultToleranzFuerPunktAnLinie)] TasksguenstigeToleranz<double> zulKnotenentfernungZumProjizierterPtAnLinie, bool abstandP0zumProjizierter_unbedingtBerechnen = false)
         { Punkt klaxoProjiziert = ProjektionAufGleichungVon(in linie);
             (bool projizierterPtIsDaran, AngabewertOrNaN<double>
 		  abstandP0zumProjProjizSquare) = klaxoProjiziert.IstAn(in linie,
@@ -1052,7 +1051,7 @@ namespace Melmeren
         /// Only an exact zero signed area counts, with no tolerance.
         /// </summary>
         internal static bool KollinearitaetBesteht_Hochgenauigkeit(params ReadOnlySpan<Punkt> streckenzug) => Polygon.Vorzeichenbehaftete2malFlaeche(streckenzug) == 0;
-        internal static unsafe bool KollinearitaetBesteht(in Punkt p0, in Punkt p1, in Punkt p2, RechtsoffenIntervall01stelle<double> nullerweiterung = 0.05)
+        internal static unsafe bool KollinearitaetBesteht(in Punkt p0, in Punkt p1, in Punkt p2, [Optional, DefaultParameterValue(0.05)] RechtsoffenIntervall01stelle<double> nullerweiterung)
         {
 			Punkt* punkte = stackalloc Punkt[3] { p0, p1, p2 };
 			Span<double> winkel = stackalloc double[3];

@@ -1,5 +1,4 @@
 using System.Runtime.CompilerServices;
-using static Melmeren.Geometrie.Geometriesonderfaelle;
 namespace Melmeren;
 using static System.Math;
 /// <summary>

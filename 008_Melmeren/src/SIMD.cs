@@ -10,7 +10,7 @@ using static System.Numerics.Vector;
 
 namespace Melmeren;
 
-public static class SIMD
+public static partial class SIMD
 {
 	private const double doubleRoundLimit = 1e+16;
 

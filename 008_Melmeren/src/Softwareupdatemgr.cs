@@ -7,8 +7,8 @@ public class Softwareupdatemgr
 	public Versionszahl Version;
 	public string Downloadlink,
 		HeruntergeladenerUpdateordnerpfad;
-	public Softwareupdatemgr(string name, bool neueSoftwareVersion, float version,
-		string downloadlink, string heruntergeladenerUpdateordnerpfad = null)
+	public Softwareupdatemgr(string name, bool neueSoftwareVersion, float version = Versionszahl.DefaultUngueltigerNr,
+		string downloadlink = null, string heruntergeladenerUpdateordnerpfad = null)
 	{
 		Softwarename = name;
 		NeueSoftwareversion = neueSoftwareVersion;

@@ -1,5 +1,4 @@
 using System;
-using Melmeren.Extensions;
 using static Melmeren.BamGlo;
 
 namespace Melmeren;

@@ -1,4 +1,3 @@
-global using static Melmeren.NeuerProjektkontext.ProjektKonstanten;
 global using static Melmeren.IStab;
 global using PositionsNrEinst = System.Func<System.Span<Melmeren.BamStabgruppe>, bool>;
 global using static System.MemoryExtensions;

@@ -9,7 +9,7 @@ public readonly record struct StahlbetonParameter(
     float BetondeckungZumRand)
 {
     public float Plattendicke => Binnenlagenhoehe.Dicke;
-    public float LagenhoeheInPlatte => Binnenlagenhoehe.ReferenceMeasure;
+    public float LagenhoeheInPlatte => Binnenlagenhoehe.Bezugsmasz;
     public float CharacteristicConcreteStrength => Festigkeiten.Beton;
     public float CharacteristicSteelYieldStrength => Festigkeiten.Stahl;
 

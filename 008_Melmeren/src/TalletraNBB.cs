@@ -6,7 +6,7 @@ namespace Melmeren
     [ImperialeEinheitZulässig("06.12.2025 10:42 : " +
                               "Da NBB vom Teppich unabhängig ist und da NBB kaum irgendeines Kriterium erfüllen sollte."
         )]
-    public sealed class TalletraNBB : Lagencontainer<NichtTalletraBewEinerLage>
+    public sealed class BamNBB : Lagencontainer<NichtBamBewEinerLage>
     {
         /// <summary>
         /// Minimum bar length for groups placed outside the mats.
@@ -16,20 +16,20 @@ namespace Melmeren
         /// <summary>
         /// Creates the four layers, each with the given initial capacity for bar groups.
         /// </summary>
-        public TalletraNBB(int anzStabgrpnProLage = 0) :
-            base(new NichtTalletraBewEinerLage(1, anzStabgrpnProLage),
-                new NichtTalletraBewEinerLage(2, anzStabgrpnProLage),
-                new NichtTalletraBewEinerLage(3, anzStabgrpnProLage),
-                new NichtTalletraBewEinerLage(4, anzStabgrpnProLage))
+        public BamNBB(int anzStabgrpnProLage = 0) :
+            base(new NichtBamBewEinerLage(1, anzStabgrpnProLage),
+                new NichtBamBewEinerLage(2, anzStabgrpnProLage),
+                new NichtBamBewEinerLage(3, anzStabgrpnProLage),
+                new NichtBamBewEinerLage(4, anzStabgrpnProLage))
         { }
         /// <summary>
         /// Only the given layer is loaded from the file.
         /// </summary>
-        public TalletraNBB(int iLage, string dateipfad) =>
-            this[iLage] = new NichtTalletraBewEinerLage(iLage, dateipfad);
+        public BamNBB(int iLage, string dateipfad) =>
+            this[iLage] = new NichtBamBewEinerLage(iLage, dateipfad);
         public static string Dateipfad(int iLage, string bauteilOrdnerPfad, Versionszahl version = default) =>
-            NichtTalletraBewEinerLage.Dateipfad(iLage, bauteilOrdnerPfad, version);
+            NichtBamBewEinerLage.Dateipfad(iLage, bauteilOrdnerPfad, version);
         public static string Dateiname(int iLage, Versionszahl version = default) =>
-            NichtTalletraBewEinerLage.Dateiname(iLage, version);
+            NichtBamBewEinerLage.Dateiname(iLage, version);
     }
 }

@@ -18,11 +18,9 @@ namespace Melmeren
    get => Rollenstuetzkorb.BarDiameter.Diameter;
    set
    {
-    // Copy, change and write back, so the new diameter reaches the field even if the basket type
-    // is a value type.
-    var rsk = Rollenstuetzkorb;
-    rsk.BarDiameter = new RebarDiameter(value);
-    Rollenstuetzkorb = rsk;
+    // Copy with the new diameter and write back, so the new diameter reaches the field even if the
+    // basket type is a value type.
+    Rollenstuetzkorb = Rollenstuetzkorb with { BarDiameter = new RebarDiameter(value) };
    }
   }
   public double Laenge, Breite;
@@ -332,7 +330,7 @@ namespace Melmeren
      // A missing basket value defaults to 200, and a missing bar length follows from that value.
      if (band.RollenstuetzkorbDmsr == 0) band.RollenstuetzkorbDmsr = 200;
      if (band.RollenstuetzkorbStablaenge == 0)
-      band.RollenstuetzkorbStablaenge = BamRollenstuetzteil.Stablaenge(band.RollenstuetzkorbDmsr);
+      band.RollenstuetzkorbStablaenge = Rollenstuetzkorb.Stablaenge(band.RollenstuetzkorbDmsr);
      Baender.Add(band);
     }
    }

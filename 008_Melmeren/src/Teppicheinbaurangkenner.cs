@@ -1,4 +1,3 @@
-using Melmeren.Mutables;
 
 
 namespace Melmeren

@@ -1,6 +1,3 @@
-using ArrayExtensions;
-using GeoClib;
-using LinearAlgebra;
 using System;
 using System.Collections.Generic;
 

@@ -1,6 +1,3 @@
-using Bam.Baueinheiten;
-using Bam.Text;
-using MileVan.RuemlKurvenfolgen;
 using System.Runtime.CompilerServices;
 using System.Runtime.InteropServices;
 using System.Runtime.Intrinsics;

@@ -1,6 +1,7 @@
+using System.Runtime.InteropServices;
 using System.Runtime.CompilerServices;
 using System.Runtime.Intrinsics;
-using static Bool3states;
+using static Melmeren.Bool3states;
 
 namespace Melmeren;
 
@@ -161,8 +162,8 @@ public static class Trapeze_
     /// closing group counted from the end. An empty extent (0) is returned as is, so no group is
     /// indexed for an empty span.
     /// </summary>
-    internal static double Wickelumfang(this ReadOnlySpan<BamStabgruppe> sgn, Index anfangsgruppe = new(),
-                                        ZahlensinnRechtsNachLinks<int> caret_schliessendeGruppe = ZahlensinnRechtsNachLinks<int>.ZuLinks)
+    internal static double Wickelumfang(this ReadOnlySpan<BamStabgruppe> sgn, [Optional] Index anfangsgruppe,
+                                        [Optional, DefaultParameterValue(1)] ZahlensinnRechtsNachLinks<int> caret_schliessendeGruppe)
     {
         double       querumfang;
         return 0d != (querumfang = sgn.Querumfang()) 

@@ -3,7 +3,7 @@ namespace Melmeren
     /// <summary>
     /// Plattendicke gepaart mit einem zugehörigen Bezugsmaß.
     /// </summary>
-    public readonly record struct PlattenbezogenesMasz<TDicke, TMasz>(TDicke Dicke, TMasz ReferenceMeasure);
+    public readonly record struct PlattenbezogenesMasz<TDicke, TMasz>(TDicke Dicke, TMasz Bezugsmasz);
 
     /// <summary>
     /// Farbeintrag mit zugehörigem Standard-Paar.

@@ -1,4 +1,4 @@
-using Melmeren.Versionen.Kern.v30.Aktuell;
+using System.Runtime.InteropServices;
 using System;
 using System.Collections.Generic;
 using System.Diagnostics.CodeAnalysis;
@@ -525,7 +525,7 @@ namespace Melmeren
         /// <returns>
         /// (gleichgerichtet parallel, antiparallel); beide false, wenn nicht parallel.
         /// </returns>
-        public (bool IsParallelEbeneArgument, bool IsParallelEbeneInvertiert) IsParallelTo_(in Vektor v2, RechtsoffenIntervall01stelle<double> gleichheitstoleranzEV = VernuenftigeGleichheitstoleranzEV)
+        public (bool IsParallelEbeneArgument, bool IsParallelEbeneInvertiert) IsParallelTo_(in Vektor v2, [Optional, DefaultParameterValue(VernuenftigeGleichheitstoleranzEV)] RechtsoffenIntervall01stelle<double> gleichheitstoleranzEV)
         {
             (Vektor temp1, Vektor temp2) = Normieren(this, v2);
             // The vectors are first compared as unit vectors, so only direction matters and length

@@ -30,10 +30,7 @@ public readonly partial struct Vektor3D : IKoord3D<Vektor3D>, IKoord<Vektor3D>, 
         // angle with winkelInRad true.
         if (!winkelInRad) ebeneXYbezugsdrehungen = new(Winkel.GradInRad(ebeneXYbezugsdrehungen.Item1), Winkel.GradInRad(ebeneXYbezugsdrehungen.Item2));
 
-        // The second angle is passed with winkelInRad false even though it is already in radians
-        // at this point, so it is converted a second time inside Vektor. Check that before
-        // changing either flag.
-        var (x, y, z) = new Vektor(ebeneXYbezugsdrehungen.Item1, winkelInRad: true).GedrehtHerausDerEbene(new(ebeneXYbezugsdrehungen.Item2, winkelInRad: false)).Tripel();
+        var (x, y, z) = new Vektor(ebeneXYbezugsdrehungen.Item1, winkelInRad: true).GedrehtHerausDerEbene(new(ebeneXYbezugsdrehungen.Item2, InGrad: false)).Tripel();
         (X, Y, Z) = (x, y, z);
     }
     /// <param name="winkelebene">wo der <paramref name="winkel"/> bemaßt wird</param>

@@ -4,7 +4,6 @@ using System.Diagnostics.CodeAnalysis;
 using System.Net;
 using System.Net.Http;
 
-using User32 = Melmeren.PcMgmt.RemoteWorkstation.Winlogon.User32;
 
 namespace Melmeren;
 

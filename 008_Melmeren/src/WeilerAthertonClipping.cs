@@ -5,7 +5,7 @@ namespace Melmeren;
 
 /// <summary>
 /// Clips Probe against Fenster. Each output polygon runs from an entering crossing along Probe to
-/// the next crossing.
+/// the exiting crossing, then along Fenster to the next entering crossing, until it is back at the start.
 /// </summary>
 internal class WeilerAthertonClipping
 {
@@ -27,6 +27,8 @@ internal class WeilerAthertonClipping
         if (!Probe.IsImUZS())
             Probe.Umkehren();
         Fenster = fenster;
+        if (!Fenster.IsImUZS())
+            Fenster.Umkehren();
         Schnittstellen?.Clear();
     }
 
@@ -85,7 +87,7 @@ internal class WeilerAthertonClipping
                 bool current = ende.IsIm(Fenster, true);
                 if (praevious != current)
                 {
-                    if (l0.Schneidet(l, out Punkt schnittpunkt))
+                    if (l.Schneidet(l0, out Punkt schnittpunkt))
                     {
                         knoten.Add(schnittpunkt);
                         if (current)
@@ -102,6 +104,7 @@ internal class WeilerAthertonClipping
     public List<Polygon> GetClippedPolygon()
     {
         List<Polygon> clippedpolys = [];
+        List<Punkt> fensterknoten = FensterknotenSammeln();
         List<Point2dWithInfo> kombinierteKnoten = ProbenknotenSammeln();
 
         for (int i = 0; i < Schnittstellen.Count; i++)
@@ -117,10 +120,17 @@ internal class WeilerAthertonClipping
 
                 do
                 {
-                    polygon.Add(current.Point);
-                    current = kombinierteKnoten[index = (index + 1) % kombinierteKnoten.Count];
-                } while (!current.IsIntersection && !current.Entering);
-                polygon.Add(current.Point);
+                    do
+                    {
+                        polygon.Add(current.Point);
+                        current = kombinierteKnoten[index = (index + 1) % kombinierteKnoten.Count];
+                    } while (!current.IsIntersection && !current.Entering);
+                    // From the exiting crossing along Fenster to the next crossing, where Probe is entered again.
+                    int f = fensterknoten.IndexOf(current.Point);
+                    do polygon.Add(fensterknoten[f]);
+                    while (!Schnittstellen.Exists(s => s.Point == fensterknoten[f = (f + 1) % fensterknoten.Count]));
+                    current = kombinierteKnoten[index = kombinierteKnoten.FindIndex(k => k.IsIntersection && k.Point == fensterknoten[f])];
+                } while (current.Point != si.Point);
                 // Repeats the start point so the output ends where it began.
                 polygon.Add(si.Point);
                 clippedpolys.Add(new Polygon(polygon));

@@ -7,7 +7,6 @@ using static Melmeren.Winkel;
 using static Melmeren.Quadrant;
 using static Melmeren.Zahlen_;
 using Ganzzahl = int;
-using Melmeren.Extensions;
 
 namespace Melmeren;
 
@@ -15,7 +14,7 @@ namespace Melmeren;
 /// Repräsentiert einen Winkel in Radiant oder Grad.
 /// </summary>
 [DebuggerDisplay($"Rad: {{{nameof(Rad)}()}}, Grad: {{{nameof(Grad)}()}}")]
-public readonly partial record struct Winkel<T>(T Wert, bool InGrad) where T : IFloatingPointIeee754<T>
+public readonly partial record struct Winkel<T>(T Wert, bool InGrad = false) where T : IFloatingPointIeee754<T>
 {
    /// <summary>
    /// Der Wert eines Vollkreises in der Einheit des Winkels.
@@ -27,7 +26,7 @@ public readonly partial record struct Winkel<T>(T Wert, bool InGrad) where T : I
    public T Rad()
    {
       if (InGrad)
-         return GradInRad(Wert);
+         return Winkel.GradInRad(Wert);
 
       return Wert;
    }
@@ -37,7 +36,7 @@ public readonly partial record struct Winkel<T>(T Wert, bool InGrad) where T : I
       if (InGrad)
          return Wert;
 
-      return RadInGrad(Wert);
+      return Winkel.RadInGrad(Wert);
    }
 
    public Winkel<T> Abs()

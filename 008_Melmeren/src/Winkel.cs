@@ -1,6 +1,5 @@
-using Melmeren.TransformationShapesAndLines.Rotationsspiegelung;
-using Melmeren.TransformationShapesAndLines.SIMD;
 using System.Numerics;
+using System.Runtime.Intrinsics;
 using System.Runtime.CompilerServices;
 
 namespace Melmeren;

@@ -1,9 +1,7 @@
-using Melmeren.InOutTxt;
 using System;
 using System.Linq;
 using System.Runtime.CompilerServices;
 using System.Security.Cryptography.X509Certificates;
-using static Melmeren.GrafikE;
 
 namespace Melmeren
 {

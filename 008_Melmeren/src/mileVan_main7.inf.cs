@@ -1,6 +1,4 @@
-using Melmeren.InOutTxt;
 using System;
-using static Melmeren.GrafikE;
 
 namespace Melmeren
 {

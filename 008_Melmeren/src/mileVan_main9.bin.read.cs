@@ -1,9 +1,7 @@
-using Melmeren.InOutTxt;
 using System;
 using System.IO;
 using System.Linq;
 using System.Runtime.CompilerServices;
-using static Melmeren.GrafikE;
 
 namespace Melmeren
 {

@@ -6,7 +6,6 @@ using System.Windows.Forms;
 using static System.Runtime.InteropServices.MemoryMarshal;
 using static System.Runtime.InteropServices.CollectionsMarshal;
 using LinkDotNet.StringBuilder;
-using Betonung;
 
 namespace Melmeren
 {

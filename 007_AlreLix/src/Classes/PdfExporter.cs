@@ -1,5 +1,4 @@
 using AlreLix.Localization;
-using MelmerenLIB;
 using PdfSharp.Drawing;
 using PdfSharp.Pdf;
 using System;

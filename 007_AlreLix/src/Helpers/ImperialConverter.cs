@@ -25,7 +25,7 @@ namespace AlreLix.Helpers
         /// Exact inch keys map directly; any other value maps to the nearest listed size, so 0.51
         /// gives 4.
         /// </summary>
-        public static int InchToRebarNumber(decimal inch)
+        public static int InchToRebarNumber(this decimal inch)
         {
             if (_inchToRebarNumber.TryGetValue(inch, out var num))
                 return num;
@@ -40,7 +40,7 @@ namespace AlreLix.Helpers
         /// Values under 2 are treated as inches and larger ones as millimetres, relying on metric
         /// sizes here all being at least 6.
         /// </summary>
-        public static bool IsImperial(decimal diameter) => diameter < 2;
+        public static bool IsImperial(this decimal diameter) => diameter < 2;
 
         public static decimal MmToInch(decimal mm)
             => mm / 25.4m;

@@ -4,7 +4,7 @@ using AlreLix.ViewModels;
 
 namespace AlreLix.Views;
 
-public class NewEffortValuesWindow : Window
+public partial class NewEffortValuesWindow : Window
 {
     public NewEffortValuesWindow()
     {

@@ -8,14 +8,11 @@ using System.Xml;
 using Microsoft.CodeAnalysis;
 using Microsoft.Extensions.Logging;
 using OneOf;
-using User32;
 using Melmeren;
 using Index = Melmeren.Index;
 using static Melmeren.EMail;
-using static Melmeren.Auth_.Symmetrisch;
 using static Melmeren.String_;
 using static Melmeren.XmlExts;
-using static Melmeren.Benutzungsoberflaeche_;
 using static Melmeren.CollectionExts;
 using static Melmeren.Authentifizierung;
 using static Melmeren.Logikstatus_;
@@ -156,7 +153,7 @@ namespace CymeZo
         public bool
         ServerImWartungsmodus { get => _ServerImWartungsmodus; private set => _ServerImWartungsmodus = value; }
 
-        private Lizenzservernuetzlichen(Index ip = (Index)(-1), short port = -1)
+        private Lizenzservernuetzlichen(int ip = Index.DefaultUngueltigerIndex, short port = -1)
         {
             Neusetzen(ip, port, ("", "", new("admin@vendor.example")), false);
         }
@@ -207,14 +204,14 @@ namespace CymeZo
                 
                 // Die IP-Anbindung des Lizenzserver-Windowsdienstes :
                 XmlElement serverANB = doc.CreateElement(NamespaceDerXML_ElementeObneExplizitenPrefix, XmlKnotennamen.Serversocketaddresse, NamespaceDerXML_ElementeObneExplizitenPrefix);
-                CreateAppendAttribute(doc, serverANB, XmlAttributnamen.IPadressenindex, IPindex.ToString());
-                CreateAppendAttribute(doc, serverANB, XmlAttributnamen.Portnummer, Port.ToString());
+                XmlExts.CreateAppendAttribute(doc, serverANB, XmlAttributnamen.IPadressenindex, IPindex.ToString());
+                XmlExts.CreateAppendAttribute(doc, serverANB, XmlAttributnamen.Portnummer, Port.ToString());
                 root.AppendChild(serverANB);
 
                 XmlElement bearbeiter = doc.CreateElement(NamespaceDerXML_ElementeObneExplizitenPrefix, XmlKnotennamen.AdminAnmeldedaten, NamespaceDerXML_ElementeObneExplizitenPrefix);
-                CreateAppendAttribute(doc, bearbeiter, XmlAttributnamen.AdminAnmeldename, Admin.UserName);
-                CreateAppendAttribute(doc, bearbeiter, XmlAttributnamen.AdminEmail, Adminadresse.Address);
-                CreateAppendAttribute(doc, bearbeiter, XmlAttributnamen.AdminAnmeldekennwort, Admin.Password);
+                XmlExts.CreateAppendAttribute(doc, bearbeiter, XmlAttributnamen.AdminAnmeldename, Admin.UserName);
+                XmlExts.CreateAppendAttribute(doc, bearbeiter, XmlAttributnamen.AdminEmail, Adminadresse.Address);
+                XmlExts.CreateAppendAttribute(doc, bearbeiter, XmlAttributnamen.AdminAnmeldekennwort, Admin.Password);
                 root.AppendChild(bearbeiter);
 
                 root.AppendChild(NeuerSonstigesknoten(doc, ServerImWartungsmodus));
@@ -305,7 +302,7 @@ namespace CymeZo
                     }
                 foreach (XmlAttribute subnode in SonstigesknotenExistenzsicherstellung(dokument)!.Attributes)
                     if (subnode.Name is XmlAttributnamen.Wartungsmodus)
-                        subnode.Value = ToBinaryNumStr(ServerImWartungsmodus);
+                        subnode.Value = Logikstatus_.ToBinaryNumStr(ServerImWartungsmodus);
 
                 dokument.Save(Dateipfad);
                 return dokument;
@@ -327,7 +324,7 @@ namespace CymeZo
         NeuerSonstigesknoten(XmlDocument doc, Optional<bool> wartungsmodus = default)
         {
             var neu = doc.CreateElement("", XmlKnotennamen.Sonstiges, doc.NamespaceURI);
-            if (wartungsmodus.HasValue) CreateAppendAttribute(doc, neu, XmlAttributnamen.Wartungsmodus, ToBinaryNumStr(wartungsmodus.Value));
+            if (wartungsmodus.HasValue) XmlExts.CreateAppendAttribute(doc, neu, XmlAttributnamen.Wartungsmodus, Logikstatus_.ToBinaryNumStr(wartungsmodus.Value));
             return neu;
         }
 

@@ -46,9 +46,9 @@ namespace LizenzserverMgmt
                 catch (Exception exception)
                 {
                     _ = User32.MessageBox.Show($"Exception bei {nameof(ServerueberwachungStarten)}: " + exception.Message);
-                    _ = Servernuetzlichen.EMailmeldung($"Exception bei {nameof(ServerueberwachungStarten)}",
+                    Servernuetzlichen.EMailmeldung($"Exception bei {nameof(ServerueberwachungStarten)}",
                         $"{exception.Message}{Environment.NewLine}{nameof(this.Verbindungeingangsnummer)}: {this.Verbindungeingangsnummer}");
-                    _ = Servernuetzlichen.Loggen($"Exception bei {nameof(ServerueberwachungStarten)}: " + exception.Message,
+                    Servernuetzlichen.Loggen($"Exception bei {nameof(ServerueberwachungStarten)}: " + exception.Message,
                         this.Verbindungeingangsnummer);
                 }
             }
@@ -65,9 +65,9 @@ namespace LizenzserverMgmt
             catch (Exception exception)
             {
                 _ = User32.MessageBox.Show($"Exception bei {nameof(ServerInitialisieren)}: " + exception.Message);
-                _ = Servernuetzlichen.EMailmeldung($"Exception bei {nameof(ServerInitialisieren)}",
+                Servernuetzlichen.EMailmeldung($"Exception bei {nameof(ServerInitialisieren)}",
                     $"{exception.Message}{Environment.NewLine}{nameof(this.Verbindungeingangsnummer)}: {this.Verbindungeingangsnummer}");
-                _ = Servernuetzlichen.Loggen($"Exception bei {nameof(ServerInitialisieren)}: " + exception.Message, this.Verbindungeingangsnummer);
+                Servernuetzlichen.Loggen($"Exception bei {nameof(ServerInitialisieren)}: " + exception.Message, this.Verbindungeingangsnummer);
             }
         }
 
@@ -148,7 +148,7 @@ namespace LizenzserverMgmt
             }
             catch (Exception exception)
             {
-                _ = Servernuetzlichen.EMailmeldung($"Exception bei {nameof(this.SendeDatenpaket)}",
+                Servernuetzlichen.EMailmeldung($"Exception bei {nameof(this.SendeDatenpaket)}",
                     $"{exception.Message}{Environment.NewLine}{nameof(this.Verbindungeingangsnummer)}: {this.Verbindungeingangsnummer}");
             }
 
@@ -169,7 +169,7 @@ namespace LizenzserverMgmt
             // bytes.
             if (!datenpaketGesendet || i != Buffer.ByteLength(byteArray))
             {
-                _ = Servernuetzlichen.Loggen(
+                Servernuetzlichen.Loggen(
                     $"{nameof(this.SendeDatenpaket)} nicht erfolgreich abgeschlossen: " + daten, vorganganummer);
             }
         }
@@ -218,17 +218,17 @@ namespace LizenzserverMgmt
 
         public void EMailmeldung(Beschreibungssatz<string> mitteilung, Attachment? anhaenger = null)
         {
-            _ = this.Servernuetzlichen.EMailmeldung(mitteilung.Kenner, mitteilung.Beschreibung, anhaenger, this.Verbindungeingangsnummer);
+            this.Servernuetzlichen.EMailmeldung(mitteilung.Kenner, mitteilung.Beschreibung, anhaenger, this.Verbindungeingangsnummer);
         }
 
         public void EMailmeldung(string betreff, ReadOnlySpan<char> nachricht, Attachment? anhaenger = null)
         {
-            _ = this.Servernuetzlichen.EMailmeldung(betreff, nachricht, anhaenger, this.Verbindungeingangsnummer);
+            this.Servernuetzlichen.EMailmeldung(betreff, nachricht, anhaenger, this.Verbindungeingangsnummer);
         }
 
         public void Loggen(ReadOnlySpan<char> nachricht)
         {
-            _ = this.Servernuetzlichen.Loggen(nachricht, this.Verbindungeingangsnummer);
+            this.Servernuetzlichen.Loggen(nachricht, this.Verbindungeingangsnummer);
         }
     }
 }
