@@ -12,7 +12,7 @@ namespace Melmeren;
 /// 
 /// Die Klasse stellt auch die angebotenen Beton- und Stahlgüten zur Verfügung, aus denen der User wählen kann.
 /// </summary>
-public abstract class ABaunorm
+public abstract partial class ABaunorm
 {
    const float BamStabdmsrFaktorFuerLichtenStababstand = 1.15f;
 

@@ -148,10 +148,10 @@ namespace Melmeren
             float querDmsr = this[BamLage.QuerRichtung(iLage)].Dmsr;
             // The installation order, and with it the height, depends on whether the layer is
             // Ganzaussen. The diameter of the cross layer also enters the result.
-            return BamBauteil.LagenhoeheInPlatte(Ordinalzahl: BamLage.Einbau.Index(iLage, lage.Ganzaussen),
-                                                 mitBezugbetondeckung: mitBezugsbetondeckung,
-                                                 gleichDmsr: lage.Dmsr,
-                                                 querNachbarLageDmsr: querDmsr,
+            return BamBauteil.LagenhoeheInPlatte(einbaulageindex: BamLage.Einbau.Index(iLage, lage.Ganzaussen),
+                                                 mitBezugsbetondeckung: mitBezugsbetondeckung,
+                                                 stabdmsr: lage.Dmsr,
+                                                 stabdmsrQuerricht: querDmsr,
                                                  statischeHoehe: out statischeHoehe);
         }
 
@@ -166,11 +166,11 @@ namespace Melmeren
 
         public Aufgabenbericht ValidateDurchmesser(int iLage)
         {
-            return this[iLage].ValidateStabdmsr(LageDE: (LageDE)iLage, pruefeAufSchiefgelegt: true);
+            return this[iLage].ValidateStabdmsr(lage: (LageDE)iLage, bzglMelmerenDmsrgrenze: true);
         }
         public Aufgabenbericht ValidateAbstand(int iLage)
         {
-            return this[iLage].ValidateAbstand(LageDE: (LageDE)iLage);
+            return this[iLage].ValidateAbstand(lage: (LageDE)iLage);
         }
 
         private string TextGrundbew(int iLage)

@@ -326,7 +326,7 @@ public static partial class BamPXML
             // A passed offset is used only when it is instantiated. Otherwise it is derived from
             // the mat's outer width, with the band order reversed.
             Bandoffset o = offset0.Instanziiert ? offset0 :
-                new Bandoffset(tep.MaschinendateiBandoffset(bandsOrttabBinsUndOrtsetzOberUntenUmdrehn: true, aussenmasze.Breite), true);
+                new Bandoffset(tep.MaschinendateiBandoffset(pxml: true, aussenmasze.Breite), true);
             // Bands are built only when none are passed. A passed list is written as it stands,
             // even if it does not match the bars.
             if (baender == null)
@@ -369,7 +369,7 @@ public static partial class BamPXML
             var (breite, laenge) = tep.Aussenmasze();
             var b = tep.Bandanzahl(breite);
             Bandoffset o = offset0.Instanziiert ? offset0 :
-                new Bandoffset(tep.MaschinendateiBandoffset(bandsOrttabBinsUndOrtsetzOberUntenUmdrehn: true, breite), true);
+                new Bandoffset(tep.MaschinendateiBandoffset(pxml: true, breite), true);
             if (bands == null)
             {
                 // The roll support basket is taken from the global project here, not from prj.
@@ -405,7 +405,7 @@ public static partial class BamPXML
 
         var laenge = product.Laenge();
         Bandoffset boff0 = new(product.MaschinendateiBandoffset(
-            bandsOrttabBinsUndOrtsetzOberUntenUmdrehn: true, ldapo), true);
+            pxml: true, ldapo), true);
         Span<BandPXML> bands = BamProduktion.Baender(product.Bandanzahl(ldapo), rebars, laenge,
             boff0, (product.BandstatusChSV, Maschinendateiformat.TEC), ErweiterungenBCL.OptionInstanz(prj.Rollenstuetzkorb)).AsSpan();
 
@@ -478,7 +478,7 @@ public static partial class BamPXML
             // to pass a mass in.
             double bewehrungsmasse = rebars.Gesamtmasse();
             Bandoffset o = offset0.Instanziiert ? offset0 :
-                new Bandoffset(tep.MaschinendateiBandoffset(bandsOrttabBinsUndOrtsetzOberUntenUmdrehn: true, tep.Breite), true);
+                new Bandoffset(tep.MaschinendateiBandoffset(pxml: true, tep.Breite), true);
             if (bands == null)
                 bands = BamProduktion.Baender(tep.Bandanzahl, rebars, tep.Laenge,
                     o, (tep.BandstatusChSV, Maschinendateiformat.TEC), ErweiterungenBCL.OptionInstanz(prj.Rollenstuetzkorb));

@@ -1130,7 +1130,7 @@ public partial class BamPlattenzerlegung
         var rtorTmpulo = fragment.Check2Bands(ref baender, randStaebeQuerSortiert, null, Angelegenheitstand.Warnbar, berichtpuffer);
         // If the band check still fails, the rounded offset is moved by one unit of the last kept
         // decimal, away from the unrounded value.
-        if (Validierung.IsFehler(rtorTmpulo)) {
+        if (Validierung.IsFehler(rtorTmpulo, false)) {
             var kleinsterRunWert = Zahlen_.DezimalstelleEinheit<float>(BamGlo.Einstell.LaengenmaszGenakt.AnzNkommast);
             fragment.Herstellbar = true;
             fragment.Bandoffset0 = new Bandoffset(BamTeppich.NormalisiertesErsteBandoffset(mbf < bandoffsetstelle ? mbf + kleinsterRunWert : mbf - kleinsterRunWert));
@@ -1393,11 +1393,11 @@ public partial class BamPlattenzerlegung
                 }
                 if (ueberrol.Count > 0)
                 {
-                    StabgruppenAusStabgruppierungenAnfuegen(lokaleStgrpRepresentierendeSgrpList, Staebe_.Gruppen(ueberrol), StabrichtY, TernaryNumSys.N1, true);
+                    StabgruppenAusStabgruppierungenAnfuegen(lokaleStgrpRepresentierendeSgrpList, Staebe_.Gruppen_(ueberrol, false), StabrichtY, TernaryNumSys.N1, true);
                 }
                 if (vsnschbsaetze.Count > 0)
                 {
-                    StabgruppenAusStabgruppierungenAnfuegen(lokaleStgrpRepresentierendeSgrpList, Staebe_.Gruppen(vsnschbsaetze), StabrichtY, TernaryNumSys.N2, false);
+                    StabgruppenAusStabgruppierungenAnfuegen(lokaleStgrpRepresentierendeSgrpList, Staebe_.Gruppen_(vsnschbsaetze, false), StabrichtY, TernaryNumSys.N2, false);
                 }
 
             }
@@ -1405,7 +1405,7 @@ public partial class BamPlattenzerlegung
             if (abgetrapStaebe.Count > 0)
             {
                 var statusVorher = lokaleStgrpRepresentierendeSgrpList.Count;
-                StabgruppenAusStabgruppierungenAnfuegen(lokaleStgrpRepresentierendeSgrpList, Staebe_.Gruppen(abgetrapStaebe), StabrichtY, TernaryNumSys.N1, true);
+                StabgruppenAusStabgruppierungenAnfuegen(lokaleStgrpRepresentierendeSgrpList, Staebe_.Gruppen_(abgetrapStaebe, false), StabrichtY, TernaryNumSys.N1, true);
                 if (lokaleStgrpRepresentierendeSgrpList.Count > statusVorher)
                 {
                     Span<BamStabgruppe> jfaz = lokaleStgrpRepresentierendeSgrpList.AsSpan()[statusVorher..];

@@ -8,8 +8,8 @@ internal sealed class Quermaszkonfliktstellen
 {
     [Ermittlung("Kommentar 25.04.2023 06:46 : Toleranz des Quermaßes kann auch bis zu MinStababstand betragen.")]
     internal readonly double QuerToleranz = 1.000001;
-    internal List<(double, int)> AnIhrenQuerminmasze;
-    internal List<(double, int)> AnIhrenQuermaxmasze;
+    internal List<(double Quermasz, int Index)> AnIhrenQuerminmasze;
+    internal List<(double Quermasz, int Index)> AnIhrenQuermaxmasze;
 
     public Quermaszkonfliktstellen(double quermaszToleranz = double.NaN)
     {
@@ -129,7 +129,7 @@ public static class BamProduktion
             var p0_neu = new Punkt3D(-stab.Axis.P0.X, stab.Axis.P0.Y, stab.Axis.P0.Z);
             // The new axis ends at the mirrored point and starts Laengenpuffer before it, with Z
             // set to 0 on P0 only.
-            stab.Axis = new Linie3D(p0_neu with { X = p0_neu.X - stab.Laengenpuffer, Z = 0 }, p0_neu, -1);
+            stab.Axis = new Linie3D(new Punkt3D(p0_neu.X - stab.Laengenpuffer, p0_neu.Y, 0), p0_neu, -1);
 
             if (stab.Axis.P0.X < MinOfsLngRln) MinOfsLngRln = stab.Axis.P0.X;
             if (stab.Axis.P1.X > MaxOfsLngRln) MaxOfsLngRln = stab.Axis.P1.X;
@@ -139,7 +139,7 @@ public static class BamProduktion
         // The shift is the width plus |max X|. Example: a range from -900 to -100 gives a width of
         // 800 and a shift of 900, which moves the bars to 0 to 800.
         var deltaElemBreite = elemBreite + Math.Abs(MaxOfsLngRln);
-        foreach (var stab in staebeImTecFormat) stab.Axis = new(stab.Axis.P0 with { X = stab.Axis.P0.X + deltaElemBreite }, stab.Axis.P1 with { X = stab.Axis.P1.X + deltaElemBreite }, -1);
+        foreach (var stab in staebeImTecFormat) stab.Axis = new(new Punkt3D(stab.Axis.P0.X + deltaElemBreite, stab.Axis.P0.Y, stab.Axis.P0.Z), new Punkt3D(stab.Axis.P1.X + deltaElemBreite, stab.Axis.P1.Y, stab.Axis.P1.Z), -1);
     }
 
     internal static int qm(Stab3D a, Stab3D b) => a.Axis.P0.Y.CompareTo(b.Axis.P0.Y);
@@ -186,7 +186,7 @@ public static class BamProduktion
         static int P0YComparison(Stab3D m, Stab3D n) => m.Axis.P0.Y.CompareTo(n.Axis.P0.Y);
     }
 
-    public static void HorizLaengsUrsprungsseiteWechseln(Span<Stab3D> horizontaleStaebe, double deltaLaengs)
+    public static void HorizLaengsUrsprungsseiteWechseln(this Span<Stab3D> horizontaleStaebe, double deltaLaengs)
     {
         foreach (var strich in horizontaleStaebe)
         {
@@ -194,7 +194,7 @@ public static class BamProduktion
             // the bar keeps its length. Example: delta 1000, X 200 and buffer 50 give P0 at 750
             // and P1 at 800.
             var P0Neu = new Punkt3D(deltaLaengs - strich.Axis.P0.X - strich.Laengenpuffer, strich.Axis.P0.Y, strich.Axis.P0.Z);
-            strich.Axis = new(P0Neu, P0Neu with { X = P0Neu.X + strich.Laengenpuffer, Y = strich.Axis.P1.Y, Z = strich.Axis.P1.Z }, -1);
+            strich.Axis = new(P0Neu, new Punkt3D(P0Neu.X + strich.Laengenpuffer, strich.Axis.P1.Y, strich.Axis.P1.Z), -1);
         }
     }
 

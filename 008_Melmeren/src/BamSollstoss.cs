@@ -6,7 +6,7 @@ namespace Melmeren;
 /// <summary>
 ///     Entspricht <see cref="BamAchse" />, aber für die Stoßstreckenzüge.
 /// </summary>
-public sealed class BamSollstoss : Lagen<Sollstoesse>
+public sealed partial class BamSollstoss : Lagen<Sollstoesse>
 {
     public BamSollstoss() : base(false)
     {
@@ -174,7 +174,7 @@ public sealed class BamSollstoss : Lagen<Sollstoesse>
         return this[iLage].Kantenanzahl();
     }
 
-    public System.Index[] BFUmrissFamilien(int iLage)
+    public Index[] BFUmrissFamilien(int iLage)
     {
         return BFUmrissFamilien(iLage, this[iLage]);
     }

@@ -7,7 +7,7 @@ public sealed class BamStabfelder : Lagen<Stabfeldfamilien>
     public BamStabfelder() : base(false)
     {
         // Index 0 stays null so that the layer numbers 1–4 can be used directly as indices.
-        Container5 = new Stabfeldfamilien[] { null!, new(1, null!), new(2, null!), new(3, null!), new(4, null!) };
+        Container5 = new Stabfeldfamilien[] { null!, new(1, (string?)null), new(2, (string?)null), new(3, (string?)null), new(4, (string?)null) };
     }
     /// <summary>Initialisiert die <see cref="Stabfeldfamilien"/> der Lage <paramref name="iLage"/>.</summary>
     public BamStabfelder(int iLage, string ordnerpfad) : base(false) => Container5[iLage] = new((short)iLage, ordnerpfad);

@@ -1,6 +1,8 @@
 using System.Runtime.CompilerServices;
 using System.Runtime.Intrinsics;
 
+using static System.Math;
+
 namespace Melmeren;
 
 
@@ -246,7 +248,7 @@ public static partial class BamStabgruppe_
                   sg.Laengsmin(lminDreieck, 0),
                   sg.IsVert,
                   i,
-                  iManZuf:sg.ManZuf
+                  markiert:sg.ManZuf
                 );
                     
                 // The offset of the last bar from the first: 5 bars at spacing 150 give (5-1)*150
@@ -260,8 +262,8 @@ public static partial class BamStabgruppe_
                       sg.Laengsmin(lminDreieck, diffAnzahlPlus1),
                       sg.IsVert,
                       i,
-                      iPos: (Index)(ushort)(sg.Stabanzahl - 1),//Konversion nicht-negativer int zu Ushort.
-                      iManZuf: sg.ManZuf
+                      stabIndexInGrp: (Index)(ushort)(sg.Stabanzahl - 1),//Konversion nicht-negativer int zu Ushort.
+                      markiert: sg.ManZuf
                 );
                 // The mass term for a rectangular group is the last bar's buffer times the bar
                 // count, since all its bars are treated as equally long.
@@ -285,8 +287,8 @@ public static partial class BamStabgruppe_
                             sg.Laengsmin(lminDreieck, quermin),
                             sg.IsVert,
                             i,
-                            iPos:(Index)s,
-                            iManZuf:sg.ManZuf
+                            stabIndexInGrp:(Index)s,
+                            markiert:sg.ManZuf
                         );
                         // For a non-rectangular group the length buffers of all bars are summed,
                         // so the mass follows each bar's actual length.
@@ -353,8 +355,8 @@ public static partial class BamStabgruppe_
                       sg.Laengsmin(lminDreieck, quermin),
                       sg.IsVert,
                       i,
-                      iPos: (Index) j,
-                      iManZuf: sg.ManZuf
+                      stabIndexInGrp: (Index) j,
+                      markiert: sg.ManZuf
                 );
             }
         }
@@ -970,8 +972,8 @@ public static partial class BamStabgruppe_
                           sg.Laengsmin(lDreieckSeite_1, quermin),
                           sg.IsVert,
                           i,
-                          iPos:(Index) j,
-                          iManZuf: sg.ManZuf
+                          stabIndexInGrp:(Index) j,
+                          markiert: sg.ManZuf
                       );
             }
         }
@@ -1614,7 +1616,7 @@ public static partial class BamStabgruppe_
         // Sortierung sorgt dafür das anfangs von der Fläche her abnehmende Elemente in deren Nachbarschaft aufgenommen werden
         NachFlaecheSortieren(s);
 
-        var inklinationErmittler = new Rundzahlselektor<BamStabgruppe, double>(Trapez.InklinationSelektor<BamStabgruppe>, dez:3);
+        var inklinationErmittler = new Rundzahlselektor<BamStabgruppe, double>(Trapez.InklinationSelektor<BamStabgruppe>, anzahlNkommastellen: 3);
         InklinationenAngleichen(s, in inklinationErmittler);
 
         var stabGruppenNachInklinationund2sfachLangerbereich = CollectionExts.GroupBy<BamStabgruppe, double, Rundzahlselektor<BamStabgruppe, double>>(s, in inklinationErmittler)

@@ -81,7 +81,7 @@ namespace Melmeren
                         // countpunkte below 2 still yields a two-element array, so akPunkte[0] and
                         // akPunkte[1] exist; unread slots stay default. A negative countpunkte
                         // makes Math.Max give 2 and the loop below reads nothing.
-                        Punkt[] akPunkte = new Punkt[Math.Max(countpunkte, 2)]; // Min 2 Punkte für Linie.
+                        Punkt[] akPunkte = new Punkt[Math.Max((int)countpunkte, 2)]; // Min 2 Punkte für Linie.
                         int s;
                         for (s = 0; s < countpunkte; s++)
                         {
@@ -110,7 +110,7 @@ namespace Melmeren
                     {
                         byte autosetted_byte = laufenderBR.ReadByte();
                         short countpunkte = laufenderBR.ReadInt16();
-                        Punkt[] akPunkte = new Punkt[Math.Max(countpunkte, 2)]; // Min 2 Punkte für Linie.
+                        Punkt[] akPunkte = new Punkt[Math.Max((int)countpunkte, 2)]; // Min 2 Punkte für Linie.
                         int s;
                         for (s = 0; s < countpunkte; s++)
                         {

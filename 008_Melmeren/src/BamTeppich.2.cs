@@ -391,7 +391,7 @@ public sealed partial class BamTeppich : ATeppichdaten, ICloneable<BamTeppich>
         return true;
     }
 
-    internal static bool RandIsAusrollbar<T>(Span<Punkt_Index> randstrecke, Hauptrichtung stabrichtung,
+    internal static bool RandIsAusrollbar(Span<Punkt_Index> randstrecke, Hauptrichtung stabrichtung,
         out Punkt_Index startBeiNichtausrollbarkeit)
     {
         Index angelegenheitSuchbeginn;

@@ -143,8 +143,8 @@ public static float DefaultZulBreite(bool imperial)
 {
   // In imperial mode the metric maximum is converted with 1/25.4 (0.03937…) and cut to whole
   // units, for example 300 becomes 11.
-  return imperial ? (int) (BamMaschinendaten.Laengen.First().LaengsbereichMaxcm * 0.03937007874015748)
-                  : BamMaschinendaten.Laengen.First().LaengsbereichMaxcm;
+  return imperial ? (int) (BamMaschinendaten.Laengen.First().Laenge * 0.03937007874015748)
+                  : BamMaschinendaten.Laengen.First().Laenge;
 }
 
 public double Laenge()
@@ -189,7 +189,7 @@ public static double GesamtMasse<T>(double masseBewehrung, scoped Span<T> baende
 }
 internal double CircaGesamtmasse(out Grenzwerte<double> querbereich, out double teppichbreite
                                 ,byte spiralmassenzuschlagBeiNichtrechteckigkeit = 0 )
-{ var laengeBeiMindestdmsr = BamRollenstuetzteil.StablaengeBeimMinKorbdmsr;
+{ float laengeBeiMindestdmsr = BamRollenstuetzteil.StablaengeBeimMinKorbdmsr;
   // A usable fixed rod length replaces the default length at minimum cage diameter and also
   // removes the extra spiral mass.
   if( BamGlo.Projekt.Rollenstuetzkorb.Stablaengenangabe is {} s && s.IsAnwendbar() )
@@ -625,8 +625,8 @@ public bool SchreibePXML(string ordnerpfadPXML, in Bewehrungsplatzierung placeme
   // As with TEC, only an error report makes this return false.
   return(BamPXML.DateiSchreibe(this, BamGlo.Projekt, BamGlo.Bauteil
                             ,Dateipfad.FuerNeuesSchreibenVorbereiten(ordnerpfadPXML, Maschinendateiname(true))
-                            ,in placement, adresseDaten4PXML, CollectionExts.ArrayOrListAsSpan(bars), masseBew, bands: bands
-                            ,xRrollenschwerpunkt: xRrollenschwerpunkt
+                            ,in placement, adresseDaten4PXML, CollectionExts.ArrayOrListAsSpan(bars), masseBew, baender: bands
+                            ,xRollenschwerpunkt: xRrollenschwerpunkt
                             ).IsFehler()==false);
 }
 
@@ -642,7 +642,7 @@ public bool SchreibePXML(string ordnerpfadPXML, in Bewehrungsplatzierung placeme
                               ,Dateipfad.FuerNeuesSchreibenVorbereiten( ordnerpfadPXML
                                                                      ,Maschinendateiname(true))
                               ,in placement, adresseDaten4PXML, stabdaten, masseBew
-                              ,bands: bands , xRrollenschwerpunkt: xRrollenschwerpunkt
+                              ,bands: bands , xRollenschwerpunkt: xRrollenschwerpunkt
                               ).IsFehler()==false);
 }
 #endregion Schreiben der Dateien

@@ -77,11 +77,11 @@ namespace Melmeren
              return (QuadrantenwinkelGrad)(270 - OrientierungsgradLTKoordSys());
         }
         [Anwendungskontext("Objekt")]
-        public BKS KoordinatensystemImObjektraum()
+        public CoordinateBasis KoordinatensystemImObjektraum()
         {
-            Einheitsvektor StabrichtungInObjGKS = new(Enum_.Negiert(Logikstatus_.Sign(PlusRichtung, Vorzeichen.Negativ)), 0, true);
+            Einheitsvektor StabrichtungInObjGKS = new((sbyte)Enum_.Negiert(Logikstatus_.Sign(PlusRichtung, Vorzeichen.Negativ)), 0, true);
             if (NennstabrichtungGR == Hauptrichtung.XSI) StabrichtungInObjGKS = StabrichtungInObjGKS.KoordGetauscht();
-            return new BKS(StabrichtungInObjGKS, false);
+            return new CoordinateBasis(StabrichtungInObjGKS, false);
         }
         internal List<Punkt> GlobalKnotenStabgrpn()
         {
@@ -390,13 +390,13 @@ namespace Melmeren
         /// <remarks>Nutzt default-Bandstrahlanfang im Sinne von OSPag, also ganz am Bestellungsende</remarks>
         private static (Linie bandStrahl, double dmsrRolle, bool istAuchNormalerStab) GetBandAxisImLTKS(Span<OrthoStab> staebe, double quermin, double quermax, float offsetAktuell)
         {
-            Linie bandstrahl = new(new(offsetAktuell, quermin), new(offsetAktuell, quermax));
+            Linie bandstrahl = new(new Punkt(offsetAktuell, quermin), new Punkt(offsetAktuell, quermax));
             return BandlineAnStaebe(in bandstrahl, staebe);
         }
 
         private static (Linie bandStrahl, double dmsrRolle, bool istAuchNormalerStab) GetBandAxis(Span<OrthoStab> staebe, double xmin, double xmax, float offsetAktuell)
         {
-            Linie bandstrahl = staebe[0].IsVert ? new(new(xmin, offsetAktuell), new(xmax, offsetAktuell)) : new(new(offsetAktuell, xmin), new(offsetAktuell, xmax));
+            Linie bandstrahl = staebe[0].IsVert ? new(new Punkt(xmin, offsetAktuell), new Punkt(xmax, offsetAktuell)) : new(new Punkt(offsetAktuell, xmin), new Punkt(offsetAktuell, xmax));
             return BandlineAnStaebe(in bandstrahl, staebe);
         }
 

@@ -403,7 +403,8 @@ public sealed partial class BamTeppich : ATeppichdaten, ICloneable<BamTeppich>
         var qminmax = BamStabgruppe_.Bereich(Stabgruppen);
         // The cut line extends 1 beyond the cross range on both sides, so it crosses every group.
         Linie schnitt = (new(qminmax.Von - 1d, mitte, qminmax.Bis + 1d, mitte, -1));
-        Uebergreifungstosslayout<float> stoss = new(stosslaenge, stossInQuerrichtungVersetzen ? 26 : 0, BamGlo.Bauteil.UebergreifungsstosslaengsversatzFallszutreffend);
+        Uebergreifungstosslayout<float> stoss = new(stosslaenge, stossInQuerrichtungVersetzen ? 26 : 0,
+            BamGlo.Bauteil.UebergreifungsstosslaengsversatzFallszutreffend is { } versatzfaktor ? ABaunorm.LaengsabstandZweierVersatzstosse(stosslaenge, versatzfaktor.Wert) : 0f);
         return Teilen(in schnitt, in stoss, freieLfdnr, false, kurzeStablaengenHierSammeln);
     }
 

@@ -7,7 +7,7 @@ namespace Melmeren;
 /// Reinforcement field: a polygon that can override the component's x-axis angle and reinforcement;
 /// NaN or the invalid marker means the component value applies.
 /// </summary>
-public sealed class Bewehrungsfeld : Polygon
+public sealed partial class Bewehrungsfeld : Polygon
 {
 	/// <summary>
 	/// Die Bewehrung des Bewehrungsfelds. Da ca. 80% der Felder nicht von der Standardbewehrung des Bauteils abweichen, 

@@ -39,6 +39,25 @@ public readonly struct Ebene : IEquatable<Ebene>
     public Ebene(in Vektor3D richtung0, in Vektor3D richtung1, in Punkt3D aufpunkt, Bool3states vektorenursprungspunkteEntgegengesetzt)
         : this(in richtung0, in richtung1, in aufpunkt) { }
 
+    /// <summary>
+    /// Die Ebene mit der Normalen durch den Punkt der Z-Achse auf der Höhe <paramref name="zAchsenabschnitt"/>; ein gegebener
+    /// <paramref name="offset"/> (nicht NaN) gilt stattdessen.
+    /// </summary>
+    public Ebene(in Vektor3D normal, double zAchsenabschnitt, double offset)
+        : this(in normal, double.IsNaN(offset) ? normal.Normiert().Z * zAchsenabschnitt : offset) { }
+
+    /// <summary>
+    /// Die Neigung (Radiant) wie <see cref="Ebenenneigung{T}.Ebene"/> sie versteht: X-Achse in Richtung X (Inklination 0), um die Y-Achse aus XY
+    /// gekippt, die Y-Achse um die X-Achse. Bei senkrechter Ebene, wo beide Kippwinkel 90° würden, bleibt die X-Achse in XY.
+    /// </summary>
+    public Ebenenneigung<double> Neigung()
+    {
+        Vektor3D n = Normal.Z < 0 ? Normal * -1 : Normal;
+        double x = Math.Atan2(n.X, n.Z), y = Math.Atan2(-n.Y, n.Z);
+        if (Math.Abs(Math.Abs(x) - Winkel.HalbPI) < 1e-12 && Math.Abs(Math.Abs(y) - Winkel.HalbPI) < 1e-12) x = 0;
+        return new(x, y, 0, false);
+    }
+
     /// <summary>Die Ebene XY auf der Höhe <paramref name="offset"/>, Normale +Z.</summary>
     public static Ebene CartesianXY(double offset = 0) => new(Vektor3D.CartesianZ(), offset);
 

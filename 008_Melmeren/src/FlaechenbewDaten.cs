@@ -14,6 +14,7 @@ public readonly record struct FlaechenbewDaten : IStabdurchmesser, IEquatable<Fl
     private readonly float diameter;
     public readonly Verlegeabstand Abstand;
     public float Diameter { get => diameter; init => diameter = value; }
+    public float Dmsr => diameter;
 
     public FlaechenbewDaten(float dmsr, double abstand)
     {

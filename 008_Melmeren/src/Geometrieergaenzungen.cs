@@ -214,3 +214,181 @@ public static partial class SIMD
     public static Vector256<double> Gerundet(this in Vector256<double> proben, byte nachkommastellen, bool nachkommastellenImExponentialbereichZumEinhalbfallKontrollieren = false)
         => Gerundet(in proben, Vector256.Create(Nkommastellenzehnerpotenzen[nachkommastellen]), nachkommastellenImExponentialbereichZumEinhalbfallKontrollieren);
 }
+
+internal readonly partial struct Vektorgleichung3D
+{
+    /// <summary>
+    /// Ob sich die beiden (unendlichen) Geraden schneiden: nicht parallel und an ihren nächsten Punkten höchstens
+    /// <paramref name="absToleranz"/> voneinander entfernt.
+    /// </summary>
+    internal bool Schneidet(in Vektorgleichung3D andere, float absToleranz)
+    {
+        Vektor3D w = new(P.X - andere.P.X, P.Y - andere.P.Y, P.Z - andere.P.Z);
+        double a = V * V, b = V * andere.V, c = andere.V * andere.V, d = V * w, e = andere.V * w, nenner = a * c - b * b;
+        if (Math.Abs(nenner) <= 1e-12 * a * c) return false;
+        double s = (b * e - c * d) / nenner, t = (a * e - b * d) / nenner;
+        Vektor3D abstand = w + V * s - andere.V * t;
+        return abstand.Betrag() <= absToleranz;
+    }
+}
+
+public readonly partial struct Rechteck
+{
+    /// <summary>Um <paramref name="zentrum"/> in X und Y skaliert.</summary>
+    public Rechteck Skaliert(in Punkt zentrum, double scaleX, double scaleY)
+    {
+        double x0 = zentrum.X + (Xmin - zentrum.X) * scaleX, x1 = zentrum.X + (Xmax - zentrum.X) * scaleX;
+        double y0 = zentrum.Y + (Ymin - zentrum.Y) * scaleY, y1 = zentrum.Y + (Ymax - zentrum.Y) * scaleY;
+        return new(Math.Min(x0, x1), Math.Max(x0, x1), Math.Min(y0, y1), Math.Max(y0, y1));
+    }
+}
+
+public partial class Polyhedron
+{
+    /// <summary>Dreht die Knoten mit <paramref name="drehmat"/> um <paramref name="bezugspkt"/>.</summary>
+    public void Drehen(in Matrix4x4 drehmat, in Punkt3D bezugspkt)
+    {
+        for (int i = 0; i < Knoten.Length; i++)
+        {
+            Punkt3D p = drehmat.Transformiere(new Punkt3D(Knoten[i].X - bezugspkt.X, Knoten[i].Y - bezugspkt.Y, Knoten[i].Z - bezugspkt.Z));
+            Knoten[i] = new(p.X + bezugspkt.X, p.Y + bezugspkt.Y, p.Z + bezugspkt.Z);
+        }
+    }
+}
+
+public readonly partial struct Parallelogramm
+{
+    /// <summary>Der vierte Knoten: Anfang der Anfangskante plus die angrenzende Kante.</summary>
+    public Punkt LetzterKnoten() => Anfangskante.P0.VerschobenUm(AngrenzenderWeg());
+}
+
+public readonly partial struct Segmentierung<T>
+{
+    /// <summary>
+    /// Anzahl der Teilungsstellen ab <paramref name="startoffset"/> im Abstand <paramref name="segmentlaenge"/> auf
+    /// <paramref name="gesamtlaenge"/>: die Stelle am Anfang und jede ganze Segmentlänge, die noch passt (bis auf die Toleranz).
+    /// </summary>
+    public static int Teilungsstellenanzahl(double startoffset, double segmentlaenge, double gesamtlaenge, RechtsoffenIntervall01stelle<double> absWegVonNullAusrichtungFuerFachanzahl = default)
+    {
+        double rest = gesamtlaenge - startoffset;
+        if (segmentlaenge <= 0 || rest < 0) return rest < 0 ? 0 : 1;
+        return 1 + (int)Math.Floor(rest / segmentlaenge + absWegVonNullAusrichtungFuerFachanzahl.Wert);
+    }
+
+    /// <summary>Die Teilungsstelle (Raster ab <paramref name="offset"/>) an oder nach <paramref name="stand"/>; eine nur um die Toleranz frühere gilt noch.</summary>
+    public static T StelleAmOrNach<TStelle>(T stand, T offset, T einheitlicheIntervallbreite, TStelle absMindestAnforderungFuerCeiling = default)
+        where TStelle : struct, IEinheitsintervallstelle<TStelle, T>
+        => Rasterstelle(stand, offset, einheitlicheIntervallbreite, Math.Ceiling(Rasterquotient(stand, offset, einheitlicheIntervallbreite) - double.CreateTruncating(absMindestAnforderungFuerCeiling.Wert)));
+
+    /// <summary>Die Teilungsstelle (Raster ab <paramref name="offset"/>) an oder vor <paramref name="stand"/>; eine nur um die Toleranz spätere gilt noch.</summary>
+    public static T StelleAmOrVor<TStelle>(T stand, T offset, T einheitlicheIntervallbreite, TStelle absMindestAnforderungFuerFloor = default)
+        where TStelle : struct, IEinheitsintervallstelle<TStelle, T>
+        => Rasterstelle(stand, offset, einheitlicheIntervallbreite, Math.Floor(Rasterquotient(stand, offset, einheitlicheIntervallbreite) + double.CreateTruncating(absMindestAnforderungFuerFloor.Wert)));
+
+    static double Rasterquotient(T stand, T offset, T breite) => double.CreateTruncating(stand - offset) / double.CreateTruncating(breite);
+    static T Rasterstelle(T stand, T offset, T breite, double index) => T.IsZero(breite) ? stand : offset + T.CreateTruncating(index) * breite;
+}
+
+internal partial class AusbeulPolygon
+{
+    /// <summary>
+    /// Der Kreisbogen der ausgebeulten Kante von <paramref name="start"/> nach <paramref name="ende"/>: Zentriwinkel 4·atan(Ausbeulfaktor),
+    /// bei positivem Faktor gegen, bei negativem im Uhrzeigersinn; <see cref="Kreisbogen.StartWinkel"/> gehört zu <paramref name="start"/>,
+    /// <see cref="Kreisbogen.EndWinkel"/> zu <paramref name="ende"/>. Unter den Schwellen ist es ein Bogen mit Radius 0 am Start.
+    /// </summary>
+    internal static Kreisbogen Ausbeulbogen(in Punkt start, in Punkt ende, double ausbeulfaktor, double ausbeulschwelle, double minSehnenlaenge)
+    {
+        double dx = ende.X - start.X, dy = ende.Y - start.Y, sehne = Math.Sqrt(dx * dx + dy * dy);
+        if (Math.Abs(ausbeulfaktor) <= ausbeulschwelle || sehne < minSehnenlaenge) return new Kreisbogen(0, in start, 0, 0);
+        double zentriwinkel = 4 * Math.Atan(ausbeulfaktor), lotabstand = sehne / 2 / Math.Tan(zentriwinkel / 2);
+        Punkt zentrum = new((start.X + ende.X) / 2 - dy / sehne * lotabstand, (start.Y + ende.Y) / 2 + dx / sehne * lotabstand);
+        return new Kreisbogen(SegmentRadius(sehne, ausbeulfaktor), in zentrum,
+            Math.Atan2(start.Y - zentrum.Y, start.X - zentrum.X), Math.Atan2(ende.Y - zentrum.Y, ende.X - zentrum.X));
+    }
+}
+
+public static partial class Linien_
+{
+    /// <summary>
+    /// Teilt die Linie an den Längskoordinaten der <paramref name="anPunkte"/>, die zwischen ihren Enden liegen, in Fragmente (Kopien mit
+    /// neuen Längsgrenzen) in Längsrichtung aufsteigend; ohne solche Punkte ist das Ergebnis eine Kopie. Mit <paramref name="pufferLeeren"/>
+    /// wird <paramref name="fragmentenpuffer"/> vorher geleert.
+    /// </summary>
+    public static List<T> Teilen<T>(this T instanz, Span<Punkt> anPunkte, List<T>? fragmentenpuffer = null, bool pufferLeeren = true) where T : OrthoLinie
+    {
+        fragmentenpuffer ??= [];
+        if (pufferLeeren) fragmentenpuffer.Clear();
+        var stellen = new List<double>();
+        foreach (var p in anPunkte)
+        {
+            double laengs = instanz.IsVert ? p.Y : p.X;
+            if (laengs > instanz.Laengsmin && laengs < instanz.Laengsmax && !stellen.Contains(laengs)) stellen.Add(laengs);
+        }
+        stellen.Sort();
+        double von = instanz.Laengsmin;
+        foreach (double bis in (double[])[.. stellen, instanz.Laengsmax])
+        {
+            var fragment = (T)instanz.Clone();
+            (fragment.Laengsmin, fragment.Laengsmax) = (von, bis);
+            fragmentenpuffer.Add(fragment);
+            von = bis;
+        }
+        return fragmentenpuffer;
+    }
+}
+
+public static partial class Linien_
+{
+    /// <summary>Das größte Längsmaximum (<see cref="Extremum.Max"/>) bzw. kleinste Längsminimum der Linien; leer: <paramref name="defaultreturn"/>.</summary>
+    internal static double Laengsmaszegrenze<T>(this Span<T> linien, Extremum extremum, double defaultreturn) where T : OrthoLinie
+    {
+        if (linien.IsEmpty) return defaultreturn;
+        double grenze = extremum == Extremum.Max ? double.NegativeInfinity : double.PositiveInfinity;
+        foreach (var l in linien)
+            grenze = extremum == Extremum.Max ? Math.Max(grenze, l.Laengsmax) : Math.Min(grenze, l.Laengsmin);
+        return grenze;
+    }
+}
+
+public partial class OrthoLinie
+{
+    /// <summary>Die achsparallele Linie auf der Strecke: senkrecht, wenn ihre Enden gleiches X haben, sonst waagerecht (wie <see cref="Linie.ToOrthoLinie"/>).</summary>
+    public OrthoLinie(in Linie linie)
+    {
+        IsVert = linie.P0.X == linie.P1.X;
+        Quer = IsVert ? linie.P0.X : linie.P0.Y;
+        double a = IsVert ? linie.P0.Y : linie.P0.X, b = IsVert ? linie.P1.Y : linie.P1.X;
+        (Laengsmin, Laengsmax) = (Math.Min(a, b), Math.Max(a, b));
+        Id = linie.Id;
+        if (!IsVert) QuerrichtungsInklination = Math.PI / 2;
+    }
+}
+
+readonly partial struct Linie
+{
+    /// <summary>Ob die Linie eine der <paramref name="kanten"/> übergreift (<see cref="Uebergreift"/>).</summary>
+    public bool UebergreiftIrgendeineVon(scoped ReadOnlySpan<LinienParallelitaet> kanten)
+    {
+        foreach (var k in kanten)
+            if (Uebergreift(k.Linie)) return true;
+        return false;
+    }
+}
+
+public readonly partial struct Linie3D
+{
+    /// <summary>
+    /// Ob sich die Strecken (mit <paramref name="alsGeraden"/> die Geraden) bis auf <paramref name="abstandstoleranz"/> treffen, und der Punkt
+    /// mitten zwischen ihren nächsten Punkten. Fast parallele (Sinus² des Zwischenwinkels bis <paramref name="parallelitaetstoleranz"/>) schneiden nicht.
+    /// </summary>
+    public (bool, Punkt3D) Schneidet(in Linie3D andere, double parallelitaetstoleranz, bool alsGeraden, double abstandstoleranz)
+    {
+        Vektor3D u = ToVektor(), v = andere.ToVektor(), w = new(P0.X - andere.P0.X, P0.Y - andere.P0.Y, P0.Z - andere.P0.Z);
+        double a = u * u, b = u * v, c = v * v, d = u * w, e = v * w, nenner = a * c - b * b;
+        if (nenner <= parallelitaetstoleranz * a * c) return (false, default);
+        double s = (b * e - c * d) / nenner, t = (a * e - b * d) / nenner;
+        if (!alsGeraden && (s < 0 || s > 1 || t < 0 || t > 1)) return (false, default);
+        Punkt3D p = new(P0.X + u.X * s, P0.Y + u.Y * s, P0.Z + u.Z * s), q = new(andere.P0.X + v.X * t, andere.P0.Y + v.Y * t, andere.P0.Z + v.Z * t);
+        return (p.AbstandZum(q) <= abstandstoleranz, p.MitteZu(q));
+    }
+}

@@ -12,7 +12,7 @@ namespace Melmeren
         public ref struct Laengskoord {public ref double LaengsQmin; public ref double LaengsQmax;
             public Laengskoord(ref double laengsQmin, ref double laengsQmax) { LaengsQmin = ref laengsQmin; LaengsQmax = ref laengsQmax; }}
 
-        public readonly struct Schleifendaten
+        public readonly partial struct Schleifendaten
         {
             readonly unsafe delegate* <double, double, bool> FortfahrenDelegat;
             readonly double ExklusiveStopflage;

@@ -5,7 +5,7 @@ using Microsoft.CodeAnalysis;
 
 namespace Melmeren
 {
-    public interface IStabdurchmesser
+    public partial interface IStabdurchmesser
     {
         float Dmsr { get; }
 

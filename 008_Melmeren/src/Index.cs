@@ -9,7 +9,7 @@ namespace Melmeren;
 /// Position in a collection. Any negative Wert counts as invalid, and -1 is the default invalid
 /// value.
 /// </summary>
-public readonly struct Index : IEquatable<Index>, IEqualityOperators<Index, Index, bool>, System.IComparable<Index>, IUngueltigerDefaultwert<Index>, IAdditionOperators<Index, Index, Index>
+public readonly partial struct Index : IEquatable<Index>, IEqualityOperators<Index, Index, bool>, System.IComparable<Index>, IUngueltigerDefaultwert<Index>, IAdditionOperators<Index, Index, Index>
 {
 	public readonly int Wert;
 	public const int DefaultUngueltigerIndex = -1;

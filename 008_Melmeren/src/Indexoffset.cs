@@ -212,17 +212,17 @@ public static partial class Indexe_
 }
 public static partial class Indexe_
 {
-	extension(Range ir)
+	extension(System.Range ir)
 	{
 		internal int Delta => ir.End.Value - ir.Start.Value;
-		internal Index EndeInklusiv => new Index(ir.End.Value - Range.DifferenzExklusivesEnd_Inklusiv);
+		internal Index EndeInklusiv => new Index(ir.End.Value - System.Range.DifferenzExklusivesEnd_Inklusiv);
 	}
-	extension(Range)
+	extension(System.Range)
 	{
 		// Converts an exclusive Range end to the inclusive last index by subtracting one.
 		internal static byte DifferenzExklusivesEnd_Inklusiv => 1;
 	}
-	internal static Span<Index> Indizierungsfolge(this Range ir, Span<Index> _puffer = default)
+	internal static Span<Index> Indizierungsfolge(this System.Range ir, Span<Index> _puffer = default)
 	{
 		Anzahl<int> indsGlnz = ir.Indizierungsfolgengliedzahl();
 		// Uses the caller's buffer when it is long enough, otherwise allocates; the returned span
@@ -235,11 +235,11 @@ public static partial class Indexe_
 		else for (int j = 0; i >= ir_e_incl; j++) { flg[j] = i--; }
 		return flg;
 	}
-	internal static Anzahl<int> Indizierungsfolgengliedzahl(this Range ir, [Ermittlung("Length")] int exklusivesHoechstfolgenglied)
+	internal static Anzahl<int> Indizierungsfolgengliedzahl(this System.Range ir, [Ermittlung("Length")] int exklusivesHoechstfolgenglied)
 	{
 		int ir_s = ir.Start.Value, ir_e_incl = ir.EndeInklusiv, dif = exklusivesHoechstfolgenglied - 1;
 		return Anzahl<int>.NewUnchecked(CollectionExts.Count_Fullpath(ir_s, ir_e_incl, dif));
 	}
-	internal static Anzahl<int> Indizierungsfolgengliedzahl(this Range ir)
+	internal static Anzahl<int> Indizierungsfolgengliedzahl(this System.Range ir)
 		=> Anzahl<int>.NewUnchecked(CollectionExts.Count_Checked(ir.Start.Value, ir.EndeInklusiv.Wert));
 }

@@ -52,6 +52,8 @@ public static class InlineArrays_
     extension<T>(InlineArray4<T> sammlung)
     {
         public int Length => 4;
+
+        public T[] ToArray() => [sammlung[0], sammlung[1], sammlung[2], sammlung[3]];
     }
 
     extension<T>(ref InlineArray4<T> sammlung)
@@ -61,4 +63,11 @@ public static class InlineArrays_
 
     /// <summary>Schreibt die vier Werte ab Stelle 0 in <paramref name="ziel"/>.</summary>
     public static void WerteSetzen<T>(this Span<T> ziel, InlineArray4<T> werte) => ((ReadOnlySpan<T>)werte).CopyTo(ziel);
+
+    /// <summary>Schreibt je Quelle die vier ausgewählten Werte hintereinander in <paramref name="ziel"/>.</summary>
+    public static void WerteSetzen<TQuelle, T>(this Span<T> ziel, ReadOnlySpan<TQuelle> quelle, Func<TQuelle, InlineArray4<T>> selektor)
+    {
+        for (int i = 0; i < quelle.Length; i++)
+            ziel.Slice(i * 4, 4).WerteSetzen(selektor(quelle[i]));
+    }
 }

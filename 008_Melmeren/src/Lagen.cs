@@ -5,7 +5,7 @@ namespace Melmeren;
 /// <summary>
 /// The new() constraint is not used by these members.
 /// </summary>
-public class Lagen<T> : Lagencontainer<T> where T : new()
+public partial class Lagen<T> : Lagencontainer<T> where T : new()
 {
     /// <summary> kopiert .Container5-Daten aus <paramref name="initial"/>. </summary>
     public Lagen(Lagencontainer<T> initial) : base(initial) { }

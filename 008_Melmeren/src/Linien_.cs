@@ -342,7 +342,7 @@ namespace Melmeren
             Schleifendaten schleife = new((new System.Index((int)referenz), CollectionExts.Count(inQuerSortierteQuelle, (int)referenz)), indexinkrement);
             Index i = 0;
             double maLinieQuer = inQuerSortierteQuelle[(int)referenz].Quer;
-            for (int lauf = (int)(schleife.Start + schleife.Inkrement); schleife.Fortfahren((Index)lauf); lauf += schleife.Inkrement)
+            for (int lauf = schleife.Start.Value + schleife.Inkrement; schleife.Fortfahren((Index)lauf); lauf += schleife.Inkrement)
             {
                 // Because the source is sorted by Quer, the first neighbour beyond
                 // maxSuchentfernung ends the search. The puffer must be large enough to hold every
@@ -360,7 +360,7 @@ namespace Melmeren
         {
             Schleifendaten schleife = new((new System.Index((int)referenz), CollectionExts.Count(inQuerSortierteQuelle, (int)referenz)), indexinkrement);
             Range maxLaengsBereich = inQuerSortierteQuelle[(int)referenz].Laengsbereich();
-            for (int lauf = (int)(schleife.Start + schleife.Inkrement); schleife.Fortfahren((Index)lauf); lauf += schleife.Inkrement)
+            for (int lauf = schleife.Start.Value + schleife.Inkrement; schleife.Fortfahren((Index)lauf); lauf += schleife.Inkrement)
             {
                 // The first neighbour in scan order whose longitudinal range fully encloses that
                 // of the reference is returned. If there is none, the invalid default index is

@@ -141,7 +141,7 @@ internal unsafe ref struct PolygonkantenSchleifenorbiter
     public readonly int Kantenanzahl => Knotenanzahl;
 }
 
-public readonly unsafe struct Gleichheitsrechner<T>(delegate*<T, T, bool> gleichheitrechner) : IGleichheitsrechner<T>
+public readonly unsafe partial struct Gleichheitsrechner<T>(delegate*<T, T, bool> gleichheitrechner) : IGleichheitsrechner<T>
     where T : IEquatable<T>
 {
     private readonly delegate*<T, T, bool> Rechner = gleichheitrechner;
@@ -156,7 +156,7 @@ public readonly unsafe struct Gleichheitsrechner<T>(delegate*<T, T, bool> gleich
 /// <summary>
 ///     Um strikt gleiche Implementierungen unter einem DelegatenTyp zu fassen.
 /// </summary>
-public readonly unsafe struct CircaGleichheit<T, TToleranz>(delegate*<T, T, TToleranz, bool> rechner, TToleranz absToleranz)
+public readonly unsafe partial struct CircaGleichheit<T, TToleranz>(delegate*<T, T, TToleranz, bool> rechner, TToleranz absToleranz)
     : IGleichheitsrechner<T>
     where TToleranz : IEquatable<TToleranz>
 {
@@ -199,7 +199,7 @@ public readonly unsafe struct CircaGleichheit<T, TToleranz>(delegate*<T, T, TTol
 /// <summary>
 ///     Um strikt gleiche Implementierungen unter einem DelegatenTyp zu fassen.
 /// </summary>
-public readonly unsafe struct Rundgleichheit<T>(delegate*<T, byte, T> rundungsfunc, HexadezNumSys anzahlNkommastellen)
+public readonly unsafe partial struct Rundgleichheit<T>(delegate*<T, byte, T> rundungsfunc, HexadezNumSys anzahlNkommastellen)
     : IGleichheitsrechner<T>
     where T : IEquatable<T>
 {
@@ -239,7 +239,7 @@ public readonly unsafe struct Selektor<T, TResult> : ISelektor<T, TResult>
 }
 
 [StructLayout(LayoutKind.Auto)]
-public readonly struct Rundzahlselektor<T, TResult>(Func<T, TResult> func, byte anzahlNkommastellen)
+public readonly partial struct Rundzahlselektor<T, TResult>(Func<T, TResult> func, byte anzahlNkommastellen)
     : ISelektor<T, TResult>
     where TResult : IFloatingPoint<TResult>
 {

@@ -11,7 +11,7 @@ namespace Melmeren;
 /// List of the extra (non-main) reinforcements of one layer, indexed by position; entries refer to
 /// each other by index through IndexNgbDrunter and DirekteinhuellendeNGB.
 /// </summary>
-public sealed class NichtGrundBewehrungEinerLage : List<NichtGrundBewehrung>
+public sealed partial class NichtGrundBewehrungEinerLage : List<NichtGrundBewehrung>
 {
     public NichtGrundBewehrungEinerLage() { }
     public NichtGrundBewehrungEinerLage(int anzahl) : base(anzahl) { }

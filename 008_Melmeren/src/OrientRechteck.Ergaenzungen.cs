@@ -8,7 +8,7 @@ public readonly partial struct OrientRechteck
     /// Aus Einfügepunkt, Breite (entlang <paramref name="neigungDerBreiteInRad"/>) und Höhe (senkrecht dazu, gegen den Uhrzeigersinn);
     /// mit <paramref name="einfuegePtIsZentrum"/> ist <paramref name="einfuegept"/> die Mitte.
     /// </summary>
-    public OrientRechteck(in Punkt einfuegept, double breite, double hoehe, double neigungDerBreiteInRad, bool einfuegePtIsZentrum = false)
+    public OrientRechteck(in Punkt einfuegept, double breite, double hoehe, double neigungDerBreiteInRad = 0, bool einfuegePtIsZentrum = false)
     {
         Breite = breite;
         Hoehe = hoehe;

@@ -14,7 +14,7 @@ namespace Melmeren
     /// DrehenUm ist in diesem Zusammenhang experimentell
     /// </summary>
     [DebuggerDisplay("{Quer}, {Laengsmin}, {Laengsmax}")]
-    public class OrthoLinie : ICloneable<OrthoLinie>, IComparable<OrthoLinie>, IEquatable<OrthoLinie>
+    public partial class OrthoLinie : ICloneable<OrthoLinie>, IComparable<OrthoLinie>, IEquatable<OrthoLinie>
     {
         /// <summary>
         /// Quer is the fixed coordinate: X for a vertical line, Y for a horizontal one. Laengsmin

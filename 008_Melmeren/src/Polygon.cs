@@ -5,7 +5,7 @@ namespace Melmeren;
 /// Flächen sind vorzeichenbehaftet wie in <see cref="Dreieck.Flaeche(in Punkt, in Punkt, in Punkt)"/>: positiv bei
 /// Umlauf gegen den Uhrzeigersinn (<see cref="Orientierung.GUZS"/>), negativ im Uhrzeigersinn (<see cref="Orientierung.UZS"/>).
 /// </summary>
-public class Polygon : IKnoten, ICloneable<Polygon>
+public partial class Polygon : IKnoten, ICloneable<Polygon>
 {
     public Punkt[] Knoten { get; set; }
 

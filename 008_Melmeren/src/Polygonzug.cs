@@ -89,19 +89,19 @@ public static partial class Polygonzug
 
             // Only triples whose first edge is not yet axis-parallel are candidates, so an edge
             // already on an axis is never broken up.
-            if(!SIMD.AnyEqualsApprox(tangs, vergl, new(), vec))
+            if(!SIMD.AnyEqualsApprox(tangs, vergl, default, vec))
             {
                 einewinkelanzeige = Winkel.Tangentenneigung(v, j);
                 tangs = Vector128.Create(Abs(einewinkelanzeige.Wert));
 
                 // With nurVertikalisieren only the vertical direction PI/2 counts; otherwise
                 // horizontal and vertical both count.
-                if(!(nurVertikalisieren ? Abs(einewinkelanzeige.Wert).EqualsApprox(PI / 2, winkelgleichheitstoleranz.Wert) : SIMD.AnyEqualsApprox(tangs, vergl, new(), vec)))
+                if(!(nurVertikalisieren ? Abs(einewinkelanzeige.Wert).EqualsApprox(PI / 2, winkelgleichheitstoleranz.Wert) : SIMD.AnyEqualsApprox(tangs, vergl, default, vec)))
                 {
                     einewinkelanzeige = Winkel.Tangentenneigung(vv, j);
                     tangs = Vector128.Create(Abs(einewinkelanzeige.Wert));
 
-                    if(nurVertikalisieren ? Abs(einewinkelanzeige.Wert).EqualsApprox(PI / 2, winkelgleichheitstoleranz.Wert) : SIMD.AnyEqualsApprox(tangs, vergl, new(), vec))
+                    if(nurVertikalisieren ? Abs(einewinkelanzeige.Wert).EqualsApprox(PI / 2, winkelgleichheitstoleranz.Wert) : SIMD.AnyEqualsApprox(tangs, vergl, default, vec))
                         poly.Swap(i.Vorfolger, i.Stand);
                 }
             }

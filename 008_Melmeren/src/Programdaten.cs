@@ -51,9 +51,9 @@ public readonly struct Versionszahl
 	public static bool TryParse(ReadOnlySpan<char> haupt_neben_revision_build, out float zahl, char _versionsnummerkomponententrenner = '.')
 	{
 		// One slot per character always covers the number of parts.
-		Span<Range> versionsnummer_komponenten = stackalloc Range[haupt_neben_revision_build.Length];
+		Span<System.Range> versionsnummer_komponenten = stackalloc System.Range[haupt_neben_revision_build.Length];
 		var nummern = versionsnummer_komponenten[..haupt_neben_revision_build.Split(versionsnummer_komponenten, _versionsnummerkomponententrenner, StringSplitOptions.RemoveEmptyEntries)];
-		return Zahlen_.TryParse(haupt_neben_revision_build.SliceAmongst(Indexoffset.Vereinigungsmenge(((ReadOnlySpan<Range>)nummern).ElementAtOr(0, default).ToIndexoffset(), ((ReadOnlySpan<Range>)nummern).ElementAtOr(1, default).ToIndexoffset())), out zahl);
+		return Zahlen_.TryParse(haupt_neben_revision_build.SliceAmongst(Indexoffset.Vereinigungsmenge(((ReadOnlySpan<System.Range>)nummern).ElementAtOr(0, default).ToIndexoffset(), ((ReadOnlySpan<System.Range>)nummern).ElementAtOr(1, default).ToIndexoffset())), out zahl);
 	}
 
 

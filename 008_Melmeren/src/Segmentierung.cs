@@ -2,7 +2,7 @@ namespace Melmeren;
 
 using System.Numerics;
 
-public readonly struct Segmentierung<T> where T : INumber<T> {
+public readonly partial struct Segmentierung<T> where T : INumber<T> {
     public readonly T Startoffset;
     public readonly T Verlegeabstand;
     public readonly T Endueberhang;

@@ -3,7 +3,7 @@ using static Melmeren.BamGlo;
 
 namespace Melmeren;
 
-public sealed class Sollstoss : IKnoten, ICloneable<Sollstoss>
+public sealed partial class Sollstoss : IKnoten, ICloneable<Sollstoss>
 {
     /// <summary>
     /// Stoßstreckenzug mit dem UZ am Anfang und Ende. <br />

@@ -94,11 +94,11 @@ namespace Melmeren
 
 		/// <returns>P0X, P0Y: Nur TEC</returns>
 		[MethodImpl(MethodImplOptions.AggressiveInlining)]
-		public (double p0X, double p0Y) TEC_Masze() => (Axis.P0.X, Axis.P0.Y);
+		public (double stabLaengs, double stabQuer) TEC_Masze() => (Axis.P0.X, Axis.P0.Y);
 
         /// <returns>P0X, P0Y, P0Z, Drehung: Nur PXML</returns>
         [MethodImpl(MethodImplOptions.AggressiveInlining)]
-        public (double p0X, double p0Y, double p0Z, Ebenenneigung<float> drehung) PXML_Masze() => (Axis.P0.X, Axis.P0.Y, Axis.P0.Z, default(Ebenenneigung<float>));
+        public (double stabLaengs, double stabQuer, double biege, Ebenenneigung<float> verdreh) PXML_Masze() => (Axis.P0.X, Axis.P0.Y, Axis.P0.Z, default(Ebenenneigung<float>));
 
         /// <summary>
         /// The range runs from P0.X to P1.X and keeps their order, so a bar drawn right to left

@@ -70,10 +70,10 @@ namespace Melmeren
 
 		#region SLV und PXML
 		[MethodImpl(AggressiveInlining)]
-		public (double p0X, double p0Y) TEC_Masze() => (Axis.P0.X, Axis.P0.Y);
+		public (double stabLaengs, double stabQuer) TEC_Masze() => (Axis.P0.X, Axis.P0.Y);
 
 		[MethodImpl(AggressiveInlining)]
-        public (double p0X, double p0Y, double p0Z, Ebenenneigung<float> drehung) PXML_Masze() => (Axis.P0.X, Axis.P0.Y, Axis.P0.Z, Axis.Drehungen);
+        public (double stabLaengs, double stabQuer, double biege, Ebenenneigung<float> verdreh) PXML_Masze() => (Axis.P0.X, Axis.P0.Y, Axis.P0.Z, Axis.Drehungen);
 		
 
 		[MethodImpl(AggressiveInlining)]

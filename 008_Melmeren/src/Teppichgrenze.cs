@@ -6,7 +6,7 @@ namespace Melmeren {
 	/// <summary>
 	/// Stellt eine Teppichgrenze dar.
 	/// </summary>
-	public sealed class Teppichgrenze: ICloneable<Teppichgrenze> {
+	public sealed partial class Teppichgrenze: ICloneable<Teppichgrenze> {
 		/// <summary>
 		/// Die Linie der Grenze.
 		/// </summary>

@@ -545,7 +545,7 @@ namespace Melmeren; public partial class Trapez : ICloneable<Trapez> {
     /// SchenkelGleichung reads the current Quermin and Quermax. Swapping that order would evaluate
     /// the legs on an equation already moved to the new quer value.
     /// </summary>
-    public virtual void QuerNeusetzen(double neuesQuermasz, bool querIsMin, bool andereWerteAnpassen = true) {
+    public virtual void QuerNeusetzen(double neuesQuermasz, bool querIsMin = true, bool andereWerteAnpassen = true) {
         if (querIsMin) {
             // No leg is adjusted when adjustment is off, when the trapez has zero height (the leg
             // equation has no slope to follow), or when both legs are constant in laengs. In those
@@ -729,7 +729,7 @@ namespace Melmeren; public partial class Trapez : ICloneable<Trapez> {
         maszestarkeLaengs.Sort();
         // Without the flag, or with fewer than 3 collected values, the region runs from the
         // smallest to the largest collected value.
-        if (!Bam.Logikstatus_.IsTrue(nurGemeinsamenZuBeidenGrundkanten) || maszestarkeLaengs.Length < 3)
+        if (!Logikstatus_.IsTrue(nurGemeinsamenZuBeidenGrundkanten) || maszestarkeLaengs.Length < 3)
             return new(maszestarkeLaengs[0], maszestarkeLaengs.Last( ), AppGlobals.Einstell.LaengenmaszGenakt.AnzNkommast);
         if (Zahlen_.IsGerade(maszestarkeLaengs.Length)) {
             var gerade = maszestarkeLaengs.Mitte( );

@@ -3,7 +3,7 @@ using Melmeren;
 namespace Melmeren;
 
 /// <summary> <para>2024-08-18: Vektoroberklasse.</para> </summary>
-internal readonly struct Vektorgleichung3D
+internal readonly partial struct Vektorgleichung3D
 {
     public readonly Punkt3D P;
     public readonly Vektor3D V;

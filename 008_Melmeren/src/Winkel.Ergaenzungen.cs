@@ -129,6 +129,9 @@ public readonly partial record struct Winkel<T>
         return vonRad + delta * anteil.Wert;
     }
 
+    /// <summary>Derselbe Winkel in der anderen Einheit (Grad statt Radiant bzw. umgekehrt).</summary>
+    public Winkel<T> EinheitUmgekehrt() => new(InGrad ? Rad() : Grad(), !InGrad);
+
     /// <summary>Um volle Umläufe gekürzt (Vorzeichen bleibt).</summary>
     public Winkel<T> Normalisiert() => this with { Wert = Wert % Vollquadrantenwert };
 

@@ -20,7 +20,7 @@ public static partial class Zahlen_
 
 	public static T Quadrat<T>(this T wert) where T : INumber<T> => wert * wert;
 
-	public static T Abs<T>(T wert) where T : INumber<T> => T.Abs(wert);
+	public static T Abs<T>(this T wert) where T : INumber<T> => T.Abs(wert);
 
 	/// <summary>The magnitude, with the sign (-1, 0 or 1) as out value.</summary>
 	public static T Abs<T>(T wert, out int vorzeichen) where T : INumber<T>
@@ -31,7 +31,7 @@ public static partial class Zahlen_
 
 	public static bool IsGerade<T>(this T wert) where T : IBinaryInteger<T> => T.IsEvenInteger(wert);
 	public static bool IsUngerade<T>(this T wert) where T : IBinaryInteger<T> => T.IsOddInteger(wert);
-	public static bool IsGanzzahl(double wert) => double.IsInteger(wert);
+	public static bool IsGanzzahl<T>(this T wert) where T : INumber<T> => T.IsInteger(wert);
 
 	/// <summary>The fractional part, with the sign of the value: 2.75 gives 0.75, -2.75 gives -0.75.</summary>
 	public static double FraktionIn(this double wert) => wert - Math.Truncate(wert);
@@ -119,10 +119,9 @@ public static partial class Zahlen_
 
 	/// <summary>The whole number in the text, or <paramref name="defaultwert" />.</summary>
 	public static T ParseGanzzahl<T>(this string text, T defaultwert) where T : IBinaryInteger<T> => TryParseGanzzahl(text, out T zahl) ? zahl : defaultwert;
+	/// <inheritdoc cref="ParseGanzzahl{T}(string, T)" />
+	public static T ParseGanzzahl<T>(this ReadOnlySpan<char> text, T defaultwert) where T : IBinaryInteger<T>
+		=> T.TryParse(text.Trim(), NumberStyles.AllowLeadingSign, CultureInfo.InvariantCulture, out T zahl) ? zahl : defaultwert;
 
 	#endregion
-
-	/// <summary>Formats into the buffer; if it is too small, into a new one.</summary>
-	public static Span<char> ToSpan<T>(this T wert, Span<char> puffer, ReadOnlySpan<char> format, IFormatProvider provider) where T : ISpanFormattable
-		=> wert.TryFormat(puffer, out int anzahl, format, provider) ? puffer[..anzahl] : wert.ToString(format.ToString(), provider).ToCharArray();
 }

@@ -245,7 +245,7 @@ public static partial class Zahlen_
 		if (wert2 > wert3) (wert2, wert3) = (wert3, wert2);
 		return returnTrueIfEqual ? instanz >= wert2 && instanz <= wert3 : instanz > wert2 && instanz < wert3;
 	}
-	public static bool IsZwischen<TInstance>(TInstance instanz, double wert2, double wert3) where TInstance : INumber<TInstance>
+	public static bool IsZwischen<TInstance>(this TInstance instanz, double wert2, double wert3) where TInstance : INumber<TInstance>
 	{
 		// Converting truncating to double lets any number type compare against double bounds. Very
 		// large integers may lose precision in the conversion.
@@ -261,7 +261,7 @@ public static partial class Zahlen_
 			? iVal > wert3 && iVal < wert2
 			: iVal > wert2 && iVal < wert3;
 	}
-	public static bool IsZwischen<TInstance, T2, T3>(TInstance instanz, T2 wert2, T3 wert3) where TInstance : INumber<TInstance> where T2 : INumber<T2> where T3 : INumber<T3>
+	public static bool IsZwischen<TInstance, T2, T3>(this TInstance instanz, T2 wert2, T3 wert3) where TInstance : INumber<TInstance> where T2 : INumber<T2> where T3 : INumber<T3>
 	{
 		var v2 = double.CreateTruncating(wert2);
 		var v3 = double.CreateTruncating(wert3);
@@ -341,15 +341,15 @@ public static partial class Zahlen_
 	/// <summary>
 	/// The cast to int truncates toward zero first, so 98.7 is treated as 98.
 	/// </summary>
-	public static int ErsteZiffer(double val) => ErsteZiffer((int)val);
+	public static int ErsteZiffer(this double val) => ErsteZiffer((int)val);
 	/// <summary>
 	/// Divides by 10^(digit count - 1), e.g. 4711 / 1000 = 4.
 	/// </summary>
-	public static int ErsteZiffer(int wert) => wert / (int)Math.Pow(10, ZiffernanzahlIn(wert) - 1);
+	public static int ErsteZiffer(this int wert) => wert / (int)Math.Pow(10, ZiffernanzahlIn(wert) - 1);
 	/// <summary>
 	/// Für wert=0 wird 1 zurückgeliefert.
 	/// </summary>
-	public static byte ZiffernanzahlIn<T>(T wert) where T : IBinaryInteger<T> => (byte)((byte)Math.Log10(double.CreateChecked(wert)) + 1);
+	public static byte ZiffernanzahlIn<T>(this T wert) where T : IBinaryInteger<T> => (byte)((byte)Math.Log10(double.CreateChecked(wert)) + 1);
 	public static Anzahl<short> ZiffernanzahlDerFraktionIn<T>(T wert, (bool, Bool) exponentenschreibweise) where T : IFloatingPointIeee754<T>
 	{
 		Optional<Anzahl<byte>> maxAnzahl = default;
@@ -578,7 +578,7 @@ public static partial class Zahlen_
 	}
 	extension<T>(Potenz<T> p) where T : IBinaryInteger<T>, IShiftOperators<T, T, T>, IUnsignedNumber<T>
 	{
-		internal T WertT => Pow(p.Basis, p.Exponent);
+		internal T WertT => Pow<T>(p.Basis, p.Exponent);
 	}
 	public static double ExponentImPotenzwert(double basis, double potenzwert_basisHochExponent) => Math.Log(potenzwert_basisHochExponent) / Math.Log(basis);
 	/// <summary>
@@ -588,7 +588,7 @@ public static partial class Zahlen_
 	internal static bool IsInteger(this double d) => Math.Abs(d % 1) <= double.Epsilon * 100;
 
 	/// <returns>die gefundene Zahl parsed mit ihr im Index Offset bis zur Indexstelle des nächsten Zeichens</returns>
-	public static Optional<(int val, Indexoffset offSet)> AnyParsed(ReadOnlySpan<char> inventory, int startindex = 0)
+	public static Optional<(int val, Indexoffset offSet)> AnyParsed(this ReadOnlySpan<char> inventory, int startindex = 0)
 	{
 		var i = startindex;
 		var vorzeichen = 1;
@@ -616,7 +616,7 @@ public static partial class Zahlen_
 
 
 
-	public static T Parse<T>(string txt, T defaultWert = default) where T : IFloatingPoint<T> => TryParse(txt, out T v) ? v : defaultWert;
+	public static T Parse<T>(this string txt, T defaultWert = default) where T : IFloatingPoint<T> => TryParse(txt, out T v) ? v : defaultWert;
 	public static T Parse<T>(Span<char> chars, T defaultWert = default) where T : IFloatingPoint<T> => chars.TryParse(out T v) ? v : defaultWert;
 	public static T Parse<T>(ReadOnlySpan<char> chars, T defaultWert = default) where T : IFloatingPoint<T> => chars.TryParse(out T v) ? v : defaultWert;
 

@@ -240,7 +240,7 @@ namespace Melmeren
 						ngb.Dmsr,
 						stabpos.P0.X, stabpos.P1.Y, stabpos.P0.Y,
 						inkl_is_aetaOderSonst_isOhneVorzeichen,
-						iNormalloecher: -1, iUeberrollloecher: -1, ursprungsfamilientreffer: default, weitereSymm: false));
+						gruppenId: -1, position: -1, stabIndexInGrp: default, markiert: false));
 				}
 			}
 		}
@@ -277,7 +277,7 @@ namespace Melmeren
 					if (regel[0] == iStabPraefix) os.Add(new(
 						Zahlen_.Parse<float>(einzelWerte[4], 0f),
 						Zahlen_.Parse<double>(einzelWerte[1], 0d), Zahlen_.Parse<double>(einzelWerte[3], 0d), Zahlen_.Parse<double>(einzelWerte[2], 0d),
-						inkl_is_aeta, iNormalloecher: -1, iUeberrollloecher: -1, default, false));
+						inkl_is_aeta, gruppenId: -1, position: -1, default, false));
 				}
 				leser.Close(); return true;
 			}

@@ -62,9 +62,10 @@ public partial class CalculationHistoryWindowViewModel : ViewModelBase
             PdfExporter.ExportProject(group.Calculations, path, AppSession.Profile);
             await Meldung("Success", "ProjectPdfCreated");
         }
-        catch (Exception)
+        catch (Exception ex)
         {
-            await Meldung("Error", "ProjectPdfNotCreated");
+            await MessageBoxManager.GetMessageBoxStandard(LocalizationManager.Get("Error"),
+                LocalizationManager.Get("ProjectPdfNotCreated") + "\n" + ex.Message).ShowAsync();
         }
     }
 
@@ -101,9 +102,10 @@ public partial class CalculationHistoryWindowViewModel : ViewModelBase
             PdfExporter.ExportCalculation(calc, path, AppSession.Profile);
             await Meldung("Success", "PdfSaveSucess");
         }
-        catch (Exception)
+        catch (Exception ex)
         {
-            await Meldung("Error", "PdfSaveFailed");
+            await MessageBoxManager.GetMessageBoxStandard(LocalizationManager.Get("Error"),
+                LocalizationManager.Get("PdfSaveFailed") + "\n" + ex.Message).ShowAsync();
         }
     }
 

@@ -100,6 +100,8 @@ public class ProfileWindowViewModel : ReactiveObject
     /// </summary>
     private static readonly Lazy<List<string>> _allCountries = new(() =>
         CultureInfo.GetCultures(CultureTypes.SpecificCultures)
+            // Wine lists the invariant culture among the specific ones; it has no region.
+            .Where(c => c.Name.Length > 0)
             .Select(c => new RegionInfo(c.Name))
             .GroupBy(r => r.Name)
             .Select(g => g.First())

@@ -33,6 +33,7 @@ namespace MiviTro.Geometry
         public double A33 { get => m[15]; set => m[15] = value; }
 
         public void Dispose() { }
+        public object Clone() => new Matrix(this);
 
         public void CopyFrom(Matrix src) => Array.Copy(src.m, m, 16);
         public void IdentityMatrix() { Array.Clear(m); m[0] = m[5] = m[10] = m[15] = 1; }

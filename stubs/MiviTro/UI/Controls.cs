@@ -135,9 +135,10 @@ namespace MiviTro.Professional.Dialogs
 
     public class GetLineTypeDialog : Form
     {
-        public vdLineType finalSelected { get; set; }
+        /// <summary>Name of the chosen line type.</summary>
+        public string finalSelected { get; set; }
         public static GetLineTypeDialog Show(vdDocument doc, System.Windows.Forms.Control owner, string current, bool allowByLayer)
-            => new GetLineTypeDialog { DialogResult = DialogResult.Cancel, finalSelected = doc?.LineTypes.FindName(current) };
+            => new GetLineTypeDialog { DialogResult = DialogResult.Cancel, finalSelected = current };
     }
 
     public class GetLineWeightDialog : Form
@@ -175,30 +176,93 @@ namespace MiviTro.Professional.vdCommandLine
         public bool Cancel { get; set; }
     }
 
-    /// <summary>The command line: a plain control; commands typed into it go to the document's command log.</summary>
+    public delegate void CommandExecuteEventHandler(string commandname, bool isDefaultImplemented, ref bool success);
+    public delegate void UserTextEnterPressedEventHandler(object sender, UserTextEnterPressedEventArgs e);
+
+    /// <summary>The command line: a text box for typed commands and a history box; commands go to <see cref="CommandExecute"/>.</summary>
     public class vdCommandLine : UserControl
     {
-        public vdCommandLine() { }
+        public vdCommandLine()
+        {
+            History.Dock = DockStyle.Fill;
+            UserText.Dock = DockStyle.Bottom;
+            UserText.KeyDown += (s, e) =>
+            {
+                if (e.KeyCode != Keys.Enter) return;
+                var args = new UserTextEnterPressedEventArgs(UserText.Text);
+                UserTextEnterPressed?.Invoke(this, args);
+                if (!args.Cancel && UserText.Text.Length > 0) ExecuteCommand(UserText.Text);
+                UserText.Text = "";
+            };
+            Controls.Add(History);
+            Controls.Add(UserText);
+        }
+
+        public event CommandExecuteEventHandler CommandExecute;
+        public event UserTextEnterPressedEventHandler UserTextEnterPressed;
+
         public vdDocument Document { get; set; }
-        public void ExecuteCommand(string command) => Document?.SendCommandActionString(command);
+        public TextBox UserText { get; } = new TextBox();
+        public TextBox History { get; } = new TextBox { Multiline = true, ReadOnly = true };
+        public string UserTextString { get => UserText.Text; set => UserText.Text = value ?? ""; }
+        public bool EnablePopupForm { get; set; }
+        public int MaxNumberOfCommandsShown { get; set; } = 10;
+        public System.Drawing.Color PopupBackColor { get; set; }
+        public bool PopupFormCenterText { get; set; }
+        public System.Drawing.Font PopupFormFont { get; set; }
+        public int PopupFormIconSize { get; set; }
+        public bool PopupFormShowBelow { get; set; }
+        public bool PopupFormShowIcons { get; set; }
+        public int PopupFormWidth { get; set; }
+        public System.Drawing.Color PopuphighlightColor { get; set; }
+        public bool ProcessKeyMessages { get; set; }
+        public bool ShowPopupFormPerigram { get; set; }
+
+        public void SelectDocument(vdDocument doc) => Document = doc;
+
+        /// <summary>Runs a command: the listeners of <see cref="CommandExecute"/> first, then the document's command log.</summary>
+        public void ExecuteCommand(string command)
+        {
+            if (string.IsNullOrEmpty(command)) return;
+            History.AppendText(command + Environment.NewLine);
+            bool success = false;
+            CommandExecute?.Invoke(command, false, ref success);
+            if (!success) Document?.SendCommandActionString(command);
+        }
+
+        public void PostExecuteCommand(string command) => ExecuteCommand(command);
         public void vdProcessKeyMessage(ref Message m) { }
     }
 }
 
 namespace vdPropertyGrid
 {
+    /// <summary>Property grid of figures (a plain control in the stand-in).</summary>
     public class vdPropertyGrid : UserControl
     {
         public vdPropertyGrid() { }
         public object SelectedObject { get; set; }
+        public int MaxSelectedObjectDisplay { get; set; }
+        public bool ReadOnly { get; set; }
+        public bool ShowSelectedItemComboBox { get; set; }
+        public bool ShowSingleFiguresinComboBox { get; set; }
+        public bool UseGroupItems { get; set; }
     }
 }
 
 namespace vdColorComboBox
 {
+    /// <summary>Colour picker combo (a plain combo box in the stand-in).</summary>
     public class vdColorCombo : ComboBox
     {
         public vdColorCombo() { }
+        public Form ApplicationsMainForm { get; set; }
+        public System.Drawing.Color BackgroundColor { get; set; }
+        public vdDocument ColorDocument { get; set; }
+        public System.Drawing.Font ColorFont { get; set; }
+        public bool ShowIconImage { get; set; }
+        public System.Drawing.Color TextColor { get; set; }
+        public vdColor UserColor { get; set; }
     }
 }
 

@@ -266,7 +266,8 @@ namespace Xbim.Common
         IEnumerator IEnumerable.GetEnumerator() => GetEnumerator();
 
         public T FirstOrDefault<T>() where T : IPersistEntity => items.OfType<T>().FirstOrDefault()!;
-        public IEnumerable<T> OfType<T>() => items.OfType<T>();
+        /// <summary>A snapshot, so entities may be added or deleted while it is walked.</summary>
+        public IEnumerable<T> OfType<T>() => items.OfType<T>().ToList();
 
         public T New<T>() where T : IPersistEntity => (T)(object)Add(Schema.Create(typeof(T)));
 

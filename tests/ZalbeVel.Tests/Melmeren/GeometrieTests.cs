@@ -24,12 +24,51 @@ public class GeometrieTests
     [Fact]
     public void ClippingZweierUeberlappenderRechteckeErgibtDenGemeinsamenTeil()
     {
-        // Die Probe ragt links aus dem Fenster; übrig bleibt x von 2 bis 4.
-        var teil = Polygon.Polygonclipping(Rechteckknoten(0, 0, 4, 4), Rechteckknoten(2, -1, 6, 5), out var probeImFenster);
+        // Die Fensterecke (2, 2) liegt in der Probe; der gemeinsame Teil ist das Quadrat von 2 bis 4.
+        var teil = Polygon.Polygonclipping(Rechteckknoten(0, 0, 4, 4), Rechteckknoten(2, 2, 6, 6), out var probeImFenster);
 
         Assert.NotEqual(Bool3states.True, probeImFenster);
-        Assert.Equal(8d, Math.Abs(Polygon.Flaeche([.. teil]).Rohwert), 9);
-        Assert.All(teil, p => Assert.InRange(p.X, 2d - 1e-9, 4d + 1e-9));
+        Assert.Equal(4d, Math.Abs(Polygon.Flaeche([.. teil]).Rohwert), 9);
+        Assert.Contains(new Punkt(2, 2), teil);
+        Assert.All(teil, p => { Assert.InRange(p.X, 2d, 4d); Assert.InRange(p.Y, 2d, 4d); });
+    }
+
+    [Fact]
+    public void LFormWirdAmEinspringendenKnotenWaagerechtGeteilt()
+    {
+        // L aus dem Quadrat 0..4 ohne die Ecke oben rechts; Knoten 3 (2, 4)… Knoten 2 ist die einspringende Ecke (2, 2).
+        var l = new Polygon([new(0, 0), new(4, 0), new(4, 2), new(2, 2), new(2, 4), new(0, 4)]);
+        var teile = l.TeilenAm(3, true, out var geschnitten);
+
+        Assert.Equal(2, teile.Length);
+        Assert.Empty(geschnitten);
+        Assert.Equal(new[] { 8d, 4d }, teile.ToArray().Select(t => Math.Abs(Polygon.Flaeche(t).Rohwert)).OrderDescending());
+        Assert.All(teile, t => Assert.True(Rechteck.IsRechteck(t.AsSpan())));
+    }
+
+    [Fact]
+    public void LochWirdZuLochfreienAusschnittenAufgeschlitzt()
+    {
+        var aussen = new Polygon(Rechteckknoten(0, 0, 10, 10));
+        var loch = new Polygon(Rechteckknoten(3, 4, 7, 6));
+        var ausschnitte = new Unikursalstreckenzug().AnSchlitzeTeilen(aussen, [loch], true, 0);
+
+        Assert.Equal(2, ausschnitte.Count);
+        Assert.Equal(100d - 8d, ausschnitte.Sum(a => Math.Abs(Polygon.Flaeche(a).Rohwert)), 9);
+        // Kein Ausschnitt enthält den Lochmittelpunkt.
+        Assert.All(ausschnitte, a => Assert.False(new Punkt(5, 5).IsIm(new Polygon(a), false)));
+    }
+
+    [Fact]
+    public void OrthostaebeFuellenDenUmrissOhneDasLoch()
+    {
+        var feld = new Polygon(Rechteckknoten(0, 0, 10, 4));
+        var staebe = feld.FillOrthoLines(1, 0.5, new Winkel<float>(90, true), [new Polygon(Rechteckknoten(3, 1, 7, 3))], null, false, default, false, Bool.No);
+
+        // Senkrechte Stäbe bei x = 0,5 … 9,5; die vier durch das Loch sind zweigeteilt.
+        Assert.Equal(14, staebe.Length);
+        Assert.All(staebe, s => { Assert.Equal(s.P0.X, s.P1.X); Assert.True(s.P0.Y < s.P1.Y); });
+        Assert.Equal(2, staebe.Count(s => s.P0.X == 4.5));
     }
 
     [Fact]

@@ -35,7 +35,7 @@ namespace MiviTro.Professional.vdCollections
         public void SetUnRegisterDocument(vdDocument doc) => mDocument = doc;
 
         /// <summary>The last figure, or null.</summary>
-        public vdPrimary Last => Count > 0 ? this[Count - 1] : null;
+        public vdFigure Last => Count > 0 ? this[Count - 1] : null;
 
         protected override void OnAdded(vdFigure item)
         {
@@ -291,6 +291,8 @@ namespace MiviTro.Professional.vdCollections
         protected override Dictionary<string, object> Names => mdictionary;
         public vdBlocks() { }
         public vdBlock Add(string name) => AddNew(name, () => new vdBlock());
+        /// <summary>Adds a block (a clone comes typed as vdPrimary).</summary>
+        public void Add(vdPrimary block) => base.Add((vdBlock)block);
         protected override vdBlock FindInDocument(vdDocument d, string name) => d.Blocks.FindName(name);
     }
 

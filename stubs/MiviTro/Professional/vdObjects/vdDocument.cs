@@ -260,7 +260,8 @@ namespace MiviTro.Professional.vdObjects
         public vdRenderGlobalProperties GlobalRenderProperties { get; } = new vdRenderGlobalProperties();
         public vdFileProperties FileProperties { get; } = new vdFileProperties();
         public vdToolTipDispProps ToolTipDispProps { get; } = new vdToolTipDispProps();
-        public vdFreezeCounter FreezeActions { get; set; } = new vdFreezeCounter();
+        /// <summary>True while actions are suspended.</summary>
+        public bool FreezeActions { get; set; }
         public vdFreezeCounter FreezeEntityDrawEvents { get; } = new vdFreezeCounter();
         public gPoint LastPoint { get; set; } = new gPoint();
         /// <summary>Cursor position in the current coordinate system (set by the control; tests may set it).</summary>

@@ -360,7 +360,10 @@ namespace MiviTro.Professional.vdPrimaries
             return false;
         }
     }
+}
 
+namespace MiviTro.Professional.vdObjects
+{
     /// <summary>One named extra value of an object.</summary>
     public class vdXProperty : vdObject
     {
