@@ -194,7 +194,7 @@ public static partial class ImportIFC
             Matrix4x4 lage = extrusion.Position is { } position ? position.ToMatrix4x4() : Matrix4x4.Einheitsmatrix;
             Vektor3D richtung = extrusion.ExtrudedDirection is { } d ? d.ToVektor3D().Normiert() : new Vektor3D(0, 0, 1);
             double tiefe = extrusion.Depth;
-            byte nachkommastellen = bogensegmentierung.LaengenmaszGenakt.AnzNkommast;
+            var nachkommastellen = bogensegmentierung.LaengenmaszGenakt.AnzNkommast;
             Punkt3D p0 = lage.Transformiere(new Punkt3D(0, 0, 0)).Transform_InPunkt(bogensegmentierung.Einheitenfaktor, in transStabLocalPlacement, in transMappedItem).Gerundet(nachkommastellen);
             Punkt3D p1 = lage.Transformiere(new Punkt3D(richtung.X * tiefe, richtung.Y * tiefe, richtung.Z * tiefe)).Transform_InPunkt(bogensegmentierung.Einheitenfaktor, in transStabLocalPlacement, in transMappedItem).Gerundet(nachkommastellen);
             return new ListBis2<Punkt3D>(in p0, in p1);

@@ -226,7 +226,7 @@ public abstract partial class ABaunorm
 #region Stabstoss
 
    /// <summary>Mindest-lichter Stababstand in mm.</summary>
-   internal abstract float MinLichterStababstand(float stabdmsr, bool beiStoesse);
+   internal abstract float MinLichterStababstand(float stabdmsr, bool beiStoesse = false);
 
    /// <inheritdoc cref="MinLichterStababstand(float, bool)"/>
    internal virtual float MinLichterStababstBeimStoss(float stabdmsr) => MinLichterStababstand(stabdmsr, true);

@@ -146,7 +146,7 @@ public sealed record Auswertung
     public void AddTeppichdaten(in Span<Stabposition> positionen,
         Func<double, double, double> massenrechner, double gesMasseBaender, double gesLaengeBaender,
         double gesMasseSpirale, double gesLaengeSpirale,
-        MehrpraezisionsZahl<double, float> laengeneinheitfaktor = 1)
+        [System.Runtime.InteropServices.Optional, System.Runtime.InteropServices.DefaultParameterValue(1d)] MehrpraezisionsZahl<double, float> laengeneinheitfaktor)
     {
         foreach (ref Stabposition position in positionen)
         {

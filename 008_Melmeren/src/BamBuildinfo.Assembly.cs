@@ -13,7 +13,7 @@ public partial record BamBuildinfo<TAnwendung>
 	public BamBuildinfo(TAnwendung anwendung, Assembly assembly)
 		: this(anwendung,
 			FileVersionInfo.GetVersionInfo(Environment.ProcessPath!),
-			new Versionszahl(assembly.GetCustomAttribute<AssemblyFileVersionAttribute>()?.Version.AsSpan() ?? default, Versionszahl.DefaultUngueltigerNr),
+			new Versionszahl((assembly.GetCustomAttribute<AssemblyFileVersionAttribute>()?.Version).AsSpan(), Versionszahl.DefaultUngueltigerNr),
 			File.GetLastWriteTime(Environment.ProcessPath!),
 			assembly.AnyGUID(Guid.Empty))
 	{

@@ -231,7 +231,7 @@ public static partial class BamFarben
     public static bool TryParseRGB(string farbeRGB, out (byte r, byte g, byte b) farbe) => Zahlen_.TryParse<byte>(farbeRGB, out farbe, [',']);
     public static bool TryParseRGB(string farbeRGB, out Color farbe)
     {
-        var ret = TryParseRGB(farbeRGB, out var mitExt);
+        var ret = TryParseRGB(farbeRGB, out (byte r, byte g, byte b) mitExt);
         // On failure the result is default (Color.Empty), not black. A parsed colour always has
         // full alpha.
         farbe = ret ? Color.FromArgb(mitExt.r, mitExt.g, mitExt.b) : default;

@@ -17,7 +17,7 @@ namespace Melmeren
         /// so values are not truncated the way the short cast does.
         /// </summary>
         [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.AggressiveInlining)]
-        [Ermittlung(methodenName: nameof(StdMaxStablaenge))]
+        [Ermittlung(beschreibung: nameof(StdMaxStablaenge))]
         public static System.Runtime.Intrinsics.Vector128<float> StdMaxStablaengen(System.Runtime.Intrinsics.Vector128<float> stabdmsr)
             => System.Runtime.Intrinsics.Vector128.ConditionalSelect(System.Runtime.Intrinsics.Vector128.LessThanOrEqual(stabdmsr, System.Runtime.Intrinsics.Vector128.Create(12.0F)),
                                                 stabdmsr * System.Runtime.Intrinsics.Vector128.Create(1000.0F),

@@ -156,7 +156,7 @@ public sealed partial class BamSollstoss : Lagen<Sollstoesse>
         Sollstoesse stosse = this[iLage];
 
         var abschnitte = 0;
-        System.Index oporto = 0;
+        Index oporto = 0;
         foreach (Sollstoss stoss in stosse)
         {
             // Each joint gets a slice of exactly Kantenanzahl lines, starting where the previous

@@ -1555,7 +1555,7 @@ public static partial class BamStabgruppe_
         Vektor[] vrn = new Vektor[stabgrpn.Count];
         for (int i = 0; i < stabgrpn.Count; i++)
         {
-            vrn[i] = new Vektor(stabgrpn[i].QuerrichtungsInklination, ebenes_RechtsHaendiges_KS:true);
+            vrn[i] = new Vektor(stabgrpn[i].QuerrichtungsInklination, winkelInRad:true);
         }
         return vrn;
     }

@@ -192,7 +192,7 @@ public sealed partial class BamTeppich : ATeppichdaten, ICloneable<BamTeppich>
             erg.Titel = BamSprache.Uebersetzung(1419);
             erg.Text = Aufgabenbericht.ErrorInfo(280,
                 50d,
-                Einheiten.LaengeneinheitStufePaar(unitRatio: 1));
+                Einheiten.LaengeneinheitStufePaar(iStufe: 1));
             Herstellbar = false;
         }
         else

@@ -342,8 +342,11 @@ return Mengen_.Schwerpunkt(tw);
 }
 #region pfadnamen
 
-public static string Dateiendung { get; }
-public static string DateiSuchmuster { get; }
+// ".bt" as the carpet files' ending: Bam+Teppich, beside ".bbt" (Bam+BauTeil) and ".bz" (Bam+Zusatz), with the
+// library's major version appended like those (".bt12").
+private const string VersionsloseDateiendung = ".bt";
+public static string Dateiendung { get; } = VersionsloseDateiendung + Builddaten.LibraryVersion.HauptBez;
+public static string DateiSuchmuster { get; } = "*" + Dateiendung;
 /// <summary>
 /// Project names are trimmed here but not in Dateiname, so the two names can differ when the
 /// project name has spaces.

@@ -162,9 +162,9 @@ public sealed partial class BamTeppich : ATeppichdaten, ICloneable<BamTeppich>
         }
         var linksDummi = Linien_.Laengsgrenze(kuerzestDummis, double.NaN);
         var rechtsDummi = Linien_.Laengsgrenze(kuerzestRaus, double.NaN);
-        // The trapezoid is always marked as nearly rectangular, and the last two values are -1.
+        // The trapezoid is always built with quer along X (isVert), and the last two values are -1.
         return new(qmin, qmax,
-            linksDummi.Max, linksDummi.Min, rechtsDummi.Max, rechtsDummi.Min, FastRechteckig: true, -1, -1);
+            linksDummi.Max, linksDummi.Min, rechtsDummi.Max, rechtsDummi.Min, isVert: true, -1, -1);
     }
 
     [MethodImpl(MethodImplOptions.AggressiveInlining)]

@@ -416,7 +416,7 @@ namespace Melmeren
             double istgleichMax = ogk.Laengs.Max;
 
             // Toleranzbereich absuchen:
-            Index j = schleifendaten.Start + schleifendaten.Inkrement;
+            Index j = schleifendaten.Start.Value + schleifendaten.Inkrement;
             while (schleifendaten.Fortfahren(j))
             {
                 OrthoGeradenkoordinaten querdeckende = randkoordinaten[j];

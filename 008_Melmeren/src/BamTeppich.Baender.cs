@@ -3,7 +3,8 @@ namespace Melmeren;
 public sealed partial class BamTeppich
 {
     /// <summary>Das erste Bandoffset um ganze Bandabstände in den Bereich <see cref="Bandoffset.ErstesExtreme"/> gebracht.</summary>
-    public static float UeberstandAmBandoffset0(float bandoffset0) => BandoffsetKontrolliert(bandoffset0);
+    public static T UeberstandAmBandoffset0<T>(T bandoffset0) where T : System.Numerics.IFloatingPoint<T>
+        => T.CreateChecked(BandoffsetKontrolliert(float.CreateChecked(bandoffset0)));
 
     /// <summary>Überstand der Stäbe hinter dem letzten Band: Breite − (Offset + (n − 1) · Bandabstand).</summary>
     public static T UeberstandAmAnderenEnde<T>(T bandoffset0, int bandanzahl, double teppichbreite) where T : System.Numerics.IFloatingPoint<T>

@@ -173,6 +173,9 @@ public sealed partial class BamTeppich
     /// Nach einer Änderung der Stabgruppen liegt der kleinste LTKS-Punkt bei <paramref name="ortImLTKSnachher"/> statt bei
     /// <paramref name="ortImLTKSvorher"/>; der Ort rückt um diese Verschiebung (gedreht mit <paramref name="orientierung"/>) nach.
     /// </summary>
+    /// <summary>Verschiebt den Teppich im globalen System um (<paramref name="dx"/>, <paramref name="dy"/>); die Stabgruppen liegen im LTKS und bleiben.</summary>
+    public void VerschiebenUm(double dx, double dy) => Ort = new Punkt(Ort.X + dx, Ort.Y + dy);
+
     internal void OrtAnpassenNachAnderungVonSgrpnAnzahl(in Punkt ortImLTKSvorher, in Punkt ortImLTKSnachher, in Matrix3x3 orientierung)
     {
         Span<Punkt> delta = [ortImLTKSnachher - ortImLTKSvorher];

@@ -58,6 +58,9 @@ namespace Melmeren
 		/// anchored at Ort.
 		/// </summary>
 		internal Ebene Bewehrungsebene(double offset = 0) => new(in StabverteilungsrichtungEV, in StabrichtungEV, offset);
+		/// <summary>Ungültig, solange eine der beiden Richtungen ungültig ist (z. B. die leere Vorgabe).</summary>
+		public bool IsUngueltig() => StabrichtungEV.IsUngueltig() || StabverteilungsrichtungEV.IsUngueltig();
+
 		internal Ebene Bewehrungsfixebene() => new(in StabverteilungsrichtungEV, in StabrichtungEV, in Ort);
 
 		/// <summary>

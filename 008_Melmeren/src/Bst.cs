@@ -11,7 +11,7 @@ using ZeichenfolgeL = System.ReadOnlySpan<char>;
 
 namespace Melmeren;
 
-public static class ErweiterungenBCL
+public static partial class ErweiterungenBCL
 {
     public static bool IsNumeric(object obj) => obj is int or double or short or float or byte or uint or ushort or sbyte or Half or long or ulong or decimal;
     public static bool IsFloatingPointIeee754<T>() where T : ISpanParsable<T>

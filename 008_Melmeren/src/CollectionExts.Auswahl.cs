@@ -44,13 +44,58 @@ public static partial class CollectionExts
 		for (int i = 0; i < indexe.Length; i++) ergebnis[i] = span[indexe[i].Wert];
 		return ergebnis;
 	}
-	/// <summary>Writes the selected values into <paramref name="ziel"/>, which is replaced when too short.</summary>
-	public static void Select<T, TResult>(ReadOnlySpan<T> span, Func<T, TResult> selektor, ref Span<TResult> ziel)
+	/// <summary>Writes the selected values into <paramref name="ziel"/>, which is replaced when too short, and cuts it to their number.</summary>
+	public static void Select<T, TResult>(this ReadOnlySpan<T> span, Func<T, TResult> selektor, ref Span<TResult> ziel)
 	{
 		if (ziel.Length < span.Length) ziel = new TResult[span.Length];
 		for (int i = 0; i < span.Length; i++) ziel[i] = selektor(span[i]);
 		ziel = ziel[..span.Length];
 	}
+	public static void Select<T, TResult>(this List<T> liste, Func<T, TResult> selektor, ref Span<TResult> ziel) => Select(CollectionsMarshal.AsSpan(liste), selektor, ref ziel);
+
+	/// <summary>The results for the items whose key equals <paramref name="schluessel"/>.</summary>
+	public static List<TResult> Where<T, TKey, TResult>(this ReadOnlySpan<T> span, Func<T, TKey> selektor, TKey schluessel, Func<T, TResult> ergebnis)
+	{
+		var liste = new List<TResult>();
+		foreach (var item in span) if (EqualityComparer<TKey>.Default.Equals(selektor(item), schluessel)) liste.Add(ergebnis(item));
+		return liste;
+	}
+
+	/// <summary>The items without those the <paramref name="gleichheit"/> finds equal to an earlier one.</summary>
+	public static List<T> Distinct<T, TGleichheit>(this IEnumerable<T> items, TGleichheit gleichheit) where TGleichheit : IGleichheitsrechner<T>
+	{
+		var ergebnis = new List<T>();
+		foreach (var item in items)
+		{
+			bool schonDa = false;
+			foreach (var d in ergebnis) if (gleichheit.Equals(d, item)) { schonDa = true; break; }
+			if (!schonDa) ergebnis.Add(item);
+		}
+		return ergebnis;
+	}
+
+	/// <summary>True when all items have the same key (also for none or one item).</summary>
+	public static bool AllEqual<T, TKey>(this ReadOnlySpan<T> span, Func<T, TKey> selektor)
+	{
+		if (span.IsEmpty) return true;
+		var erster = selektor(span[0]);
+		foreach (var item in span[1..]) if (!EqualityComparer<TKey>.Default.Equals(selektor(item), erster)) return false;
+		return true;
+	}
+
+	public static T Last<T>(this ReadOnlySpan<T> span) => span[^1];
+	public static T Last<T>(this Span<T> span) => span[^1];
+
+	/// <summary>Number of leading items equal to <paramref name="wert"/>.</summary>
+	public static int CountWhile<T>(this ReadOnlySpan<T> span, T wert) where T : IEquatable<T>
+	{
+		int i = 0;
+		while (i < span.Length && span[i].Equals(wert)) i++;
+		return i;
+	}
+
+	/// <summary>The step from <paramref name="von"/> towards <paramref name="bis"/>: 1, or -1 when it lies below.</summary>
+	public static int IndexInkrement(this int von, int bis) => bis < von ? -1 : 1;
 
 	/// <summary>Rounds every value in place.</summary>
 	public static void Runden<T>(this List<T> liste, Func<T, T> rundung)
@@ -182,6 +227,23 @@ public static partial class CollectionExts
 		return ersatz;
 	}
 
+	public static bool Any<T>(this ReadOnlySpan<T> span) => !span.IsEmpty;
+	public static bool Any<T>(this ReadOnlySpan<T> span, Func<T, bool> bedingung)
+	{
+		foreach (var item in span) if (bedingung(item)) return true;
+		return false;
+	}
+	/// <summary>The item with the largest key (the first of equal ones).</summary>
+	public static T MaxBy<T, TKey>(this ReadOnlySpan<T> span, Func<T, TKey> selektor) where TKey : IComparable<TKey> => ExtremumBy(span, selektor, Extremum.Max, out _);
+
+	/// <summary>Number of items whose key equals <paramref name="schluessel"/>.</summary>
+	public static int Count<T, TKey>(this ReadOnlySpan<T> span, Func<T, TKey> selektor, TKey schluessel)
+	{
+		int anzahl = 0;
+		foreach (var item in span) if (EqualityComparer<TKey>.Default.Equals(selektor(item), schluessel)) anzahl++;
+		return anzahl;
+	}
+
 	/// <summary>True when any item's key equals <paramref name="schluessel"/>.</summary>
 	public static bool Any<T, TKey>(this ReadOnlySpan<T> span, Func<T, TKey> selektor, TKey schluessel)
 	{
@@ -279,5 +341,28 @@ public static partial class CollectionExts
 			if (!werteChSV[bereich].TryParse(out werte[i++])) return Bool3states.Contra;
 		for (i = 0; i < anzahl; i++) setzer(ziel[i], werte[i]);
 		return Bool3states.True;
+	}
+}
+
+public static partial class CollectionExts
+{
+	/// <summary>The numbers inside the running numbers, in place.</summary>
+	public static ReadOnlySpan<T> AsSpanT<T>(ReadOnlySpan<LaufendeNr<T>> laufendeNrn) where T : struct, IBinaryInteger<T>
+		=> MemoryMarshal.Cast<LaufendeNr<T>, T>(laufendeNrn);
+
+	/// <summary>Each item as its text.</summary>
+	public static string[] EachItemToString<T>(ReadOnlySpan<T> items)
+	{
+		var texte = new string[items.Length];
+		for (int i = 0; i < items.Length; i++) texte[i] = items[i]?.ToString() ?? string.Empty;
+		return texte;
+	}
+
+	/// <summary>A new collection of the same kind with the items that meet <paramref name="bedingung"/>.</summary>
+	public static TSammlung Where_<TSammlung, T>(TSammlung sammlung, Func<T, bool> bedingung) where TSammlung : ICollection<T>, new()
+	{
+		var ergebnis = new TSammlung();
+		foreach (var item in sammlung) if (bedingung(item)) ergebnis.Add(item);
+		return ergebnis;
 	}
 }

@@ -118,13 +118,30 @@ public static partial class CollectionExts
 	}
 
 	/// <summary>Sorts <paramref name="schluessel"/> and moves <paramref name="items"/> along.</summary>
-	public static void Sort<TKey, T>(Span<TKey> schluessel, Span<T> items, bool absteigend)
+	public static void Sort<TKey, T>(this Span<TKey> schluessel, Span<T> items, bool absteigend = false)
 	{
-		if (absteigend) schluessel.Sort(items, static (a, b) => Comparer<TKey>.Default.Compare(b, a));
-		else schluessel.Sort(items);
+		if (absteigend) MemoryExtensions.Sort(schluessel, items, static (a, b) => Comparer<TKey>.Default.Compare(b, a));
+		else MemoryExtensions.Sort(schluessel, items);
 	}
 
+	public static void Sort<TKey, T>(this Span<TKey> schluessel, List<T> items, bool absteigend = false) => Sort(schluessel, CollectionsMarshal.AsSpan(items), absteigend);
+	public static void Sort<T>(List<T> liste, bool absteigend)
+	{
+		if (absteigend) liste.Sort(static (a, b) => Comparer<T>.Default.Compare(b, a));
+		else liste.Sort();
+	}
+
+	/// <summary>Copies the items into the start of <paramref name="ziel"/>.</summary>
+	public static void CopyTo<T>(this IReadOnlyList<T> quelle, Span<T> ziel)
+	{
+		for (int i = 0; i < quelle.Count; i++) ziel[i] = quelle[i];
+	}
+
+	/// <summary>The items of the tuple, in order, into the span.</summary>
+	public static void WerteSetzen<T>(this Span<T> ziel, (T, T, T, T) werte) => (ziel[0], ziel[1], ziel[2], ziel[3]) = werte;
+
 	public static void Reverse<T>(List<T> liste) => liste.Reverse();
+	public static void Reverse<T>(Span<T> span) => span.Reverse();
 
 	/// <summary>Fills the span with <paramref name="anzahl"/> values from <paramref name="start"/> on, <paramref name="schritt"/> apart.</summary>
 	public static Span<T> Range<T>(this Span<T> puffer, T start, int anzahl, T schritt) where T : INumber<T>

@@ -13,6 +13,7 @@ public static partial class CollectionExts
 	public static ReadOnlySpan<T> AsReadOnlySpan<T>(this List<T> liste) => CollectionsMarshal.AsSpan(liste);
 	public static ReadOnlySpan<T> AsReadOnlySpan<T>(this T[] feld) => feld;
 	public static ReadOnlySpan<T> AsReadOnly<T>(this Span<T> span) => span;
+	public static ReadOnlyCollection<T> AsReadOnly<T>(this T[] feld) => new(feld);
 	/// <summary>The values as read-only collection.</summary>
 	public static ReadOnlyCollection<T> AsReadOnly<T>(params ReadOnlySpan<T> werte) => new(werte.ToArray());
 	public static ReadOnlyArray<T> AsReadOnlyArray<T>(this T[] feld) => new(feld);
@@ -34,7 +35,8 @@ public static partial class CollectionExts
 	public static Span<int> AsIntList(this List<Index> indexe) => MemoryMarshal.Cast<Index, int>(CollectionsMarshal.AsSpan(indexe));
 	public static Span<Index> AsIndexSpan(this Span<int> indexe) => MemoryMarshal.Cast<int, Index>(indexe);
 
-	public static Span<T> Slice<T>(Span<T> span, Indexoffset bereich) => span.Slice(bereich.Start.Wert, bereich.Count);
+	public static Span<T> Slice<T>(this Span<T> span, Indexoffset bereich) => span.Slice(bereich.Start.Wert, bereich.Count);
+	public static Span<T> Slice<T>(Span<T> span, System.Range bereich) => span[bereich];
 	public static ReadOnlySpan<T> SliceAmongst<T>(this ReadOnlySpan<T> span, Indexoffset bereich) => span.Slice(bereich.Start.Wert, bereich.Count);
 
 	/// <summary>
@@ -61,6 +63,7 @@ public static partial class CollectionExts
 	}
 
 	public static int LastIndex<T>(this List<T> liste) => liste.Count - 1;
+	public static int LastIndex<T>(this IList<T> liste) => liste.Count - 1;
 	public static int LastIndex<T>(this T[] feld) => feld.Length - 1;
 	public static int LastIndex<T>(this ReadOnlySpan<T> span) => span.Length - 1;
 	public static int LastIndex<T>(this Span<T> span) => span.Length - 1;

@@ -351,14 +351,14 @@ public static class Dateiendungen
 		return startindex > -1 ? dateipfad.Slice(startindex) : default;
 	}
 
-	public static Span<Range> SplitChSV(ReadOnlySpan<char> dateisuchmusterChSV,
+	public static Span<System.Range> SplitChSV(ReadOnlySpan<char> dateisuchmusterChSV,
 	                                    char trennzeichenDerSuchmuster = Suchmusterverkettungstrenner,
-	                                    Span<Range> puffer = default)
+	                                    Span<System.Range> puffer = default)
 	{
 		// A string of length n holds at most n non-empty entries, so a buffer of the input's
 		// length can never be too small. An empty input returns an empty span.
 		if (puffer.Length < dateisuchmusterChSV.Length)
-			puffer = new Range[dateisuchmusterChSV.Length];
+			puffer = new System.Range[dateisuchmusterChSV.Length];
 		// Only the filled ranges are returned. Each range indexes into the input span, so the
 		// caller needs the input to resolve them.
 		return puffer.Slice(0, dateisuchmusterChSV.Split(puffer, trennzeichenDerSuchmuster, StringSplitOptions.RemoveEmptyEntries));

@@ -20,7 +20,7 @@ static class Debuggennuetzlichen
 		{
 			// Scratch buffer reused for every line's split ranges; a line with more fields than
 			// fit here is left to Punkt.TryParse to handle.
-			Span<Range> sp_range_words = stackalloc Range[74];
+			Span<System.Range> sp_range_words = stackalloc System.Range[74];
 			List<Punkt> punkte = new List<Punkt>(4); // 4 Punkte als Ausgangswert
 
 			using (StreamReader sr = new StreamReader(File.OpenRead(pfad))) // synchron anstatt async

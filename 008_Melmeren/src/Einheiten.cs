@@ -15,7 +15,7 @@ namespace Melmeren
     /// Metric unit levels are positive and imperial levels are negative, and IsMetrisch, IsImperial
     /// and FaktorTo rely on that sign convention.
     /// </summary>
-    public static class Einheiten
+    public static partial class Einheiten
     {
         /// <summary>
         /// wie in <see cref="Symbole.Monospaced_Breite_CharHoehe_Ratio"/>
@@ -154,7 +154,7 @@ namespace Melmeren
         /// The same magnitude is returned as both the positive and the negative level, which pairs
         /// a metric level with its imperial counterpart.
         /// </summary>
-        internal static System.ValueTuple<LaengeneinheitStufe, LaengeneinheitStufe> LaengeneinheitStufePaar(ushort iStufe) => ((LaengeneinheitStufe)iStufe, (LaengeneinheitStufe)(-iStufe));
+        internal static System.ValueTuple<LaengeneinheitStufe, LaengeneinheitStufe> LaengeneinheitStufePaar(ushort iStufe = 1) => ((LaengeneinheitStufe)iStufe, (LaengeneinheitStufe)(-iStufe));
 
         internal static System.ValueTuple<string, string> LaengeneinheitStufe1 { get; } = (LaengeneinheitStufe.mm.Bezeichnung(), LaengeneinheitStufe.inch.Bezeichnung());
         public const byte EmpfDezimalstellen = 4;

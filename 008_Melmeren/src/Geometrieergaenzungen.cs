@@ -392,3 +392,17 @@ public readonly partial struct Linie3D
         return (p.AbstandZum(q) <= abstandstoleranz, p.MitteZu(q));
     }
 }
+
+public static partial class Textlayoutmgr
+{
+    public partial struct AnsatzQuadranteingangsvorschubInIInIV
+    {
+        /// <summary>Wie <see cref="LesbarerWinkel(in Punkt, in Punkt)"/> für die Textrichtung als Vektor.</summary>
+        public static double LesbarerWinkel(in Vektor textrichtung)
+        {
+            double inklination = textrichtung.InklinationRad();
+            var umgekehrt = RadialzeigerichtungZurLesbarkeitUmgekehrt(inklination);
+            return umgekehrt.HasValue ? umgekehrt.Value : inklination;
+        }
+    }
+}

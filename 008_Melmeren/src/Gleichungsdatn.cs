@@ -178,7 +178,7 @@ public interface IKoord3D<T>
 public static class Koord_Systeme
 {
     /// <returns>Entweder die X- oder die Y-Koordinate ist <see cref="Double.NaN"/>.</returns>
-    public static bool HasNaN<T>(this T instanz) where T : IKoord<T> => IsNaN(instanz.XKoord()) || IsNaN(instanz.YKoord());
+    public static bool HasNaN<T>(this T instanz) where T : IKoord<T> => double.IsNaN(instanz.XKoord()) || double.IsNaN(instanz.YKoord());
 
     public static double Koord<T>(this T instanz, TernaryNumSys index) where T : IKoord3D<T> =>
         index == TernaryNumSys.N0 ? instanz.XKoord()

@@ -51,3 +51,19 @@ namespace Melmeren {
         public bool Miteinschliesst(in Grenzwerte<T> andere, T absToleranz) => Miteinschliesst(andere.Min, absToleranz) && Miteinschliesst(andere.Max, absToleranz);
     }
 }
+
+namespace Melmeren {
+    public readonly partial struct Grenzwerte<T> {
+        /// <summary>From <paramref name="min"/> to <paramref name="max"/>, both ends moved outward by <paramref name="ausdehnung"/> (inward when negative).</summary>
+        public Grenzwerte(T min, T max, T ausdehnung) : this(min - ausdehnung, max + ausdehnung) { }
+
+        public void Deconstruct(out T min, out T max) { min = Min; max = Max; }
+    }
+}
+
+namespace Melmeren {
+    public readonly partial struct Grenzwerte<T> {
+        /// <summary>True when an end is not a number.</summary>
+        public bool HasNaN() => T.IsNaN(Min) || T.IsNaN(Max);
+    }
+}

@@ -24,6 +24,9 @@ public readonly struct Indexfolge : IUngueltigerDefaultwert<Indexfolge>, IFolgeU
 	public const byte Laenge = 2;
 
 	public Index Start => Vorfolger;
+
+	/// <summary>Dieselben beiden Indexe in umgekehrter Folge.</summary>
+	public Indexfolge Umgekehrt() => new(Leiter, Vorfolger);
 	public Index End => Leiter;
 
 	public Indexfolge(Index start, Index end)

@@ -9,7 +9,7 @@ namespace Melmeren;
 /// A range of Count consecutive positions beginning at Start; Count is not clamped here, only by
 /// the shifting helpers.
 /// </summary>
-public readonly struct Indexoffset
+public readonly partial struct Indexoffset
 {
 	public readonly Index Start;
 	public readonly int Count;

@@ -21,3 +21,17 @@ public readonly partial struct RechtsoffenIntervall01stelle<T>
 
 	public static RechtsoffenIntervall01stelle<T> operator *(RechtsoffenIntervall01stelle<T> a, RechtsoffenIntervall01stelle<T> b) => new(a.Wert * b.Wert);
 }
+
+public readonly partial struct Vorzeichensoffenintervallstelle<T>
+{
+	/// <summary>The magnitude as upper bound of a zero range.</summary>
+	public Nullbereichsobergrenze<T> AbsNullbereich() => new(T.Abs(Wert));
+
+	public static implicit operator Vorzeichensoffenintervallstelle<T>(TasksguenstigeToleranz<Nullbereichsobergrenze<T>> toleranz) => new(toleranz.Tolerance.Wert);
+}
+
+public readonly partial struct RechtsoffenIntervall01stelle<T>
+{
+	/// <summary>The usual small tolerance (<see cref="Zahlen_.VernuenftigesEpsilonDBL"/>).</summary>
+	public static RechtsoffenIntervall01stelle<T> VernuenftigesEpsilon => new(T.CreateChecked(Zahlen_.VernuenftigesEpsilonDBL));
+}

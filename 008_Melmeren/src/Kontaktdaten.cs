@@ -314,7 +314,7 @@ public partial class Kontaktdaten : ICloneable<Kontaktdaten>, IEquatableByValue<
 	/// </summary>
 	public int ZeichenlaengeVollbesetzteDSV(ReadOnlySpan<char> trenner, (string name1, string name2, string nameStrasse, string namePLZ, string nameOrt, string nameLand, string nameTelefon, string nameFax, string nameEmail) prefixe)
 	{
-		var gesamtzeichenlaenge = Itemsgruppen.Gesamtzeichenlaenge(prefixe) + Zeichenlaenge();
+		var gesamtzeichenlaenge = Itemsgruppen.Gesamtzeichenlaenge((prefixe.name1, prefixe.name2, prefixe.nameStrasse, prefixe.namePLZ, prefixe.nameOrt, prefixe.nameLand, prefixe.nameTelefon, (prefixe.nameFax, prefixe.nameEmail))) + Zeichenlaenge();
 		return (gesamtzeichenlaenge + String_.TrennzeichenanzahlDSV(9, trenner));
 	}
 

@@ -16,4 +16,7 @@ public readonly record struct Linienplazierung(
     /// </summary>
     public Linienplazierung GedrehtUmZ(float winkel)
         => this with{ Drehungen = Drehungen with { InklXachseAufKartesischXY = Drehungen.InklXachseAufKartesischXY + winkel } };
+
+    /// <summary>Ort und Länge mit <paramref name="faktor"/> in eine andere Längeneinheit umgerechnet; die Drehungen bleiben.</summary>
+    public Linienplazierung LaengeneinheitenUmgerechnet(double faktor) => this with { P0 = P0 * faktor, Laenge = Laenge * faktor };
 }

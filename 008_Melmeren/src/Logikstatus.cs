@@ -16,7 +16,7 @@ public static class Logikstatus_
 	/// Only a true input maps to True; false yields the caller's chosen state, which may be
 	/// Undefiniert.
 	/// </summary>
-	public static Bool3states ToBool3states(this bool boolean, Bool3states defaultIfNotTrue)
+	public static Bool3states ToBool3states(this bool boolean, Bool3states defaultIfNotTrue = Bool3states.False)
 		=> boolean ? Bool3states.True : defaultIfNotTrue;
 
 	[MethodImpl(MethodImplOptions.AggressiveInlining)]

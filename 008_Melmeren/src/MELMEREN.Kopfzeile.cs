@@ -294,7 +294,7 @@ partial class MelmeRen
 		sb.Append(DatumZeit.HeuteTagDEspan(HexadezNumSys.N10, zahlpuffer));
 		sb.Append(' ');
 
-		Append(ref sb, Zahlen_.ToSpanEN<float>(tep.MaschinendateiBandoffset(false, tepAbm.Breite), Nkommastellen, zahlbereich), chsv_hindex, true);
+		Append(ref sb, Zahlen_.ToSpanEN<float>(tep.MaschinendateiBandoffset(false, tepAbm.Breite), zahlbereich, Nkommastellen), chsv_hindex, true);
 		sb.Append(' ');
 
 		// The band count ends the line, where ParseHeaderLine reads it as the last token.

@@ -157,7 +157,7 @@ public sealed partial class MelmeRen
 			sb.Append(' ');
 			Append(ref sb, Zahlen_.ToSpanEN(alpha, zahlbereich), zielspaltebereich, leftPadding: true);
 			sb.Append(' ');
-			Append(ref sb, Zahlen_.ToSpanEN(d, 3, zahlbereich), zielspaltebereich, leftPadding: true);
+			Append(ref sb, Zahlen_.ToSpanEN(d, zahlbereich, 3), zielspaltebereich, leftPadding: true);
 			sb.Append(' ');
 			Append(ref sb, Zahlen_.ToSpan_Invariant(stab.PositionNr, zahlbereich), zielspaltebereich, leftPadding: true);
 			sb.AppendLine();

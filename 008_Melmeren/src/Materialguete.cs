@@ -9,6 +9,8 @@ namespace Melmeren;public record Materialguete<T>(string Bezeichnung, T Festigke
     public int CompareTo(Materialguete<T> g2) => Festigkeit.CompareTo(g2.Festigkeit);
     public static string BezeichnungSelektor(Materialguete<T> mg) => mg.Bezeichnung;
 
+    public static implicit operator Materialguete<T>((string Bezeichnung, T Festigkeit) guete) => new(guete.Bezeichnung, guete.Festigkeit);
+
     internal Materialguete(T  festigkeit)
         : this(festigkeit.ToString(), festigkeit) {}
 }

@@ -1,6 +1,6 @@
 namespace Melmeren;
 
-public readonly record struct Toleranzschwelle<T>(T Schwelle, T AngewendeteToleranz)
+public readonly partial record struct Toleranzschwelle<T>(T Schwelle, T AngewendeteToleranz)
     where T : System.Numerics.INumber<T>;
 
 /// <summary>

@@ -213,9 +213,9 @@ public sealed class VorschlagNGB : NGBewBase
     }
 
     #region In bearbeitung
-    static string Ruttelgassensatz_Jedes2GrundbewehrungsfeldLeer { get; } = Uebersetzung(871, new("2"));
-    static string Ruttelgassensatz_Jedes3GrundbewehrungsfeldLeer { get; } = Uebersetzung(871, new("3"));
-    static string Ruttelgassensatz_Jedes4GrundbewehrungsfeldLeer { get; } = Uebersetzung(871, new("4"));
+    static string Ruttelgassensatz_Jedes2GrundbewehrungsfeldLeer { get; } = Uebersetzung(871, new Zeichenfolge("2"));
+    static string Ruttelgassensatz_Jedes3GrundbewehrungsfeldLeer { get; } = Uebersetzung(871, new Zeichenfolge("3"));
+    static string Ruttelgassensatz_Jedes4GrundbewehrungsfeldLeer { get; } = Uebersetzung(871, new Zeichenfolge("4"));
     public string RuettelgasseOrtsbeschreibung => RuettelgasseStellensatz(AnzGBFaecherVorRgasse);
     /// <summary>
     /// 0 means no gap and yields an empty text; 1 to 3 reuse cached texts, larger values are built
@@ -224,7 +224,7 @@ public sealed class VorschlagNGB : NGBewBase
     public static string RuettelgasseStellensatz(byte AnzGBFaecherVorRgasse) => AnzGBFaecherVorRgasse == 0 ? string.Empty
         : AnzGBFaecherVorRgasse == 1 ? Ruttelgassensatz_Jedes2GrundbewehrungsfeldLeer
         : AnzGBFaecherVorRgasse == 2 ? Ruttelgassensatz_Jedes3GrundbewehrungsfeldLeer : AnzGBFaecherVorRgasse == 3 ? Ruttelgassensatz_Jedes4GrundbewehrungsfeldLeer
-        : Uebersetzung(871, new(AnzGBFaecherVorRgasse.ToString()));
+        : Uebersetzung(871, new Zeichenfolge(AnzGBFaecherVorRgasse.ToString()));
 
     public bool Equals(in NGBewBasisdaten bd, double bewehrungsmenge)
         => Daten == bd && Bewehrungsmenge.EqualsApprox(bewehrungsmenge, bewehrungsmenge > 9.276357650756836 ? Flaechenbew.Bewehrungsmengentoleranz.Metrisch : Flaechenbew.Bewehrungsmengentoleranz.Imperial);

@@ -49,6 +49,16 @@ public static class NormExts
     return retval;
   }
 
+  /// <summary>
+  /// An unknown name gives the weakest grade's strength, or 0 when defaultreturnNull asks for it.
+  /// </summary>
+  public static T FestigkeitVon<T>(this ReadOnlyArray<Materialguete<T>> guete, string bezeichnung, bool defaultreturnNull = false) where T : IBinaryInteger<T>
+  {
+    Index i = guete.IndexVonBezeichnung(bezeichnung);
+    if (i <= -1) return defaultreturnNull ? T.Zero : guete.Min()!.Festigkeit;
+    return guete[i].Festigkeit;
+  }
+
   public static IEnumerable<string> Bezeichnungen<T>(this ReadOnlyArray<Materialguete<T>> guete) where T : IBinaryInteger<T>
   {
     foreach (var sorte in guete)

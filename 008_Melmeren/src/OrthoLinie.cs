@@ -44,7 +44,7 @@ namespace Melmeren
         {
 
         }
-        public OrthoLinie(double quer, Grenzwerte<double> laengs, bool isVert, int id = -1) : this(quer, laengs.Max, laengs.Min, isVert, id)
+        public OrthoLinie(double quer, Grenzwerte<double> laengs, bool isVert = false, int id = -1) : this(quer, laengs.Max, laengs.Min, isVert, id)
         {
 
         }

@@ -13,6 +13,7 @@ using System.Runtime.CompilerServices;
 [TypeForwardedFrom("mscorlib, Version=4.0.0.0, Culture=neutral, PublicKeyToken=b77a5c561934e089")]
 [DebuggerTypeProxy(typeof(ICollectionDebugView<>))]
 [DebuggerDisplay("Count = {Count}")]
+[CollectionBuilder(typeof(ReadOnlyArraySammlungsausdruck), nameof(ReadOnlyArraySammlungsausdruck.Create))]
 public class ReadOnlyArray<T> : IList<T>, IList, IReadOnlyList<T> {
     readonly T[] list;
 

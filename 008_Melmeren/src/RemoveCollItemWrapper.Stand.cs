@@ -26,7 +26,7 @@ public ref partial struct RemoveCollItemWrapper<T>
     public readonly System.Span<T> Stand() => Instanz[.._Depth];
 
     /// <summary>Range of the kept items in the wrapped span.</summary>
-    public readonly Indexoffset Standbereich() => new(new Index(0), _Depth);
+    public readonly System.Range Standbereich() => new(0, _Depth);
 
     public readonly int LastIndex() => _Depth - 1;
 
@@ -47,4 +47,5 @@ public static partial class Indexe_
 {
     /// <summary>The part of <paramref name="span"/> that <paramref name="bereich"/> covers.</summary>
     public static System.Span<T> SliceOf<T>(this Indexoffset bereich, System.Span<T> span) => span.Slice(bereich.Start.Wert, bereich.Count);
+    public static System.Span<T> SliceOf<T>(this System.Range bereich, System.Span<T> span) => span[bereich];
 }

@@ -23,9 +23,9 @@ public ref partial struct RemoveCollItemWrapper<T>
         int tiefe = wrapper.Depth;
         wrapper.Wegschiebe(bereich);
 
-        // A rise in depth means items were moved out; only then is the span cut to the remaining
-        // range.
-        return tiefe < wrapper.Depth ? wrapper.Standbereich().SliceOf(span) : span;
+        // A drop in depth (the count of kept items) means items were moved out; only then is the
+        // span cut to the remaining range.
+        return tiefe > wrapper.Depth ? wrapper.Standbereich().SliceOf(span) : span;
     }
 
     public void WegschiebenAn(System.Collections.Generic.List<Index> indexe, ref Index anzupassender, bool bereitsAbsteigendSortiert = false)

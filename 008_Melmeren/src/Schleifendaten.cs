@@ -15,7 +15,7 @@ public readonly partial struct Schleifendaten
 
     /// <summary>Über alle <paramref name="anzahl"/> Einträge: vorwärts ab dem ersten, sonst rückwärts ab dem letzten.</summary>
     public Schleifendaten(Anzahl<int> anzahl, bool vorwaerts)
-        : this((vorwaerts ? new System.Index(0) : new System.Index(1, true), anzahl.Wert), vorwaerts ? 1 : -1) { }
+        : this((new System.Index(vorwaerts ? 0 : Math.Max(anzahl.Wert - 1, 0)), anzahl.Wert), vorwaerts ? 1 : -1) { }
 
     /// <summary>Ob der Index <paramref name="stand"/> noch vor der Stoppgrenze liegt.</summary>
     public unsafe bool Fortfahren(Index stand) => FortfahrenDelegat(stand.Wert, ExklusiveStopflage);

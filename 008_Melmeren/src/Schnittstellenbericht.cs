@@ -14,6 +14,8 @@ namespace Melmeren {
             Beteiligter2 = teilname2;
         }
 
+        public static Punkt SchnittptSelektor(Schnittstellenbericht instanz) => instanz.Stelle.Value;
+
         public static Index Beteiligter2Selektor(Schnittstellenbericht instanz) {
             return
                 instanz.Beteiligter2;

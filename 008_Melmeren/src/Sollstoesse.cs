@@ -78,7 +78,7 @@ public static class Sollstoesse_
     internal static void KantendatensammlungFuellenIn(this Sollstoesse stoesse, System.Span<Linie> streckenContainer, System.Span<double> orientierungsContainer, System.Span<Indexoffset> positionenContainer)
     {
         var stossidx = 0;
-        System.Index oporto = 0;
+        Index oporto = 0;
         foreach (Sollstoss sollstoss in stoesse)
         {
             System.Span<Linie> normalstosszug = streckenContainer.Slice(oporto.Value, sollstoss.Kantenanzahl);

@@ -289,7 +289,7 @@ public interface IStab : IStabdurchmesser
 	/// written through the passed character buffer, so that buffer must be large enough for the
 	/// number text.
 	/// </summary>
-	[MethodImpl(MethodImplOptions.AggressiveInlining)] public static string Beschriftung<TRebarsize>(char groessentyppraefix, TRebarsize groesse, double laenge, Span<char> laengenzahlpuffer, char groesse_laengeTrenner = ' ', ReadOnlySpan<char> laengenpraefix = Laengenbeschriftungspraefix) where TRebarsize : INumberBase<TRebarsize> => $"{groessentyppraefix}{groesse}{groesse_laengeTrenner}{laengenpraefix}{Zahlen_.ToSpanEN(laenge, laengenzahlpuffer, default)}";
+	[MethodImpl(MethodImplOptions.AggressiveInlining)] public static string Beschriftung<TRebarsize>(char groessentyppraefix, TRebarsize groesse, double laenge, Span<char> laengenzahlpuffer, char groesse_laengeTrenner = ' ', ReadOnlySpan<char> laengenpraefix = Laengenbeschriftungspraefix) where TRebarsize : INumberBase<TRebarsize> => $"{groessentyppraefix}{groesse}{groesse_laengeTrenner}{laengenpraefix}{Zahlen_.ToSpanEN(laenge, laengenzahlpuffer)}";
 
 	#region Sortierungsmethoden
 	public static double LaengenpufferSelektor<T>(T instanz) where T : IStab => instanz.Laengenpuffer;

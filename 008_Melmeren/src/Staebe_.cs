@@ -948,7 +948,7 @@ public static partial class Staebe_
 			// The element is copied, its mass is recomputed, and the copy is written back through
 			// the reference, so the span itself is updated.
 			var cnd1 = sar;
-			cnd1.Masse = Rundstahlmasz.Masse(st.Dmsr, st.Laenge, gleichungParams);
+			cnd1 = cnd1 with { Masse = Rundstahlmasz.Masse(st.Dmsr, st.Laenge, gleichungParams) };
 			sar = cnd1;
 		}
 	}

@@ -14,7 +14,7 @@ public static partial class String_
 
 	public static bool IsNullOrEmpty([NotNullWhen(false)] string text) => string.IsNullOrEmpty(text);
 
-	public static string GetEmptyIfNull(string text) => text ?? string.Empty;
+	public static string GetEmptyIfNull(this string text) => text ?? string.Empty;
 
 	public static string ErsatzFallsNullOrEmpty(string text, string ersatz) => string.IsNullOrEmpty(text) ? ersatz : text;
 
@@ -27,10 +27,10 @@ public static partial class String_
 	public static Zeichenfolge ToZeichenfolge(this string text) => new(text);
 
 	/// <summary>The first character, or <paramref name="defaultwert" /> for a null or empty text.</summary>
-	public static char ToChar(string text, char defaultwert = default) => string.IsNullOrEmpty(text) ? defaultwert : text[0];
+	public static char ToChar(this string text, char defaultwert = default) => string.IsNullOrEmpty(text) ? defaultwert : text[0];
 
 	/// <summary>Pads the text with spaces on the right to at least <paramref name="mindestlaenge" /> characters; longer texts stay as they are.</summary>
-	public static string MinLaengeSicherstellen(string text, int mindestlaenge) => (text ?? string.Empty).PadRight(mindestlaenge);
+	public static string MinLaengeSicherstellen(this string text, int mindestlaenge) => (text ?? string.Empty).PadRight(mindestlaenge);
 
 	/// <summary>Replaces the first occurrence only.</summary>
 	public static string ReplaceFirst(string text, string alt, string neu)
@@ -70,7 +70,7 @@ public static partial class String_
 	public static bool Starts_EndsWith(ReadOnlySpan<char> text, ReadOnlySpan<char> anfang, ReadOnlySpan<char> ende)
 		=> text.StartsWith(anfang, StringComparison.Ordinal) && text.EndsWith(ende, StringComparison.Ordinal);
 
-	public static bool SequenceEqual(ReadOnlySpan<char> a, ReadOnlySpan<char> b, bool caseSensitive)
+	public static bool SequenceEqual(this ReadOnlySpan<char> a, ReadOnlySpan<char> b, bool caseSensitive)
 		=> a.Equals(b, caseSensitive ? StringComparison.Ordinal : StringComparison.OrdinalIgnoreCase);
 
 	/// <summary>Number of separator characters between <paramref name="anzahlWerte" /> values (n - 1 separators).</summary>

@@ -14,6 +14,13 @@ public readonly record struct Zeichenfolge(string Zeichen)
 	public ReadOnlySpan<char> AsSpan() => Zeichen.AsSpan();
 
 	public override string ToString() => Zeichen ?? string.Empty;
+
+	public static explicit operator Zeichenfolge(string zeichen) => new(zeichen);
+
+	/// <summary>Numbers as text in the user's culture, e.g. for a placeholder.</summary>
+	public static implicit operator Zeichenfolge(int wert) => new(wert.ToString());
+	public static implicit operator Zeichenfolge(float wert) => new(wert.ToString());
+	public static implicit operator Zeichenfolge(double wert) => new(wert.ToString());
 }
 
 /// <summary>A value (<see cref="Kenner" />) together with its text for the user (<see cref="Beschreibung" />).</summary>
@@ -26,4 +33,7 @@ public readonly record struct Beschreibungssatz<T>(T Kenner, string Beschreibung
 	public static string BeschreibungSelektor(Beschreibungssatz<T> satz) => satz.Beschreibung;
 
 	public override string ToString() => Beschreibung;
+
+	/// <summary>Kenner and Beschreibung, joined by <paramref name="trenner"/>.</summary>
+	public string ToString(ReadOnlySpan<char> trenner) => $"{Kenner}{trenner}{Beschreibung}";
 }

@@ -296,7 +296,7 @@ public static class Trapeze_
             SIMD.GesamtCountAnteil(trapeze, 2, gesamtcount, out var countAnteil);
             startindex = countAnteil.Start;
         }
-        for (var i = startindex.GetOffset(trapeze.Length); i < trapeze.Length; i++) 
+        for (var i = startindex.Wert; i < trapeze.Length; i++) 
         {
             T tpzI = trapeze[i];
             if (tpzI.Quermin < minQuer) minQuer = tpzI.Quermin;

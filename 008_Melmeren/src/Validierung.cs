@@ -195,7 +195,7 @@ namespace Melmeren
         /// </summary>
         [MethodImpl(MethodImplOptions.AggressiveInlining)]
         public static bool IsFehler(this BamTepPruefungsbericht bericht, bool defaultreturnBeiNull)
-        => bericht == null ? defaultreturnBeiNull : bericht.Fall.Item1 > 1;
+        => bericht == null ? defaultreturnBeiNull : (sbyte)bericht.Fall.Item1 > 1;
 
         /// <summary>
         /// Null or severity 0 or 1 counts as no fault, the complement of IsFehler for non-null
@@ -203,7 +203,7 @@ namespace Melmeren
         /// </summary>
         [MethodImpl(MethodImplOptions.AggressiveInlining)]
         public static bool IsNullOrKeinFehler(this BamTepPruefungsbericht bericht)
-         => bericht == null || bericht.Fall.Item1 < 2;
+         => bericht == null || (sbyte)bericht.Fall.Item1 < 2;
 
 
 

@@ -22,7 +22,7 @@ namespace Melmeren
     [StructLayout(LayoutKind.Auto)]
     [Anwendungskontext("24.10.2025 07:21: In diesem Fall wird WertvorzeichenAngabe grundsätzlich verwendet, um anzuzeigen, dass der Wert auch negativ sein kann. Das Faktorvorzeichen wird dabei immer als positiv angegeben, daher reicht es aus, den angegebenen Rohwert als EndgueltigerWert zu betrachten.")]
     [DebuggerDisplay("{" + nameof(DebuggerDisplay) + @",nq}")]
-    public readonly struct WertvorzeichenAngabe<T> where T : ISignedNumber<T>, INumber<T>
+    public readonly partial struct WertvorzeichenAngabe<T> where T : ISignedNumber<T>, INumber<T>
     {
         /// <summary>
         /// Rohwert (ohne Berücksichtigung einer separaten <see cref="Vorzeichen"/>-Angabe) des zugrundliegenden (nummerischen) Datentyps.

@@ -455,7 +455,7 @@ public static partial class Winkel
 		// The angle is normalised first, so the band test below works on its absolute value.
 		rad = Winkel.NormalisierterRad(rad);
 		// vz has the opposite sign to rad, so adding vz·π moves the angle toward zero.
-		int vz = Enum_.Negiert(Zahlen_.Sign(rad, default(Vorzeichen)));
+		int vz = (int)Enum_.Negiert(Zahlen_.Sign(rad, default(Vorzeichen)));
 		double aRad = Math.Abs(rad); //-150 → 150
 		if (new Grenzwerte<double>(HalbPI, AnderthalbPI, -I_IVuebergreifungInBenachbartenQuadranten.Wert).UmSchliesst(aRad))
 			rad += vz * Math.PI;

@@ -50,7 +50,7 @@ public static class XmlExts
     {
         // The standalone attribute is written only when a value was given; null leaves it out of
         // the declaration entirely.
-        XmlDeclaration xmldecl = doc.CreateXmlDeclaration(xmlVersion, encoding, standaloneDoc_yes_no.HasValue ? ToStringLower(standaloneDoc_yes_no.Value) : null);
+        XmlDeclaration xmldecl = doc.CreateXmlDeclaration(xmlVersion, encoding, standaloneDoc_yes_no.HasValue ? standaloneDoc_yes_no.Value.ToStringLower() : null);
         // On a new document DocumentElement is still null, so InsertBefore adds the declaration as
         // the first child.
         _ = doc.InsertBefore(xmldecl, doc.DocumentElement);
@@ -197,7 +197,7 @@ public static class XmlExts
             // or last component. For example, "/A/B/" becomes "A/B".
             xpath = xpath.Trim(Pfadkomponententrenner);
             var preElement = parent;
-            foreach (Range pathComp in xpath.AsSpan().Split(Pfadkomponententrenner))
+            foreach (System.Range pathComp in xpath.AsSpan().Split(Pfadkomponententrenner))
             {
                 var pathCompSpan = xpath[pathComp];
                 // Each component reuses an existing child with that name, or a new element is
@@ -483,9 +483,9 @@ public static class XmlExts
         // exists.
         doc.Load(xmlfile);
         //1. Hole aus dem doc-Document heraus den Attributwert.
-        var xmlAttributeWert = GetAttributeValue(doc, fullNodePath, attributeName, Konklusion(fallsnichtvorhanden.fallsnichtvorhanden), out bool createdNew);
+        var xmlAttributeWert = GetAttributeValue(doc, fullNodePath, attributeName, fallsnichtvorhanden.fallsnichtvorhanden.Konklusion(), out bool createdNew);
         //2. Es muss neu gespeichert werden, wenn ein neuer Attributknoten erzeugt wurde.
-        if (createdNew && Konklusion(fallsnichtvorhanden.speichernFallsnicht)) doc.Save(xmlfile);
+        if (createdNew && fallsnichtvorhanden.speichernFallsnicht.Konklusion()) doc.Save(xmlfile);
         //3. Ergebnis
         return xmlAttributeWert;
     }

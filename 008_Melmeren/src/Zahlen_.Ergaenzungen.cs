@@ -78,7 +78,7 @@ public static partial class Zahlen_
 	}
 
 	/// <summary>The first value of a <paramref name="trenner"/>-separated list from <paramref name="startindex"/> on, with the range it covers.</summary>
-	public static Optional<(T Wert, Indexoffset Bereich)> AnyParsedInZahlenChSV<T>(ReadOnlySpan<char> text, int startindex, char trenner) where T : INumberBase<T>
+	public static Optional<(T Wert, Indexoffset Bereich)> AnyParsedInZahlenChSV<T>(this ReadOnlySpan<char> text, int startindex, char trenner) where T : INumberBase<T>
 	{
 		int anfang = startindex;
 		while (anfang < text.Length && text[anfang] == trenner) anfang++;
@@ -96,6 +96,54 @@ public static partial class Zahlen_
 	public static TZiel Quotient<T, TZiel>(this (T, T) paar) where T : INumber<T> where TZiel : INumber<TZiel>
 		=> TZiel.CreateChecked(paar.Item1) / TZiel.CreateChecked(paar.Item2);
 
-	/// <summary>Both multiplied by <paramref name="faktor"/>.</summary>
-	public static (T, T) Faktorisiert<T>(this (T, T) paar, T faktor) where T : INumber<T> => (paar.Item1 * faktor, paar.Item2 * faktor);
+	/// <summary>NaN, or not positive (≤ 0).</summary>
+	public static bool IsNaNOrNpositivN<T>(T wert) where T : INumberBase<T> => T.IsNaN(wert) || !T.IsPositive(wert) || T.IsZero(wert);
+}
+
+public static partial class Zahlen_
+{
+	/// <summary>
+	/// Number of digits after the decimal point of the value as shortest round-trip text, after rounding to
+	/// <paramref name="rundung"/> decimals when given. Without exponent notation (<c>Item1</c> false) an exponent is
+	/// written out: 1.5E-05 has 6. At most <paramref name="maxAnzahl"/> when given.
+	/// </summary>
+	public static Anzahl<short> ZiffernanzahlDerFraktionIn<T, TRundung>(T wert, (bool, Bool) exponentenschreibweise, ref Optional<Anzahl<byte>> maxAnzahl, ref Optional<TRundung> rundung)
+		where T : IFloatingPointIeee754<T> where TRundung : IBinaryInteger<TRundung>
+	{
+		if (!T.IsFinite(wert)) return Anzahl<short>.NewUnchecked(0);
+		if (rundung.HasValue) wert = T.Round(wert, int.CreateSaturating(rundung.Value), MidpointRounding.AwayFromZero);
+		var text = T.Abs(wert).ToString("R", CultureInfo.InvariantCulture);
+		int e = text.IndexOfAny('E', 'e');
+		int exponent = e < 0 ? 0 : int.Parse(text.AsSpan(e + 1), NumberStyles.AllowLeadingSign, CultureInfo.InvariantCulture);
+		var mantisse = e < 0 ? text.AsSpan() : text.AsSpan(0, e);
+		int punkt = mantisse.IndexOf('.');
+		int anzahl = punkt < 0 ? 0 : mantisse.Length - punkt - 1;
+		if (!exponentenschreibweise.Item1) anzahl = Math.Max(0, anzahl - exponent);
+		if (maxAnzahl.HasValue) anzahl = Math.Min(anzahl, maxAnzahl.Value.Wert);
+		return Anzahl<short>.NewUnchecked((short)anzahl);
+	}
+}
+
+public static partial class Zahlen_
+{
+	/// <summary>Rounded (halves as <paramref name="rundung"/> says) and written with the invariant culture into the buffer.</summary>
+	public static Span<char> ToSpanEN<T>(this T wert, byte nachkommastellen, Span<char> puffer, MidpointRounding rundung = MidpointRounding.AwayFromZero) where T : IFloatingPoint<T>
+		=> T.Round(wert, nachkommastellen, rundung).ToSpanEN(puffer);
+
+	/// <summary>The number with <paramref name="vorkommazahl"/> before and <paramref name="nachkommazahl"/> after the point; NaN if that doesn't parse.</summary>
+	public static T New<T>(int vorkommazahl, int nachkommazahl) where T : IFloatingPointIeee754<T> => New(vorkommazahl, nachkommazahl, T.NaN);
+
+	/// <summary>Rounded down (towards -∞) to <paramref name="dezimal"/> decimals: 1.209 gives 1.20, -1.201 gives -1.21.</summary>
+	public static T Abgerundet<T>(this T wert, byte dezimal) where T : IFloatingPoint<T>
+	{
+		var einheit = T.CreateChecked(Math.Pow(10, dezimal));
+		return T.Floor(wert * einheit) / einheit;
+	}
+}
+
+public static partial class Zahlen_
+{
+	/// <summary>Rounded to <paramref name="nachkommastellen"/> decimals (halves to even, as <see cref="Math.Round(double, int)"/>).</summary>
+	public static T Round<T>(this T wert, int nachkommastellen) where T : IFloatingPoint<T> => T.Round(wert, nachkommastellen);
+	public static bool IsNaN<T>(this T wert) where T : IFloatingPointIeee754<T> => T.IsNaN(wert);
 }

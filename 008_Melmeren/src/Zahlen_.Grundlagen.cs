@@ -61,6 +61,11 @@ public static partial class Zahlen_
 	public static T GerundetAufNxtArithmFolger<T>(this T wert, T schritt, bool aufwaerts = true) where T : IFloatingPoint<T>
 		=> T.IsZero(schritt) ? wert : (aufwaerts ? T.Ceiling(wert / schritt) : T.Floor(wert / schritt)) * schritt;
 
+	/// <inheritdoc cref="GerundetAufNxtArithmFolger{T}(T, T, bool)" />
+	/// <remarks>With a whole-number step the result is a whole number; a step of 0 cuts off the fraction.</remarks>
+	public static int GerundetAufNxtArithmFolger<T>(this T wert, int schritt, bool aufwaerts = true) where T : IFloatingPoint<T>
+		=> int.CreateChecked(GerundetAufNxtArithmFolger(wert, T.CreateChecked(schritt), aufwaerts));
+
 	/// <summary>Linear interpolation from <paramref name="von" /> (0) to <paramref name="bis" /> (1).</summary>
 	public static T Lerp<T>(T von, T bis, VorzeichensintervallStelle<T> anteil) where T : IFloatingPoint<T> => von + (bis - von) * anteil.Wert;
 
@@ -118,9 +123,9 @@ public static partial class Zahlen_
 		=> T.TryParse((text ?? string.Empty).AsSpan().Trim(), NumberStyles.AllowLeadingSign, CultureInfo.InvariantCulture, out zahl);
 
 	/// <summary>The whole number in the text, or <paramref name="defaultwert" />.</summary>
-	public static T ParseGanzzahl<T>(this string text, T defaultwert) where T : IBinaryInteger<T> => TryParseGanzzahl(text, out T zahl) ? zahl : defaultwert;
+	public static T ParseGanzzahl<T>(this string text, T defaultwert = default) where T : IBinaryInteger<T> => TryParseGanzzahl(text, out T zahl) ? zahl : defaultwert;
 	/// <inheritdoc cref="ParseGanzzahl{T}(string, T)" />
-	public static T ParseGanzzahl<T>(this ReadOnlySpan<char> text, T defaultwert) where T : IBinaryInteger<T>
+	public static T ParseGanzzahl<T>(this ReadOnlySpan<char> text, T defaultwert = default) where T : IBinaryInteger<T>
 		=> T.TryParse(text.Trim(), NumberStyles.AllowLeadingSign, CultureInfo.InvariantCulture, out T zahl) ? zahl : defaultwert;
 
 	#endregion

@@ -7,7 +7,7 @@ namespace Melmeren;
 /// A count of items. Only values of zero and above count as valid (<see cref="IsValid(T)" />).
 /// Converts both ways with the plain number, so counts add and multiply like numbers.
 /// </summary>
-public readonly record struct Anzahl<T>(T Wert) : IComparable<Anzahl<T>>
+public readonly record struct Anzahl<T>(T Wert) : IComparable<Anzahl<T>>, IMultiplyOperators<Anzahl<T>, Anzahl<T>, Anzahl<T>>
 	where T : IBinaryInteger<T>
 {
 	public static bool IsValid(T wert) => wert >= T.Zero;
@@ -114,8 +114,17 @@ public readonly record struct Zahlwertangabe<T>
 
 	public Zahlwertangabe(T wert, bool nachBerechnung) : this(nachBerechnung, wert) { }
 
+	/// <summary>A given value.</summary>
+	public Zahlwertangabe(T wert) : this(false, wert) { }
+
 	/// <summary>The given value applies (it is not to be calculated).</summary>
-	public bool IsAnwendbar => !NachBerechnung;
+	public bool IsAnwendbar() => !NachBerechnung;
+
+	/// <summary>The given value applies and is not <paramref name="ausgenommen"/> (e.g. 0 for "no length").</summary>
+	public bool IsAnwendbar(T ausgenommen) => !NachBerechnung && Wert != ausgenommen;
+
+	public static Zahlwertangabe<T> operator +(Zahlwertangabe<T> angabe, T summand) => new(angabe.NachBerechnung, angabe.Wert + summand);
+	public static Zahlwertangabe<T> operator *(Zahlwertangabe<T> angabe, T faktor) => new(angabe.NachBerechnung, angabe.Wert * faktor);
 }
 
 /// <summary>A position in the unit interval [0, 1], e.g. a share of a length.</summary>

@@ -21,7 +21,7 @@ readonly struct ZwangoptionAus<TOption0, TOption1>
     /// <summary>
     /// The unused slot holds default; Optionindex decides which slot is meaningful.
     /// </summary>
-    public ZwangoptionAus(ValueTuple<TOption0> option0) : this((option0.Item1, default!), Melmeren.BinaryNumSys.N0) { }
+    public ZwangoptionAus(ValueTuple<TOption0> option0) : this((option0.Item1, default(TOption1)!), Melmeren.BinaryNumSys.N0) { }
     public ZwangoptionAus(ValueTuple<TOption1> option1) : this((default!, option1.Item1), Melmeren.BinaryNumSys.N1) { }
     /// <summary>
     /// Macroähnlicher Mahnwächter zur Betriebsgefahrenvermeidung beim Vergessen der Parameteransprende.

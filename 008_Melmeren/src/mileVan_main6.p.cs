@@ -5,7 +5,7 @@ using System.Security.Cryptography.X509Certificates;
 
 namespace Melmeren
 {
-    public static class Bereichsgrenzen_
+    public static partial class Bereichsgrenzen_
     {
         /// <summary>
         /// Snaps a rough interval inward onto the bar-spacing grid anchored at the origin
@@ -45,6 +45,6 @@ namespace Melmeren
         /// cannot be converted this way and is kept as the value 0.
         /// </summary>
         public static Indexoffset ToIndexoffset(this System.Range r)
-           => r.End.Value == 0 ? new (new (r.Start.Value), 0) : new ((Index)r.Start.Value, new (r.End.Value - 1));
+           => r.End.Value == 0 ? new (new (r.Start.Value), 0) : new ((Index)r.Start.Value, new System.Index(r.End.Value - 1));
     }
 }

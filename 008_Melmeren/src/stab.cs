@@ -354,8 +354,8 @@ namespace Melmeren
 				i--;
 				// When asked, only the group just snapped is re-sorted by Laengsmin, so the Quer
 				// ordering across groups stays intact.
-				if (sortiereTrefferNachLaengsmin && (selektierteListenstelle.CountTo((Index)i) is Anzahl<int> ausrVerschnittAnz && Zahlen_.IsValid(ausrVerschnittAnz)))
-					staebe.Slice(selektierteListenstelle, ausrVerschnittAnz.Wert).Sort(OrthoLinie.LaengsminComparison);
+				if (sortiereTrefferNachLaengsmin && (selektierteListenstelle.CountTo((Index)i) is { Wert: var ausrVerschnittAnz } && Anzahl<int>.IsValid(ausrVerschnittAnz)))
+					staebe.Slice(selektierteListenstelle, ausrVerschnittAnz).Sort(OrthoLinie.LaengsminComparison);
 			}
 		}
 // -------------------------------------------------

@@ -53,12 +53,12 @@ public ref struct ValueStringBuilder
 	public void Append(bool wert) => Append(wert ? "True" : "False");
 
 	/// <summary>Appends a number or other formattable value, formatted with the invariant culture.</summary>
-	public void Append<T>(T wert, scoped ReadOnlySpan<char> format = default, int pufferGroesse = 36) where T : ISpanFormattable
+	public void Append<T>(T wert, scoped ReadOnlySpan<char> format = default, int bufferSize = 36) where T : ISpanFormattable
 	{
-		Sicherstellen(pufferGroesse);
+		Sicherstellen(bufferSize);
 		int geschrieben;
 		while (!wert.TryFormat(puffer[laenge..], out geschrieben, format, CultureInfo.InvariantCulture))
-			Sicherstellen(puffer.Length - laenge + pufferGroesse);
+			Sicherstellen(puffer.Length - laenge + bufferSize);
 		laenge += geschrieben;
 	}
 

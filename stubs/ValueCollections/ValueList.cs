@@ -32,6 +32,11 @@ public ref struct ValueList<T>
 		puffer[anzahl++] = wert;
 	}
 
+	public void AddRange(scoped ReadOnlySpan<T> werte)
+	{
+		foreach (var wert in werte) Add(wert);
+	}
+
 	public readonly ReadOnlySpan<T> AsSpan() => puffer[..anzahl];
 
 	public readonly T[] ToArray() => puffer[..anzahl].ToArray();

@@ -4,6 +4,9 @@ namespace CymeZo;
 
 public partial record Lizenzservernuetzlichen
 {
+	/// <summary> Key of <see cref="MaxSchwergradzeichenlaenge"/>: the length of a severity name. </summary>
+	private static int LengthSelector(string name) => name.Length;
+
 	/// <summary>
 	/// Appends one line to the log file: time (German format), severity padded to
 	/// <see cref="MaxSchwergradzeichenlaenge"/>, caller id and message, separated by

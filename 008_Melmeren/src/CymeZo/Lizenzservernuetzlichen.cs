@@ -60,7 +60,7 @@ namespace CymeZo
         /// 'Exception while executing JIT compilation during codegen for method 'Lizenzservernuetzlichen.MaxSchwergradzeichenlaenge'
         /// : System.ArgumentOutOfRangeException' noch nicht möglich 31.03.22
         /// </remarks>
-        public static byte MaxSchwergradzeichenlaenge { get; } = (byte)MaxBy<string, int>(Enum_.GetNames<LogLevel>(), LengthSelector).Length;
+        public static byte MaxSchwergradzeichenlaenge { get; } = (byte)CollectionExts.MaxBy<string, int>(Enum_.GetNames<LogLevel>(), LengthSelector).Length;
 
         public readonly struct Statusfarben
         {
@@ -362,7 +362,7 @@ namespace CymeZo
         public static bool
         IsGeblacklistet(ReadOnlySpan<char> macAdrOhneTrennzeichen)
         {
-            if (IsNullOrEmpty(macAdrOhneTrennzeichen) || !File.Exists(Blacklistendateipfad)) return false;
+            if (macAdrOhneTrennzeichen.IsEmpty || !File.Exists(Blacklistendateipfad)) return false;
             try
             {
                 if (File.ReadAllText(Blacklistendateipfad).AsSpan().Contains(macAdrOhneTrennzeichen, StringComparison.OrdinalIgnoreCase)) return true;
@@ -375,7 +375,7 @@ namespace CymeZo
                int aufruferkenner,
                LogLevel schwergrad = LogLevel.Information)
         {
-            if (IsNullOrEmpty(nachricht)) return;
+            if (nachricht.IsEmpty) return;
             try
             {
                 Exception? ex = Loggen(schwergrad, aufruferkenner, nachricht, Loggendateipfad);

@@ -35,8 +35,9 @@ namespace MiviTro.Generics
             set
             {
                 if ((uint)index >= (uint)mStore.count) throw new ArgumentOutOfRangeException(nameof(index));
-                OnRemoved(mStore.items[index]);
+                T old = mStore.items[index];
                 mStore.items[index] = value;
+                OnRemoved(old);
                 OnAdded(value);
             }
         }

@@ -132,9 +132,8 @@ namespace MiviTro.Geometry
             }
             double r = Radius + (Sweep > 0 ? d : -d);
             if (r <= 0) return null;
-            var s = new CurveSegment { Center = new gPoint(Center), Radius = r, StartAngle = StartAngle, Sweep = Sweep, Bulge = Bulge };
+            var s = new CurveSegment { Center = new gPoint(Center), Radius = r, StartAngle = StartAngle, Sweep = Sweep, Bulge = Bulge, P1 = new gPoint(P1), P2 = new gPoint(P2) };
             s.P1 = s.PointAt(0); s.P2 = s.PointAt(1);
-            s.P1.z = P1.z; s.P2.z = P2.z;
             return s;
         }
     }

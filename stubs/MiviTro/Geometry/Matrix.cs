@@ -176,6 +176,9 @@ namespace MiviTro.Geometry
             return r;
         }
 
+        /// <summary>Transforms the point in place.</summary>
+        public void TransformRefPt(ref gPoint p) => Apply(p);
+
         public gPoint Transform(double x, double y, double z) => Transform(new gPoint(x, y, z));
 
         /// <summary>Transforms the points in place.</summary>

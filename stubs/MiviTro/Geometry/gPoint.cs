@@ -97,6 +97,5 @@ namespace MiviTro.Geometry
         public gPoint VertexPoint => new gPoint(x, y, z);
         public gPoint AsgPoint() => new gPoint(x, y, z);
 
-        public override string ToString() => FormattableString.Invariant($"{x},{y},{z} b{Bulge}");
     }
 }

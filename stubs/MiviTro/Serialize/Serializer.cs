@@ -71,7 +71,8 @@ namespace MiviTro.Serialize
             set { if (key != null) mTexts[key] = value; }
         }
 
-        public string GetEnumValueName(Type enumType, string valueName) => this[enumType.Name + "." + valueName] is var t && t != enumType.Name + "." + valueName ? t : valueName;
+        /// <summary>Translated name of an enum value (key "Type.Value"); the value's own name without translation.</summary>
+        public string GetEnumValueName(Type enumType, string valueName) => mTexts.TryGetValue(enumType.Name + "." + valueName, out var t) ? t : valueName;
     }
 
     internal static class Inv

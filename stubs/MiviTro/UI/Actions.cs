@@ -144,7 +144,7 @@ namespace MiviTro.Professional.ActionUtilities
         public ActionUtility() { }
         public ActionUtility(vdDocument doc) { mDoc = doc; }
 
-        public void SetAcceptedStringValues(object values, string defaultValue) => mAcceptedStrings = values;
+        public void SetAcceptedStringValues(object values, object defaultValue) => mAcceptedStrings = values;
 
         public StatusCode getUserPoint(out gPoint point)
         {
@@ -682,11 +682,5 @@ namespace MiviTro.Professional.ActionUtilities
         static readonly vdEntities Clipboard = new vdEntities();
 
         public static void CmdTextStyleDialogEx(vdDocument doc) { }
-    }
-
-    /// <summary>The base form of the component's dialogs.</summary>
-    public class GenericForm : System.Windows.Forms.Form
-    {
-        public GenericForm() { }
     }
 }

@@ -275,12 +275,3 @@ namespace vdDXF
         public void LoadDXF(vdDocument doc, string path) => MiviTro.Serialize.DxfFormat.Read(doc, path);
     }
 }
-
-namespace RenderFormats
-{
-    public static class PrinterRender
-    {
-        /// <summary>PDF export of print pages; the stand-in renders nothing and reports failure.</summary>
-        public static bool ExportMultiPagePDF(PdfRender render, vdDocument doc, vdPrint[] pages, string path) => false;
-    }
-}

@@ -46,7 +46,7 @@ namespace MiviTro.Professional.vdCollections
             else if (item.Document == null) item.SetUnRegisterDocument(d);
         }
 
-        public bool AddItem(vdPrimary item) => item is vdFigure f && AddItem(f);
+        public bool AddItem(vdPrimary item) => item is vdFigure f && base.AddItem(f);
 
         public int GetObjectRealPosition(vdFigure f) => GetIndex(f);
 

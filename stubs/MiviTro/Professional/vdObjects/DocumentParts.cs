@@ -69,7 +69,7 @@ namespace MiviTro.Professional.vdObjects
         public MARGINS(int left, int top, int right, int bottom) { Left = left; Top = top; Right = right; Bottom = bottom; }
     }
 
-    /// <summary>Print scale as drawing units per paper unit (Numerator / Denumerator).</summary>
+    /// <summary>Print scale: Numerator paper millimetres for Denumerator drawing units (1:50 is 1 / 50).</summary>
     public class PrinterScale
     {
         public PrinterScale() { }
@@ -83,14 +83,14 @@ namespace MiviTro.Professional.vdObjects
     {
         readonly vdDocument mDocument;
         readonly vdLayout mLayout;
-        string mPaper = "A4";
+        string mPaper = "A4", mPaperKey = "A4";
 
         public vdPrint() { }
         public vdPrint(vdDocument doc, vdLayout layout) { mDocument = doc; mLayout = layout; }
         public vdPrint(vdPrint src)
         {
             if (src == null) return;
-            mDocument = src.mDocument; mLayout = src.mLayout; mPaper = src.mPaper;
+            mDocument = src.mDocument; mLayout = src.mLayout; mPaper = src.mPaper; mPaperKey = src.mPaperKey;
             PrinterName = src.PrinterName; PrintScale = src.PrintScale == null ? null : new PrinterScale(src.PrintScale.Numerator, src.PrintScale.Denumerator);
             AutoUpdate = src.AutoUpdate; Resolution = src.Resolution; LandScape = src.LandScape;
             PrintWindow = src.PrintWindow == null ? null : new Box(src.PrintWindow); margins = src.margins; ColorPalette = src.ColorPalette;
@@ -120,14 +120,13 @@ namespace MiviTro.Professional.vdObjects
         {
             if (string.IsNullOrEmpty(name)) return false;
             foreach (var k in Papers.Keys)
-                if (name.StartsWith(k, StringComparison.OrdinalIgnoreCase) || name.Contains(k, StringComparison.OrdinalIgnoreCase)) { mPaper = name; return true; }
+                if (name.Contains(k, StringComparison.OrdinalIgnoreCase)) { mPaper = name; mPaperKey = k; return true; }
             return false;
         }
 
         internal (double w, double h) PaperSizeMM()
         {
-            (double w, double h) = (210, 297);
-            foreach (var kv in Papers) if (mPaper.StartsWith(kv.Key, StringComparison.OrdinalIgnoreCase)) { (w, h) = kv.Value; break; }
+            (double w, double h) = Papers[mPaperKey];
             return LandScape ? (h, w) : (w, h);
         }
 
@@ -148,7 +147,7 @@ namespace MiviTro.Professional.vdObjects
             double pw = w - (margins.Left + margins.Right) / 100.0 * 25.4, ph = h - (margins.Top + margins.Bottom) / 100.0 * 25.4;
             if (pw <= 0 || ph <= 0 || b.Width <= 0 || b.Height <= 0) return;
             double s = Math.Min(pw / b.Width, ph / b.Height);
-            PrintScale = new PrinterScale(1, s);
+            PrintScale = new PrinterScale(s, 1);
         }
 
         public void CenterDrawingToPaper() { PrintWindow ??= DrawingBox(); }
