@@ -1,7 +1,7 @@
 using Melmeren;
-using Melmeren.BamGlo;
-using Melmeren.BamLage;
-using Melmeren.BamTeppich;
+using static Melmeren.BamGlo;
+using static Melmeren.BamLage;
+using static Melmeren.BamTeppich;
 using Microsoft.Win32;
 using SuperControls;
 using System;
@@ -184,7 +184,7 @@ namespace ZalbeVel
 
       Control_.FillCombo(scale, p.Imperialeinheiten
         ? Melmeren.Planlayout.MaszstaebeStrImperial
-        : Melmeren.Planlayout.MaszstaebeStrMetrisch);
+        : Melmeren.Planlayout.MaszstaebeStrMetrisch, 0);
 
       comboEinbaureihenfolgeoffset.ComboBoxErneutSetzen((byte)0, BamLage.Einbau.Indexoffsets);
 
@@ -359,7 +359,7 @@ namespace ZalbeVel
       }
 
       ReadOnlySpan<SuperCombo> comboboxen = [tboxTepNumOffsetLay1, tboxTepNumOffsetLay2, tboxTepNumOffsetLay3, tboxTepNumOffsetLay4];
-      var index = comboboxen.IndexOf(cbox);
+      var index = (Melmeren.Index)comboboxen.IndexOf(cbox);
       // Events from any control other than the four offset boxes are ignored.
       if (index.Ungueltig())
       {
@@ -510,7 +510,7 @@ namespace ZalbeVel
     }
     public void Papierformatefuellen(int iStandard)
     {
-      Control_.FillCombo(papersize, PapierExts.PapierformateStr((Papierstandard)(int)(byte)iStandard));
+      Control_.FillCombo(papersize, PapierExts.PapierformateStr((Papierstandard)(int)(byte)iStandard), 0);
     }
 
     private void bauteilbez_Validating(object sender, System.ComponentModel.CancelEventArgs e)
@@ -527,9 +527,9 @@ namespace ZalbeVel
       // The document path is adjusted only when the folder update succeeds and both parts of the
       // returned path are non-empty.
       if (XmlFormGeneric.Bauaufsichtsebenenbez_MouseLeave_Ordnernameupdate(
-        (bauteilbez, Melmeren.BinaryNumSys.Dez), Melmeren.Bauaufsichtsebene.An, bauteilvollname.ComboboxText(), Gl.AktuellesBauteil, filename, out var dateiname_pfad) == FileMgmtErrorCode.Ok && !dateiname_pfad.ContainsAny(null, ""))
+        (bauteilbez, Melmeren.BinaryNumSys.Dez), Melmeren.Bauaufsichtsebene.An, bauteilvollname.ComboboxText(), Gl.AktuellesBauteil, filename, out var dateiname_pfad) == FileMgmtErrorCode.None && !dateiname_pfad.ContainsAny(null, ""))
       {
-        Gl.AkvivesDocumentPfadAnpassen(dateiname_pfad.Item1, dateiname_pfad.Item2, istknoten: true);
+        Gl.AkvivesDocumentPfadAnpassen(dateiname_pfad.Item1, dateiname_pfad.Item2, nurBeiUebereinstimmungMitBisherigemPfad: true);
       }
     }
 
@@ -555,7 +555,7 @@ namespace ZalbeVel
 
       var vorlage = Gl.AktuellesBauteil.DateipfadXML();
       var fmec = Datenspeichern((vorlage, "XML"), null);
-      if (fmec is not FileMgmtErrorCode.Ok)
+      if (fmec is not FileMgmtErrorCode.None)
       {
         MsgBox.InformError($"{fmec}: {BamSprache.Uebersetzung(785, Melmeren.ErweiterungenBCL.ToZeichenfolge(vorlage))}", titel);
         return;

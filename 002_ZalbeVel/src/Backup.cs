@@ -37,11 +37,11 @@ public static class Backup
    /// <summary>
    /// Machine-file folders are left out of BAM backups.
    /// </summary>
-   private static readonly ReadOnlyArray<string> MaschinendateienOrdnernamen = new(
+   private static readonly ReadOnlyArray<string> MaschinendateienOrdnernamen = new([
      Maschinendateiformat.UserDefinedFP5Path.ToString(),
      Maschinendateiformat.GeometriccodPath.ToString(),
      "MachineFileImport"
-     );
+     ]);
     public static void Copy(bool isBamBackup, string quellordnerpfad, string zielordnerpfad, Melmeren.Pfadortsoptionen fallsVorhanden_ZielordnerBereinigen = Melmeren.Pfadortsoptionen.Ordner | Melmeren.Pfadortsoptionen.Zielordnerpfad)
    {
       var ordnerBackupQuelle = new DirectoryInfo(quellordnerpfad);
@@ -52,7 +52,7 @@ public static class Backup
       // The target is cleaned before copying unless the options are Keine; the message caption is
       // only set for BAM backups.
       if (fallsVorhanden_ZielordnerBereinigen != Pfadortsoptionen.Keine && ordnerBackupZiel.Exists)
-         Melmeren.MsgBox.GgfMelden(ordnerBackupZiel.Bereinigen(optionen: fallsVorhanden_ZielordnerBereinigen), NS);
+         Melmeren.MsgBox.GgfMelden(ordnerBackupZiel.Bereinigen(zuLoeschendeUntergeordneten: fallsVorhanden_ZielordnerBereinigen), NS);
 
       if (isBamBackup)
       {

@@ -3,16 +3,9 @@ using MiviTro.Professional.vdEditingActions;
 using MiviTro.Professional.vdFigures;
 using MiviTro.Professional.vdObjects;
 using MiviTro.Geometry;
-using ZalbeVel.Hauptprogramm;
-using BamAPPLIB;
-using ZalbeVel.Hauptprogramm.Controls;
-using ZalbeVel.Hauptprogramm.Modelle.Kabel;
 using MiviTro.Render;
-using ZalbeVel.AllgFormen;
-using ZalbeVel.Hauptprogramm.WPF;
 using System.Windows.Forms;
 using MiviTro.Serialize;
-using System.Windows.Controls;
 using MiviTro.Professional.ActionUtilities;
 using MiviTro.Professional.vdCollections;
 

@@ -9,6 +9,7 @@ using System.Windows.Forms;
 namespace ZalbeVel;
 
 using Melmeren;
+using SuperControls;
 
 using static ZalbeVel.VDrawModellbereich;
 
@@ -686,7 +687,7 @@ public static class BaumansichtMgr
     /// <summary>
     /// Fügt im Navigationsbaum den Knoten des übergebenen Projekts hinzu.
     /// </summary>
-    public static TreeNode AddProjectNode(string          projektdateipfad     , string projektname, bool selectnode, string? projektordnerpfad)
+    public static TreeNode AddProjectNode(string          projektdateipfad     , string projektname, bool selectnode = false, string? projektordnerpfad = null)
     { TreeView treeView            = Gl.MdiParent.Navigationsbaum;
       treeView.BeginUpdate();
       var toplevelPath = new TreeNode(projektname) { Tag = projektdateipfad, ToolTipText = projektdateipfad, ImageIndex = 0 };

@@ -270,7 +270,7 @@ namespace ZalbeVel
 
         public string BetonBezeichnung()
         {
-            return NormMgr.Betonbezeichnungen.ElementAtOr((int)BetonIndex, string.Empty);
+            return NormMgr.Betonbezeichnungen.AsSpan().ElementAtOr((int)BetonIndex, string.Empty);
         }
 
         public string GetMaszstabBezeichnung(bool getBasisMaszstabnenners)
@@ -347,7 +347,7 @@ namespace ZalbeVel
             return treeNode.Tag.ToString().UpdateAttributeValue("/XML/" + nodeNameOrPath, attrName, attrWert, save);
         }
 
-        public static List<string> SucheBauteildateien(string projektordnerpfad, string dateisuchmuster)
+        public static List<string> SucheBauteildateien(string projektordnerpfad, string dateisuchmuster = "*.xbt")
         {
             List<string> dateien = Directory.GetFiles(projektordnerpfad, dateisuchmuster).ToList();
             foreach (string ordnerpfad in Directory.EnumerateDirectories(projektordnerpfad))
@@ -556,7 +556,7 @@ namespace ZalbeVel
             }
             // The generated notation adds the offset to the install order, so order 2 with offset
             // 1 is shown as 3.
-            return Melmeren.BamLage.Einbau.Notation((byte)(einbaureihenfolge + OffsetAufLageneinbaureihenfolge), Typ.HasFlag(MelmerenArten.WANDFELDER), mitQuerlage, "");
+            return Melmeren.BamLage.Einbau.Notation((byte)(einbaureihenfolge + OffsetAufLageneinbaureihenfolge), Typ.HasFlag(MelmerenArten.WANDFELDER), mitQuerlage.IsTrue(), "");
         }
 
         internal BamLageGrundbewParams GetGrundbew(string lage2CharsEnTag)

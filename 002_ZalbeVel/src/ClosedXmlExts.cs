@@ -1,4 +1,3 @@
-using ZalbeVel.Dialog;
 using Melmeren;
 using ClosedXML.Excel;
 using ClosedXML.Excel.Drawings;

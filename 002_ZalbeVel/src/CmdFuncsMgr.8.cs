@@ -161,6 +161,7 @@ namespace ZalbeVel
       new CommandFunc("localiselyttolayer", PlanlayoutMgr.LokalisiereXPropertiesFuerAktuellage, OsnapMode.NONE, default, false, null),
 
       new CommandFunc("groffset", BewFUmrGenerieren, OsnapMode.NONE, default, false, null),
+      new CommandFunc("groffsete", DoUserOffset, OsnapMode.NONE, default, false, null), // Versetzen (Offset) einer Figur auf den aktiven Layer
       new CommandFunc("offsetedge", KanteVersetzen, OsnapMode.NONE, new Tastenstatus(false, true), false, null), //offset eines Kante einer Elementkontur      
       new CommandFunc("offsetttgrorstoss", UmrissteilerVerlegen, OsnapMode.NONE, new Tastenstatus(false, true), false, null), // offsetten trimmbarem Umriss eines Teppichs oder eines Sollstosses
       

@@ -71,11 +71,11 @@ namespace ZalbeVel {
 			vdSelection result;
 			if (copyfrom == LageDE.Undef) { //Rasterfilterbasierte Neugenerierung
 
-				if (Bauteil == null) {
-					Bauteil = new BamBauteil(Gl.AktuellesBauteil.Ordnerpfad());
+				if (BamGlo.Bauteil == null) {
+					BamGlo.Bauteil = new BamBauteil(Gl.AktuellesBauteil.Ordnerpfad());
 				}
 				// Requires an offset to be present when no copy source is given.
-				result = ObnoRio_.GenerateBewFU(Bauteil, aktuelleLage, doc, eingabe.Value);
+				result = ObnoRio_.GenerateBewFU(BamGlo.Bauteil, aktuelleLage, doc, eingabe.Value);
 				// Erases only after generation, so an exception in GenerateBewFU leaves the old
 				// layer content in place.
 				doc.CommandAction.CmdErase(doc.GetObjects(currlayer.Name.ToZeichenfolge()));
@@ -107,14 +107,14 @@ namespace ZalbeVel {
 		internal static Vorgangssteuerung gc() {
 			Gl.AktuellesProjekt.ReadFile();
 			ObnoRio_.SyncData(Projekt, Gl.AktuellesProjekt);
-			if (Bauteil == null) {
-				Bauteil = new BamBauteil(Gl.AktuellesBauteil.Ordnerpfad());
+			if (BamGlo.Bauteil == null) {
+				BamGlo.Bauteil = new BamBauteil(Gl.AktuellesBauteil.Ordnerpfad());
 			}
 			// A failed read cancels before SyncDataOk can touch the component.
-			if (!ObnoRio_.ReadFile(Bauteil, default(Bool3states))) {
+			if (!ObnoRio_.ReadFile(BamGlo.Bauteil, default(Bool3states))) {
 				return Vorgangssteuerung.UserCancel;
 			}
-			ObnoRio_.SyncDataOk(Bauteil, Gl.AktuellesBauteil, Gl.AktuellesProjekt, Bool.True, false);
+			ObnoRio_.SyncDataOk(BamGlo.Bauteil, Gl.AktuellesBauteil, Gl.AktuellesProjekt, Bool.True, false);
 			return Vorgangssteuerung.OK;
 		}
 
@@ -160,11 +160,11 @@ namespace ZalbeVel {
 					Int32 lagencode = (Int32)lage;
 					// Reversed first in Bauteil, then written to the current component and, for
 					// IFC sources, to the IFC data too, so all three agree.
-					Bauteil.Grundbew[lagencode].GanzaussenUmkehren(ref Bauteil.Grundbew);
+					BamGlo.Bauteil.Grundbew[lagencode].GanzaussenUmkehren(ref BamGlo.Bauteil.Grundbew);
 
 					// Verlegerichtung muss "richtig" sein, auch in IFC-Bemassung:
 					Gl.AktuellesBauteil.SetGanzAussen(
-						Bauteil.Grundbew[lagencode].Ganzaussen,
+						BamGlo.Bauteil.Grundbew[lagencode].Ganzaussen,
 						(Lage2CharsEN)lage,
 						true
 					);
@@ -213,13 +213,13 @@ namespace ZalbeVel {
 			vdSelection nbb
 		) {
 			// An existing entry is reset and cleared instead of replaced.
-			if (Bauteil.NBB[iLage] == null) {
-				Bauteil.NBB[iLage] = new NichtBamBewEinerLage(iLage, nbb.Count);
+			if (BamGlo.Bauteil.NBB[iLage] == null) {
+				BamGlo.Bauteil.NBB[iLage] = new NichtBamBewEinerLage(iLage, nbb.Count);
 			} else {
-				Bauteil.NBB[iLage].AufNullKontrollieren();
-				Bauteil.NBB[iLage].ClearCollections();
+				BamGlo.Bauteil.NBB[iLage].AufNullKontrollieren();
+				BamGlo.Bauteil.NBB[iLage].ClearCollections();
 			}
-			NichtBamBewEinerLage nBBProjNchKlnst = Bauteil.NBB[iLage]!;
+			NichtBamBewEinerLage nBBProjNchKlnst = BamGlo.Bauteil.NBB[iLage]!;
 			gPoints aussenknoten = new(4);
 			try {
 				foreach (Stabgruppe sg in nbb) {
@@ -318,7 +318,7 @@ namespace ZalbeVel {
 		[MethodImpl(MethodImplOptions.AggressiveInlining)]
 		internal static void gn(LageDE lage, String meldung, Bool3states problemIstFehler) {
 			// The busy window is hidden while the message is open and shown again afterwards.
-			if (IsTrue(problemIstFehler)) {
+			if (problemIstFehler.IsTrue()) {
 				Gl.SetzeZuletztProblemfreieStufe(
 					lage,
 					VDrawModellbereich.Baumknotenfolge.Zerlegung,
@@ -486,7 +486,7 @@ namespace ZalbeVel {
 			// throws.
 			teppiche = new List<BamTeppich>();
 			try {
-				teppiche = Bauteil.GenTeppiche(iLage, mono, teppichnummerVersatzzahl, out problembenachrichtigung);
+				teppiche = BamGlo.Bauteil.GenTeppiche(iLage, mono, teppichnummerVersatzzahl, out problembenachrichtigung);
 			} catch (Exception er) {
 				String debuggerDetailInfofuerEntwickler = "GenTeppiche EXCEPTION: " + er.Message;
 				BamGlo.Einsatzmgr.SchreibeLog("F", "CmdFuncsMgr", "GenTeppiche", debuggerDetailInfofuerEntwickler.AsSpan());
@@ -513,7 +513,7 @@ namespace ZalbeVel {
 		#endregion HolePlanAnzuzeigendeLageDaten
 
 		internal static void gv(LageDE lage, Int32 iLage, Boolean imperial) {
-			NichtBamBewEinerLage nBBProjNchKlnst = Bauteil.NBB[iLage];
+			NichtBamBewEinerLage nBBProjNchKlnst = BamGlo.Bauteil.NBB[iLage];
 			if (nBBProjNchKlnst.Stabgruppen.Count > 0) {
 				vdLayer sgvLayer = LayerMgr.Get(Bamlayerkenner.BarGroupsA, lage);
 				foreach (BamStabgruppe sg in nBBProjNchKlnst.Stabgruppen) {

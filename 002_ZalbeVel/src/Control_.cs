@@ -1,24 +1,13 @@
 using Melmeren;
-using Melmeren.AllgMath;
-using ZalbeVel.Hauptprogramm.WPF;
 using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Windows.Forms;
 using WinFormsKeyCode = System.Windows.Forms.Keys;
-using WpfKeyCode = System.Windows.Input.KeyEventArgs;
-using ZalbeVel.Hauptprogramm;
 using SuperControls;
-using static Melmeren.MyScaled;
-using static Melmeren.Literale;
-using static Melmeren.HauptzahlenfolgeExts;
 using static Melmeren.String_;
 using static Melmeren.BamSprache;
-using static Melmeren.VerbindungsOperator;
-using static Melmeren.PfeileCodes;
-using ZalbeVel.Hauptprogramm.Controls;
 using ClosedXML;
-using mtg = Melmeren.PlanName2;
 
 namespace ZalbeVel
 {

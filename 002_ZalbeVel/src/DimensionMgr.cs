@@ -3,7 +3,6 @@ using Melmeren;
 using Microsoft.CodeAnalysis;
 
 using SharedVDraw;
-using SharedVDraw.Enums;
 
 using System;
 using System.Linq;

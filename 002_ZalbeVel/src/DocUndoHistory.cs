@@ -1,10 +1,8 @@
 using System;
-using BamAPPLIB;
 using Melmeren;
 using MiviTro.Professional.vdAction;
 using MiviTro.Professional.vdFigures;
 using MiviTro.Professional.vdObjects;
-using static Melmeren.Literale;
 using static Melmeren.Schaltzustand;
 
 namespace ZalbeVel
@@ -23,9 +21,9 @@ namespace ZalbeVel
         /// With an, the disabling push is passed first and the pop second; any other value reverses
         /// them. Each push must be matched by one pop.
         /// </summary>
-        public static Aktionenrufdienst<vdDocument> Rueckgaengigverlauf(this vdDocument doc, Schaltzustand ersteSchaltung = an)
+        public static Aktionenrufdienst<vdDocument> Rueckgaengigverlauf(this vdDocument doc, Schaltzustand ersteSchaltung = An)
         {
-            return (ersteSchaltung != an) ? new Aktionenrufdienst<vdDocument>(doc, CachedOnlyPop, CachedOnlyPushAus) :
+            return (ersteSchaltung != An) ? new Aktionenrufdienst<vdDocument>(doc, CachedOnlyPop, CachedOnlyPushAus) :
                                             new Aktionenrufdienst<vdDocument>(doc, CachedOnlyPushAus, CachedOnlyPop);
         }
         #endregion

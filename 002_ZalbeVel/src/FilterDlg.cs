@@ -12,7 +12,6 @@ using MiviTro.Professional.vdCollections;
 using MiviTro.Professional.vdFigures;
 using MiviTro.Professional.vdObjects;
 using MiviTro.Professional.vdPrimaries;
-using StringExtensions;
 using RebarGroup;
 using SharedVDraw;
 

@@ -7,7 +7,6 @@ using MiviTro.Professional.vdObjects;
 using MiviTro.Professional.Control;
 using MiviTro.Professional.vdCollections;
 using MiviTro.Professional.vdFigures;
-using SuperControls.Style;
 
 namespace ZalbeVel {
     /// <summary>

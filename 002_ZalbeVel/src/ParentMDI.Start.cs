@@ -45,7 +45,8 @@ public sealed partial class ParentMDI
 	/// <param name="zumStartenDoppelklickterProjektdateipfad">Die Projektdatei, mit der das Programm geöffnet wurde.</param>
 	public ParentMDI(string zumStartenDoppelklickterProjektdateipfad) : this()
 	{
-		ZumStartenDoppelklickterProjektdateipfad = new() { Wert = zumStartenDoppelklickterProjektdateipfad };
+		// The one allowed assignment; the struct has no usable constructor.
+		ZumStartenDoppelklickterProjektdateipfad.Wert = zumStartenDoppelklickterProjektdateipfad;
 	}
 
 	/// <summary>Die Befehlszeile, an die <see cref="CmdFuncsMgr.PostExecute"/> die Befehle sendet.</summary>

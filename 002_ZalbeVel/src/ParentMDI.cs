@@ -35,7 +35,7 @@ namespace ZalbeVel
 
 				// Uses the current phase from LayerMgr in model mode. The phase parameter is only
 				// used in dialog mode.
-				Bamlayerkenner aktphase = LayerMgr.Bamtecphasename();
+				Bamlayerkenner aktphase = (Bamlayerkenner)LayerMgr.Bamtecphasename();
 				// Runs on every call in model mode, also when the toolbars were not switched, so
 				// the carpet block toggle follows the current phase.
 				TeppichbewehrungsblockSichtbarkeitsschalter.Visible = LayerMgr.IsTeppicherstellungsBaumknoten(aktphase);
@@ -204,7 +204,7 @@ namespace ZalbeVel
 			// The version check runs only when the file was read without error, and its result is
 			// discarded. The node below is added in either case, with the names the Project holds
 			// after reading.
-			if (fehlerCode == FileMgmtErrorCode.OK)
+			if (fehlerCode == FileMgmtErrorCode.None)
 				_ = Project.CadVersionCheckOk(xmlDok);
 
 			BaumansichtMgr.AddProjectNode(
@@ -290,7 +290,7 @@ namespace ZalbeVel
 				bt.VorgangVomNeuenBauteilButton = false;
 			}
 
-			BaumansichtMgr.BauteilknotenHinzufuegenIm(projektknoten, bt, zeigeAnInitialerKnotenposition: true);
+			BaumansichtMgr.BauteilknotenHinzufuegenIm(projektknoten, bt, selectnode: true);
 		}
 
 		private void SyncBaumstruktur_Click(object sender, EventArgs e)

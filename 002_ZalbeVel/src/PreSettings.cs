@@ -2,7 +2,6 @@ using System;
 using System.Linq;
 using System.Windows.Forms;
 using System.Drawing;
-using BamAPPLIB;
 using System.IO;
 using System.Xml;
 using System.Security.Principal;
@@ -162,7 +161,7 @@ namespace ZalbeVel
             XmlDocument doc = new XmlDocument();
             doc.Load(pfad);
 
-            XmlNode globs = doc.Root().Unterknotensuche("globs");
+            XmlNode globs = doc.Root().Unterknotensuche("globs", false);
 
             // A missing root attribute falls back to the Projects folder under the temp directory.
             Stammordnerpfad = globs.GetAttributwert(XmlAttributnamen.Stammordnerpfad, null) ?? TempStammordnerpfad();
@@ -201,7 +200,7 @@ namespace ZalbeVel
 
             Adresses = ObnoRio_.BaubeteiligtenkontaktdatenLesen(doc);
 
-            XmlNode CAD = doc.Root().Unterknotensuche(XmlKnotennamen.CAD);
+            XmlNode CAD = doc.Root().Unterknotensuche(XmlKnotennamen.CAD, false);
 
             // Both colours default to white when missing. AnwendenIm then shows the crosshair in
             // black rather than invisible.
@@ -268,12 +267,12 @@ namespace ZalbeVel
             }
             else
             {
-                doc = XmlExts.CreateDocument(XmlStammknotenname);
+                doc = XmlExts.CreateDocument(XmlStammknotenname, out _);
             }
 
             globalschreiben(doc);
 
-            doc.Root().Unterknotensuche("globs2");
+            doc.Root().Unterknotensuche("globs2", true);
             
             XmlMgr.SchreibAttribut(doc, XmlKnotennamen.Plannerfirma, XmlAttributnamen.Logo, FirmenlogoPfad);
 
@@ -315,7 +314,7 @@ namespace ZalbeVel
             // 6000 gives 236.22 and is stored as 236.
             if (imperial) Lagerstablaenge = (int)(Lagerstablaenge * 0.03937007874015748);
             Stahlbez = normmgr.Stahlbez(normmgr.DefaultStahlgueteIndex, "", imperial ? Bool3states.True : Bool3states.False);
-            Stabendebandoffset = BamMaschinendaten.DefaultBandoffsetVomStabende(imperial: imperial, flexspitzenZahl: 2);
+            Stabendebandoffset = BamMaschinendaten.DefaultBandoffsetVomStabende(imperial: imperial, dezimal: 2);
             MaxTepBreite = BamTeppich.DefaultZulBreite(imperial);
             MaxTepMasse = BamTeppich.DefaultZulMasse(imperial);
             TepRollLineareDichte = BamTeppich.DefaultZulLineareDichte(imperial);
@@ -328,7 +327,7 @@ namespace ZalbeVel
             MaschinenIndex = 0;
             DYN = false;
             // Imperial uses the '@' entry of StababstandVorzeichen; metric uses its first entry.
-            StababstandVorsilbe = imperial ? Flaechenbew.StababstandVorzeichen.AsSpan().FirstBy(e => e == '@') : Flaechenbew.StababstandVorzeichen[0];
+            StababstandVorsilbe = imperial ? Flaechenbew.StababstandVorzeichen.AsSpan().FirstBy(e => e == '@', true) : Flaechenbew.StababstandVorzeichen[0];
             // Imperial gets 1 decimal for spacing and 3 for lengths; metric gets 0 and 0.
             AnzahlNachkommastellen = imperial ? ((byte)1, (byte)3) : default;
             ExtraMengenauswertung = false;
@@ -516,7 +515,7 @@ namespace ZalbeVel
 
         internal static void globalschreiben(XmlDocument doc)
         {
-            var globs = doc.Root().Unterknotensuche("globs");
+            var globs = doc.Root().Unterknotensuche("globs", true);
 
             globs.SetOrCreateAppendAttribute("cadvers", Build.Info.Hauptnebenversion.ToString()); // Workaround für Erkennung der Section-Versionen im VDrawIstDatei_Dialog.cs
             globs.SetOrCreateAppendAttribute("imperial", Imperialeinheiten.ToBinaryNumStr());
@@ -532,7 +531,7 @@ namespace ZalbeVel
 
         internal static void Rf_schreiben(System.Xml.XmlDocument doc)
         {
-            XmlNode Rf = doc.Root().Unterknotensuche("Rf");
+            XmlNode Rf = doc.Root().Unterknotensuche("Rf", true);
 
             Rf.SetOrCreateAppendAttribute("norm", ((byte)NormIndex).ToString());
             Rf.SetOrCreateAppendAttribute("qual", Stahlbez);
@@ -549,7 +548,7 @@ namespace ZalbeVel
         
         internal static void Rollenstuetzkorb_schreiben(bool teppichdatenSchreiben, System.Xml.XmlDocument doc)
         {
-            XmlNode melmeren = doc.Root().Unterknotensuche("Melmeren");
+            XmlNode melmeren = doc.Root().Unterknotensuche("Melmeren", true);
 
             melmeren.SetOrCreateAppendAttribute("mindist", Stabendebandoffset.ToStringEN());
 
@@ -564,7 +563,7 @@ namespace ZalbeVel
         }
         internal static void CADFensterschreiben(System.Xml.XmlDocument doc)
         {
-            XmlNode CAD = doc.Root().Unterknotensuche(XmlKnotennamen.CAD);
+            XmlNode CAD = doc.Root().Unterknotensuche(XmlKnotennamen.CAD, true);
 
             CAD.SetOrCreateAppendAttribute(XmlAttributnamen.Modellfensterfarbe, Modellfensterfarbe.BamStringFormat());
             CAD.SetOrCreateAppendAttribute(XmlAttributnamen.Fadenkreuzfarbe, Fadenkreuzfarbe.BamStringFormat());

@@ -1,7 +1,7 @@
 using Melmeren;
 using System.Windows.Forms;
 using System.Xml;
-using VDF = MiviTro.Professional.vdFigures.vdFigure;
+using VDF = MiviTro.Professional.vdPrimaries.vdFigure;
 using MiviTro.Professional.vdObjects;
 using System.Collections.Frozen;
 using static ZalbeVel.Project.XmlAttributnamen;
@@ -82,7 +82,7 @@ namespace ZalbeVel
 		}
 
 		#region IO
-		public override (FileMgmtErrorCode returncode, XmlDocument doc) ReadFile(string xmlfile)
+		public override (FileMgmtErrorCode resultcode, XmlDocument doc) ReadFile(string xmlfile)
 		{
 			(FileMgmtErrorCode returncode, XmlDocument doc) tuple = base.ReadFile(xmlfile);
 			if (tuple.returncode != FileMgmtErrorCode.None)
@@ -125,7 +125,7 @@ namespace ZalbeVel
 				XmlMgr.ReadAttributezahl<float>(upper, "rollerTurns", 2f)
 				);
 
-			StabpositionLaengentoleranz = XmlMgr.ReadAttributezahl(upper, "nbrLenTolerance", defaultval: 0d);
+			StabpositionLaengentoleranz = XmlMgr.ReadAttributezahl(upper, "nbrLenTolerance", defultreturnwert: 0d);
 
 			Stabdmsrn = XmlMgr.WerteIndizierterAttributreihenfolge<float>(doc, "diams", "v").AsReadOnlyArray();
 			if (Stabdmsrn.IsNullOrEmpty())
@@ -204,7 +204,7 @@ namespace ZalbeVel
 		internal static bool CadVersionCheckOk(XmlDocument doc)
 		{
 			XmlNode g = doc.Nachkommensuche("globs");
-			Versionszahl fileCadVers = g == null ? Versionszahl.DefaultUngueltig() : new(versionszahlreel: XmlMgr.ReadAttributezahl<float>(g, "cadvers", float.NaN));
+			Versionszahl fileCadVers = g == null ? Versionszahl.DefaultUngueltig() : new(versionZahl: XmlMgr.ReadAttributezahl<float>(g, "cadvers", float.NaN));
 			Versionszahl aktuellVersion = Build.Info.Hauptnebenversion;
 
 			// && binds tighter than ||. An invalid file version always warns. Differing major
@@ -500,7 +500,7 @@ namespace ZalbeVel
 				{
 					// If no global project exists, one is created and filled from this project
 					// first.
-					BamGlo.Projekt = new(dsetwiseImp: Bool3states.unentschieden); ObnoRio_.SyncData(BamGlo.Projekt, p);
+					BamGlo.Projekt = new(imperial: Bool3states.unentschieden); ObnoRio_.SyncData(BamGlo.Projekt, p);
 				}
 				BamGlo.Projekt.Version = BamGlo.Einsatzmgr.EingabeObnoRioVersion.Zahl;
 				BamGlo.Projekt.Bez = neueBez;

@@ -75,7 +75,7 @@ public sealed class ProjektDlg : GenericForm
     private void Ordnernamen_Nachfuehren((SuperCombo feld, BinaryNumSys anordnung) geaendert, SuperCombo andererNamensteil)
     {
         if (XmlFormGeneric.Bauaufsichtsebenenbez_MouseLeave_Ordnernameupdate(geaendert, Bauaufsichtsebene.Projekt, andererNamensteil.ComboboxText(),
-                Gl.AktuellesProjekt, filename, out var pfade) != FileMgmtErrorCode.Ok || pfade.altordnerpfad.Length == 0 || pfade.neuordnerpfad.Length == 0)
+                Gl.AktuellesProjekt, filename, out var pfade) != FileMgmtErrorCode.None || pfade.altordnerpfad.Length == 0 || pfade.neuordnerpfad.Length == 0)
             return;
 
         Gl.AkvivesDocumentPfadAnpassen(pfade.altordnerpfad, pfade.neuordnerpfad);
@@ -108,7 +108,8 @@ public sealed class ProjektDlg : GenericForm
         }
 
         var kontakt = vorlage.Addresses[(int)index];
-        var xmlAdressen = KontaktdatenXmlAttributnamen.XmlAdressen((QuaternaryNumSys)index.Wert).ToArray9().AsSpan();
+        var xmlAdressenArray = KontaktdatenXmlAttributnamen.XmlAdressen((QuaternaryNumSys)index.Wert).ToArray9();
+        ReadOnlySpan<string> xmlAdressen = xmlAdressenArray;
         foreach (var feld in panel.Controls.OfType<SuperCombo>())
         {
             var komponente = (Melmeren.Index)xmlAdressen.IndexOf(feld.XmlAdresse);

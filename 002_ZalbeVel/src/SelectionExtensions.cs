@@ -29,7 +29,7 @@ namespace ZalbeVel
         /// <summary>
         /// Always returns true. A null selection returns at once, with no message and no redraw.
         /// </summary>
-        internal static bool SetzeFigurenlayerBzwStiftfarbe(vdDocument doc, string prompt, bool nichtNurGrundfiguren, vdSelection figuren = null, vdLayer ziellayer = null, bool stummmodusBzglMeldung = false, string thema = "")
+        internal static bool SetzeFigurenlayerBzwStiftfarbe(this vdDocument doc, string prompt, bool nichtNurGrundfiguren, vdSelection figuren = null, vdLayer ziellayer = null, bool stummmodusBzglMeldung = false, string thema = "")
         {
 
             vdSelection auswahl = figuren ?? doc.GetBenutzerauswahlen(prompt);

@@ -5,9 +5,7 @@ using System.Runtime.CompilerServices;
 using System.Threading;
 using System.Windows.Forms;
 using System.Xml;
-using MelmerenVdraw;
 using Melmeren;
-using Melmeren.MiviTroExts;
 using MiviTro.Professional.vdObjects;
 using MiviTro.Render;
 using MsgBox = Melmeren.MsgBox;
@@ -42,7 +40,7 @@ static class Sicherungsmgr
       if (Dateispeichernunter(doc))
          return true;
 
-      MsgBox.InformError(meldung: "2. " + msg, caption: BamSprache.Uebersetzung(987, "Speichern"));
+      MsgBox.InformError(message: "2. " + msg, caption: BamSprache.Uebersetzung(987, "Speichern"));
       return false;
    }
 
@@ -80,7 +78,7 @@ static class Sicherungsmgr
       CheckState cs;
       anAlleLagenUebertragen = Meldungsbox.Ask(caption: SprachenMgr.PlankopfstatuszeileAenderungsfrage(),
                                                     meldung: SprachenMgr.Planindex_Anmerkungen(),
-                                                    choicekachlas: SprachenMgr._anAlleLagenUebertragen(neuerPlanstatus, "?"),
+                                                    choicekachlas: SprachenMgr._anAlleLagenUebertragen(new Zeichenfolge(neuerPlanstatus.Kenner), "?"),
                                                     outCk: out cs,
                                                     button1text: Melmeren.WinformSprachenmgr.Dialogtext(DialogResult.Yes, PreSettings.Language),
                                                     button2text: Melmeren.WinformSprachenmgr.Dialogtext(DialogResult.No, PreSettings.Language),
@@ -114,13 +112,13 @@ static class Sicherungsmgr
 
          if (abspeichern)
          {
-            BamLageGrundbewParamsExts.SchreibePlanrevisionsstandInXml(planstent: planstatus, docF: doc, dateipfad: dateipfad);
+            BamLageGrundbewParamsExts.SchreibePlanrevisionsstandInXml(revisionsstati: planstatus, doc: doc, dateipfad: dateipfad);
          }
       }
 
       // Runs even when doc is null or nothing was written, so the status line follows the answer
       // anyway.
-      PlanlayoutMgr.PlanstatuszeileMgmt(Gl.Doc(), Melmeren.ErweiterungenBCL.ToBool(anAlleLagenUebertragen), true);
+      PlanlayoutMgr.PlanstatuszeileMgmt(Gl.Doc(), Melmeren.Logikstatus_.ToBool(anAlleLagenUebertragen), true);
    }
 
    /// <summary>
@@ -303,7 +301,7 @@ static class Sicherungsmgr
                string dateiname = BaumansichtMgr.BisherAktiverKnoten.Tag.ToString();
                FileMgmtErrorCode returnwert = Gl.GrundbewDlg.Datenspeichern((bewehrung.Tag.ToString(), Melmeren.IDateiendung.XML), out XmlDocument pxgl, dateiname);
 
-               var lage = LagenMgr.BewehrungslageAusLage2CharEN(dateiname); ;
+               var lage = LagenMgr.BewehrungslageAusLage2CharEN(dateiname, LageDE.Keine); ;
 
                jt(bewehrung.Tag.ToString(), pxgl, lage);
 

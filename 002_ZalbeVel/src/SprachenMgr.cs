@@ -328,7 +328,7 @@ public static partial class SprachenMgr
     /// throw. That failure in a static initializer would make every member of SprachenMgr unusable.
     /// The frozen copy is built once and only read afterwards.
     /// </summary>
-    [SuppressMessage(DF.CAcop, DH.IDE0300, Justification = DJ.OPENright)]
+    [SuppressMessage("Style", "IDE0300")]
     private static readonly FrozenDictionary<string, string> VDrawDlgWoerterverzeichnisEN_DE = new Dictionary<string, string>
         {
             { "Points Editor"                                 , "Punkte editieren" },
@@ -421,7 +421,7 @@ public static partial class SprachenMgr
     /// Sprache.Keine means no translation has been applied yet.
     /// </summary>
     [SuppressMessage(
-        DF.RULZ, DH.IDE0044, Justification = DJ.NACHZULIEFERN)]
+        "Style", "IDE0044")]
     private static Sprache VorherigeSprache = Sprache.Keine;
 
     /// <summary>

@@ -1,4 +1,3 @@
-using Bam.Oblivion;
 using Melmeren;
 using System;
 using System.Runtime.CompilerServices;

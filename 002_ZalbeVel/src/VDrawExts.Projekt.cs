@@ -1,5 +1,4 @@
 using Melmeren;
-using BamAPPLIB;
 using SharedVDraw;
 using MiviTro.Geometry;
 using MiviTro.Professional.Constants;

@@ -1,9 +1,7 @@
 using System;
 using System.Linq;
 using System.Windows.Forms;
-using BamGL;
 using Melmeren;
-using BamKF;
 using SuperControls;
 using static Melmeren.BamFarben;
 using static Melmeren.BamSprache;

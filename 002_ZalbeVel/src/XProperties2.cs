@@ -1,4 +1,3 @@
-using BamAPPLIB;
 using RebarGroup;
 using SharedVDraw;
 using MiviTro.Professional.vdCollections;

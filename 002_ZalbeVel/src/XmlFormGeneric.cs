@@ -8,7 +8,6 @@ using System.Runtime.CompilerServices;
 using System.Xml;
 using Melmeren;
 
-using Einsatzmgr = Melmeren.BamGlo.Einsatzmgr;
 namespace ZalbeVel 
 {
 	public class XmlFormGeneric
@@ -59,7 +58,7 @@ namespace ZalbeVel
 			{
 				string strExc = string.Format("Exception ReadFile" + Environment.NewLine + SprachenMgr.Uebersetze("Falsches Dateiformat!\n{0}"), e1.Message);
 
-				Einsatzmgr.SchreibeLog("F", nameof(XmlFormGeneric), nameof(ReadFile), strExc.AsSpan());
+				BamGlo.Einsatzmgr.SchreibeLog("F", nameof(XmlFormGeneric), nameof(ReadFile), strExc.AsSpan());
 				MessageBox.Show(strExc);
 				// A file that exists but cannot be parsed is reported with the same code as a
 				// missing file.
@@ -133,7 +132,7 @@ namespace ZalbeVel
 			}
 			else
 			{
-				xmlNameElem = doc.DeclarationUndStammelementEinfuegen(stammelementname, "UTF-8", "", default);
+				xmlNameElem = XmlExts.DeclarationUndStammelementEinfuegen(doc, stammelementname, "UTF-8", "", default);
 			}
 			return xmlNameElem;
 		}
@@ -154,7 +153,7 @@ namespace ZalbeVel
 			Vollname = vollname;
 
 			// Projects go below the root folder and components below the current project's folder.
-			UebergeordneterPfad = IsProjekt ? PreSettings.FolderPreSettings.Stammordnerpfad : Gl.AktuellesProjekt.Ordnerpfad();
+			UebergeordneterPfad = IsProjekt ? PreSettings.Stammordnerpfad : Gl.AktuellesProjekt.Ordnerpfad();
 
 			// Takes the first number whose default folder does not exist yet. With "0_Hall" and
 			// "1_Hall" present, a project named Hall gets Bez "2". The error values are set only

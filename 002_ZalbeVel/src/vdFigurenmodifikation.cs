@@ -1,5 +1,4 @@
 using Melmeren;
-using MelmerenAPPLIB;
 using RebarGroup;
 using SharedVDraw;
 using System;

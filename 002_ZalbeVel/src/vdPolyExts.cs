@@ -1,4 +1,5 @@
-using BamAPPLIB;
+using Melmeren;
+using SharedVDraw;
 using System.Diagnostics.CodeAnalysis;
 using System.Resources;
 using System.Runtime.CompilerServices;
@@ -10,7 +11,6 @@ using MiviTro.Professional.vdCollections;
 using MiviTro.Professional.vdFigures;
 using MiviTro.Professional.vdObjects;
 using MiviTro.Professional.vdPrimaries;
-using static BamRED_Tags_und_Hilfsmittel.Ue;
 using static SharedVDraw.ObnoRioExts;
 using static SharedVDraw.XProperties;
 namespace ZalbeVel;
@@ -977,4 +977,21 @@ public static class vdPolyExts
         }
     }
     #endregion
+
+    /// <summary>
+    /// Ordnet jeden Innenumriss der ersten Familie zu, die ihn aufnimmt. <paramref name="faelle"/>
+    /// hält je Innenumriss, wie er zu den Löchern lag; true, wenn alle zugeordnet wurden.
+    /// </summary>
+    internal static bool InnenumrisseZuordnen(List<vdBamPolyfamilie> polyfamilien, IEnumerable<vdFigure> innenumrisse, out Melmeren.Gemeinbereiche[] faelle, bool isUeberoll)
+    {
+        var umrisse = innenumrisse.OfType<vdPolyline>().ToArray();
+        faelle = new Melmeren.Gemeinbereiche[umrisse.Length];
+        var alle = true;
+        for (int i = 0; i < umrisse.Length; i++)
+            alle &= polyfamilien.InnenumrissZuordnen(umrisse[i], isUeberoll, out faelle[i]);
+        return alle;
+    }
+
+    /// <summary>Der Punkt (x, y, 0) aus den beiden Spuren.</summary>
+    internal static gPoint TogPoint(this Vector128<double> xy) => new gPoint(xy[0], xy[1], 0);
 }

@@ -162,8 +162,8 @@ public class Modellersteller
             // lies one carpet length further along the distribution direction.
             var nullMaPos = teppichdaten.Placement.Ort.NaechsterInEinheitsrichtung(ref plattendickenrichtungEV,
                         -PlatzierungsentfernungAufBewehrungsebene(meistVorkDmsr));
-            var veOrtverschoben = nullMaPos.NaechsterInEinheitsrichtung(ref teppichdaten.Placement.StabrichtungEV, teppichdaten.Breite/2);
-			var veEndort = veOrtverschoben.NaechsterInEinheitsrichtung(ref teppichdaten.Placement.StabverteilungsrichtungEV, teppichdaten.Laenge);
+            var veOrtverschoben = nullMaPos.NaechsterInEinheitsrichtung(in teppichdaten.Placement.StabrichtungEV, teppichdaten.Breite/2);
+			var veEndort = veOrtverschoben.NaechsterInEinheitsrichtung(in teppichdaten.Placement.StabverteilungsrichtungEV, teppichdaten.Laenge);
             RollsymbolMgr.Rollsymbol(elementAssembly, bd, teppichdaten, new(ref veOrtverschoben, ref veEndort),
 				stabverteilungsrichtRef, stabrichtDerived);           
         }
@@ -472,14 +472,14 @@ public class Modellersteller
     {
         // The profile starts 9.5 to the side of the axis (half of the 19 width) and is raised by
         // the same (d - 0.8) / 2 offset as the band placement.
-        var swepProfileO = bandaxis.P0.NaechsterInEinheitsrichtung(ref richtungBandbreiteEV, -9.5)
-                                                 .NaechsterInEinheitsrichtung(ref richtungBanddickeEV, (meistVorkommenderDs - 0.8f) * .5);
-		var ende = swepProfileO.NaechsterInEinheitsrichtung(ref richtungBandbreiteEV, 19);
+        var swepProfileO = bandaxis.P0.NaechsterInEinheitsrichtung(in richtungBandbreiteEV, -9.5)
+                                                 .NaechsterInEinheitsrichtung(in richtungBanddickeEV, (meistVorkommenderDs - 0.8f) * .5);
+		var ende = swepProfileO.NaechsterInEinheitsrichtung(in richtungBandbreiteEV, 19);
 		return 
 		[ swepProfileO,
 			ende,
-			ende.NaechsterInEinheitsrichtung(ref richtungBanddickeEV, .8f),
-			swepProfileO.NaechsterInEinheitsrichtung(ref richtungBanddickeEV, .8f),
+			ende.NaechsterInEinheitsrichtung(in richtungBanddickeEV, .8f),
+			swepProfileO.NaechsterInEinheitsrichtung(in richtungBanddickeEV, .8f),
 			swepProfileO
 		];
 	}

@@ -8,7 +8,6 @@ using System.Drawing;
 using SP = System.Drawing.PointF;
 using System.Drawing.Drawing2D;
 using System.Drawing.Text;
-using static Melmeren.Basis;
 using Gruppe = System.Collections.Generic.List<System.Collections.Generic.List<System.Drawing.PointF>>;
 using System;
 

@@ -49,7 +49,8 @@ public partial struct Bewehrungslage<T>(LaufendeNr<T> Basis, [Ermittlung("Indexo
     /// <param name="anhang">Anschlussstring, beispielsweise für den allgemeinen Wert Projektsuffix-2FB.</param>
     public readonly string Absolutsatz(ReadOnlySpan<char> anhang) => $"{Absolut()}{anhang}";
 
-    public static readonly Grenzwerte<byte> Basisbereich = LaufendeNr<byte>.Grenzwerte.XXXTupel<byte, Attributklasse>.Basisbereich;
+    /// <summary>The base layer numbers: from the first valid running number (1) to the four layers of a plate (<see cref="Regeloffsetdifferenz"/>).</summary>
+    public static readonly Grenzwerte<byte> Basisbereich = new(LaufendeNr<byte>.GueltigeMinNr, Regeloffsetdifferenz);
     internal static readonly Grenzwerte<T> BasisbereichT = new();
 
     /// <summary>

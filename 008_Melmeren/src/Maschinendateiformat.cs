@@ -5,9 +5,8 @@ namespace Melmeren;
 /// </summary>
 public enum Maschinendateiformat : byte
 {
-    TEC = 0, Tec = TEC, _tec = TEC,
+    TEC = 0, Tec = TEC, _tec = TEC, BAM = TEC,
     PXML = 1, Pxml = PXML, pxml = PXML,
-    BAM = 2,
     AUT = 3,
     XLSX = 4,
     XML = 5,

@@ -96,14 +96,15 @@ public static partial class WebLinkMgmt
             await client.DownloadFileTaskAsync(zsguni, ausgabeDateipfad);
 
             string? ome = null;
-            // The folder is opened only when the premise's Konklusion() is true. zentriert is
-            // taken from the second tuple item.
+            // The folder is opened only when the premise's Konklusion() is true. The second tuple
+            // item asks to extract a downloaded ZIP next to it; ome then holds the extracted folder.
             if (ablageordnerOeffnen.par.Konklusion()) {
-				WinExplorer.OpenParentDirectoryOf(ausgabeDateipfad, zentriert: ablageordnerOeffnen.anders,
-					fehler: out ome);
+				WinExplorer.OpenParentDirectoryOf(ausgabeDateipfad, extrahierterOrdnerAlsUebergeordneterFallsZIP: ablageordnerOeffnen.anders,
+					extrahierterOrdnerpfad: out ome);
 			}
             
-            // ok stays true even if opening the folder failed. fehler then carries that message.
+            // ok stays true even if opening the folder failed; the second item is the extracted
+            // folder or null (BamLizenzclient.Updatedownload keeps it as the update folder).
             return (ok: true, fehler: ome);
         }
         catch (Exception ex)

@@ -193,9 +193,8 @@ public static class WinExplorer
 
 
 	public static void OneDriveSpeicherortAbraten(string pfad, string thema = null) {
-		// Only a definite No skips the warning. Every other result of the OneDrive check still
-		// warns.
-		if (SystempfadMgr.SitzInOneDrive(pfad, SystempfadMgr.OneDriveServices.None) == Bool.No) return;
+		// Only a path in none of the OneDrive services skips the warning.
+		if (SystempfadMgr.SitzInOneDrive(pfad, SystempfadMgr.OneDriveServices.None) == SystempfadMgr.OneDriveServices.None) return;
 		MsgBox.Warn(BamSprache.Uebersetzung(1842), thema ?? BamSprache.Uebersetzung(1276, "Projekte Root-Verzeichnis"));
 	}
 }

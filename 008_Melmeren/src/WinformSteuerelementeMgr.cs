@@ -45,7 +45,7 @@ namespace Melmeren
 		/// <summary>
 		/// FormBorderStyle.FixedDialog, StartPosition.Manual, Location ist a priori gesetzt!
 		/// </summary>
-		public static void ZentrierenAufBildschirmVon(this Form frm, Form frm2, (int xOffset, int yOffset) xtraOffset = default) => frm.Location = Screen.FromControl(frm2).WorkingArea.Mitte(xtraOffset);
+		public static void ZentrierenAufBildschirmVon(this Form frm, Form frm2, (int xOffset, int yOffset) xtraOffset = default) => frm.Location = GeomGrundformenExts.Mitte(Screen.FromControl(frm2).WorkingArea, xtraOffset);
 
 		public static void SetzeTabPageFarbthema(this TabControl tc, in Color hintergrund, in Color vordergrund, bool kartenkopfErscheinungFuerDunkelmodusAnpassen = true)
 		{

@@ -801,7 +801,7 @@ public sealed partial class Stabgruppe : vdFigure, IvdProxyFigure, IvdProxySeria
 		// The first bar's start is projected onto the last bar's line, so the result runs across
 		// the bars.
 		var verschb2letzter = firstBarWCS.P0.ProjektionAufGleichungVon(ref lastBarWCS);
-		return new Linie(ref firstBarWCS.P0, ref verschb2letzter);
+		return new Linie(in firstBarWCS.P0, ref verschb2letzter);
 	}
 
 	public Linie RefBaselineWCS(out Linie firstBarWCS, out Linie lastBarWCS)

@@ -18,5 +18,3 @@ public sealed record CommandFunc(
     bool ShowWaitCursor,
     string Description
 );
-
-public delegate void CommandFuncPointer(bool Ortho);

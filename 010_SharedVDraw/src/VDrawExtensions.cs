@@ -18,7 +18,7 @@ using _Color = System.Drawing.Color;
 
 namespace SharedVDraw
 {
-    public static class VDrawExtensions
+    public static partial class VDrawExtensions
     {
         public static int Entitaetenanzahl(this vdDocument doc) => doc.ActiveLayOut.Entities.Count;
         /// <summary>
@@ -625,7 +625,7 @@ namespace SharedVDraw
         ///<item>Z ist 0</item>
         /// </list>
         /// </returns>
-        public static Vector PerpendikularXY(this Vector v, bool perpendikularImUZS) 
+        public static Vector PerpendikularXY(this Vector v, bool perpendikularImUZS = false)
         {
             // Length equals the XY length of v. Example: (1,0) gives (0,1) when perpendikularImUZS
             // is false and (0,-1) when it is true.

@@ -17,7 +17,6 @@ using System.Resources;
 using System.Runtime;
 using System.Security;
 using Melmeren;
-using MelmerenLIB;
 using SuperControls.Properties;
 using static Melmeren.Bool;
 using static Melmeren.Schaltzustand;
@@ -357,7 +356,7 @@ namespace SuperControls
             // ComboBox rejects transparent background colours, so the colour taken from the
             // control has its transparency replaced first.
             ComboBoxx.BackColor
-                = standardfarbe.TransparenzErsetzt();
+                = standardfarbe.TransparenzErsetzt(255);
             _IsMitRotMarkiert = false;
             // Tells the handler the error is gone; both bounds are 0.
             Fehlerhandler?.Invoke(this, 0, 0, false);
@@ -501,14 +500,14 @@ namespace SuperControls
         public void AddComboBoxItem(object item)
             => ComboBoxx.Items.Add(item);
 
-        public void SetFilePath(string filepath, string title, string filter)
+        public void SetFilePath(string filepath, string title = null, string filter = null)
         {
             ComboBoxx.Text = filepath;
             OrdnerinhaltBrowsertitel = title;
             DateiendungFilter = filter;
         }
 
-        public void SetFolder(string folderpath, string title)
+        public void SetFolder(string folderpath, string title = null)
         {
             ComboBoxx.Text = folderpath;
             OrdnerinhaltBrowsertitel = title;
@@ -1135,18 +1134,18 @@ namespace SuperControls
         public void SetEingabefocusVerlassenRueckruf(Ereignishandler func)
             => BeiEingabetasteBzwFokusVerlassen = func;
 
-        public void ComboBoxxFocusLeave(EventHandler func, Schaltzustand zieloperator)
+        public void ComboBoxxFocusLeave(EventHandler func, Schaltzustand zieloperator = Ein)
         {
-            // Any state other than On removes the handler.
-            if (zieloperator == On)
+            // Any state other than Ein removes the handler.
+            if (zieloperator == Ein)
                 ComboBoxx.Leave += func;
             else
                 ComboBoxx.Leave -= func;
         }
 
-        public void ComboBoxxMouseLeave(EventHandler func, Schaltzustand zieloperator)
+        public void ComboBoxxMouseLeave(EventHandler func, Schaltzustand zieloperator = Ein)
         {
-            if (zieloperator == On)
+            if (zieloperator == Ein)
                 ComboBoxx.MouseLeave += func;
             else
                 ComboBoxx.MouseLeave -= func;
@@ -1160,15 +1159,15 @@ namespace SuperControls
 
         public void ComboBoxxClick(EventHandler func, Schaltzustand zieloperator)
         {
-            if (zieloperator == On)
+            if (zieloperator == Ein)
                 ComboBoxx.Click += func;
             else
                 ComboBoxx.Click -= func;
         }
 
-        public void ComboBoxxSelectedIndexChanged(EventHandler func, Schaltzustand zieloperator)
+        public void ComboBoxxSelectedIndexChanged(EventHandler func, Schaltzustand zieloperator = Ein)
         {
-            if (zieloperator == On)
+            if (zieloperator == Ein)
                 ComboBoxx.SelectedIndexChanged += func;
             else
                 ComboBoxx.SelectedIndexChanged -= func;
@@ -1176,23 +1175,23 @@ namespace SuperControls
 
         public void TasteClick(EventHandler func, Schaltzustand zieloperator)
         {
-            if (zieloperator == On)
+            if (zieloperator == Ein)
                 Taste.Click += func;
             else
                 Taste.Click -= func;
         }
 
-        public void CheckBoxxClick(EventHandler func, Schaltzustand zieloperator)
+        public void CheckBoxxClick(EventHandler func, Schaltzustand zieloperator = Ein)
         {
-            if (zieloperator == On)
+            if (zieloperator == Ein)
                 CheckBoxx.Click += func;
             else
                 CheckBoxx.Click -= func;
         }
 
-        public void CheckBoxxCheckedChange(EventHandler func, Schaltzustand zieloperator)
+        public void CheckBoxxCheckedChange(EventHandler func, Schaltzustand zieloperator = Ein)
         {
-            if (zieloperator == On)
+            if (zieloperator == Ein)
                 CheckBoxx.CheckedChanged += func;
             else
                 CheckBoxx.CheckedChanged -= func;

@@ -1,4 +1,3 @@
-using SuperControls.CBox.Kick;
 
 namespace SuperControls
 {

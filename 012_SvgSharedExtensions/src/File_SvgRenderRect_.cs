@@ -52,8 +52,8 @@ namespace SvgSharedExtensions
             dummyImg = new Bitmap(10, 10);
             dummyG = Graphics.FromImage(dummyImg);
             dummyG.PageUnit = GraphicsUnit.Point;
-            strokeclr = new SvgColourServer(Color.Black);
-            fillclr = new SvgColourServer(Color.White);
+            strokeclr = new SvgColourServer(System.Drawing.Color.Black);
+            fillclr = new SvgColourServer(System.Drawing.Color.White);
             strokewidth = 0.02f;
             HScale = 1f;
             VScale = 1f;
@@ -272,7 +272,7 @@ namespace SvgSharedExtensions
         {
             // This colour stands for "no paint", so it can never be drawn as a real colour; the
             // fill setter uses the same rule.
-            if (clr == Color.FromArgb(255, 255, 254)) //NoFill
+            if (clr == System.Drawing.Color.FromArgb(255, 255, 254)) //NoFill
             {
                 strokeclr = SvgPaintServer.None;
                 return;
@@ -281,7 +281,7 @@ namespace SvgSharedExtensions
         }
         public void SetFillClr(Color clr)
         {
-            if (clr == Color.FromArgb(255, 255, 254))
+            if (clr == System.Drawing.Color.FromArgb(255, 255, 254))
             {
                 fillclr = SvgPaintServer.None;
                 return;

@@ -164,14 +164,14 @@ namespace SvgSharedExtensions
                                         var moveseg = genseg as SvgMoveToSegment;
                                         if (moveseg != null)  
                                         {
-                                            moveseg. End = moveseg. End.Add(new(dx, dy));
+                                            moveseg. End = moveseg. End.Add(new PointF(dx, dy));
                                         }
                                         else
                                         {
                                             var lineseg = genseg as SvgLineSegment;
                                             if (lineseg != null)
                                             {
-                                                lineseg.End = lineseg.End.Add(new(dx, dy));
+                                                lineseg.End = lineseg.End.Add(new PointF(dx, dy));
                                             }
                                             else if (genseg is SvgCubicCurveSegment cseg)
                                             {
@@ -182,7 +182,7 @@ namespace SvgSharedExtensions
                                                 var arcseg = genseg as SvgArcSegment;
                                                 if (arcseg != null)
                                                 {
-                                                    arcseg.End = arcseg.End.Add(new(dx, dy));
+                                                    arcseg.End = arcseg.End.Add(new PointF(dx, dy));
                                                 }
                                                 else if (genseg is SvgQuadraticCurveSegment qseg)
                                                 {

@@ -1,10 +1,15 @@
 using Melmeren;
 using Xunit;
+using ZalbeVel.Tests.Melmeren;
 
 namespace ZalbeVel.Tests.Geometrie;
 
+/// <summary>Die Lagetests der Punkte lesen die Längentoleranz aus den Voreinstellungen.</summary>
+[Collection(nameof(Programmzustand))]
 public class GeometrieTests
 {
+    public GeometrieTests() => Programmzustand.Herstellen();
+
     static Punkt[] Rechteckknoten(double x0, double y0, double x1, double y1) => [new(x0, y0), new(x1, y0), new(x1, y1), new(x0, y1)];
 
     [Fact]
@@ -36,8 +41,8 @@ public class GeometrieTests
     [Fact]
     public void LFormWirdAmEinspringendenKnotenWaagerechtGeteilt()
     {
-        // L aus dem Quadrat 0..4 ohne die Ecke oben rechts; Knoten 3 (2, 4)… Knoten 2 ist die einspringende Ecke (2, 2).
-        var l = new Polygon([new(0, 0), new(4, 0), new(4, 2), new(2, 2), new(2, 4), new(0, 4)]);
+        // L aus dem Quadrat 0..4 ohne die Ecke oben rechts; Knoten 3 (2, 2) ist die einspringende Ecke.
+        var l = new Polygon(new Punkt[] { new(0, 0), new(4, 0), new(4, 2), new(2, 2), new(2, 4), new(0, 4) });
         var teile = l.TeilenAm(3, true, out var geschnitten);
 
         Assert.Equal(2, teile.Length);

@@ -1,0 +1,46 @@
+using BamIfc;
+using Melmeren;
+using Xbim.Ifc;
+using Xbim.Ifc4.Interfaces;
+using Xunit;
+using ZalbeVel.Tests.Melmeren;
+
+namespace ZalbeVel.Tests.BamExportIFC;
+
+[Collection(nameof(Programmzustand))]
+public class IfcExportTests
+{
+    [Fact]
+    public void TecTeppichWirdImDialogMitSeinenStaebenAlsIfcExportiert()
+    {
+        Programmzustand.Herstellen();
+        var ordner = Directory.CreateTempSubdirectory("zv-ifc-").FullName;
+        try
+        {
+            var bauteil = new BauteilDaten("Decke über EG", 240, "D1", MelmerenArten.Plate, new Baubeteiligtenkontaktinfo(""), "Prüfer") { HkoteOK = 3000 };
+            var teppich = new Teppichdaten(4)
+            {
+                Bez = "D1-7", LfdNr = 7, NennstabrichtungGR = Hauptrichtung.XSI, Breite = 5000, Laenge = 300, HkoteGrundbew = 2950,
+                Stahlguetebez = "B500B", Placement = new Bewehrungsplatzierung(new Punkt3D(1000, 2000, 2950), 0, 1, 0, 1, 0, 0),
+            };
+            List<Stab3D> staebe = [
+                new(10, new Linie3D(0, 0, 0, 5000, 0, 0), 1),
+                new(12, new Linie3D(0, 150, 0, 4500, 150, 0), 2),
+                new(12, new Linie3D(500, 300, 0, 5000, 300, 0), 2)];
+            var tec = Path.Combine(ordner, teppich.Bez + MelmeRen.Dateiendung);
+            Assert.True(MelmeRen.Dateischreiben(teppich, Maschinendateiformat.TEC, bauteil, staebe, tec).IsProblemlos());
+
+            using (var dlg = new ExportIfcDlg())
+            {
+                dlg.Show(); // Load sets up the progress display the export reports to
+                Assert.Null(dlg.Exportieren(ordner, [tec]));
+            }
+
+            using var modell = IfcStore.Open(Path.Combine(ordner, ExportIfcDlg.Zielunterordner, teppich.Bez + ".ifc"));
+            var staebeIfc = modell.Instances.OfType<IIfcReinforcingBar>().ToList();
+            Assert.Equal(staebe.Select(s => ((double)s.Dmsr, Math.Round(s.Laenge(), 3))),
+                staebeIfc.Select(s => ((double)s.NominalDiameter!.Value, Math.Round((double)s.BarLength!.Value, 3))));
+        }
+        finally { Directory.Delete(ordner, true); }
+    }
+}
