@@ -1,4 +1,5 @@
 using Melmeren;
+using Index = Melmeren.Index;
 using Xbim.Ifc;
 using Xbim.Ifc4.Interfaces;
 using static ZalreTix.IfcMaterialMgmt;
@@ -186,9 +187,9 @@ public sealed class IfcDateiliescontainer
             ebene = einstellungen.VorhandeneEbeneOr(Bauteile.AsReadOnlySpan(), matten, verarbeitungsgrundlagen);
         }
         // The steel grade from the meshes is used only when the bars produced no grade.
-        if (SetzeStahlguete(this, rebars).AsSpan().IsEmpty && matten.Any())
+        if (IfcMaterialMgmt.SetzeStahlguete(this, rebars).AsSpan().IsEmpty && matten.Any())
         {
-            _ = SetzeStahlguete(this, matten);
+            _ = IfcMaterialMgmt.SetzeStahlguete(this, matten);
         }
         // Without placing onto a plane, an identity-free default matrix from new() is passed
         // instead of the rotation into the XY plane.
@@ -246,7 +247,7 @@ public sealed class IfcDateiliescontainer
         if (!matten.Any()) return [];
         Bauteile ??= [];
         var ebene = einstellungen.VorhandeneEbeneOr(Bauteile.AsReadOnlySpan(), matten, verarbeitungsgrundlagen);
-        _ = SetzeStahlguete(this, matten);
+        _ = IfcMaterialMgmt.SetzeStahlguete(this, matten);
         var mat = BewehrungAuslesen_Matten(
             matten,
             einstellungen.ZieleinheitImperial,
@@ -496,7 +497,7 @@ public sealed class IfcDateiliescontainer
         }
         else
         {
-            punkte = Erweiterung.Punkte(achse.AxisCurve, out _).AsSpan<Punkt3D>();
+            punkte = Erweiterung.Punkte(achse.AxisCurve, out _);
         }
         objectPlacement.Transformiere(punkte);
 

@@ -1,4 +1,5 @@
 using Melmeren;
+using Index = Melmeren.Index;
 using Xbim.Ifc4.Interfaces;
 namespace ZalreTix;
 
@@ -123,8 +124,8 @@ internal static partial class IfcMaterialMgmt
 		ReadOnlySpan<string> Bezeichnungen= BetonguetebezeichnungenOhneSonderzeichenEC2.AsSpan();
 		// A name that gives no valid index hands the search over to Description; a valid name
 		// index is kept and Description is never read.
-		if (String_.IndexContaining(Bezeichnungen, m.Name.ToString().AsSpan(), Materialguetebezeichnungsvergleichstyp) is not Index I
-				|| I.Ungueltig())
+		Index I = String_.IndexContaining(Bezeichnungen, m.Name.ToString().AsSpan(), Materialguetebezeichnungsvergleichstyp);
+		if (I.Ungueltig())
 		{
 			I = String_.IndexContaining(Bezeichnungen, m.Description.ToString().AsSpan(), Materialguetebezeichnungsvergleichstyp);
 		}

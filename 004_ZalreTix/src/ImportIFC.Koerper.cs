@@ -267,7 +267,7 @@ public static partial class ImportIFC
                 }
             }
             double f = einheitenfaktor;
-            polygone.Add(new Polygon([new(umin * f, vmin * f), new(umax * f, vmin * f), new(umax * f, vmax * f), new(umin * f, vmax * f)]));
+            polygone.Add(new Polygon(new Punkt[] { new(umin * f, vmin * f), new(umax * f, vmin * f), new(umax * f, vmax * f), new(umin * f, vmax * f) }));
         }
         return polygone;
     }

@@ -377,7 +377,7 @@ public static partial class ImportIFC
             // A swept disk given directly already sits in bar coordinates, so the mapping
             // transform is the identity.
             transMappedItem = Matrix4x4.Einheitsmatrix;
-            return ssdsbody;
+            return OneOf<IIfcSweptDiskSolid, IIfcExtrudedAreaSolid>.FromT0(ssdsbody);
         }
         else if (rebarShapeItem is IIfcMappedItem mp)
         {
@@ -386,11 +386,11 @@ public static partial class ImportIFC
             var firstItem = mapSource.Items[0];
             if (firstItem is IIfcSweptDiskSolid ssds)
             {
-                return ssds;
+                return OneOf<IIfcSweptDiskSolid, IIfcExtrudedAreaSolid>.FromT0(ssds);
             }
             if (firstItem is IIfcExtrudedAreaSolid edge)
             {
-                return edge;
+                return OneOf<IIfcSweptDiskSolid, IIfcExtrudedAreaSolid>.FromT1(edge);
             }
         }
         // No supported shape was found. The matrix is left uninitialised, and the result is the
@@ -621,9 +621,9 @@ public static partial class ImportIFC
         {
             // For parallel bars, the second direction is taken from the first bar's start to the
             // second bar's start.
-            richtung1 = erste.P0.VektorZu(ref letzte.P0).Normiert();
+            richtung1 = erste.P0.VektorZu(in letzte.P0).Normiert();
         }
-        return new Melmeren.Ebene(ref richtung0, ref richtung1, ref erste.P1);
+        return new Melmeren.Ebene(ref richtung0, ref richtung1, in erste.P1);
     }
 
     /// <summary>

@@ -1,7 +1,6 @@
 using BamSprache = Melmeren.BamSprache;
 using Melmeren;
 using MsgBox = Melmeren.MsgBox;
-using StdUcBox = Melmeren.StdUcBox;
 using System;
 using System.Collections.Generic;
 using System.Data;

@@ -27,10 +27,10 @@ internal partial class BamLizenzclient
 			return;
 		}
 
-		statuszeile.BackColor = Color.Red;
-		tsStatusanzeige.Text = antwort.Antworterlaeuterung.ToString();
+		var erlaeuterung = antwort.Antworterlaeuterung.ToString();
+		StatusAnzeigen(erlaeuterung, Color.Red);
 		ReaktionNachServerAntwort = antwort.Antworterlaeuterungsfazit.HasValueAndEquals_(Nutzungsverneinungsgrund.Gesperrt)
-			? new ReaktionAufServerantwort { FormSchliesen = true, MitteilungAnBenutzer = antwort.Antworterlaeuterung.ToString() }
+			? new ReaktionAufServerantwort { FormSchliesen = true, MitteilungAnBenutzer = erlaeuterung }
 			: new ReaktionAufServerantwort { Anzuzeigender = tabpageAktivierungscodefeld };
 	}
 
@@ -38,14 +38,19 @@ internal partial class BamLizenzclient
 	/// brings the customer number, which is stored; a refusal is shown in red. </summary>
 	private void wb(LicenseResponse antwort)
 	{
-		tsStatusanzeige.Text = antwort.Antworterlaeuterung.ToString();
-		if (antwort.Assertionantwort.HasValueAndEquals_(Bool.Yes) && antwort.Kundennummerantwort.HasValue)
-		{
+		var angenommen = antwort.Assertionantwort.HasValueAndEquals_(Bool.Yes) && antwort.Kundennummerantwort.HasValue;
+		if (angenommen)
 			KundennummerSetzen(antwort.Kundennummerantwort.Value);
-			return;
-		}
-		statuszeile.BackColor = Color.Red;
+		StatusAnzeigen(antwort.Antworterlaeuterung.ToString(), angenommen ? null : Color.Red);
 	}
+
+	/// <summary> Answers arrive on a socket thread while the dialog's thread waits for them
+	/// (WaitForServerData), so the status line is set on the dialog's thread once it runs again. </summary>
+	private void StatusAnzeigen(string text, Color? farbe) => BeginInvoke(() =>
+	{
+		if (farbe is { } f) statuszeile.BackColor = f;
+		tsStatusanzeige.Text = text;
+	});
 
 	private static void KundennummerSetzen(int kundennummer)
 	{

@@ -33,7 +33,7 @@ public partial class BamPlattenzerlegung
             Punkt vor = k[(i + k.Length - 1) % k.Length], p = k[i], nach = k[(i + 1) % k.Length];
             double kreuz = (p.X - vor.X) * (nach.Y - p.Y) - (p.Y - vor.Y) * (nach.X - p.X);
             if (kreuz * umlauf >= 0) continue;
-            var teile = PolyExts.TeilenAm(umriss, i, StabrichtX, out var geschnitteneLoecher, loecher);
+            var teile = Polygon_.TeilenAm(umriss, i, StabrichtX, out var geschnitteneLoecher, loecher);
             if (teile.Length > 1 && geschnitteneLoecher.Count > 0) return teile;
         }
         return [umriss];

@@ -516,8 +516,10 @@ public sealed partial class BamVoreinstellungen {
             binWrite.Write(StababstandVorsilbe);
             binWrite.Write(Bearbeiter);
             binWrite.Write(RollenstuetzteilTyp);
-            for(int i = 0; i < Stabdmsrn.Count; i++) {
-                binWrite.Write(Stabdmsrn[i]);
+            // The readers take exactly AnzahlStabdmsrn diameters, so a shorter list (e.g. a norm's 12 after
+            // SetzeWerkseinstellungen) is padded with zeros.
+            for(int i = 0; i < AnzahlStabdmsrn; i++) {
+                binWrite.Write(i < Stabdmsrn.Count ? Stabdmsrn[i] : 0f);
             }
             binWrite.Write(Firma1);
             binWrite.Write(Firma2);

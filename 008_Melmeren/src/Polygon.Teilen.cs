@@ -81,8 +81,22 @@ public partial class Polygon
             while (ergebnis.Count > 1 && ergebnis[^1].Equals(ergebnis[0], 1e-9)) ergebnis.RemoveAt(ergebnis.Count - 1);
             if (ergebnis.Count < Polygonzug.MinKnotenanzahl || Math.Abs(Vorzeichenbehaftete2malFlaeche(ergebnis.ToArray())) <= Teilungstoleranz) return null;
             // Auf der Sehne fluchtende Knoten (z.B. ein Sehnenende auf einer Kante in Sehnenrichtung) fallen weg.
-            return Polygonzug.JedeKanteAlsLinieErzwingen(ergebnis.ToArray(), Streckenzugende.Geschlossen, 1e-9);
+            return OhneFluchtendeKnoten(ergebnis);
         }
+    }
+
+    /// <summary>Der geschlossene Knotenzug ohne die Knoten, die mit ihren beiden Nachbarn auf einer Geraden liegen (auch über das Ende hinweg).</summary>
+    internal static Punkt[] OhneFluchtendeKnoten(List<Punkt> knoten)
+    {
+        for (int i = 0; knoten.Count > Polygonzug.MinKnotenanzahl && i < knoten.Count;)
+        {
+            int n = knoten.Count;
+            Punkt v = knoten[(i - 1 + n) % n], p = knoten[i], w = knoten[(i + 1) % n];
+            double ux = p.X - v.X, uy = p.Y - v.Y, wx = w.X - p.X, wy = w.Y - p.Y;
+            if (Math.Abs(ux * wy - uy * wx) <= 1e-9 * Math.Sqrt((ux * ux + uy * uy) * (wx * wx + wy * wy))) { knoten.RemoveAt(i); i = Math.Max(0, i - 1); }
+            else i++;
+        }
+        return [.. knoten];
     }
 
     /// <summary>Ob die Strecke <paramref name="a"/>–<paramref name="b"/> innen verläuft (ihre Mitte liegt im Umriss, nicht auf dem Rand).</summary>

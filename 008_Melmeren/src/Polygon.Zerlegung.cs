@@ -132,9 +132,18 @@ public partial class Polygon
         if (Knoten.Length < Polygonzug.MinKnotenanzahl) return [this];
         var (minKette, maxKette) = Laengsketten(querIsY);
         if (IstGerade(minKette) || IstGerade(maxKette)) return [this];
-        double innenMin = double.NegativeInfinity, innenMax = double.PositiveInfinity;
-        foreach (var p in minKette) innenMin = Math.Max(innenMin, Koord(p, querIsY));
-        foreach (var p in maxKette) innenMax = Math.Min(innenMax, Koord(p, querIsY));
+        // Der Schnitt muss zwischen den inneren Knoten beider Ketten und innerhalb der untersten und obersten Kante liegen.
+        double innenMin = double.NegativeInfinity, innenMax = double.PositiveInfinity, qMin = double.PositiveInfinity, qMax = double.NegativeInfinity;
+        for (int i = 1; i + 1 < minKette.Count; i++) innenMin = Math.Max(innenMin, Koord(minKette[i], querIsY));
+        for (int i = 1; i + 1 < maxKette.Count; i++) innenMax = Math.Min(innenMax, Koord(maxKette[i], querIsY));
+        foreach (var p in Knoten) { qMin = Math.Min(qMin, Koord(p, !querIsY)); qMax = Math.Max(qMax, Koord(p, !querIsY)); }
+        foreach (double q in (ReadOnlySpan<double>)[qMin, qMax])
+        {
+            double von = double.PositiveInfinity, bis = double.NegativeInfinity;
+            foreach (var p in Knoten)
+                if (Math.Abs(Koord(p, !querIsY) - q) <= Cusptoleranz) { von = Math.Min(von, Koord(p, querIsY)); bis = Math.Max(bis, Koord(p, querIsY)); }
+            (innenMin, innenMax) = (Math.Max(innenMin, von), Math.Min(innenMax, bis));
+        }
         if (innenMin >= innenMax - Cusptoleranz) return [this];
         Rechteck r = Rahmen();
         double mitte = (innenMin + innenMax) / 2;
@@ -210,7 +219,9 @@ public partial class Polygon
         for (int k = 1; k < anzahl; k++)
         {
             double stelle = bereich.Von + k * (volle ? zulBreite : ausdehnung / anzahl);
-            Linie gerade = isVert ? new Linie(0, stelle, 1, stelle) : new Linie(stelle, 0, stelle, 1);
+            // Die Schnittgerade reicht über den ganzen Umriss.
+            Rechteck r = Rahmen(1);
+            Linie gerade = isVert ? new Linie(r.Xmin, stelle, r.Xmax, stelle) : new Linie(stelle, r.Ymin, stelle, r.Ymax);
             var neu = new List<Polygon>();
             foreach (var teil in teile)
             {

@@ -44,7 +44,7 @@ public sealed partial class Teppichgrenze
     /// <summary>Teilt die Feldfamilie an der Grenze; kreuzende Stäbe werden ohne Übergreifung geteilt.</summary>
     internal BamBewehrungsfeldfamilie[] Teile(BamBewehrungsfeldfamilie familie, Hauptrichtung stabricht, int iLage)
     {
-        var teile = PolyExts.Teilen_(familie.Umriss, new OrthoLinie(Grenze.P0, Grenze.P1, stabricht != Hauptrichtung.XSI), out var geschnitten, familie.Normalloecher);
+        var teile = Polygon_.Teilen_(familie.Umriss, new OrthoLinie(Grenze.P0, Grenze.P1, stabricht != Hauptrichtung.XSI), out var geschnitten, familie.Normalloecher);
         return Feldfamilienteilung.Verteilen(familie, teile.ToArray(), geschnitten, [Grenze]);
     }
 }
@@ -63,7 +63,7 @@ public sealed partial class Sollstoss
     {
         var zug = Hauptstreckenzug().ToArray();
         if (zug.Length < 2) return [familie];
-        var teile = PolyExts.Teilen_(familie.Umriss, zug.AsSpan(), out var geschnitten, familie.Normalloecher);
+        var teile = Polygon_.Teilen_(familie.Umriss, zug.AsSpan(), out var geschnitten, familie.Normalloecher);
         var kanten = new Linie[zug.Length - 1];
         for (int i = 1; i < zug.Length; i++) kanten[i - 1] = new(zug[i - 1], zug[i]);
         var geschnitteneIndizes = geschnitten.ConvertAll(i => (int)i);

@@ -99,7 +99,7 @@ public sealed partial class Unikursalstreckenzug
             var unten = Bogen(ausschnitt, b.Kante, b.P, a.Kante, a.P);
             unten.AddRange(Lochweg(iR, iL, schritt));
             double flaeche = Math.Abs(Polygon.Vorzeichenbehaftete2malFlaeche(oben.ToArray())) + Math.Abs(Polygon.Vorzeichenbehaftete2malFlaeche(unten.ToArray()));
-            if (flaeche < besteFlaeche) (besteFlaeche, beste) = (flaeche, [Polygonzug.JedeKanteAlsLinieErzwingen(oben.ToArray(), Streckenzugende.Geschlossen, 1e-9), Polygonzug.JedeKanteAlsLinieErzwingen(unten.ToArray(), Streckenzugende.Geschlossen, 1e-9)]);
+            if (flaeche < besteFlaeche) (besteFlaeche, beste) = (flaeche, [Polygon.OhneFluchtendeKnoten(oben), Polygon.OhneFluchtendeKnoten(unten)]);
         }
         return beste;
 

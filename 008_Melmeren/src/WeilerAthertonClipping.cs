@@ -127,9 +127,13 @@ internal class WeilerAthertonClipping
                     } while (!current.IsIntersection && !current.Entering);
                     // From the exiting crossing along Fenster to the next crossing, where Probe is entered again.
                     int f = fensterknoten.IndexOf(current.Point);
-                    do polygon.Add(fensterknoten[f]);
-                    while (!Schnittstellen.Exists(s => s.Point == fensterknoten[f = (f + 1) % fensterknoten.Count]));
-                    current = kombinierteKnoten[index = kombinierteKnoten.FindIndex(k => k.IsIntersection && k.Point == fensterknoten[f])];
+                    Punkt naechster;
+                    do
+                    {
+                        polygon.Add(fensterknoten[f]);
+                        naechster = fensterknoten[f = (f + 1) % fensterknoten.Count];
+                    } while (!Schnittstellen.Exists(s => s.Point == naechster));
+                    current = kombinierteKnoten[index = kombinierteKnoten.FindIndex(k => k.IsIntersection && k.Point == naechster)];
                 } while (current.Point != si.Point);
                 // Repeats the start point so the output ends where it began.
                 polygon.Add(si.Point);

@@ -7,7 +7,9 @@ using Xunit;
 namespace ZalbeVel.Tests.Lizenz;
 
 /// <summary> The licence check every program runs at its start (new EinsatzmgrObnoRio, then
-/// Lizenzgueltigkeit), against the refusing stand-in server on 127.0.0.1. </summary>
+/// Lizenzgueltigkeit), against the refusing stand-in server on 127.0.0.1. It sets BamGlo.Einsatzmgr, so it
+/// runs in the collection of the tests that change BamGlo. </summary>
+[Collection("Programmzustand")]
 public class LizenzpruefungTests
 {
 	[Fact]

@@ -28,9 +28,23 @@ public class VoreinstellungenTests
             Assert.Equal(pfad, gelesen.Dateipfad);
             Assert.Equal(Builddaten.LibraryVersion.Zahl, gelesen.ZuletztgeleseneDateiversion);
             Assert.Equal(("Prüfer", (short)18300, 7800f, true), (gelesen.Bearbeiter, gelesen.BamMaschine.Laenge, gelesen.Stahldichte, gelesen.SchreibTEC));
-            Assert.Equal(geschrieben.Stabdmsrn, gelesen.Stabdmsrn);
+            // The file holds 15 diameters; the norm's 12 come back followed by zeros.
+            Assert.Equal(BamVoreinstellungen.AnzahlStabdmsrn, gelesen.Stabdmsrn.Count);
+            Assert.Equal(geschrieben.Stabdmsrn, gelesen.Stabdmsrn.Take(geschrieben.Stabdmsrn.Count));
+            Assert.All(gelesen.Stabdmsrn.Skip(geschrieben.Stabdmsrn.Count), d => Assert.Equal(0f, d));
             Assert.Equal((geschrieben.Stahlguetebez, geschrieben.Firma1, geschrieben.AnzahlHelixwindung), (gelesen.Stahlguetebez, gelesen.Firma1, gelesen.AnzahlHelixwindung));
         }
         finally { File.Delete(pfad); }
+    }
+
+    [Fact]
+    public void MitgelieferteWerkseinstellungenWerdenGelesen()
+    {
+        Programmzustand.Herstellen();
+        var gelesen = new BamVoreinstellungen();
+        Assert.True(gelesen.Dateilesen(BamVoreinstellungen.GetDateipfad()).IsProblemlos());
+        var werk = new BamVoreinstellungen();
+        werk.SetzeWerkseinstellungen();
+        Assert.Equal((werk.Stahlguetebez, werk.SpiralformBez, werk.Firma1), (gelesen.Stahlguetebez, gelesen.SpiralformBez, gelesen.Firma1));
     }
 }
