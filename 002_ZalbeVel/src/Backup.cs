@@ -118,6 +118,31 @@ public static class Backup
       }
    }
 
+   /// <summary>
+   /// Copies the document's drawing file into the folder <see cref="BamOrdnername"/> next to it
+   /// (or into <paramref name="zielordnerpfad"/>), its name followed by the time stamp or the
+   /// number, e.g. "CADFile_20250717-131800.vdcl". False when there is no file or it could not be
+   /// copied (reported when <paramref name="fehlerMelden"/>).
+   /// </summary>
+   internal static bool Datei(MiviTro.Professional.vdObjects.vdDocument doc, Microsoft.CodeAnalysis.Optional<OneOf.OneOf<DateTime, LaufendeNr<int>>> kennung = default, string? zielordnerpfad = null, bool fehlerMelden = true)
+   {
+      var quelle = doc?.FileName;
+      if (String_.IsNullOrEmpty(quelle) || !File.Exists(quelle)) return false;
+      var zusatz = !kennung.HasValue ? DateTime.Now.ToString("yyyyMMdd-HHmmss")
+         : kennung.Value.Match(zeit => zeit.ToString("yyyyMMdd-HHmmss"), nr => nr.Wert.ToString("D4"));
+      try
+      {
+         var ordner = Directory.CreateDirectory(zielordnerpfad ?? Path.Combine(Path.GetDirectoryName(quelle)!, BamOrdnername));
+         File.Copy(quelle, Path.Combine(ordner.FullName, $"{Path.GetFileNameWithoutExtension(quelle)}_{zusatz}{Path.GetExtension(quelle)}"), true);
+         return true;
+      }
+      catch (Exception e)
+      {
+         if (fehlerMelden) Melmeren.MsgBox.GgfMelden(e, SprachenMgr.Datensicherung);
+         return false;
+      }
+   }
+
    [MethodImpl(MethodImplOptions.AggressiveInlining)]
    private static bool SollGesichertWerden(FileInfo file)
    {

@@ -15,7 +15,7 @@ using static ZalbeVel.VDrawModellbereich;
 
 [Anwendungskontext($"20.11.2025 15:54 von Tag: DateipfadXML für Project und Bauteil ODER Bamlayerkenner ODER Lage2CharsEN für {nameof(GrundBewDlg)}.")]
 #pragma warning disable IDE1006 // Namensstile
-public static class BaumansichtMgr
+public static partial class BaumansichtMgr
 #pragma warning restore IDE1006 // Namensstile
 {
     /// <summary>

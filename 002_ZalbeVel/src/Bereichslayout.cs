@@ -35,12 +35,12 @@ namespace ZalbeVel
             // so 1000 mm becomes about 39.37.
             Einheitenfaktor = imperial ? FaktorMillimeterZuInch : 1;
             HauptinhaltsinnenabstandZEinh = innenabstaendeZumGrafikobjektZEinh;
-            BasisMaszstab = Gl.AktuellesBauteil.Maszstabnenner(Verbindungstest: true);
+            BasisMaszstab = Gl.AktuellesBauteil.Maszstabnenner(getBasisMaszstabnenner: true);
             SetzeLayoutmasze(width, height, default(Vektor), true);
 
             NormalisierteMaszstabNenner = imperial
-                ? [.. Planlayout.NormalisierteMaszstabnenner.SelectToList(e => (short)e.Imperial)]
-                : [.. Planlayout.NormalisierteMaszstabnenner.SelectToList(e => (short)e.Metrisch)];
+                ? [.. Planlayout.NormalisierteMaszstabnenner.SelectToArray(e => (short)e.Imperial)]
+                : [.. Planlayout.NormalisierteMaszstabnenner.SelectToArray(e => (short)e.Metrisch)];
         }
 
         double Hauptinhaltsnettobreite => Layout.Breite - HauptinhaltsinnenabstandZEinh.Links - HauptinhaltsinnenabstandZEinh.Rechts;

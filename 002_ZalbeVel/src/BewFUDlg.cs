@@ -185,7 +185,7 @@ public partial class BewFUDlg : GenericForm
 
         Bauteil bt = Gl.AktuellesBauteil;
 
-        LageDE lage = LagenMgr.Lage( null );
+        LageDE lage = LagenMgr.Lage( (string)null );
 
         // The local offset shadows the text box field, which is reached through this.offset.
         float offset = Bauteil.Layer0XPropBewFeldOffset( BamLage.IsUnten( lage ) ? bt.Cu : bt.Co );

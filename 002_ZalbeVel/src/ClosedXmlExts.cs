@@ -347,6 +347,55 @@ public static class ClosedXmlExts
     public Firmenlogo()
     {
     }
+
+    /// <summary>
+    /// Copies the company logo of the settings to a temporary file (deleted again when the workbook
+    /// is finished) whose path is then in <see cref="Tempdateipfad"/>; null without a logo.
+    /// </summary>
+    internal static void Bereitstellen()
+    {
+      Tempdateipfad = null;
+      if (!File.Exists(PreSettings.FirmenlogoPfad)) return;
+      var ziel = Path.Combine(Path.GetTempPath(), Path.GetFileNameWithoutExtension(PreSettings.FirmenlogoPfad) + Tempbasisdateinamenssuffix + Path.GetExtension(PreSettings.FirmenlogoPfad));
+      File.Copy(PreSettings.FirmenlogoPfad, ziel, true);
+      Tempdateipfad = ziel;
+    }
+  }
+
+  /// <summary>
+  /// Starts the next page of 48 rows: the MELMEREN logo at its top and, when given, the company
+  /// logo in its last rows (<see cref="RelZeileNr_FirmLogo"/>), then the header rows (title, project,
+  /// component, date and, for documents that leave the company, the address). The page's first
+  /// free row is then in <c>pageMgr.StandZeileNr</c> and its last writable one in
+  /// <c>LetzteSchreibbareZeileNr</c>.
+  /// </summary>
+  internal static void NeueSeite(IXLWorksheet ws, PageMgr pageMgr, string? firmenlogoPfad, bool intern, bool kopfzeilenSchreiben,
+    string? header = null, string? prjTxt = null, string? bauteilTxt = null, (string anrede, Kontaktdaten? kontaktdaten) anschrift = default)
+  {
+    pageMgr.PageNr++;
+    int erste = (pageMgr.PageNr - 1) * ZeileProBlatt + 1;
+    pageMgr.LetzteSchreibbareZeileNr = ws.RelLetztSchreibZeile(pageMgr.PageNr);
+    int letzteSpalte = pageMgr.LetzteSchreibbareSpalteNr;
+    ws.AddImage(Bamteclogo.Dateipfad, Bamteclogo.Name + pageMgr.PageNr, (erste, 1));
+    if (firmenlogoPfad != null)
+      ws.AddImage(firmenlogoPfad, Firmenlogo.Id + pageMgr.PageNr, (erste - 1 + RelZeileNr_FirmLogo, 1));
+    int zeile = erste + ZeileH_FirmLogo;
+    if (kopfzeilenSchreiben)
+    {
+      if (header != null) ws.Cell(zeile++, 1).Set(header, letzteSpalte, bold: Bool3states.Richtig);
+      if (prjTxt != null) ws.Cell(zeile++, 1).Set($"{BamSprache.Uebersetzung(333, "Projekt")}: {prjTxt}", letzteSpalte);
+      if (bauteilTxt != null) ws.Cell(zeile++, 1).Set($"{BamSprache.Uebersetzung(1406, "Bauteil")}: {bauteilTxt}", letzteSpalte);
+      ws.Cell(zeile++, 1).Set($"{BamSprache.Uebersetzung(181, "Datum")}: {DateTime.Today:dd.MM.yyyy}", letzteSpalte);
+      if (!intern && anschrift.kontaktdaten is { } k && !k.IsEmpty())
+      {
+        zeile++;
+        if (!string.IsNullOrEmpty(anschrift.anrede)) ws.Cell(zeile++, 1).Set(anschrift.anrede, letzteSpalte, bold: Bool3states.Richtig);
+        foreach (var z in (ReadOnlySpan<string>)[k.Name1, k.Name2, k.Strasse, $"{k.PLZ} {k.Ort}".Trim(), k.Land])
+          if (!string.IsNullOrWhiteSpace(z)) ws.Cell(zeile++, 1).Set(z, letzteSpalte);
+      }
+      zeile++;
+    }
+    pageMgr.StandZeileNr = zeile;
   }
 
 

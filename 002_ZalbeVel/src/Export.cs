@@ -21,7 +21,7 @@ namespace ZalbeVel;
 
 internal partial class Export {
 
-    internal static void PolyLinien(vdEntities entities, bool user = true, S filename = null) {
+    internal static void PolyLinien(vdEntities entities = null, bool user = true, S filename = null) {
         var doc = Gl.Doc();
         var benutzerauswahl=false;
         if (user) {
@@ -246,7 +246,7 @@ internal partial class Export {
             LayerMgr.UnLockTemp(doc);
             // The document is saved under CADFile.vdcl before the loop below flags layerless
             // entities as deleted in the live document.
-            Sicherungsmgr.Dateispeichernunter(null, "CADFile.vdcl");
+            Sicherungsmgr.Dateispeichernunter((string?)null, "CADFile.vdcl");
 
             foreach (vdFigure item in doc.ActiveLayOut.Entities) {
                 if (item.Layer == null) item.Deleted = true;
@@ -478,7 +478,7 @@ internal partial class Export {
         // '-'.
         var destination0 = Path.Combine(zielordnerpfad,
             String_.Concat_Max100kChars(SystempfadMgr.UngueltigeZeichen.ImOrtsnameErsetzen(Gl.AktuellesBauteil.Vollname, '-'), "_", plangattungsbezeichnung,
-                auslassungStattLageBezeichnung, insert, dateiendung, default));
+                auslassungStattLageBezeichnung, insert, dateiendung));
         return destination0;
     }
 
@@ -545,9 +545,9 @@ internal partial class Export {
 
         Span<Melmeren.Stabausmasze> ausmasze = Melmeren.BamStabgruppe_.Ausmasze(stabgruppen, analysetoleranz.Toleranz, true).AsSpan();
         Melmeren.Stabmaszen[] stabmaszen = default;
-        var vordefiniertestabpositionen_ = Melmeren.Stabposition.Generieren(ref ausmasze, ref analysetoleranz, ref stabmaszen, tuple.Item1, tuple.Item3).AsSpan();
+        var vordefiniertestabpositionen_ = Melmeren.Stabposition.Generieren(in ausmasze, in analysetoleranz, out stabmaszen, tuple.Item1, tuple.Item3).AsSpan();
 
-        Melmeren.NichtBamBewEinerLage.VordefiniertePositionenAnwenden(vordefiniertestabpositionen_, ref analysetoleranz, tuple.Item2, istImperial_);
+        Melmeren.NichtBamBewEinerLage.VordefiniertePositionenAnwenden(vordefiniertestabpositionen_, analysetoleranz, tuple.Item2, istImperial_);
 
         Span<int> lfdNr;
         if (stabpositionenBevorzugen) {
@@ -572,14 +572,14 @@ internal partial class Export {
             // Positions are assigned and looked up in drawing units. The unit conversion below
             // must therefore come after both. Moving it earlier would compare converted lengths
             // against the unconverted predefined positions.
-            Melmeren.Staebe_.SetPositionen(stabplatzierungen, ref analysetoleranz, vordefiniertestabpositionen_);
+            Melmeren.Staebe_.SetPositionen(stabplatzierungen, in analysetoleranz, vordefiniertestabpositionen_);
 
             if (stabpositionenBevorzugen) {
                 // A group gets a position number only if all its bars have about the same length.
                 // Otherwise its slot is 0.
                 lfdNr[i] =
                     stabgruppe.StablaengenEqualApprox(analysetoleranz.Toleranz) ?
-                        Melmeren.Staebe_.PositionNrVom(vordefiniertestabpositionen_, stabplatzierungen[0], ref analysetoleranz) : 0;
+                        Melmeren.Staebe_.PositionNrVom(vordefiniertestabpositionen_, stabplatzierungen[0], in analysetoleranz) : 0;
             }
 
             if (!pmmperInch.IsEinsDBL) {

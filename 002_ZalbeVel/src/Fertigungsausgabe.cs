@@ -1,6 +1,9 @@
+using Melmeren;
+using SharedVDraw;
+
 namespace ZalbeVel;
 
-internal static class Fertigungsausgabe
+internal static partial class Fertigungsausgabe
 {
     internal const byte LaengenNkommastellen = 0;
     /// <summary>
@@ -93,7 +96,7 @@ internal static class Fertigungsausgabe
             var L = LagenMgr.Lage(); var teppichlinien = new Teppichgrafikkonturstile(doc);
             var szName = Gl.AktuellesBauteil.EinbauLageIndex(L, out var stueck);
             var ort = TeppichMgr.GetTeppiche(L);
-            Melmeren.CollectionExts.Sort(ort, Melmeren.ATeppichdaten.LfdNrComparison);
+            ort.Sort(Melmeren.ATeppichdaten.LfdNrComparison);
             var der = Melmeren.BamGlo.Einstell.SchreibTEC?Melmeren.Maschinendateiformat.TEC:Melmeren.Maschinendateiformat.AUT;
             foreach (var t in ort)
             {
@@ -129,7 +132,7 @@ internal static class Fertigungsausgabe
     {
         string stgueBez = ProdPhaseAusgabeMgr.Stahlbezeichnung(), bandbezeichnung = SprachenMgr.Band;
         if (rowcount <= 0) return false;
-        var melmeren = new TableBuilder(doc, tabellenInsPt, 8, papier, Gl.AktuellesBauteil.Maszstabnenner(),
+        var melmeren = new TableBuilder(doc, tabellenInsPt, 8, papier, Gl.AktuellesBauteil.Maszstabnenner(false),
             maxTabellenbreiteImModell);
         melmeren.SetzeSpaltenbreiten([15, 15, 20, 25, 25, 25, 30, 25]);
         melmeren.SetHorAlign(MiviTro.Professional.Constants.VdConstHorJust.Left, 6);
@@ -142,7 +145,7 @@ internal static class Fertigungsausgabe
         melmeren.NeueZeile(3.5);
         melmeren.SchreibortMarkieren();
         double by;
-        Project mas = new(Control_.get_Null());
+        Project mas = new(Control_.Null);
         var geradeTxt = Melmeren.BamSprache.Uebersetzung(193, "Gerade");
         for (int i = startBarPosIndex; i < positionen.Length; i++)
         {
@@ -251,7 +254,7 @@ internal static class Fertigungsausgabe
             blueplayer.Item1.SetXPropInt("Content", t.LfdNr);
             tabellenInsPt.x += planbreite;
             melmeren.Dispose();
-            melmeren = new TableBuilder(doc, tabellenInsPt, 8, papier, Gl.AktuellesBauteil.Maszstabnenner(),
+            melmeren = new TableBuilder(doc, tabellenInsPt, 8, papier, Gl.AktuellesBauteil.Maszstabnenner(false),
                 (float)blueplayer.Item2.BoundingBox.Width);
         }
         else

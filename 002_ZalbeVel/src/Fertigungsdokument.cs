@@ -1,5 +1,4 @@
 using Melmeren;
-using Melmeren.Steuerelemente;
 using RebarGroup;
 using SharedVDraw;
 using System.Collections.Generic;

@@ -15,7 +15,7 @@ internal static partial class Gl
 {
     public static VDrawModellbereich.Baumknotenfolge ZuletztFehlerfreieStufe(LageDE lage) => (VDrawModellbereich.Baumknotenfolge)GetLayer0XPropInt(ZuletztProblemfreieBaumknotenstufe[(int)lage].Item1, DefaultZuletztProblemfreieBaumknotenstufe);
 
-    public static void SetzeZuletztProblemfreieStufe(LageDE lage, VDrawModellbereich.Baumknotenfolge zuletztFehlerfreieStufe, VDrawModellbereich.Baumknotenfolge zuletztWarnungsfreieStufe, bool forceupdate)
+    public static void SetzeZuletztProblemfreieStufe(LageDE lage, VDrawModellbereich.Baumknotenfolge zuletztFehlerfreieStufe = VDrawModellbereich.Baumknotenfolge.Manual, VDrawModellbereich.Baumknotenfolge zuletztWarnungsfreieStufe = VDrawModellbereich.Baumknotenfolge.Manual, bool forceupdate = false)
     {
         // The default value is replaced by the current layer, because lage indexes the key table.
         if (lage == default)

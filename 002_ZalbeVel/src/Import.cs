@@ -1,5 +1,4 @@
 using Melmeren;
-using MelmerenLIB;
 using GemBox.Pdf;
 using Microsoft.Win32;
 using RebarGroup;
@@ -102,7 +101,7 @@ namespace ZalbeVel
             fig.Layer = LayerMgr.Get(Bamlayerkenner.AsreqHoehenlinie, LagenMgr.Lage2CharsEN_AusLayernameSpan(doc.ActiveLayer.Name.AsSpan()), doc, true);
 
             // The drawing is saved to CADFile.vdcl after every completed import.
-            Sicherungsmgr.Dateispeichernunter(null, "CADFile.vdcl");
+            Sicherungsmgr.Dateispeichernunter((string?)null, "CADFile.vdcl");
             return true;
         }
 
@@ -122,7 +121,7 @@ namespace ZalbeVel
                 SelectionExtensions.SetzeFigurenlayerBzwStiftfarbe(doc, null, true, inssel, LayerMgr.Get(Bamlayerkenner.AsreqHoehenlinie, LagenMgr.Lage2CharsEN_AusLayernameSpan(), doc, true), true, Melmeren.BamSprache.Uebersetzung(1312, "Zeichnungsvorlage zu As-Linien konvertieren"));
             }
             doc.Redraw(true);
-            Sicherungsmgr.Dateispeichernunter(null, "CADFile.vdcl");
+            Sicherungsmgr.Dateispeichernunter((string?)null, "CADFile.vdcl");
             return true;
         }
 
@@ -197,7 +196,7 @@ namespace ZalbeVel
             // Unlike the other handlers, a cancel or a non-CAD file returns false here.
             if (null == InsertAutoCAD(doc, prompt)) return false;
             doc.Redraw(true);
-            Sicherungsmgr.Dateispeichernunter(null, "CADFile.vdcl");
+            Sicherungsmgr.Dateispeichernunter((string?)null, "CADFile.vdcl");
             return true;
         }
 
@@ -294,12 +293,12 @@ namespace ZalbeVel
 
                     if (Dateiendungen.Equals(Path.GetExtension(machinenDateipfad.AsSpan()), ".pxml".AsSpan(), false))
                     {
-                        Melmeren.MsgBox.GgfMelden(BamPXML.Dateilesen(machinenDateipfad, out stabdaten, out var nichtBenötigteStabstahlwellenplatzierungsdaten, out _teppichdaten, out bteildaten, fab10:false), null);
+                        Melmeren.MsgBox.GgfMelden(BamPXML.Dateilesen(machinenDateipfad, out stabdaten, out var nichtBenötigteStabstahlwellenplatzierungsdaten, out _teppichdaten, out bteildaten), null);
                         _teppichdaten.NachPlacementWechseln(ref stabdaten);     //erkennt automatisch, ob Revit oder TEC
                     }
                     else
                     {
-                        Melmeren.MsgBox.GgfMelden(Melmeren.MelmeRen.Dateilesen(machinenDateipfad, out stabdaten, out _teppichdaten, out var _, out bteildaten, plausibilisieren: true), null);
+                        Melmeren.MsgBox.GgfMelden(Melmeren.MelmeRen.Dateilesen(machinenDateipfad, out stabdaten, out _teppichdaten, out var _, out bteildaten), null);
                     }
                     // Appends the distinct diameters of every file to the caller's list, across
                     // all files.
@@ -378,7 +377,7 @@ namespace ZalbeVel
             }
         }
 
-        internal static FileInfo[] GetTeppichDateien(string ordnerpfad, bool ggfDoAlteVersion)
+        internal static FileInfo[] GetTeppichDateien(string ordnerpfad, bool ggfDoAlteVersion = true)
         {
             if (!System.IO.Directory.Exists(ordnerpfad))
             {
@@ -419,7 +418,7 @@ namespace ZalbeVel
             return fileInfos;
         }
 
-        internal static NichtBamBewEinerLage LiesNBBewDateien(LageDE lage, bool ggfDoAlteVersion)
+        internal static NichtBamBewEinerLage LiesNBBewDateien(LageDE lage, bool ggfDoAlteVersion = true)
         {
             int lageInt = (int)lage;
             NichtBamBewEinerLage nbb = new NichtBamBewEinerLage(lageInt, BamNBB.Dateipfad(lageInt, BamGlo.Bauteil.OrdnerPfad, Builddaten.LibraryVersion));
@@ -511,7 +510,7 @@ namespace ZalbeVel
             vdPolyline pol;
 
             // The layer follows the current phase and is the same for polylines and circles.
-            vdLayer layer = LayerMgr.Get((Bamlayerkenner)LayerMgr.Bamtecphasename(), doc: null, checkAuf_Bamlayerkennung: true);
+            vdLayer layer = LayerMgr.Get((Bamlayerkenner)LayerMgr.Bamtecphasename(), doc: null);
 
             foreach (XmlNode node in nodelist)
             {
@@ -639,7 +638,7 @@ namespace ZalbeVel
                         {
                             if (ObnoRio_.DefineGeom_Sollstoss(pl, lageInt, false) != null)
                             {
-                                pl.SollstossXprop_TooltipSetzen();
+                                vdPolyExts.SollstossXprop_TooltipSetzen(pl);
                             }
                             else
                             {

@@ -15,7 +15,7 @@ using static SharedVDraw.UnsafeAccess;
 namespace ZalbeVel
 {
     [Anwendungskontext("Lock bzw. Waehlbarkeit: Es geht nicht um Sichtbarkeit, sondern um die Festlegung, ob das Objekt auswählbar/enabled wird oder nicht.")]
-    internal static class LayerMgr
+    internal static partial class LayerMgr
     {
         internal const char Namenkomponententrenner = '_';
 

@@ -1,9 +1,8 @@
 using Melmeren;
-using MelmerenLIB;
 using MiviTro.Geometry;
 using MiviTro.Professional.Constants;
 using MiviTro.Professional.vdObjects;
-using static Melmeren.Tmpl;
+using SharedVDraw;
 using static System.Math;
 
 namespace ZalbeVel
@@ -235,7 +234,7 @@ namespace ZalbeVel
                                 einguegept_ObenlinksImLYT,
                                 zeilenhoeheMM,
                                 papier,
-                                Gl.AktuellesBauteil.Maszstabnenner(),
+                                Gl.AktuellesBauteil.Maszstabnenner(false),
                                 maxTabellenbreiteImLYT
                                 //kein CellMinHeight, damit aepmts nicht in einzellne V√§ter aufgetrennt werden und dann zeilenweise platzieren den AEp nicht ganz oben starten
                                 );
@@ -270,7 +269,7 @@ namespace ZalbeVel
             if(!lage.IsKeineOrAlle())
             {
                 tablebuilder.NeueZeile();
-                tablebuilder.PutString(SprachenMgr.Lage + ": " + Gl.AktuellesBauteil.EinbaulageNotation(lage, beiAnzeige: true), false);
+                tablebuilder.PutString(SprachenMgr.Lage + ": " + Gl.AktuellesBauteil.EinbaulageNotation(lage, ggfGetBenutzerBezeichnung: true), false);
             }
 
             // With 0 the 5 mm row height stays in effect for the rest of the table.
@@ -349,7 +348,7 @@ namespace ZalbeVel
 
                     tablebuilder.SetHorAlign(VdConstHorJust.vdAlignLeft);
 
-                    tablebuilder.PutString(Gl.AktuellesBauteil.EinbaulageNotation(lage, beiAnzeige: true), true);
+                    tablebuilder.PutString(Gl.AktuellesBauteil.EinbaulageNotation(lage, ggfGetBenutzerBezeichnung: true), true);
                     tablebuilder.SetHorAlign(VdConstHorJust.vdAlignRight);
 
                     tablebuilder.ZeileFuellen_Umbrechen(true,
@@ -671,7 +670,7 @@ namespace ZalbeVel
 
                 if(!lage.IsKeineOrAlle())
                 {
-                    tb.PutString(SprachenMgr.Lage + ": " + Gl.AktuellesBauteil.EinbaulageNotation(lage, beiAnzeige: true), false);
+                    tb.PutString(SprachenMgr.Lage + ": " + Gl.AktuellesBauteil.EinbaulageNotation(lage, ggfGetBenutzerBezeichnung: true), false);
                     tb.NeueZeile();
                 }
                 

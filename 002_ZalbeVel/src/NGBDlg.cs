@@ -71,7 +71,7 @@ namespace ZalbeVel
          // not subtracted. Example: 800 - (500 + 188.5) shows 111.5, and a negative result shows
          // an empty field.
          var BewMengenRestNeuErforderlich = gesamtAsreq.GetDBL(0) - GesamtFremdbewehrungsmenge;
-         FehlendeBew.SText = BewMengenRestNeuErforderlich < 0 ? "" : Zahlen_.ToStringEN(BewMengenRestNeuErforderlich, maxAnzahlDeziStellen: 2);
+         FehlendeBew.SText = BewMengenRestNeuErforderlich < 0 ? "" : Zahlen_.ToStringEN(BewMengenRestNeuErforderlich, nachkommastellen: 2);
       }
 
       void ok_Click(object sender, EventArgs e)
@@ -120,7 +120,7 @@ namespace ZalbeVel
 
       void cbBoxBew_SelectedItemIndexChanged(object sender, EventArgs e)
       {
-         vorhGesamtAs.SText = Zahlen_.ToStringEN(AktuellGesamtVorhandeneBewehrungsmenge(), maxAnzahlDeziStellen: 2);
+         vorhGesamtAs.SText = Zahlen_.ToStringEN(AktuellGesamtVorhandeneBewehrungsmenge(), nachkommastellen: 2);
       }
 
       void cbStossManuellZuEntfernen_CheckedChanged(object sender, EventArgs e)
@@ -442,7 +442,7 @@ namespace ZalbeVel
             Meldungsbox.InDieserPhaseKoennenSieNGBnichtAendern(NGBAenderungsvariante);
             return true;
          }
-         LageDE lage = LagenMgr.Lage(null);
+         LageDE lage = LagenMgr.Lage((string)null);
          vdLayer derLayer = LayerMgr.Get(Bamlayerkenner.NGB, lage, doc);
          if (derLayer ==null || derLayer.Lock)
          {
@@ -475,7 +475,7 @@ namespace ZalbeVel
             // A missing "pc" is read as 1 bar. Only the diameter is replaced, and all other basis
             // data is kept.
             NGBewBasisdaten alteBasisdaten = XPropBasisdaten(pli, out _, out double gesamtBewehrungsmengenbedarf, defaultAnzahlNGBstaebeInGB: 1);
-            alteBasisdaten.Dmsr = dmsr;
+            alteBasisdaten = alteBasisdaten with { Dmsr = dmsr };
             // The new amount uses the spacing of the base reinforcement inside the field outline.
             double neueBewmenge = NGBewBase.BewehrungsmengeNGB(alteBasisdaten, grundbewInZeichEinh.Abstand, out _);
             var iNeuerVorschl = VorschlagNGB.FindIndex(vorschlaege, ref alteBasisdaten, neueBewmenge);

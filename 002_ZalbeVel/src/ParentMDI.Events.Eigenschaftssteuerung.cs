@@ -558,7 +558,7 @@ public sealed partial class ParentMDI : GenericForm
         if (sender is not Control control) return;
         // Uses radius 20 and the same corner flags as ToolstripDropdownRandabrunder, so region and
         // border match.
-        Melmeren.Abrundrechteck.UpdateRegion(control, 20, [false, true, true, false]);
+        Melmeren.Abrundrechteck.UpdateRegion(control, 20, _Inlinesammlungsausdruecke.Create4(false, true, true, false));
     }
 
     /// <summary>Rundet die Kante eines Kontextmenüs in Abhängigkeit seiner
@@ -568,12 +568,12 @@ public sealed partial class ParentMDI : GenericForm
     {
         g.SmoothingMode = SmoothingMode.HighQuality;
 
-        var zusammengesetzterNegativosmosBereich = dropdown.Bounds.OffsetImLKS(inset);
+        var zusammengesetzterNegativosmosBereich = GeomGrundformenExts.OffsetImLKS(dropdown.Bounds, inset);
         var effektiverAbrundeckenradius = GrafikMgr.EffektivesAbrundeckenradius(zusammengesetzterNegativosmosBereich.Size, 20, dropdown.DeviceDpi);
         using var abgerundeterOsmosPfad = Melmeren.Abrundrechteck.Pfad(ref zusammengesetzterNegativosmosBereich, effektiverAbrundeckenradius,
-            [false, true, true, false]);
+            _Inlinesammlungsausdruecke.Create4(false, true, true, false));
         const int kontextmenurandstaerke = 2;
-        using var kontextmenuRandpinsel = new Pen(dropdown.BackColor, (float)kontextmenurandstaerke.SkalierenDPI(dropdown.DeviceDpi));
+        using var kontextmenuRandpinsel = new Pen(dropdown.BackColor, (float)GrafikMgr.SkalierenDPI(kontextmenurandstaerke, dropdown.DeviceDpi));
 
         g.DrawPath(kontextmenuRandpinsel, abgerundeterOsmosPfad);
     }

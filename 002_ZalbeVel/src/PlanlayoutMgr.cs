@@ -5,7 +5,7 @@ using System.Runtime.InteropServices;
 
 using Melmeren;
 
-using MelmerenBewehrung;
+using SharedVDraw;
 
 using MiviTro.Geometry;
 using MiviTro.Professional.ActionUtilities;
@@ -17,10 +17,12 @@ using MiviTro.Professional.vdPrimaries;
 
 using Xbim.Common;
 
+using Index = Melmeren.Index;
+
 namespace ZalbeVel;
 
 [Ermittlung("Bedingung 17.07.2025 13:18 : Zuweisung neues String an in-Entities-enthaltenen TextString wird nur wirksam, wenn dessen Lock auf false gesetzt ist. Somit wird die Verwendung von ReplaceItemWithClone nicht erfordelich.")]
-internal static class PlanlayoutMgr
+internal static partial class PlanlayoutMgr
 {
     /// <summary>
     /// Joins block-name parts, so TraverseBlockname_ gives "TraverseBLK_" plus the layer code.
@@ -70,11 +72,11 @@ internal static class PlanlayoutMgr
         DateipfadWall = Path.Combine(Application.StartupPath, DateinameWall),
         DateipfadProd = Path.Combine(Application.StartupPath, DateinameProd);
     private static string Traversedateipfad { get; }
-    private static string TraverseBlockname_(vdLayer layer) => TraverseBlockname + Blocknamenkomponententrenner + LagenMgr.Lage2CharsEN_AusLayernameSpan(layer.Name);
+    private static string TraverseBlockname_(vdLayer layer) => TraverseBlockname + Blocknamenkomponententrenner + LagenMgr.Lage2CharsEN_AusLayername(layer.Name);
     internal static string Traverse_Hakenabstand1mBlockdateipfad { get; }
     internal static string Traverse_Hakenabstand1mBlockname_(vdLayer layer)
-        => Traverse_Hakenabstand1mBlockname + Blocknamenkomponententrenner + LagenMgr.Lage2CharsEN_AusLayernameSpan(layer.Name);
-    internal static InlineArray3<string> Layernamenssuffixe => (_LayernamenssuffixRolloutplan, _LayernamenssuffixUebersichtsplan, _LayernamenssuffixProdplan);
+        => Traverse_Hakenabstand1mBlockname + Blocknamenkomponententrenner + LagenMgr.Lage2CharsEN_AusLayername(layer.Name);
+    internal static InlineArray3<string> Layernamenssuffixe => _Inlinesammlungsausdruecke.Create3(_LayernamenssuffixRolloutplan, _LayernamenssuffixUebersichtsplan, _LayernamenssuffixProdplan);
     internal static ReadOnlyArray<string> BewehrungsLagenPlanlayoutlayername { get; }
     internal static ReadOnlyArray<string> Fertigungsplanlayernamen { get; }
     internal static InlineArray4<(string rolloutplanDa, string uebersichtsplanDa, string wandmattenanschlagDa, string produktionplanDa)> LagenPlanlayoutlayernamen { get; }
@@ -85,8 +87,8 @@ internal static class PlanlayoutMgr
     {
         Traversedateipfad = Path.Combine(Application.StartupPath, TraverseDateiname);
         Traverse_Hakenabstand1mBlockdateipfad = Path.Combine(Application.StartupPath, Traverse_Hakenabstand1mDateiname);
-        BewehrungsLagenPlanlayoutlayername = LagenMgr.EinzelBewehrungslagen2CharEN.Select(e => LayerMgr.Layername(Bamlayerkenner.Planlayout, e.Item2.AsSpan())).ToArray();
-        Fertigungsplanlayernamen = LagenMgr.EinzelBewehrungslagen2CharEN.Select(e => LayerMgr.LayernameProduktionsplanlayout(e.Item2.AsSpan())).ToArray();
+        BewehrungsLagenPlanlayoutlayername = LagenMgr.EinzelBewehrungslagen2CharEN.Select(e => LayerMgr.Layername(Bamlayerkenner.Planlayout, e.Item2.AsSpan())).ToArray().AsReadOnlyArray();
+        Fertigungsplanlayernamen = LagenMgr.EinzelBewehrungslagen2CharEN.Select(e => LayerMgr.LayernameProduktionsplanlayout(e.Item2.AsSpan())).ToArray().AsReadOnlyArray();
         LagenPlanlayoutlayernamen = BewehrungsLagenPlanlayoutlayername.Select(pln => pln.HintenanstellenFallsbesetzt(Layernamenssuffixe).Voranstellen(pln).Tuple()).ToArray().Bis4Extrahieren();
         WandEinbauanweisungHauptsatznummer = ["1607", "1608", "1609", "1610", "1611", "1612"];
         // Pairs of metric and imperial text; the first is replaced by the second in installation
@@ -225,7 +227,7 @@ internal static class PlanlayoutMgr
         var doc = Gl.Doc();
         string plantypSuffix = "";
 
-        var lageDE = LagenMgr.Lage(null);
+        var lageDE = LagenMgr.Lage();
         var stamp = LayerMgr.Get(Bamlayerkenner.Planlayout, null, doc, true);
         var prep = LayerMgr.Get(Bamlayerkenner.Prep, null, doc, true);
         var auktlage2CharsEN = lageDE.ToStr();
@@ -264,7 +266,7 @@ internal static class PlanlayoutMgr
     /// </summary>
     internal static (Nichts nichts, vdText? txtGefMitD_225vom250abstandOenrecht) TexteUpdaten(vdDocument doc, string layoutLayername, vdSelection _eingabelayoutTexte, bool dispose_vdSelection, string _planartSuffix, bool gueltigenDatumstempelAktualisieren = true, string? planartname = null, Bool3states querlageIsSichtbar = Bool3states.Egal, int anfangSseitennummer = 1, bool imDocumentVorhandenenLayouttexteBerueksichtigen = true)
     {
-        var auktlage2CharsEN = LagenMgr.Lage(null);
+        var auktlage2CharsEN = LagenMgr.Lage();
         // With dispose_vdSelection the caller's selection is used and disposed here. Otherwise its
         // entities are copied into a new selection, and only that copy is disposed.
         using var eingabelayoutTexte = dispose_vdSelection ? _eingabelayoutTexte : new vdSelection();
@@ -325,7 +327,7 @@ internal static class PlanlayoutMgr
                     txt.TextString = ModelltextFuerXPropertyinhaber(auktlage2CharsEN, isBauplanlayout, XPropstr, null, txt.TextString);
                 }
 
-                double textheiteNachXProperty = docLayeridxXProps.XProp<double>(XPropstr).xpropWert;
+                double textheiteNachXProperty = docLayeridxXProps.XProp<double>(XPropstr).val;
                 // A NaN or non-positive height in layer 0 leaves the text's current height.
                 if (!textheiteNachXProperty.IsNaNOrNpositivN())
                 {
@@ -361,7 +363,7 @@ internal static class PlanlayoutMgr
             return true;
         }
         
-        var lageDE = LagenMgr.Lage(null);
+        var lageDE = LagenMgr.Lage();
         string auktlage2CharsEN = lageDE.ToLage2CharsEN().ToStr();
         vdLayer bewText_active = LayerMgr.Get(Bamlayerkenner.Planlayout, lageDE, doc);
         foreach (vdFigure entity1 in selEnts)
@@ -387,10 +389,10 @@ internal static class PlanlayoutMgr
         var indexzeilenObjektinserts = ((Dictionary<string, object>)SharedVDraw.UnsafeAccess.vdBlocksDictionary(doc.Blocks)).Select<vdBlock>(e => e.StartsWith(IndexzeileBlockname)).SelectMany(e => e.Inserts());
         if (!indexzeilenObjektinserts.Any()) return;
 
-        var aussenrahmen = doc.Seitenrahmen().OfType<vdPolyline>();
+        var aussenrahmen = doc.Seitenrahmen(default).OfType<vdPolyline>();
         // Each insert goes to the first outer page frame whose bounding box contains its own.
         // Inserts outside every frame get a null key.
-        var indexzeilenObjektinserts_NachAussenrahmenGruppiert = indexzeilenObjektinserts.GroupBy(e => aussenrahmen.FirstOrDefault(rahmen => e.BoundingBox.IsIn(rahmen.BoundingBox)));
+        var indexzeilenObjektinserts_NachAussenrahmenGruppiert = indexzeilenObjektinserts.GroupBy(e => aussenrahmen.FirstOrDefault(rahmen => e.BoundingBox.IsIn(rahmen.BoundingBox, false)));
 
         int nreingefugterIndexeintrag = 0;
         int nicht_einzufuegenderIndexeintrag = 0;
@@ -453,14 +455,14 @@ internal static class PlanlayoutMgr
     /// returns A4 with factor 1.
     /// </summary>
     internal static (Papierformat plpapierformat, float maszKorrekturFuersGrafikfenster_imperilSuitable) A4orEquiv(bool imperial) 
-        => imperial ? (Gl.AktuellesBauteil.Papier.Item1.A4Equiv().Identity(out var plfA4equiv), 0.03937008f * plfA4equiv.Papiermasze(false).breiteMM * 25.4f / Papierformat.A4.Papiermasze(false).breiteMM) : (Papierformat.A4, 1);
+        => imperial ? (Gl.AktuellesBauteil.Papier.Item1.A4Equiv().Identity(out var plfA4equiv), 0.03937008f * plfA4equiv.Papiermasze(false).Breite * 25.4f / Papierformat.A4.Papiermasze(false).Breite) : (Papierformat.A4, 1);
     
     /// <summary>
     /// Product of MaszstabnennerVerhaeltnisZuBasis and the paper size relative to its standard
     /// basic format. When the paper equals that format, the result is
     /// MaszstabnennerVerhaeltnisZuBasis itself.
     /// </summary>
-    internal static double RelativSkalierfaktor(Papierformat paper, bool landscape = true) => Gl.AktuellesBauteil.MaszstabnennerVerhaeltnisZuBasis * paper.Papiermasze(landscape).papiermaszUniv / paper.StandardformatsBasic().Papiermasze(landscape).papiermaszUniv;
+    internal static double RelativSkalierfaktor(Papierformat paper, bool landscape = true) => Gl.AktuellesBauteil.MaszstabnennerVerhaeltnisZuBasis * paper.Papiermasze(landscape).Breite / paper.StandardformatsBasic().Papiermasze(landscape).Breite;
 
     /// <summary>
     /// Rewrites the polyline as a rectangle extending left and up from its lower-right corner. The
@@ -1165,7 +1167,7 @@ internal static class PlanlayoutMgr
         importedNow = null;
         if (block != null || !fallsNichtVorhandenAusStartuppfadLaden) return block;
 
-        var doc = Path.Combine(Application.StartupPath, blockdateiname).Dateilesen(thema, true);
+        var doc = VdDocumentExts.Dateilesen(Path.Combine(Application.StartupPath, blockdateiname), thema, true);
         if (doc != null) importedNow = doc.GetObjects(layername.ToZeichenfolge());
         return null;
     }
@@ -1209,16 +1211,16 @@ internal static class PlanlayoutMgr
     /// </summary>
     internal static string Plannummern(LageDE lage, bool ggfFuerPlattenseite, BamBauplantyp typ)
     {
-        ListBis2<LageDE> lagen = ggfFuerPlattenseite ? [.. (lage.Seite().LagenDEU())] : [lage];
+        ListBis2<LageDE> lagen = ggfFuerPlattenseite ? ListBis2<LageDE>.Selekt(lage.Seite().LagenDEU()) : new(lage);
         string ret;
         ret = Gl.AktuellesBauteil.Plannr(lagen[0], typ);
-        if (lagen.Length > 1) ret += " & " + Gl.AktuellesBauteil.Plannr(lagen[1], typ);
+        if (lagen.Length > 1) ret += " & " + Gl.AktuellesBauteil.Plannr(lagen[BinaryNumSys.N1], typ);
         return ret;
     }
 
     internal static bool PlantyplayerSchalten(Bamlayerkenner phase, vdLayer stamp, vdLayer prep, vdLayer stampRO, vdLayer stampOV, vdLayer stampWM, vdLayer stampPR, out string _plantypSuffix, out Index lagequelle, out vdLayer? lagestamp)
     {
-        var lageDE = LagenMgr.Lage(null);
+        var lageDE = LagenMgr.Lage();
         // LageDE counts from 1, the layer name arrays from 0.
         lagequelle = (Index)((int)lageDE - 1);
         // There is no single layer stamp for "none" or "all".
@@ -1288,7 +1290,7 @@ internal static class PlanlayoutMgr
 
     internal static void PlanlayoutTexteAktualisieren(vdDocument doc, string _plantypSuffix, bool gueltigenDatumstempelAktualisieren = true)
     {
-        var auktlage2CharsEN = LagenMgr.Lage(null);
+        var auktlage2CharsEN = LagenMgr.Lage();
         var produktionsplanLayer = LayerMgr.LayernameProduktionsplanlayout(Melmeren.BamLage.ToStr(auktlage2CharsEN).AsSpan());
         using var eingabelayoutTexte = doc.GetObjects([LayerMgr.Layername(Bamlayerkenner.Planlayout), produktionsplanLayer], ["vdText"]);
         PlanlayoutMgr.TexteUpdaten(doc, produktionsplanLayer, eingabelayoutTexte, true, _plantypSuffix, gueltigenDatumstempelAktualisieren);
@@ -1371,9 +1373,9 @@ internal static class PlanlayoutMgr
     /// </summary>
     internal static vdSelection? LayoutobjekteLaden(vdDocument doc, AbgeleiteterPlan planart, string quelldateipfad, ref vdDocument? quelldoc, out Box? layoutobjekteRahmen)
     {
-        using var _ = new AnzeigefensterMehrwegwrapper(Gl.Besetztstatusfenster, null, false, Gl.Besetztstatusfenster.IsAngezeigt().ToBool().Flipped());
+        using var _ = new AnzeigefensterMehrwegwrapper(Gl.Besetztstatusfenster, null, false, Gl.Besetztstatusfenster.IsAngezeigt.ToBool().Flipped());
         layoutobjekteRahmen = null;
-        if (quelldoc == null && (quelldoc = quelldateipfad.Dateilesen("", true)) == null) return null;
+        if (quelldoc == null && (quelldoc = VdDocumentExts.Dateilesen(quelldateipfad, "", true)) == null) return null;
         var suffigierterLayernamenEinschliessen = planart != AbgeleiteterPlan.Nicht;
         string[] layernamen = SucheLayernamen(out var suchetypen, suffigierterLayernamenEinschliessen);
         /* Select the entities assigned to the layers 'layernamen' in the source document 'quelldoc' */

@@ -11,7 +11,6 @@ using SharedVDraw;
 using MiviTro.Professional.vdFigures;
 using MiviTro.Professional.vdObjects;
 using MiviTro.Professional.vdPrimaries;
-using static Melmeren.Abkuerzungen;
 using Index = Melmeren.Index;
 
 
@@ -47,7 +46,7 @@ namespace ZalbeVel
 
             cboxEingabefeldIsFuerSchriftgroesse.Enabled = false;
             var xpsbsaetze = Xproperties.AsSpan();
-            var xpsbsaetzeVeraenderbar = xpsbsaetze.AsSpan();
+            var xpsbsaetzeVeraenderbar = xpsbsaetze.ToArray();
 
             var beschreibungen = xpsbsaetzeVeraenderbar.Select_(Beschreibungssatz<string>.BeschreibungSelektor);
             // The search starts at 1 so that the "---" entry at position 0 is never matched by a
@@ -414,7 +413,7 @@ namespace ZalbeVel
         /// </summary>
         private void er(Index iXproperty, vdText ziel, string xPropWert = "")
         {
-            var lage = LagenMgr.Lage(null);
+            var lage = LagenMgr.Lage();
             var eingabetext = Eingabefeld.StringBzwComboboxText();
 
             //Denjenigen Text, der nicht automatisch aktualisiert wird:

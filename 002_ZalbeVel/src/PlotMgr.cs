@@ -1,6 +1,4 @@
 using Melmeren;
-using BamAPP;
-using BamAPPLIB;
 using RenderFormats;
 using SharedVDraw;
 using System;
@@ -102,7 +100,7 @@ namespace ZalbeVel
 
 						Gl.SetLayer0XPropStr(paperentryname, printwindow.GetPaper().Identity(out _papier));
 
-						printwindow.TryGetPrintScale(ref _skalierung);
+						printwindow.TryGetPrintScale(out _skalierung);
 					}
 					else
 					{
@@ -269,7 +267,7 @@ namespace ZalbeVel
 		{
 			bool PDFdateienZusammenfuegen(List<string> dateipfade, AbgeleiteterPlan plan)
 			{
-				string dateipfad = Export.ZieldateipfadImBauteil(".pdf", EnumflagAll.Nothing, true, plan);
+				string dateipfad = Export.ZieldateipfadImBauteil(".pdf", EnumflagAll._0, true, plan);
 
 				// An existing merged file must be deleted first. If that fails, nothing is merged.
 				if(!dateipfad.DeleteFile().GgfMelden(false))
@@ -491,7 +489,7 @@ namespace ZalbeVel
 
 			AbgeleiteterPlan plan = inhalt.Layer.AbgeleiteteAusgabe();
 
-			bool istZusammenstellung = plan != AbgeleiteterPlan.Einzelplan;
+			bool istZusammenstellung = plan != AbgeleiteterPlan.Nicht;
 
 			zeigeDruckendialogWegenBereichsnichtvorhandensein = false;
 			isMassentabellenfall = Gl.MassentabellenImFokusCAD ? Bool3states.Yes : Bool3states.unknown;
@@ -594,7 +592,7 @@ namespace ZalbeVel
 
 		internal static bool PDFdateienZusammenfuehren(List<string> dateipfade, AbgeleiteterPlan plan)
 		{
-			string dateipfad = Export.ZieldateipfadImBauteil(".pdf", EnumflagAll.Nothing, true, plan);
+			string dateipfad = Export.ZieldateipfadImBauteil(".pdf", EnumflagAll._0, true, plan);
 
 			if(!dateipfad.DeleteFile().GgfMelden(false))
 			{
@@ -614,6 +612,37 @@ namespace ZalbeVel
 
 			return dateipfad.DateiOeffnen();
 		}
+		/// <summary>
+		/// The additional-reinforcement (NBB) table of the current layer, as drawn in the model, on an
+		/// A4 PDF page in the layer's output folder, which is then opened. False when the layer has no
+		/// table or the file cannot be written.
+		/// </summary>
+		internal static bool NBBtabellePDF_Plotten(vdDocument doc)
+		{
+			string titel = SprachenMgr.Zusatzbewehrung() + " → PDF";
+			LageDE lage = LagenMgr.Lage();
+			vdInsert? tabelle = lage.IsKeineOrAlle() ? null
+				: doc.Blocks.FindName_(LagenMgr.EinzelBewehrungslagenTabellennamenNBB[(int)lage - 1])?.Inserts().FirstOrDefault();
+			if(tabelle == null)
+			{
+				MsgBox.Stop(BamSprache.Uebersetzung(1646, "Objekt nicht gefunden"), titel);
+				return false;
+			}
+			string dateipfad = Export.ZieldateipfadImBauteil(" NBB.pdf", lage, true);
+			if(!dateipfad.DeleteFile().GgfMelden(false))
+			{
+				return false;
+			}
+			vdPrint[] seiten = [Plotbereich(tabelle.BoundingBox, doc, "*.pdf", new Beschreibungssatz<Papierformat>(Papierformat.A4, null), Papierformat.A4.VdrawPrintPdfPaperFormat())];
+			bool erfolg;
+			using(var renderFormat = new PdfRender(false, true))
+			{
+				erfolg = PrinterRender.ExportMultiPagePDF(renderFormat, doc, seiten, dateipfad);
+			}
+			seiten.DisposeItems();
+			return erfolg && dateipfad.DateiOeffnen();
+		}
+
 		/// <summary>
 		/// //mit PDF // 2019-09
 		/// </summary>

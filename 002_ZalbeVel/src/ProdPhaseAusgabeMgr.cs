@@ -1,3 +1,6 @@
+using Melmeren;
+using SharedVDraw;
+
 namespace ZalbeVel;
 
 internal class ProdPhaseAusgabeMgr

@@ -170,7 +170,7 @@ internal partial record Rollsymboldaten : IDisposable
 
         // die Beschriftung wird immer lesbar von unten aus erstellt
         Vektor rolloutvektor = ObnoRio_.ToVektorXY(Rolloutgerade);
-        Beschriftungsgerade = ObnoRio_.ToVector(Textlayoutmgr.AnsatzQuadranteingangsvorschubInIInIV.LesbareRichtungEV(ref rolloutvektor, ref BeschriftungshoehenrichtUmgekehrt));
+        Beschriftungsgerade = ObnoRio_.ToVector(Textlayoutmgr.AnsatzQuadranteingangsvorschubInIInIV.LesbareRichtungEV(in rolloutvektor, out BeschriftungshoehenrichtUmgekehrt));
         // When the reading direction was flipped to stay readable, the height direction is turned
         // by half a turn with it, so it keeps pointing to the top of the text.
         if (BeschriftungshoehenrichtUmgekehrt)
@@ -435,7 +435,7 @@ internal partial record Rollsymboldaten : IDisposable
     internal static vdText SchreibeMaszteppich(Teppichgrafikkonturstile styles, Teppichgrafiklayer layers, in EinheitenMLT units, Blockersteller bb, Rollsymboldaten rollsymbol, (Abmessungen<double> teppich, double Grafikfaktor) teppichmaszenZEinh,
         gPoint ellipsenfeldEinfuegept_MitereOben) =>
         bb.AddText(layers.Rolloutplan,
-            Teppichdaten.Maszentext("", ref teppichmaszenZEinh.teppich, " ~", teppichmaszenZEinh.Grafikfaktor, units),
+            Teppichdaten.Maszentext("", teppichmaszenZEinh.teppich, " ~", teppichmaszenZEinh.Grafikfaktor, units),
             ellipsenfeldEinfuegept_MitereOben + rollsymbol.BeschriftungshoehenrichtEV * Planlayout.LayoutmaszToModellmasz<double>((Rollsymboldaten.MaszentextmitteBisRollsymbolachse + Ellipse.NebenachsenBisRollsymbolachse) * rollsymbol.Grafikfaktor, 50.0),
             Planlayout.LayoutmaszToModellmasz<double>(Rollsymboldaten.Schriftgroesse.Masze * rollsymbol.Grafikfaktor, 50.0), rollsymbol.Beschriftungswinkel, styles.Textstil, VdConstHorJust.Middle, VdConstVerJust.Below);
     #endregion

@@ -1,5 +1,4 @@
 using Melmeren;
-using Ookii.Dialogs.WinForms;
 using SharedVDraw;
 using System;
 using System.Collections.Generic;
@@ -17,7 +16,6 @@ using MiviTro.Render;
 using MiviTro.Generics;
 using static SharedVDraw.VDrawExtensions;
 using System.Runtime.InteropServices;
-using BamBIM;
 using RebarGroup;
 using static ZalbeVel.StabgruppeMgr;
 using ZalreTix;

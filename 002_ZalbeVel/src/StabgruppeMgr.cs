@@ -1,5 +1,4 @@
 using Melmeren;
-using Melmeren.Exceptions;
 
 using Microsoft.CodeAnalysis;
 
@@ -78,7 +77,7 @@ internal static class StabgruppeMgr
         var zg = new BamStabgruppe(in randstaebe,
                                    stabdmsr > 0 ? stabdmsr : lagdaten.Dmsr,
                                    2,
-                                   manZuf: manZuf);
+                                   manZuf: manZuf.HasValue ? manZuf.Value : IStabdurchmesser.ManuelleStabzufuehrung(stabdmsr > 0 ? stabdmsr : lagdaten.Dmsr));
         // Rounding comes first because the bar count is derived from DeltaQuer.
         zg.QuermaszeRunden();
         zg.Stabanzahl = stabanzahl > 0
@@ -1246,7 +1245,7 @@ internal static class StabgruppeMgr
             return StretchDlg.Entfernung.Parse(0d);
         }
 
-        return Melmeren.FootInchFractionSys.ParseTotalInch<double>(StretchDlg.Entfernung);
+        return Melmeren.FootInchFractionSys.ParseTotalInch<double>(StretchDlg.Entfernung, 0d);
     }
 
     public static bool StaebeMehrererStabgruppenDehnen(vdDocument doc)
@@ -1523,12 +1522,12 @@ internal static class StabgruppeMgr
                                              stTeplfdNr);
             TeppichMgr.ResetStabgruppenFuerTeppich(teppich, out var refpt);
             var teppiche = new BamTeppich(teppich, stTeplfdNr,
-                                          geaendertDurchVergleich: false, refpt,
-                                          lageindex, BamGlo.Bauteil.OffsetAufLageneinbaureihenfolge);
+                                          plusRicht: false, refpt,
+                                          lageindex, BamGlo.Bauteil.OffsetAufLageneinbaureihenfolge, BamGlo.Bauteil);
 
             var falscheStabgruppenAnz = nb0.Stabgruppen.Count;
             teppiche.SetzeVersuchBandoffset();
-            teppiche.FixBandOffsetZur2Baender(in nb0, stgrpnVgl_header, 
+            teppiche.FixBandOffsetZur2Baender(ref nb0, stgrpnVgl_header, 
                                               (Angelegenheitstand)revSeite);
 
             // When the edge check reports a problem, the roll direction is reversed before the
@@ -1640,7 +1639,7 @@ internal static class StabgruppeMgr
             // Quermin and the new spacing, and the bars are laid out again with that spacing.
             if(!double.IsNaN((double)stababst) && (Melmeren.Verlegeabstand)probesgrp.Stababstand() != stababst)
             {
-                sgrp32abc.QuerNeusetzen(Segmentierung<double>.StelleAmOrVor(sgrp32abc.Quermax,
+                sgrp32abc.QuerNeusetzen(Segmentierung<double>.StelleAmOrVor<Vorzeichensoffenintervallstelle<double>>(sgrp32abc.Quermax,
                                                                              sgrp32abc.Quermin,
                                                                              stababst.Wert),
                                         false, (double)stababst, true);
@@ -2257,7 +2256,92 @@ internal static class StabgruppeMgr
         l0.Transformby(transMat);
         return l0;
     }
+    /// <summary>
+    /// Splits a picked element at a picked edge with the lap length of its layer: the part beyond the edge becomes a new
+    /// element with the next free number. Both parts are written and drawn anew, the old groups and block are deleted.
+    /// </summary>
+    internal static bool TepppichStaebeTeilen()
+    {
+        var doc = Gl.Doc();
+        var thema = Melmeren.BamSprache.Uebersetzung(1813, "Teilen");
+        var ins = TeppichMgr.BenutzerTeppichblockauswahl(out int lfdNr, SprachenMgr.WaehlenSieDasElement_, true);
+        if(ins is null)
+        {
+            return false;
+        }
+
+        var lage = LagenMgr.Lage(ins);
+        var teppich = TeppichMgr.GetBamTeppich(lfdNr, lage);
+        var kante = teppich is null ? null : KanteAuswaehlen(Melmeren.BamSprache.Uebersetzung(1266, "Zeigen Sie die erste Schnittkante:"));
+        if(kante is null)
+        {
+            return false;
+        }
+
+        var imperial = doc.IsInImperialUnits();
+        var f = imperial ? 25.4 : 1d;
+        TeppichMgr.Positionierungsdaten(teppich, false, 1, out var teppichKSys, out _);
+        Span<Punkt3D> p = [new(kante.StartPoint.x * f, kante.StartPoint.y * f, 0), new(kante.EndPoint.x * f, kante.EndPoint.y * f, 0)];
+        teppichKSys.Kehrmatrix().Transformiere(p);
+        var schnitt = new Linie(new Punkt(p[0].X, p[0].Y), new Punkt(p[1].X, p[1].Y));
+        BamGlo.Bauteil ??= new(Gl.AktuellesBauteil.Ordnerpfad());
+        var stoss = new Uebergreifungstosslayout<float>(BamGlo.Bauteil.Grundbew[teppich.ILage].Stosslaenge.Wert, 0f);
+        var einbauindex = Gl.AktuellesBauteil.EinbauLageIndex(lage);
+        var freieNr = TeppichMgr.LfdNrn.NaechsteFreieNrBzglStabgruppenXProps(lage,
+            new LaufendeNr<int>(1 + Gl.AktuellesBauteil.OffsetAufTeppichnummer[einbauindex]), out _);
+        var teile = teppich.Teilen(in schnitt, in stoss, freieNr);
+        if(teile.Length < 2)
+        {
+            Melmeren.MsgBox.Inform(Melmeren.BamSprache.Uebersetzung(1267, "Die Schnittkante muss alle Stäbe der Stabgruppe schneiden!"), thema);
+            return false;
+        }
+
+        using(var alte = GetStabgruppen(lage, lfdNr))
+        {
+            alte.SetDeleted(true);
+        }
+
+        ins.Deleted = true;
+        var styles = new Teppichgrafikkonturstile(doc);
+        foreach(var teil in teile)
+        {
+            teil.Check(out var staebe, out var baender, out var masse);
+            teil.SchreibeAlleDateien();
+            using(TeppichMgr.StabgruppenErstellen(teil, imperial))
+            {
+            }
+
+            TeppichMgr.Teppichbewehrungsblock(doc, teil, styles, null, 1, false, staebe, baender, masse);
+        }
+
+        TeppichMgr.LfdNrn.UndBezeichnungenAnLayer0XpropsSpeichern(lage);
+        doc.Redraw(true);
+        return true;
+    }
+
+    /// <summary>
+    /// From the start of the first bar to the end of the last bar of the group (element system), transformed with
+    /// <paramref name="transMatrix"/>.
+    /// </summary>
+    internal static vdLine Diagonale(BamStabgruppe zg, in Melmeren.Matrix4x4 transMatrix)
+    {
+        double q0 = zg.Quermin, q1 = zg.Quer((Melmeren.Index)zg.LetzterStabindex());
+        Span<Punkt3D> p = [new(q0, zg.Laengs(q0, false), 0), new(q1, zg.Laengs(q1, true), 0)];
+        transMatrix.Transformiere(p);
+        return new vdLine(new gPoint(p[0].X, p[0].Y, p[0].Z), new gPoint(p[1].X, p[1].Y, p[1].Z));
+    }
+
+    /// <summary>The group's system (inclination about Z, then its offset) as drawing matrix.</summary>
+    internal static Matrix ECSMatrix(this BamStabgruppe sg) => sg.Orientierungsmatrix().ToMatrix();
+
     #region Hilfsfunktionen
+    /// <summary>The foot of the perpendicular from <paramref name="pt"/> on the line through <paramref name="a"/> and <paramref name="b"/>.</summary>
+    internal static gPoint ProjectOnLine(gPoint pt, gPoint a, gPoint b)
+    {
+        double dx = b.x - a.x, dy = b.y - a.y, ll = dx * dx + dy * dy;
+        double t = ll == 0 ? 0 : ((pt.x - a.x) * dx + (pt.y - a.y) * dy) / ll;
+        return new gPoint(a.x + t * dx, a.y + t * dy, a.z);
+    }
     /// <summary>
     /// Returns the index of the first bar after the skip, or an invalid index. Example: 3 before
     /// and 2 to skip gives running number 6. With Stabanzahl 5 that is one past the last bar, so
@@ -2304,7 +2388,7 @@ internal static class StabgruppeMgr
                                                           bool entferneKurzestabgruppen = false)
     {
         (var stababstandsMin, var stababstandTol) = BamTeppich.Stababstandpruefungsdaten();
-        var minLen = BamGlo.Bauteil.ZulMinBamStablaenge();
+        double minLen = BamGlo.Bauteil.ZulMinBamStablaenge();
         const double mm2inch = 0.03937007874015748;
         if(isImperial)
         {

@@ -63,7 +63,7 @@ internal sealed class TableBuilder : IDisposable
         // 0.03937008 is 1/25.4, so paper millimetres become inches on imperial paper. A 20 mm
         // column becomes 0.787 in.
         Einheitenfaktor = istImperial ? 0.03937008f : 1f;
-        papierHPlusToleranz = papier.HoehePlusSpielraum(schreibhoehe: false);
+        papierHPlusToleranz = papier.HoehePlusSpielraum(querformat: false);
         // 0 selects the default, which is the A4 writable width of 210 - 2 × 15 = 180 mm scaled to
         // the model.
         MaxTabellenbreiteImModell = maxTabellenbreiteImModel is 0 ?
@@ -184,7 +184,7 @@ internal sealed class TableBuilder : IDisposable
         Blockname = blockname;
 
         if (block is null) return false;
-        insert0 = block.Inserts(search_in_blocks: true).FirstOrDefault();
+        insert0 = block.Inserts().FirstOrDefault();
         if (insert0 is null) return false;
 
         // Taking over the existing insert point lines the redrawn cells up with the table the user
@@ -225,12 +225,12 @@ internal sealed class TableBuilder : IDisposable
             // only when they differ and is switched back after CmdMove.
             var ortho = Gl.MdiParent.ortho;
             Tastenstatus Orthosetter = new(
-                bewegung: Doc.OrthoMode,
-                frombasepoint: ortho.Enabled
+                HinterlegteFunktionAktiv: Doc.OrthoMode,
+                Betaetigbar: ortho.Enabled
             );
             Tastenstatus frombase = new(
-                bewegung: false,
-                frombasepoint: true
+                HinterlegteFunktionAktiv: false,
+                Betaetigbar: true
             );
             bool orthoUnterschiedlich = frombase != Orthosetter;
             if (orthoUnterschiedlich) CmdFuncsMgr.SetOrthoMode(frombase);
@@ -421,6 +421,9 @@ internal sealed class TableBuilder : IDisposable
         ZeileFuellen_Umbrechen(spalte_i, spalte_i1, spalte_i2, doframe);
         SetHorAlign(ausrichtNachSetzen, horizontalGapMM);
     }
+
+    public void ZeileFuellen_Umbrechen(string spalte_i, string spalte_i1, string spalte_i2, bool doframe, VdConstHorJust ausrichtVorSetzen, VdConstHorJust ausrichtNachSetzen)
+        => ZeileFuellen_Umbrechen(spalte_i, spalte_i1, spalte_i2, doframe, ausrichtVorSetzen, ausrichtNachSetzen, HorizSpielabstandZEinh / Einheitenfaktor);
 
     [System.Runtime.CompilerServices.MethodImpl(
         System.Runtime.CompilerServices.MethodImplOptions.AggressiveInlining)]

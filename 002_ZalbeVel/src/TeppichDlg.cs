@@ -5,7 +5,6 @@ using System.Drawing;
 using System.Linq;
 using System.Runtime.CompilerServices;
 using System.Windows.Forms;
-using BamBIM;
 using Melmeren;
 using BamRED;
 using RebarGroup;
@@ -224,7 +223,7 @@ public partial class TeppichDlg : vdFigDatenDlg
 
 		Text = $"{SprachenMgr.Element} ({BamLage.ToLage2CharsEN(LyNm)})";
 
-		lbEinbaulageindex.Text = Gl.AktuellesBauteil.Einbaulage(LyNm).Absolutsatz('.');
+		lbEinbaulageindex.Text = Gl.AktuellesBauteil.Einbaulage(LyNm).Absolutsatz(".");
 
 		lbBandoffsetUnit.Text = Imperial ? "   [in.]" : "[mm]";
 			AktTep                       = TeppichMgr.GetBamTeppich(figMember as vdInsert, -1, LyNm);
@@ -439,7 +438,7 @@ public partial class TeppichDlg : vdFigDatenDlg
 				tpTepBearbeiten.CreateGraphics().DrawPolygon(pen1, gbBandRect.Knoten().ToPointF());
 				(Vektor richtungA, Vektor richtungB) = gbBandRect.Richtungsvektoren_EV();
 				var mgptOrt = gbBandRect.Einfuegept.NaechsterInEinheitsrichtung(ref richtungA, gbBandRect.Hoehe);
-				tpTepBearbeiten.CreateGraphics().DrawClosedCurve(pen2, new Kreisbogen(gbBandDim / 15d, ref mgptOrt).Segmente().ToPointF());
+				tpTepBearbeiten.CreateGraphics().DrawClosedCurve(pen2, new Kreisbogen(gbBandDim / 15d, ref mgptOrt).Segmente(true, 0).ToPointF());
 			}
 		}
 		else
@@ -764,7 +763,7 @@ public partial class TeppichDlg : vdFigDatenDlg
 			neueLfdNrn = alleUrsprungLfdNrn.ToArray();
 			// Without a valid start number, the selected elements are numbered on from the last
 			// number in the list plus one.
-			int anfangsnummer = (int)AnfangsnummereingabeOr(new LaufendeNr<int>(CollectionExts.Last<int>(alleUrsprungLfdNrn) + 1));
+			int anfangsnummer = (int)AnfangsnummereingabeOr(new LaufendeNr<int>(CollectionExts.Last<int>(alleUrsprungLfdNrn.AsSpan()) + 1));
 			ez(ref neueLfdNrn, ausgewaehlteLfdNrn, (anfangsnummer, cbReplaceExistingLfdNr.Checked));
 		}
 

@@ -107,7 +107,7 @@ namespace ZalbeVel
 			}
 			// Nothing was removed when the depth is unchanged, so the whole span is returned.
 			// Otherwise only the part that Standbereich marks is returned.
-			return tsDepth <= tsFiltered.Depth ? ts : ts.Slice(tsFiltered.Standbereich());
+			return tsDepth <= tsFiltered.Depth ? ts : ts[tsFiltered.Standbereich()];
 		}
 
 		internal static BamTeppich GetBamTeppich(int tepLfdNr, LageDE lage, FileInfo[] btFiles = null, bool ggfMelden = true)
@@ -308,7 +308,7 @@ namespace ZalbeVel
 			return ins;
 		}
 
-		public static vdInsert BenutzerTeppichblockauswahl(out int lfdNr, string prompt = null, bool falscheAuswahlMelden = false)
+		public static vdInsert BenutzerTeppichblockauswahl(out int lfdNr, string prompt, bool falscheAuswahlMelden = false)
 		{
 			var i = BenutzerTeppichblockauswahl(prompt, falscheAuswahlMelden);
 			// -1 when nothing valid was picked or the block has no "E" property.
@@ -813,7 +813,7 @@ namespace ZalbeVel
 			var abmessungen = System.Runtime.Intrinsics.Vector256.Create(
 					aussenmasse.Breite, aussenmasse.Laenge,
 					aussenmasse.Breite * einheitsfaktor, aussenmasse.Laenge * einheitsfaktor);
-			var aMbcdsBCD = SIMD.GerundetOhneExponentialbereichsnachkommastellenEinhalbfallkontrolle(ref abmessungen, netzeinhmostlindifer);
+			var aMbcdsBCD = SIMD.GerundetOhneExponentialbereichsnachkommastellenEinhalbfallkontrolle(in abmessungen, System.Runtime.Intrinsics.Vector256.Create(Math.Pow(10, netzeinhmostlindifer)));
 			abmMM = new Abmessungen<double>(aMbcdsBCD[0], aMbcdsBCD[1]);
 			return new Abmessungen<double>(aMbcdsBCD[2], aMbcdsBCD[3]);
 		}

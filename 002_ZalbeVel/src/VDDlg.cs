@@ -131,7 +131,7 @@ namespace ZalbeVel
       {
          // Action names need at least three characters, since Slice throws on shorter ones.
          if (MemoryExtensions.SequenceEqual(actionName.AsSpan().Slice(0, 3), "Cmd".AsSpan()))
-            BefehlsnameImVorgangOhneCmd = actionName.Segment(3);
+            BefehlsnameImVorgangOhneCmd = new StringSegment(actionName, 3, actionName.Length - 3);
       }
       private static bool IsMoveGripAction(string actionName)
       {

@@ -33,7 +33,7 @@ public static class XProperties2
     /// </summary>
     public static string? LochLagenkey(Melmeren.Lage2CharsEN lage)
     => Melmeren.BamLage.IsKeineOrAlle(lage) ? null : $"{Melmeren.BamLage.ToStr(lage)}E";
-    internal static void SetTeppichParamsAn(vdSelection stabgruppen, int lfdNr,
+    internal static void SetTeppichParamsAn(this vdSelection stabgruppen, int lfdNr,
         float currBandOffset1 = float.NaN, Microsoft.CodeAnalysis.Optional<Melmeren.VorzeichensintervallStelle<float>> rollsymachsenMittenabweichung = default)
     {
         // An empty selection changes nothing. The target layer is derived from the first group's

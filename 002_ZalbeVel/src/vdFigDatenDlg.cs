@@ -87,7 +87,7 @@ public partial class vdFigDatenDlg : Form
                 var laengenXpropDbl = XProperties.GetXPropDBL(figure, key, Zahlen_.Parse<double>(@stext, 0d));
                 // Imperial length fields show the value as formatted text instead of a plain
                 // number.
-                if (sc.IsImperialLaengenfeld(out var istimperialAndNegativYAllow))
+                if (sc.IsImperialLaengenfeld(out bool istimperialAndNegativYAllow))
                 {
                     sc.ComboBoxErneutSetzen(
                         LaengeIn2Einheiten.ImperialLaengenwert<double>((laengenXpropDbl,
@@ -103,7 +103,7 @@ public partial class vdFigDatenDlg : Form
             case InputTyp.Int:
             {
                 var laengenXpropInt = XProperties.GetXPropInt(figure, key, Zahlen_.ParseGanzzahl<int>(@stext, 0));
-                if (sc.IsImperialLaengenfeld(out var istimperialAndNegativYAllow))
+                if (sc.IsImperialLaengenfeld(out bool istimperialAndNegativYAllow))
                 {
                     sc.ComboBoxErneutSetzen(LaengeIn2Einheiten.ImperialLaengenwert((laengenXpropInt,
                             istimperialAndNegativYAllow), default(Bruchzahl))

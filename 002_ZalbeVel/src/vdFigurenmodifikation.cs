@@ -33,7 +33,7 @@ namespace ZalbeVel
             (((string)Bamlayerkenner.NGB.StringValue).AsSpan().SequenceEqual(LayerMgr.Bamtecphasename(ent)))
             {
                 if (Enum_.IsFehlerhaft(CmdFuncsMgr.UmrissChecksOK
-                    (LayerMgr.Bamtecphasename(), LagenMgr.Lage())) || mousePos == null)
+                    ((Bamlayerkenner)LayerMgr.Bamtecphasename(), LagenMgr.Lage())) || mousePos == null)
                     return Bool3states.Undef; // Abbruch, wenn keine Änderung möglich und keine Angabe zur Annäherung
                 else
                 {
@@ -75,7 +75,7 @@ namespace ZalbeVel
         {
             vdDocument doc_ = pli.Document;
             string layerName = pli.Layer.Name;
-            Bamlayerkenner BE = LayerMgr.Bamtecphasename(pli);
+            Bamlayerkenner BE = (Bamlayerkenner)LayerMgr.Bamtecphasename(pli);
 
             // Gesamtstoss-Übergreifungszeiger
             if (BE == Bamlayerkenner.SollSt || BE == Bamlayerkenner.TGR)

@@ -357,7 +357,7 @@ public class Modellersteller
         gesamtMasseDerBaender = Math.Round(Bandstelledaten.MasseKg(Linien_.Gesamtlaenge(baender.AsSpan())), 2);
 
         short[] dmsrn = tepdaten.RollenstuetzteilFormdmsrn();
-        gesamtMasseDerSpirale = BamRollenstuetzteil.MasseKg(dmsrn, tepdaten.RollenstuetzteilStabdmsr, 2, eckform: 2);
+        gesamtMasseDerSpirale = BamRollenstuetzteil.MasseKg(dmsrn, tepdaten.RollenstuetzteilStabdmsr, 2, dezimal: 2);
 
         var bandanzahl = new IfcQuantityCount(bd.Database, Uebersetzung(1686, "# der Bänder", false, ErweiterungenBCL.ToZeichenfolge(Uebersetzung(401, "Anzahl"))) +
             " (" + 19 + "x" + 0.8f.ToString() + ")", baender.Count);

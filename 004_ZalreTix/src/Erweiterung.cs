@@ -196,7 +196,7 @@ internal static partial class Erweiterung {
             var p = polyCurve.Punkte(verarbeitungsgrundlagen, out var sammlung);
             // When the poly curve had no segments, Punkte returns the converted point array
             // itself, so the cast avoids a second copy.
-            if (sammlung == IListTyp.ListeAusBamPts)
+            if (sammlung == IListTyp.Array)
                 pts = (Punkt3D[])p;
             else
                 pts = p.ToArray();
@@ -220,13 +220,13 @@ internal static partial class Erweiterung {
         }
 
         Punkt3D[] punkte = ifcIndexedPolyCurve.Points.ToPunkt3D();
-        sammlung = IListTyp.ListeAusBamPts;
+        sammlung = IListTyp.Array;
         if (ifcIndexedPolyCurve.Segments.IsNullOrEmpty())
             return ifcIndexedPolyCurve.Segments == null ? Array.Empty<Punkt3D>() : punkte;/// Die Points allein sind die Punkte.
         else
         {
             var liste = new List<Punkt3D>();
-            sammlung = IListTyp.Liste;
+            sammlung = IListTyp.List;
             Index lastAdded = Index.DefaultUngueltig();
             for (int i = 0; i < ifcIndexedPolyCurve.Segments.Count; i++)
             {

@@ -78,8 +78,8 @@ public class REDkomponentteppich
     /// <summary>
     /// Range of bars this component occupies in the target: start inclusive, end exclusive.
     /// </summary>
-    private Range StabbereichImRED()
-                  =>  new Range((int)StartstabImRED, 
+    private System.Range StabbereichImRED()
+                  =>  new System.Range((int)StartstabImRED, 
                                  (int)StabbereichsExklusivendeImRED);
 
     public Rechteck Grenzrahmen(double dx, Skalierfaktor<double> skalierfaktor)
@@ -119,7 +119,7 @@ public class REDkomponentteppich
         // Search starts two folder levels above the owner's source file, so sibling folders are
         // included; this throws if that path has no grandparent.
         string trgDir=Directory.GetParent(Besitzer.Quellmaschinendateipfad)!.Parent!.FullName;
-        var rangliste=Melmeren.BamProduktion.EinformatigeMaschinendateien(trgDir,Maschinendateiformat.TEC,Maschinendateiformat.PXML);
+        var rangliste=Melmeren.BamProduktion.EinformatigeMaschinendateien(trgDir,new(Maschinendateiformat.TEC,Maschinendateiformat.PXML),dateiNichtvorhandenseinMelden:false);
         
         var quelle=new REDteppichenzug();
         if(rangliste!=null)

@@ -6,7 +6,7 @@ using Melmeren;
 
 namespace BamRED;
 
-    public static class REDteppicheMgr
+    public static partial class REDteppicheMgr
     {
                     /// <summary>
                     /// Shortfalls in mm below this are ignored when fitting the inner mat and
@@ -232,10 +232,10 @@ namespace BamRED;
                 }    
             
             // The outer mat's components start right after the inner bars.
-            result.HinzufuegeREDkomponentteppiche(inner:outher,innerstabcount:inner.Staebe.Count);
+            result.HinzufuegeREDkomponentteppiche(komponentenquelle:outher,startstabindexverschiebung:inner.Staebe.Count);
             result.AktualisiereREDteppichkomponentenExtremstabindexe();
             result.Recalc_Wi_Le();
-            result.BandstelledatenAktualisieren(doBandlagenlaengenanpassung:false,DatenAktualisierung.Abgleichen);
+            result.BandstelledatenAktualisieren(shiftpossible:false,Bool._true);
             result.RedTeppichbezeichnung(true);
 
             return result;

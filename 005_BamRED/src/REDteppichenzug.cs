@@ -10,7 +10,7 @@ using Index = Melmeren.Index;
 
 namespace BamRED;
 
-public class REDteppichenzug : Teppichdaten
+public partial class REDteppichenzug : Teppichdaten
 {
     public BauteilDaten Bauteil;
     public List<Stab3D> Staebe;
@@ -420,9 +420,9 @@ public class REDteppichenzug : Teppichdaten
     private void MelmerenTypenKontrollieren()
     {
         if (Komponentteppiche.Count == 0)
-            MelmerenType.RHS_Entfernen(Melmeren.MelmerenArten.Red_Komponente);
+            Enum_.RHS_Entfernen(ref MelmerenType, Melmeren.MelmerenArten.Red_Komponente);
         else
-            MelmerenType.RHS_Hinzufuegen(Melmeren.MelmerenArten.Red_Komponente);
+            Enum_.RHS_Hinzufuegen(ref MelmerenType, Melmeren.MelmerenArten.Red_Komponente);
         Bauteil.Typ = MelmerenType;
     }
 
@@ -503,7 +503,7 @@ public class REDteppichenzug : Teppichdaten
         {
             RedTeppichbezeichnung();
             Bandoffset0 = new(Bandoffset0TEC, false);
-            Baender.SetzeRollenstuetzteilFormdmsr(Rollenstuetzkorb.OptionInstanz());
+            Baender.SetzeRollenstuetzteilFormdmsr<BandPXML, Stab3D>(Rollenstuetzkorb.OptionInstanz());
 
             if (BamGlo.Projekt is null)
                 BamGlo.Projekt = Bauteil.ProjektDaten(this);
@@ -549,7 +549,7 @@ public class REDteppichenzug : Teppichdaten
         List<Bandstelledaten> rollenstuetzeinheiten;
         try
         {
-            MelmeRen.Dateilesen(path, out staebe, out teppichdaten, out rollenstuetzeinheiten, out Bauteil, false);
+            MelmeRen.Dateilesen(path, out staebe, out teppichdaten, out rollenstuetzeinheiten, out Bauteil);
             if (!LaufendeNr<int>.IsValid(teppichdaten.LfdNr))
             {
                 MessageBox.Show(BamSprache.Uebersetzung(276, "Laufende Element-Nr. fehlt.\r\nBitte eingeben!\r\n"), BamSprache.Uebersetzung(758, "Elementnummer"), MessageBoxButtons.OK, MessageBoxIcon.Warning);
@@ -695,7 +695,7 @@ public class REDteppichenzug : Teppichdaten
         {
             RedTeppichbezeichnung();
             Bandoffset0 = new(Bandoffset0PXML, true);
-            Baender.SetzeRollenstuetzteilFormdmsr(Rollenstuetzkorb.OptionInstanz());
+            Baender.SetzeRollenstuetzteilFormdmsr<BandPXML, Stab3D>(Rollenstuetzkorb.OptionInstanz());
             if (BamGlo.Projekt is null)
                 BamGlo.Projekt = Bauteil.ProjektDaten(this);
             else
@@ -813,14 +813,14 @@ public class REDteppichenzug : Teppichdaten
     /// <summary>
     /// ft
     /// </summary>
-    public static float MaxLaengeFt { get => LaengenbereichM._hoch.Ft; }
+    public static float MaxLaengeFt { get => _LaengenbereichFt.Max; }
 
     /// <value>m</value>
-    public static IdealGrenzwerte<float> LaengenbereichM { get; } = new(2.02f, Zahlenformate.MeterFuTsJeNachEinstellung(R.Max_300.Get('m')));
+    public static IdealGrenzwerte<float> LaengenbereichM { get; } = new(2.02f, MaxLaengeM, MaxLaengeM);
 
     /// <summary>
     /// ft
     /// </summary>
-    public static IdealGrenzwerte<float> _LaengenbereichFt { get; } = LaengenbereichM.AndereMeneinheit(Längeneinheit.Meter, Längeneinheit.Fuß);
+    public static IdealGrenzwerte<float> _LaengenbereichFt { get; } = LaengenbereichM * (1 / Einheiten.FLT_FactorFtToM);
     #endregion
 }

@@ -18,7 +18,6 @@ using Svg.Pathing;
 using SvgSharedExtensions;
 
 using static Melmeren.MsgBox;
-using static Melmeren.Teppichschicht;
 using static Melmeren.WinExplorer;
 
 namespace BamRED;
@@ -61,9 +60,9 @@ public partial class Redform : Form
     {
         InitializeComponent();
 
-        _ = WinformSprachenmgr.Uebersetzen(this);
+        WinformSprachenmgr.Uebersetzen(this);
 
-        _ = WinformSteuerelementeMgr.GgfAutoSkaliereToolstrips(this, Tstrip);
+        WinformSteuerelementeMgr.GgfAutoSkaliereToolstrips(this, Tstrip);
 
         tsComboMaschinendateityp.AddRange(Enum_.GetValues<Maschinendateiformat>());
         tsComboMaschinendateityp.SelectedItem = Maschinendateiformat.Pxml;
@@ -144,12 +143,12 @@ public partial class Redform : Form
 
         // A stroke width of -1 is passed here. The frame's width is then set to 10 explicitly on
         // the next line.
-        _ = retdoc.SetColors(Color.Blue, listboxMaschinendateien.BackColor, strokewidth: -1);
+        _ = retdoc.SetColors(Color.Blue, listboxMaschinendateien.BackColor, width: -1);
 
         retdoc.strokewidth = 10;
-        _ = retdoc.InitandActivate(1, 1, 0, pboxSvgfeld.Height, "Arial", 3);
+        retdoc.InitandActivate(1, 1, 0, pboxSvgfeld.Height, "Arial", 3);
 
-        _ = path.Close();
+        path.Close();
         _ = path.Applyprops();
         path.Stroke = new SvgColourServer(Color.Green);
         path.StrokeWidth = 2;
@@ -189,7 +188,7 @@ public partial class Redform : Form
             // After a failed draw the bitmap is cleared so Paint shows nothing rather than an
             // outdated image. The picture box is then not refreshed.
             MemBitmap = null;
-            _ = GgfMelden(ex, Compilerdienste.StringOf(nameof(Redraw)));
+            MsgBox.GgfMelden(ex, Compilerdienste.StringOf(nameof(Redraw)));
             return;
         }
 
@@ -229,8 +228,8 @@ public partial class Redform : Form
         float skala = Math.Min(1, (neueTopMitte.Y - neueBottomMitte.Y) / -203);
         ReadOnlySpan<char> symb = @$"{'+'}{Postx}";
 
-        _ = RollMask.AddChildren(Program.Assembly.GetManifestResourceStream("BamRED.Resources.roll1.xml")!, neueTopMitte.Tuple(), ref skala, symb);
-        _ = RollMask.AddChildren(Program.Assembly.GetManifestResourceStream("BamRED.Resources.roll2.xml")!, neueBottomMitte.Tuple(), ref skala, symb);
+        RollMask.AddChildren(Program.Assembly.GetManifestResourceStream("BamRED.Resources.roll1.xml")!, neueTopMitte.Tuple(), ref skala, symb);
+        RollMask.AddChildren(Program.Assembly.GetManifestResourceStream("BamRED.Resources.roll2.xml")!, neueBottomMitte.Tuple(), ref skala, symb);
 
         if (WView.FindChildById(['+'], Postx, "lastbar") is SvgLine lastbar)
         {
@@ -282,9 +281,9 @@ public partial class Redform : Form
         string endx = isimperial ? LaengeIn2Einheiten.ImperialLaengenwert(((s.Axis.P0.X + s.Laengenpuffer + dx) / 304.8, true), 3).OhneBasisBruchzahl().ToImperialLaengenFormat() : (s.Axis.P0.X + s.Laengenpuffer + dx).ToString();
 
         Color tcol = pboxSvgfeld.ForeColor;
-        _ = TextMask.TextV2(startx, ref tcol, sp, Ispxml ? eHorAlign.Left : eHorAlign.Right, eVerAlign.Top, fscale: fscale);
+        _ = TextMask.TextV2(startx, ref tcol, sp, Ispxml ? eHorAlign.Left : eHorAlign.Right, eVerAlign.Top, sizemul: fscale);
         tcol = pboxSvgfeld.ForeColor;
-        _ = TextMask.TextV2(endx, ref tcol, ep, Ispxml ? eHorAlign.Right : eHorAlign.Left, eVerAlign.Top, fscale: fscale);
+        _ = TextMask.TextV2(endx, ref tcol, ep, Ispxml ? eHorAlign.Right : eHorAlign.Left, eVerAlign.Top, sizemul: fscale);
     }
 
     private void RenderCarpet(REDteppichenzug acp)
@@ -337,14 +336,14 @@ public partial class Redform : Form
                         ? LaengeIn2Einheiten.ImperialLaengenwert((((Bandstelledaten)band).RollenstuetzkorbDmsr / 304.8, true), 3).OhneBasisBruchzahl().ToImperialLaengenFormat()
                         : ((Bandstelledaten)band).RollenstuetzkorbDmsr.ToString();
                     _ = TextMask.TextV2(rekorb, ref tcol,
-                        new PointF(curx, cury), fscale: 0.5f);
+                        new PointF(curx, cury), sizemul: 0.5f);
                 }
             }
         }
 
         #endregion
 
-        bool isimpMaschinendatenreferenz = Program.Registrynode.EintragswertParsen<int>("IsImperial") == 1;
+        bool isimpMaschinendatenreferenz = Program.Registrynode.EintragswertParsen<int>("IsImperial", false) == 1;
 
         WView.Children.Clear();
         TextMask.Children.Clear();
@@ -367,7 +366,7 @@ public partial class Redform : Form
         {
             return;
         }
-        _ = WView.Activate();
+        WView.Activate();
         if (acp.Staebe.Count == 0)
         {
             stlab.Text = "";
@@ -379,34 +378,34 @@ public partial class Redform : Form
 
         float produktionsanfangskoord = acp.MaschinenProduktionslaengskoord();
 
-        _ = WView.SetColors(Color.Blue, strokewidth: 1);
+        WView.SetStrokeClr(Color.Blue); WView.SetStrokeWidth(1);
         // The buffer holds two points per bar, start and end, and is filled by
         // RenderTeppichstaebe. With no bars it is empty, and the single-carpet roll symbol below
         // is skipped for that reason.
         Span<Punkt> stabknoten = stackalloc Punkt[acp.Staebe.Count * 2];
         RenderTeppichstaebe(acp, isimpMaschinendatenreferenz, skalMaxMaschinendatenlnge, produktionsanfangskoord, ref stabknoten);
 
-        _ = WView.SetColors(Color.LightGray, strokewidth: 2);
+        WView.SetStrokeClr(Color.LightGray); WView.SetStrokeWidth(2);
         RenderTeppichbaender(acp, carpetLength, skalMaxMaschinendatenlnge, out var anfangsbandstelle);
 
         if (renderOffset)
         {
             double csayint = acp.VonlinksgemesseneEntfernungNormalisiert(acp.MaschinenProduktionslaengskoord()) * skalMaxMaschinendatenlnge.X;
             SvgLine csay = WView.Line(csayint, 0 * skalMaxMaschinendatenlnge.Y, csayint, carpetLength * skalMaxMaschinendatenlnge.Y);
-            _ = csay.SetStroke(Color.Green);
+            csay.SetStroke(Color.Green);
             csay.StrokeWidth = 1;
 
-            _ = TextMask.Activate();
+            TextMask.Activate();
             float texts = 2;
             float bandoffset = acp.Ispxml ? acp.Bandoffset0PXML : acp.Bandoffset0TEC;
             Color offsetcol = pboxSvgfeld.ForeColor;
-            _ = TextMask.TextV2(bandoffset.ToString(), ref offsetcol, new PointF((float)csayint, texts), eHorAlign.Left, eVerAlign.Top, fscale: 0.6f, rot: -90);
-            _ = WView.Activate();
+            _ = TextMask.TextV2(bandoffset.ToString(), ref offsetcol, new PointF((float)csayint, texts), eHorAlign.Left, eVerAlign.Top, sizemul: 0.6f, rotation_deg: -90);
+            WView.Activate();
         }
 
         bool isLinearSkipInteger = false;
 
-        _ = WView.SetColors(Color.Blue, Color.Wheat, strokewidth: 1);
+        _ = WView.SetColors(Color.Blue, Color.Wheat, width: 1);
         // The roll symbol for the carpet itself is drawn only when it has no components and at
         // least one bar, so new Rechteck(stabknoten) never gets an empty point set. Combined
         // carpets get one symbol per component instead.
@@ -417,7 +416,7 @@ public partial class Redform : Form
 
         ZeichneKomponentteppicheRollsymbol(acp, isimpMaschinendatenreferenz, skalMaxMaschinendatenlnge, produktionsanfangskoord, isLinearSkipInteger);
 
-        _ = TextMask.Activate();
+        TextMask.Activate();
         BandstellenBeschriften(acp, isimpMaschinendatenreferenz, actualzsihigsal, (float)skalMaxMaschinendatenlnge.X, anfangsbandstelle);
         Redraw();
     }
@@ -529,7 +528,7 @@ public partial class Redform : Form
 
         if (neueMaschinendateipfade.Untergeordneten.Count == 0)
         {
-            _ = DateiNichtGefunden(Maschinendateityp().Dateisuchmuster(), BamSprache.Uebersetzung(30, "Maschinendatei"));
+            DateiNichtGefunden(Maschinendateityp().Dateisuchmuster(), BamSprache.Uebersetzung(30, "Maschinendatei"));
             return;
         }
 
@@ -679,7 +678,7 @@ public partial class Redform : Form
         {
             if (WindowState == FormWindowState.Normal)
             {
-                RedForm_Load();
+                Redform_Load(this, EventArgs.Empty);
             }
             else
             {
@@ -734,7 +733,7 @@ public partial class Redform : Form
         // The subfolder depth is limited to 0 through 3. The value is later parsed into a byte,
         // with 0 as the default.
         Grenzwerte<byte> grenzen = new(0, 3);
-        _ = tsBoxUnterordnertiefe.EingabetextKontrollieren(arbeitetMitZahlen: true, datentyp: Bool.Ja, grenzen: ref grenzen);
+        tsBoxUnterordnertiefe.EingabetextKontrollieren(eingabeTrimmen: true, leerzeichenfolgeZulaessig: Bool.Ja, sollbereich: in grenzen);
     }
 
     protected override void Dispose(bool disposing)
@@ -1084,7 +1083,7 @@ public partial class Redform : Form
             // component's last bar instead.
             if (i == lastbarindex)
             {
-                _ = wstab.SetStroke(kentfined ? Color.Red : Color.Blue);
+                wstab.SetStroke(kentfined ? Color.Red : Color.Blue);
 
                 if (!mustRenderKompTepps)
                 {

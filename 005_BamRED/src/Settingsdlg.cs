@@ -101,7 +101,7 @@ namespace BamRED
                 const byte maxLenDefMeters = 50;
                 // 50 m / 0.3048 = 164.04, shown as 164 ft.
                 float maxLenDefFt = MathF.Round(maxLenDefMeters / 0.3048f);
-                MaxLen.Text = (Program.Registrynode.EintragswertParsen<float>("MaxLen", false, maxLenDefFt) / 0.3048, true).ImperialLaengenwert(3).ToImperialLaengenFormat();
+                MaxLen.Text = LaengeIn2Einheiten.ImperialLaengenwert((Program.Registrynode.EintragswertParsen<float>("MaxLen", false, maxLenDefFt) / 0.3048, true), 3).ToImperialLaengenFormat();
                 MaxWeight.Text = $"<= {Math.Round(BamTeppich.RollenmasseProMlenBereich.Max / 1.4882f)} [lb/ft]";
                 MaxLength.Text = $"<= {maxLenDefFt} [{Einheiten.Bezeichnung(LaengeneinheitStufe.Fuss)}]";
             }
@@ -322,7 +322,7 @@ namespace BamRED
                 && bereich.Miteinschliesst(uValidatedMax))
                 return true;
             wertvorschlagImFormat = isImperial
-               ? (wertvorschlag, true).ImperialLaengenwert(3).ToImperialLaengenFormat()
+               ? LaengeIn2Einheiten.ImperialLaengenwert((wertvorschlag, true), 3).ToImperialLaengenFormat()
                : wertvorschlag.ToStringEN();
             return false;
         }

@@ -84,7 +84,7 @@ public partial class Etikettform : Form
     {
         InitializeComponent();
         WinformSprachenmgr.Uebersetzen(this, null);
-        this.GgfAutoSkaliereToolstrips(Tstrip);
+        WinformSteuerelementeMgr.GgfAutoSkaliereToolstrips(this, Tstrip);
         // The cast in Maschinendateityp relies on this default selection being set.
         WinformSteuerelementeMgr.AddRange<Maschinendateiformat>(tsComboMaschinendateityp, Enum_.GetValues<Maschinendateiformat>(), false);
         tsComboMaschinendateityp.SelectedItem = Maschinendateiformat._tec;
@@ -128,7 +128,7 @@ public partial class Etikettform : Form
             {
                 produzenteninfofeld_Tx1.Text = produzent.Vollnamen();
                 produzenteninfofeld_Tx2.Text = produzent.Strasse;
-                produzenteninfofeld_Tx3.Text = produzent.PLZ_Ort();
+                produzenteninfofeld_Tx3.Text = produzent.PLZ_Ort(' ');
                 produzenteninfofeld_Tx4.Text = produzent.Telefon;
                 produzenteninfofeld_Tx5.Text = produzent.Fax;
             }
@@ -344,7 +344,7 @@ public partial class Etikettform : Form
 
         if (lBoxMaschinendateien.Items.Count == 0)
         {
-            MsgBox.DateiNichtGefunden(Enum_.Dateisuchmuster(Maschinendateityp()), BamSprache.Uebersetzung(30, "Maschinendatei"), MessageBoxIcon.Error);
+            MsgBox.DateiNichtGefunden(Maschinendateityp().Dateisuchmuster(), BamSprache.Uebersetzung(30, "Maschinendatei"), MessageBoxIcon.Error);
         }
         else
         {
@@ -366,7 +366,7 @@ public partial class Etikettform : Form
     {
         string musterZielDateiname = Maschinendateityp().Dateisuchmuster();
         // Non-numeric or empty depth text gives 0, which searches only the chosen folder itself.
-        byte b = ((tsBoxUnterordnertiefe.Text?.Ganzzahl()) ?? 0);
+        byte b = ((tsBoxUnterordnertiefe.Text?.ParseGanzzahl<byte>()) ?? 0);
         // Files inside backup folders are excluded from the search.
         Dateiensuchdaten dateiensuchdaten = new(musterZielDateiname, b, [BamGlo.Backupverzeichnis]);
         return WinExplorer.GetFiles<IOPfadortsnamenkennung>(in dateiensuchdaten, Program.Registrynode.ZuletztOrdnerpfadauswahl(), false, Program.Registrynode.SetzeOrdnerpfadauswahl);
@@ -444,7 +444,7 @@ public partial class Etikettform : Form
     {
         // Limits the depth to a byte between 0 and 3, the value read by
         // DateipfadeImBenutzerOrdnerpfadauswahl.
-        tsBoxUnterordnertiefe.EingabetextKontrollieren<byte>(musszahlseingabesein: true, Bool.True, (0, 3));
+        tsBoxUnterordnertiefe.EingabetextKontrollieren<byte>(eingabeTrimmen: true, Bool.True, new Grenzwerte<byte>(0, 3));
     }
 
     protected override void Dispose(bool disposing)

@@ -167,7 +167,7 @@ namespace SollaVik
 		/// does override.
 		/// </summary>
 		public void OverrideTexts(string Hersteller_name, string Hersteller_str, string Hersteller_PLZ, string Hersteller_tel, string Hersteller_fax
-			, string ProjNr, string Baustelle, string Bauteilbez, string BauteilNr, string Projektvollname)
+			, string ProjNr = null, string Baustelle = null, string Bauteilbez = null, string BauteilNr = null, string Projektvollname = null)
 		{
 			string[] e = BenutzerTextueberschreibungen;
 			if(Hersteller_name != null) e[0] = Hersteller_name;
@@ -189,7 +189,7 @@ namespace SollaVik
 			string[] restt = BenutzerTextueberschreibungen;
 			ret[0] = restt[0] ?? produzent.Vollnamen();
 			ret[1] = restt[1] ?? produzent.Strasse;
-			ret[2] = restt[2] ?? produzent.PLZ_Ort();
+			ret[2] = restt[2] ?? produzent.PLZ_Ort(' ');
 			ret[3] = restt[3] ?? produzent.Telefon;
 			ret[4] = restt[4] ?? produzent.Fax;
 			return ret;
@@ -310,7 +310,7 @@ namespace SollaVik
 			if(isTEC = BamProduktion.DateipfadIsTEC(filepath))
 			{
 				//MelmeRen ebenfalls
-				res = MelmeRen.Dateilesen(filepath, out List<Stab3D> stabdaten, out Teppichdaten tdata, out _, out bauteil, true);
+				res = MelmeRen.Dateilesen(filepath, out List<Stab3D> stabdaten, out Teppichdaten tdata, out _, out bauteil);
 				productlist = [
 					new ProductPXML([tdata], [stabdaten], [])
 				];

@@ -284,7 +284,7 @@ public partial class SettingsDlg : Form
         var koepfe = ProduzenteninfofelderA6;
         // A readonly field cannot be passed by ref, so the span covers a local copy. The copy
         // holds the same TextBox instances.
-        ReadOnlySpan<TextBox> disabl = CollectionExts.AsSpan(ref koepfe);
+        ReadOnlySpan<TextBox> disabl = koepfe;
         // eA4Hoehenviertel_Breite2tlg keeps index 1 (Tx2) and eA4Hoehenviertel keeps indexes 0–2.
         // Every other layout takes all five boxes.
         disabl = laynoch switch

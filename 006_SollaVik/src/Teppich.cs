@@ -64,7 +64,7 @@ namespace SollaVik
 
         public bool ReadTec(string path)
         {
-            var success = Melmeren.MelmeRen.Dateilesen(path, out var staebe, out var tepDaten, out _, out var bauteilDaten, true);
+            var success = Melmeren.MelmeRen.Dateilesen(path, out var staebe, out var tepDaten, out _, out var bauteilDaten);
             UebernehmeDatenAus(staebe, tepDaten, bauteilDaten);
             // The data read is adopted even when the report is an error; only the return value
             // shows the failure.

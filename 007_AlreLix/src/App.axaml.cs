@@ -58,7 +58,7 @@ public class App : Application
                 ref prgGuid, Path.Join(BamGlo.Anwendungsordnerpfad, "Log.txt")),
                 Builddaten.LibraryVersion.Zahl,
                 (
-                (Sprache)Program.Registrynode.Eintragswert<int>("LangIndex"),
+                (Sprache)Program.Registrynode.Eintragswert<int>("LangIndex", false),
                 BinaryNumSys.Kartesisch
                 ),
                 QuaternaryNumSys.basic);

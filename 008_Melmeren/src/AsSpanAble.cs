@@ -4,7 +4,7 @@ using System;
 using System.Collections.Generic;
 using System.Runtime.InteropServices;
 
-internal enum IListTyp {
+public enum IListTyp {
     Array,
     List
 }

@@ -347,7 +347,7 @@ public static partial class CollectionExts
 public static partial class CollectionExts
 {
 	/// <summary>The numbers inside the running numbers, in place.</summary>
-	public static ReadOnlySpan<T> AsSpanT<T>(ReadOnlySpan<LaufendeNr<T>> laufendeNrn) where T : struct, IBinaryInteger<T>
+	public static ReadOnlySpan<T> AsSpanT<T>(this ReadOnlySpan<LaufendeNr<T>> laufendeNrn) where T : struct, IBinaryInteger<T>
 		=> MemoryMarshal.Cast<LaufendeNr<T>, T>(laufendeNrn);
 
 	/// <summary>Each item as its text.</summary>

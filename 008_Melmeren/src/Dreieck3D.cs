@@ -5,7 +5,7 @@ using static Melmeren.Bool3states;
 /// <summary>
 /// Triangle P0, P1, P2. The side vectors run P0→P1→P2→P0, so AB + BC + CA is zero.
 /// </summary>
-public readonly record struct Dreieck3D
+public readonly partial record struct Dreieck3D
 {
     public readonly Punkt3D P0, P1, P2;
 

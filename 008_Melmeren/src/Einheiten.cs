@@ -197,7 +197,7 @@ namespace Melmeren
         /// <param name="point"></param>
         /// <param name="resolutionInDPI">In Word überprüfbar. Ist typisch 96dpi</param>
         /// <returns></returns>
-        public static double PointToPixelPerInch(double point, int resolutionInDPI = 96) => point * resolutionInDPI / OneInchTo.Item1;
+        public static double PointToPixelPerInch(this double point, int resolutionInDPI = 96) => point * resolutionInDPI / OneInchTo.Item1;
 
         /// <summary>
         /// <para>
@@ -210,7 +210,7 @@ namespace Melmeren
         /// <param name="hoehe"></param>
         /// <param name="h_B_ratio"></param>
         /// <returns></returns>
-        public static double CharToPixel(double charcterSize, bool hoehe,double h_B_ratio = 1d)
+        public static double CharToPixel(this double charcterSize, bool hoehe,double h_B_ratio = 1d)
         {
             // One character unit is taken as 8 pixels high. The width is derived by dividing by
             // the height-to-width ratio.

@@ -47,7 +47,7 @@ public static class Inlinesammlungen_
 }
 
 /// <summary>Länge und Span der Inline-Arrays der Laufzeit (System.Runtime.CompilerServices.InlineArray4).</summary>
-public static class InlineArrays_
+public static partial class InlineArrays_
 {
     extension<T>(InlineArray4<T> sammlung)
     {

@@ -6,7 +6,7 @@ namespace Melmeren
 	using static System.Math;
 
 	[StructLayout(LayoutKind.Auto)]
-    public readonly struct GleichorientierteParallelen
+    public readonly partial struct GleichorientierteParallelen
 	{
 		public readonly Linie Startkante;
 		public readonly Linie Endkante;

@@ -7,7 +7,7 @@ namespace Melmeren;
 /// <summary>
 /// Abmessungen eines Plans im gewählten Papierformat.
 /// </summary>
-public readonly struct Planlayout
+public readonly partial struct Planlayout
 {
    #region Static
 

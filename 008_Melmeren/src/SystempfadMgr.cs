@@ -472,7 +472,7 @@ namespace Melmeren
 			}
 			return null;
 		}
-		public static Exception? DeleteFile(string dateipfad)
+		public static Exception? DeleteFile(this string dateipfad)
 		{
 			try { File.Delete(dateipfad); }
 			catch (Exception exp) { return exp; }
@@ -515,7 +515,7 @@ namespace Melmeren
 		}
 	}
 	/// <summary>Nutzt die mit Dateiendung verknüpfte Anwendung</summary>
-	public static bool DateiOeffnen(string dateipfad) => Process.Start(new ProcessStartInfo { FileName = dateipfad, UseShellExecute = true }) != null;
+	public static bool DateiOeffnen(this string dateipfad) => Process.Start(new ProcessStartInfo { FileName = dateipfad, UseShellExecute = true }) != null;
 	public static Process? DateiOeffnenMit(Zeichenfolge anwendungsbasisdateiname, string dateipfad) => Process.Start(anwendungsbasisdateiname.Zeichen, dateipfad);
 
 		/// <returns>

@@ -8,7 +8,7 @@ namespace Melmeren
     /// Input checks for mat production; each Aufgabenbericht-returning check returns an empty
     /// report when the value passes and a numbered case otherwise.
     /// </summary>
-    public static class  Validierung
+    public static partial class  Validierung
     {
         internal static bool PlattenbezugOkay(PlattenbezogenesMasz<float, double> mitHkoteOK) => mitHkoteOK.Dicke >= 69f && !double.IsNaN(mitHkoteOK.Bezugsmasz);
 

@@ -8,7 +8,7 @@ namespace Melmeren;
 // to whole numbers, digits and fractional parts, and parsing out of separated values.
 public static partial class Zahlen_
 {
-	public static T Min<T>(T a, T b) where T : INumber<T> => T.Min(a, b);
+	public static T Min<T>(this T a, T b) where T : INumber<T> => T.Min(a, b);
 	public static T Min<T>(T a, T b, T c) where T : INumber<T> => T.Min(T.Min(a, b), c);
 	public static T Max<T>(T a, T b) where T : INumber<T> => T.Max(a, b);
 	public static T Max<T>(T a, T b, T c) where T : INumber<T> => T.Max(T.Max(a, b), c);
@@ -97,7 +97,7 @@ public static partial class Zahlen_
 		=> TZiel.CreateChecked(paar.Item1) / TZiel.CreateChecked(paar.Item2);
 
 	/// <summary>NaN, or not positive (≤ 0).</summary>
-	public static bool IsNaNOrNpositivN<T>(T wert) where T : INumberBase<T> => T.IsNaN(wert) || !T.IsPositive(wert) || T.IsZero(wert);
+	public static bool IsNaNOrNpositivN<T>(this T wert) where T : INumberBase<T> => T.IsNaN(wert) || !T.IsPositive(wert) || T.IsZero(wert);
 }
 
 public static partial class Zahlen_

@@ -43,7 +43,7 @@ public static partial class Zahlen_
 	public static T DarstellbarerWertKleinerAls1<T>() where T : IFloatingPointIeee754<T> => T.BitDecrement(T.One);
 
 	/// <summary>Rounded to <paramref name="nachkommastellen" /> decimals, halves away from zero unless told otherwise.</summary>
-	public static T Gerundet<T>(this T wert, byte nachkommastellen, MidpointRounding modus = MidpointRounding.AwayFromZero) where T : IFloatingPoint<T>
+	public static T Gerundet<T>(this T wert, byte nachkommastellen = 0, MidpointRounding modus = MidpointRounding.AwayFromZero) where T : IFloatingPoint<T>
 		=> T.Round(wert, nachkommastellen, modus);
 
 	/// <summary>Rounded up to <paramref name="dezimal" /> decimals, away from zero: 1.201 gives 1.21, -1.201 gives -1.21.</summary>

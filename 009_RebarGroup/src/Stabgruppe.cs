@@ -523,7 +523,7 @@ public sealed partial class Stabgruppe : vdFigure, IvdProxyFigure, IvdProxySeria
 		return sgr;
 	}
 
-	public BamStabgruppe BamStabgrp(bool querAnhandQuerminAnpassen = true, Bool setGlobalParams = default)
+	public BamStabgruppe BamStabgrp(bool querAnhandQuerminAnpassen = true, Bool setGlobalParams = Bool.True)
 	{
 		// Uses the local outer knots. Rotation and offset are added only when setGlobalParams is
 		// True.

@@ -48,7 +48,7 @@ namespace MiviTro.Professional.Constants
     {
         LW_BYLAYER = -1,
         LW_BYBLOCK = -2,
-        LW_DEFAULT = -3,
+        LW_DEFAULT = -3, Default = LW_DEFAULT,
         LW_0 = 0,
         LW_5 = 5,
         LW_9 = 9,

@@ -1,5 +1,4 @@
 using System.Globalization;
-using System.Reactive.Linq;
 using System.Text;
 using AlreLix.Classes;
 using AlreLix.Helpers;
@@ -10,7 +9,8 @@ using Xunit;
 
 namespace ZalbeVel.Tests.AlreLix;
 
-/// <summary>One class: the tests share AppSession.Profile and profile.json, so they run one after another.</summary>
+/// <summary>The AlreLix tests share AppSession.Profile and profile.json, so they run one after another.</summary>
+[Collection("AlreLix")]
 public class AlreLixTests
 {
     private static readonly CultureInfo Inv = CultureInfo.InvariantCulture;
@@ -120,18 +120,5 @@ public class AlreLixTests
 
         AppSession.Profile.SavedCalculations.Remove(calc);
         await ProfileStore.SaveAsync(AppSession.Profile);
-    }
-
-    [Fact]
-    public async Task ProfilWirdGespeichertUndWiederGeladen()
-    {
-        AppSession.Profile = await ProfileStore.LoadAsync();
-        var profil = new ProfileWindowViewModel { FirstName = "Anna", LastName = "Muster", Company = "Bau GmbH", City = "Köln", SelectedCountry = "Germany" };
-        await profil.SaveProfileCommand.Execute(null);
-
-        var geladen = await ProfileStore.LoadAsync();
-        Assert.Equal(("Anna", "Muster", "Bau GmbH", "Köln", "Germany"),
-            (geladen.FirstName, geladen.LastName, geladen.Company, geladen.City, geladen.Country));
-        Assert.Equal(StandardEffortValues.StandardSetName, geladen.SavedSets[0].Name);
     }
 }

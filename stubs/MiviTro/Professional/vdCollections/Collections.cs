@@ -50,7 +50,13 @@ namespace MiviTro.Professional.vdCollections
 
         public int GetObjectRealPosition(vdFigure f) => GetIndex(f);
 
-        public void ReplaceItem(int index, vdFigure f) => this[index] = f;
+        /// <summary>Puts <paramref name="f"/> in place of the item at <paramref name="index"/>; false for an index outside.</summary>
+        public bool ReplaceItem(int index, vdFigure f)
+        {
+            if (index < 0 || index >= Count) return false;
+            this[index] = f;
+            return true;
+        }
 
         /// <summary>Moves the figure to the start (drawn first, behind the others) or to the end.</summary>
         public void ChangeOrder(vdFigure f, bool toBack)

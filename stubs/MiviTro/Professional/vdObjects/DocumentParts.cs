@@ -109,6 +109,16 @@ namespace MiviTro.Professional.vdObjects
 
         public string GetPaper() => mPaper;
 
+        /// <summary>The selected paper in hundredths of an inch, as the printing system gives it.</summary>
+        public Rectangle paperSize
+        {
+            get
+            {
+                var (w, h) = PaperSizeMM();
+                return new Rectangle(0, 0, (int)Math.Round(w / 0.254), (int)Math.Round(h / 0.254));
+            }
+        }
+
         /// <summary>Paper sizes in millimetres (portrait).</summary>
         internal static readonly Dictionary<string, (double w, double h)> Papers = new(StringComparer.OrdinalIgnoreCase)
         {

@@ -5,7 +5,7 @@ using MiviTro.Serialize;
 
 namespace MiviTro.Professional.vdObjects
 {
-    public interface IvdPrimary { }
+    public interface IvdPrimary { void Update(); }
 
     /// <summary>Document-wide unique id of an object, written as hex.</summary>
     public sealed class vdHandle

@@ -1,0 +1,55 @@
+using System.Linq;
+using Melmeren;
+using MiviTro.Geometry;
+using MiviTro.Professional.vdFigures;
+using SharedVDraw;
+
+namespace ZalbeVel;
+
+public static partial class ObnoRio_
+{
+    /// <summary>Writes the library's component file.</summary>
+    public static bool WriteFile(BamBauteil bauteil) => bauteil.WriteFile();
+
+    /// <summary>
+    /// The nodes of a joint line polyline (the lap pointer, the joint line, the lap pointer back), or null when it is no valid
+    /// joint line: fewer than <see cref="Sollstoss.MinKnotenanzahlEinesGesamtstosszugs"/> nodes, or a pointer in line with the
+    /// joint. With <paramref name="zeigerErgaenzen"/> a bare joint line (two or more nodes) first gets pointers of the ideal
+    /// length on its left side. <paramref name="stumm"/> suppresses the message.
+    /// </summary>
+    public static gPoint[]? DefineGeom_Sollstoss(vdPolyline stosszug, int iLage, bool zeigerErgaenzen, Bool stumm = default)
+    {
+        var knoten = stosszug.VertexList.Select(v => new gPoint(v.x, v.y, v.z)).ToList();
+        if (zeigerErgaenzen && knoten.Count >= 2 && knoten.Count < Sollstoss.MinKnotenanzahlEinesGesamtstosszugs)
+        {
+            var laenge = Sollstoss.IdealeUebergreifungszeigerlaengeMM * (stosszug.Document.IsInImperialUnits() ? 0.03937007874015748 : 1);
+            gPoint a = knoten[0], b = knoten[^1];
+            var richtung = new Vector(b.x - a.x, b.y - a.y, 0);
+            var links = new Vector(-richtung.y, richtung.x, 0);
+            links.Normalize();
+            knoten.Insert(0, a + (gPoint)(links * laenge));
+            knoten.Add(b + (gPoint)(links * laenge));
+            stosszug.VertexList.RemoveAll();
+            foreach (var k in knoten) stosszug.VertexList.Add(new Vertex(k));
+            stosszug.Update();
+        }
+        if (knoten.Count < Sollstoss.MinKnotenanzahlEinesGesamtstosszugs)
+        {
+            if (stumm != Bool.True) MsgBox.Stop(BamSprache.Uebersetzung(1893), BamSprache.Uebersetzung(176, "SollStoß"));
+            return null;
+        }
+        UeberGreifungszeiger eingang = default, ausgang = default;
+        for (int i = 0; i < 3; i++)
+        {
+            eingang[i] = knoten[i].ToPunkt();
+            ausgang[i] = knoten[knoten.Count - 1 - i].ToPunkt();
+        }
+        var bericht = Sollstoss.ValidiereUebergreifungszeiger(eingang, ausgang);
+        if (bericht.IsFehler())
+        {
+            if (stumm != Bool.True) MsgBox.Stop(bericht.Text, bericht.Titel);
+            return null;
+        }
+        return knoten.ToArray();
+    }
+}
