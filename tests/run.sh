@@ -9,7 +9,7 @@ export WINEDEBUG=-all WINEPREFIX="${WINEPREFIX:-$HOME/.wine-zalbevel}"
 if [ ! -d "$WINEPREFIX" ]; then
   wineboot --init >/dev/null 2>&1 || true; wineserver -w || true
   # GDI+ under Wine finds the host's fonts only by their own names: map the Windows UI fonts the forms use.
-  for f in "Microsoft Sans Serif" "Tahoma" "Segoe UI" "Arial"; do
+  for f in "Microsoft Sans Serif" "Tahoma"; do
     wine reg add 'HKCU\Software\Wine\Fonts\Replacements' /v "$f" /d "Liberation Sans" /f >/dev/null 2>&1 || true
   done
   wineserver -w || true

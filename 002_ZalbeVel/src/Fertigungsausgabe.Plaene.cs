@@ -29,6 +29,9 @@ internal static partial class Fertigungsausgabe
         var (aussen, innen) = PlanlayoutMgr.Einfuegen(doc, AbgeleiteterPlan.Fertigungsplan, PlanlayoutMgr.DateinameProd, planlayoutInsPt, planDokument, false);
         if (aussen == null || innen == null) return;
         var sel = doc.GetNewlyCreated();
+        // The sheet belongs to the mat's layer: its production plan layer is what is shown, printed and deleted again.
+        var planlayer = LayerMgr.Produktionsplanlayout(doc, BamLage.ToLage2CharsEN(t.LageDEU()));
+        foreach (var fig in sel) if (fig is MiviTro.Professional.vdPrimaries.vdFigure f) f.Layer = planlayer;
         Melmeren.Index pageindex = new(1);
         aussen.SetXPropInt("Page", (int)pageindex);
         aussen.SetXPropInt("Content", t.LfdNr);
@@ -69,7 +72,7 @@ internal static partial class Fertigungsausgabe
             doc.MarkEntsCount();
             var (weiterer, _) = PlanlayoutMgr.Einfuegen(doc, AbgeleiteterPlan.Fertigungsplan, PlanlayoutMgr.DateinameProd, planlayoutInsPt, planDokument, false);
             if (weiterer == null) break;
-            sel.AddRange(doc.GetNewlyCreated());
+            foreach (var fig in doc.GetNewlyCreated()) if (fig is MiviTro.Professional.vdPrimaries.vdFigure f) { f.Layer = planlayer; sel.Add(f); }
             weiterer.SetXPropInt("Page", (int)++pageindex);
             weiterer.SetXPropInt("Content", t.LfdNr);
             zeilen = ZeilenProBlatt;

@@ -142,7 +142,7 @@ namespace ZalbeVel
                             if (isDefaultVal)
                                 SuperCombo.SetNumericComboDefault(sc, imperial, double.NaN);
                             else if (sc.FactorImperialToSI == "25.4") sc.ComboBoxErneutSetzen(new GemischteZahl(t.Parse<double>(0d), 3).ToString());
-                            else if (sc.FactorImperialToSI == "0.3048") sc.ComboBoxErneutSetzen(((t.Parse<double>(0d), true)).ImperialLaengenwert(3).ToImperialLaengenFormat());
+                            else if (sc.FactorImperialToSI == "0.3048") sc.ComboBoxErneutSetzen(LaengeIn2Einheiten.ImperialLaengenwert((t.Parse<double>(0d), true), 3).ToImperialLaengenFormat());
                             else sc.ComboBoxErneutSetzen(t);
                         }
                         else
@@ -303,7 +303,10 @@ namespace ZalbeVel
                 string str = start == RegKeys.Program_defaults ? "/Program_defaults/" : "/XML/";
                 var kompo = doc.SelectSingleNode(str + kontakt.fieldName);
                 if (kompo != null)
-                    kontakt.kontakt.NeueAttributeAnhaengen(kompo, KontaktdatenXmlAttributnamen.Reihenfolge);
+                    {
+                    var r = KontaktdatenXmlAttributnamen.Reihenfolge;
+                    kontakt.kontakt.NeueAttributeAnhaengen(kompo, (r.Name1, r.Name2, r.Strasse, r.Plz, r.Ort, r.Land, r.Telefon, r.FaxEmail.Item1, r.FaxEmail.Item2));
+                }
             }
 
             // Project and Component xml Head
@@ -322,7 +325,8 @@ namespace ZalbeVel
             if (start == prId)
             {
                 // ProjektInfo aktuell halten
-                Gl.AktuellesProjekt.SyncData(new Project());
+                Gl.AktuellesProjekt.ReadFile();
+                ObnoRio_.SyncData(BamGlo.Projekt, Gl.AktuellesProjekt);
             }
         }
         /// <summary>

@@ -272,7 +272,7 @@ internal static partial class Gl
         void GanzaussenAktuellesBauteilsUebertragen()
         {
             // The transfer runs only when no error code was recorded during the import.
-            if (AktuellesBauteil is not null && !AktuellesBauteil.Grundbew.IsNullOrEmpty() && !IfcDaten.IsNullOrEmptyBisBewehrungen() && IfcDaten.Fehlercodeauftretungen.Contains(true) == false)
+            if (AktuellesBauteil is not null && !AktuellesBauteil.Grundbew.IsNullOrEmpty() && !ZalreTix.ErweiterungenImportIFC.IsNullOrEmptyBisBewehrungen(IfcDaten) && IfcDaten.Fehlercodeauftretungen.Contains(true) == false)
             {
                 // Entries pair up: entry 2 sets Ganzaussen together with entry 1, and entry 4 with
                 // entry 3.

@@ -2,6 +2,7 @@ using System.Linq;
 using Melmeren;
 using MiviTro.Geometry;
 using MiviTro.Professional.vdFigures;
+using MiviTro.Professional.vdObjects;
 using SharedVDraw;
 
 namespace ZalbeVel;
@@ -10,6 +11,29 @@ public static partial class ObnoRio_
 {
     /// <summary>Writes the library's component file.</summary>
     public static bool WriteFile(BamBauteil bauteil) => bauteil.WriteFile();
+
+
+    /// <summary>
+    /// Takes the joint lines of the layer (SollSt polylines) into the library's component, in mm, with the lap direction
+    /// from their "S" property. A polyline that is no valid joint line is reported and gives false.
+    /// </summary>
+    internal static bool SetzeSollstoss(this BamBauteil bpb, vdDocument doc, LageDE lage)
+    {
+        int ilage = (int)lage;
+        var faktor = doc.IsInImperialUnits() ? 25.4 : 1;
+        using var stosszuege = doc.GetContours(Bamlayerkenner.SollSt, lage, false, "vdPolyline");
+        var stoesse = new Sollstoss[stosszuege.Count];
+        for (int i = 0; i < stoesse.Length; i++)
+        {
+            var zug = (vdPolyline)stosszuege[i];
+            var knoten = DefineGeom_Sollstoss(zug, ilage, false);
+            if (knoten is null) return false;
+            stoesse[i] = new Sollstoss(knoten.Select(k => new Punkt(k.x * faktor, k.y * faktor)).ToArray(), zug.GetXPropInt("S", 0) == 1);
+        }
+        bpb.Stoesse ??= new BamSollstoss();
+        bpb.Stoesse[ilage] = new Sollstoesse(stoesse);
+        return true;
+    }
 
     /// <summary>
     /// The nodes of a joint line polyline (the lap pointer, the joint line, the lap pointer back), or null when it is no valid

@@ -406,7 +406,7 @@ public static partial class ObnoRio_
         // shown and returns Fehler, so later reports are not shown.
         Bool3states EingabenValidiert(BamBauteil bpb)
         {
-            LageDE akt_lage = LagenMgr.Lage(null);
+            LageDE akt_lage = LagenMgr.Lage();
             Bool3states ok = Bool3states.Ja;
             List<Aufgabenbericht> ber = BamLage.IsKeineOrAlle(akt_lage) ? bpb.ValidateEingaben(Hauptrichtung.foo_Quer)
                                               : bpb.ValidateEingaben((int)akt_lage, Hauptrichtung.foo_Quer, true);

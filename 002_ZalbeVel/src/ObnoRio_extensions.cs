@@ -348,7 +348,7 @@ public static partial class ObnoRio_
     /// </summary>
     internal static Melmeren.Bool3states fj(BamBauteil bpb)
     {
-            Melmeren.LageDE akt_lage = LagenMgr.Lage(null);
+            Melmeren.LageDE akt_lage = LagenMgr.Lage();
             Melmeren.Bool3states ok = Melmeren.Bool3states.Ja;
             List<Melmeren.Aufgabenbericht> ber = Melmeren.BamLage.IsKeineOrAlle(akt_lage) ? bpb.ValidateEingaben(Melmeren.Hauptrichtung.foo_Quer)
                                               : bpb.ValidateEingaben((int)akt_lage, Melmeren.Hauptrichtung.foo_Quer, true);

@@ -73,7 +73,7 @@ namespace ZalbeVel
                 };
                 var normalloecher = new List<Polygon>(poliSelection.Count);
                 var aussenumriss2 = aussenumriss.ToBewehrungsfeld();
-                var sll = (int)LagenMgr.Lage(null);
+                var sll = (int)LagenMgr.Lage();
                 var ZeichnungInSchnittlage = true;
                 // ZeichnungInSchnittlage is fixed to true, so every hole gets the negated value,
                 // false, as its orientation flag.
@@ -109,7 +109,7 @@ namespace ZalbeVel
                     // The originals are marked deleted only after all new closed polylines have
                     // been added.
                     aussenumriss.Deleted = true;
-                    poliSelection.SetDeleted(true, Bool.@false);
+                    poliSelection.SetDeleted(true, Bool._false);
                     doc.Redraw(true);
 
 
@@ -123,11 +123,11 @@ namespace ZalbeVel
 
         private void butnTestPDF_Click(object sender, EventArgs e)
         {
-            var lage = LagenMgr.Lage(null);
+            var lage = LagenMgr.Lage();
             // Takes the first outline of the current layer, so at least one must exist for that
             // layer.
             var bew = BamGlo.Bauteil.Bewehrungsumrisse[(int)lage][0];
-            bew.SetZerlegungsorient(Bool.@false);
+            bew.SetZerlegungsorient(Bool._false);
             bew.Aussenumriss.JedeKanteAlsLinieErzwingen();
             var einzelflächen = BamPlattenzerlegung.AnSchlitzGeteilteUnikursalen((int)lage, bew.Aussenumriss, bew.Normalloecher, true);
             bool imUhrzeigersinn = false;
@@ -165,7 +165,7 @@ namespace ZalbeVel
 
         private void button3_Click(object sender, EventArgs e)
         {
-            var lage = LagenMgr.Lage(null);
+            var lage = LagenMgr.Lage();
             var bl = (int)lage;
             var doc = Gl.Doc();
 
@@ -557,7 +557,9 @@ namespace ZalbeVel
 
         }
 
+#pragma warning disable MjUuMDkuMjAyNSAwNzozOQ // the toolbar button is the evaluation entry of this feature
         private void tsBtnGeradenAusIfcExtrahieren_Click(object sender, EventArgs e) => GeradenAusIfcExtrahieren(null);
+#pragma warning restore MjUuMDkuMjAyNSAwNzozOQ
 
         [Experimental("MjUuMDkuMjAyNSAwNzozOQ")]
         internal static bool GeradenAusIfcExtrahieren(vdDocument? doc)

@@ -120,7 +120,7 @@ namespace ZalbeVel
 				return;
 			}
 
-			var vondiesererLage = LagenMgr.Lage(null);
+			var vondiesererLage = LagenMgr.Lage();
 			int j = (int)vondiesererLage;
 
 			vdDocument document = Gl.Doc();
@@ -191,7 +191,7 @@ namespace ZalbeVel
 		internal static double LesbareTextdrehung(in Linie linie, out bool schreibrichtungUmgekehrt, out Vektor textrichtEV)
 		{
 			Vektor hilfsvektor = default;
-			textrichtEV = Textlayoutmgr.AnsatzQuadranteingangsvorschubInIInIV.LesbareRichtungEV(in linie.P0, in linie.P1, in hilfsvektor, out schreibrichtungUmgekehrt);
+			textrichtEV = Textlayoutmgr.AnsatzQuadranteingangsvorschubInIInIV.LesbareRichtungEV(in linie.P0, in linie.P1, out hilfsvektor, out schreibrichtungUmgekehrt);
 			return ObnoRioExts.Angle2DDirection(textrichtEV);
 		}
 

@@ -2307,10 +2307,7 @@ internal static class StabgruppeMgr
         {
             teil.Check(out var staebe, out var baender, out var masse);
             teil.SchreibeAlleDateien();
-            using(TeppichMgr.StabgruppenErstellen(teil, imperial))
-            {
-            }
-
+            TeppichMgr.StabgruppenErstellen(teil, imperial);
             TeppichMgr.Teppichbewehrungsblock(doc, teil, styles, null, 1, false, staebe, baender, masse);
         }
 

@@ -20,7 +20,7 @@ namespace ZalbeVel
 		/// Draws the element's bar groups in the drawing (inch drawings: converted from mm) on <paramref name="layer"/>, by
 		/// default the BarGroups layer of the element's layer, with its number, band offset and roll symbol eccentricity.
 		/// </summary>
-		internal static vdSelection StabgruppenErstellen(BamTeppich t, bool imperial, vdLayer layer = null)
+		internal static void StabgruppenErstellen(BamTeppich t, bool imperial, vdLayer layer = null)
 		{
 			var doc = Gl.Doc();
 			layer ??= LayerMgr.Get(Bamlayerkenner.BarGroups, (LageDE)t.ILage, doc);
@@ -28,7 +28,6 @@ namespace ZalbeVel
 			var stabstaerke = Gl.AktuellesBauteil.Stablinienstaerke();
 			var bandoffset = Bandoffset.Runden((float)(t.Bandoffset0.Offset * f));
 			var ursprung = LTKSUrsprung(t);
-			var erstellt = new vdSelection();
 			foreach (var bsg in t.Stabgruppen)
 			{
 				var sg = bsg.Clone();
@@ -39,9 +38,7 @@ namespace ZalbeVel
 				neu.SetXPropFLT("tOffs", bandoffset);
 				neu.SetXPropZahl("rollsymEccentric", t.RollsymbolachsenMittenabweichungsanteil.Wert);
 				StabgruppeMgr.SetToolTip(neu);
-				erstellt.Add(neu);
 			}
-			return erstellt;
 		}
 
 		/// <summary>

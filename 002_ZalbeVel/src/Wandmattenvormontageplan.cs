@@ -128,7 +128,7 @@ namespace ZalbeVel
 
                 var layers = new Teppichgrafiklayer(layer);
 
-                var layoutvorlage = PlanlayoutMgr.DateilesenA4(imperial);
+                var layoutvorlage = PlanlayoutMgr.DateilesenA4(imperial, Bool.True);
 
                 if (layoutvorlage == null || TraverseVorbereiten(doc) == null)
                     return true;
@@ -680,11 +680,11 @@ namespace ZalbeVel
             double nachbarabstand = default;
             Vektor nachbarversatz = default;
 
-            var nachbarVonKante1 = BamMaszlinien.ParallelerNachbarVon(ref parallelitaet, ref kantenparallelitaeten, -1, ref nachbarindex, ref nachbarabstand, ref nachbarversatz);
+            var nachbarVonKante1 = BamMaszlinien.ParallelerNachbarVon(in parallelitaet, in kantenparallelitaeten, -1, out nachbarindex, out nachbarabstand, out nachbarversatz);
 
             parallelitaet = kante3.Parallelitaet(3);
 
-            var nachbarVonKante3 = BamMaszlinien.ParallelerNachbarVon(ref parallelitaet, ref kantenparallelitaeten, -1, ref nachbarindex, ref nachbarabstand, ref nachbarversatz);
+            var nachbarVonKante3 = BamMaszlinien.ParallelerNachbarVon(in parallelitaet, in kantenparallelitaeten, -1, out nachbarindex, out nachbarabstand, out nachbarversatz);
 
             ReadOnlySpan<Punkt> projektionen =
             [
@@ -714,7 +714,7 @@ namespace ZalbeVel
 
                     if (!aufDerStrecke)
                     {
-                        var endpunkt = lotfusspunkt.AbstandsquadratZum(ref maszlinie.P1) < Zahlen_.Quadrat(abstand.Wert) ? maszlinie.P1 : maszlinie.P0;
+                        var endpunkt = lotfusspunkt.AbstandsquadratZum(in maszlinie.P1) < Zahlen_.Quadrat(abstand.Wert) ? maszlinie.P1 : maszlinie.P0;
                         var verlaengerung = new Linie(ref endpunkt, ref lotfusspunkt, -1);
 
                         // The squared length is below 100, so the extension is shorter than 10 and
@@ -725,7 +725,7 @@ namespace ZalbeVel
                         var toleranz = new TasksguenstigeToleranz<double>(1.4142135623730951);
                         Microsoft.CodeAnalysis.Optional<Ablaufgrenze> teilungsgrenze = default;
 
-                        ReadOnlySpan<Linie> vorherigeMaszlinien = CollectionExts.SplitAt(CollectionExts.AsSpan(maszliniensammlung), (Melmeren.Index)i, ref nachfolgendeMaszlinien, ref teilungsgrenze);
+                        ReadOnlySpan<Linie> vorherigeMaszlinien = CollectionExts.SplitAt(CollectionExts.AsSpan(maszliniensammlung), i, out nachfolgendeMaszlinien, teilungsgrenze);
 
                         // The extension is added only if neither of its ends meets a dimension
                         // line before or after the current one, within a tolerance of √2, so
@@ -736,7 +736,7 @@ namespace ZalbeVel
                     }
                     else
                     {
-                        var restlinie = lotfusspunkt.LinieZu(ref maszlinie.P1, -1);
+                        var restlinie = lotfusspunkt.LinieZu(in maszlinie.P1, -1);
 
                         if (restlinie.Laengenquadrat() < 100)
                             continue;

@@ -18,6 +18,15 @@ internal static class MelmerenErgaenzungen
         public Linie3D VerschobenUm(in Punkt3D weg) => new(linie.P0 + weg, linie.P1 + weg, linie.Id);
     }
 
+    extension(ref MelmerenArten arten)
+    {
+        /// <summary>Sets the flags of <paramref name="hinzuzufuegende"/>.</summary>
+        public void RHS_Hinzufuegen(MelmerenArten hinzuzufuegende) => arten |= hinzuzufuegende;
+
+        /// <summary>Clears the flags of <paramref name="zuEntfernende"/>.</summary>
+        public void RHS_Entfernen(MelmerenArten zuEntfernende) => arten &= ~zuEntfernende;
+    }
+
     extension(IdealGrenzwerte<byte> bereich)
     {
         public IdealGrenzwerte<TZiel> OfType<TZiel>() where TZiel : INumber<TZiel>

@@ -420,9 +420,9 @@ public partial class REDteppichenzug : Teppichdaten
     private void MelmerenTypenKontrollieren()
     {
         if (Komponentteppiche.Count == 0)
-            Enum_.RHS_Entfernen(ref MelmerenType, Melmeren.MelmerenArten.Red_Komponente);
+            MelmerenType.RHS_Entfernen(Melmeren.MelmerenArten.Red_Komponente);
         else
-            Enum_.RHS_Hinzufuegen(ref MelmerenType, Melmeren.MelmerenArten.Red_Komponente);
+            MelmerenType.RHS_Hinzufuegen(Melmeren.MelmerenArten.Red_Komponente);
         Bauteil.Typ = MelmerenType;
     }
 

@@ -9,4 +9,7 @@ public static partial class BamLage
         Lagenseite.U => [LageDE.BwbXUntenliegendeBewehrung, LageDE.BwbYUntenliegendeBewehrung],
         _ => [],
     };
+
+    /// <summary>No layer at all (<see cref="LageDE.Keine"/>).</summary>
+    public static bool IsNichts(this LageDE lage) => lage == LageDE.Keine;
 }

@@ -1,6 +1,6 @@
 using System.Runtime.InteropServices;
 namespace Melmeren;
-public static class PfeiferHaken
+public static partial class PfeiferHaken
 {
    internal const short MaxHakenabstand = 2000; // mm
    /// <summary>

@@ -77,11 +77,12 @@ public static partial class Zahlen_
 		return TZiel.Parse(text, NumberStyles.None, CultureInfo.InvariantCulture);
 	}
 
-	/// <summary>The first value of a <paramref name="trenner"/>-separated list from <paramref name="startindex"/> on, with the range it covers.</summary>
+	/// <summary>The first number of a <paramref name="trenner"/>-separated list from <paramref name="startindex"/> on, with the range it covers.</summary>
 	public static Optional<(T Wert, Indexoffset Bereich)> AnyParsedInZahlenChSV<T>(this ReadOnlySpan<char> text, int startindex, char trenner) where T : INumberBase<T>
 	{
 		int anfang = startindex;
-		while (anfang < text.Length && text[anfang] == trenner) anfang++;
+		// Separators and any characters before the number (such as the "$" of a "$10" line prefix) are passed over.
+		while (anfang < text.Length && (text[anfang] == trenner || !(char.IsAsciiDigit(text[anfang]) || text[anfang] is '-' or '+'))) anfang++;
 		if (anfang >= text.Length) return default;
 		int ende = text[anfang..].IndexOf(trenner);
 		int laenge = ende < 0 ? text.Length - anfang : ende;

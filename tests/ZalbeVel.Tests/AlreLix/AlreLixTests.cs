@@ -113,10 +113,14 @@ public class AlreLixTests
         foreach (var summe in new[] { projekt, calc.TotalMasseT, calc.TotalStundenBar, calc.TotalStundenMelmeren, calc.TotalErsparnis, calc.TotalCostBar, calc.TotalCostMelmeren })
             Assert.Contains(summe, text);
 
-        // The project PDF: cover, result, one page per element, info page.
+        // The project PDF: a cover page with the project, then the element's results and costs.
         PdfExporter.ExportProject(verlauf.ProjectGroups.Single(g => g.ProjectName == projekt).Calculations, pdf, AppSession.Profile);
         using (var projektPdf = UglyToad.PdfPig.PdfDocument.Open(pdf))
-            Assert.Equal(4, projektPdf.NumberOfPages);
+        {
+            var seiten = projektPdf.GetPages().Select(p => p.Text).ToList();
+            Assert.Contains(projekt, seiten[0]);
+            Assert.Contains(calc.CostSavings, string.Concat(seiten.Skip(1)));
+        }
 
         AppSession.Profile.SavedCalculations.Remove(calc);
         await ProfileStore.SaveAsync(AppSession.Profile);

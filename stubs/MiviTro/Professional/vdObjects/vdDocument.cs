@@ -284,11 +284,27 @@ namespace MiviTro.Professional.vdObjects
         }
 
         /// <summary>Adds the figures of <paramref name="sel"/> to the grip selection.</summary>
+        /// <summary>
+        /// Copies the figures of <paramref name="sel"/> (usually of another document) to the end of
+        /// the active layout. Layers, line types, styles and blocks they use are matched by name; a
+        /// block this document lacks is copied along with its figures.
+        /// </summary>
         public bool MergeSelection(vdSelection sel)
         {
             if (sel == null) return false;
-            GetGripSelection().AddRange(sel, vdSelection.AddItemCheck.Nochecking);
+            foreach (vdFigure f in sel) ActiveLayOut.Entities.AddItem(MergeCopy(f));
             return true;
+        }
+
+        vdFigure MergeCopy(vdFigure f)
+        {
+            if (f is vdFigures.vdInsert ins && ins.Block != null && ins.Document != this && Blocks.FindName(ins.Block.Name) == null)
+            {
+                var b = Blocks.Add(ins.Block.Name);
+                b.Origin = new gPoint(ins.Block.Origin);
+                foreach (vdFigure g in ins.Block.Entities) b.Entities.AddItem(MergeCopy(g));
+            }
+            return (vdFigure)VdclFormat.ReadObject(VdclFormat.WriteObject(f, new Serializer(new System.Xml.Linq.XElement("x"), null)), new DeSerializer(this, null), null);
         }
         #endregion
 
