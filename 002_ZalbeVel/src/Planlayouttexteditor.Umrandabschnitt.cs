@@ -39,7 +39,7 @@ namespace ZalbeVel
         {
             Eingabefeldtitel.Text = (fuerSchriftgroesse ? SatzTexthoehe : SatzText) + ":";
             var gewaehlt = Xpropertybeschreibungen.ComboBoxSelectedIndex();
-            Eingabefeld.SText = Subjekt.Match(
+            Eingabefeld.SText = Subjekt.Match<string>(
                 text => fuerSchriftgroesse ? text.Height.ToStringEN() : text.TextString,
                 abschnitt => abschnitt.Daten is { } daten && gewaehlt.IsValid(daten.Count) && daten[(int)gewaehlt] is { } d
                     ? (fuerSchriftgroesse ? d.Schriftgoesse.ToStringEN() : d.String)
