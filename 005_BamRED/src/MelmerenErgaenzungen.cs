@@ -47,18 +47,6 @@ internal static class MelmerenErgaenzungen
         public TSum SumBy<TSum>(Func<T, TSum> selektor) where TSum : INumberBase<TSum>
             => ((ReadOnlySpan<T>)CollectionsMarshal.AsSpan(liste)).SumBy(selektor);
     }
-
-    extension(FootInchFractionSys)
-    {
-        /// <summary>
-        /// A length in feet and inches ("5'-3 1/2\"", a bare number counts as feet) as total feet;
-        /// <paramref name="defaultreturn"/> when the text can't be read.
-        /// </summary>
-        public static T ParseTotalFoot<T>(string imperialDist, T defaultreturn) where T : IFloatingPoint<T>
-            => FootInchFractionSys.TryParseTotalInch(imperialDist, out T zoll, true)
-               ? zoll / T.CreateChecked(Einheiten.FactorFtToIn)
-               : defaultreturn;
-    }
 }
 
 /// <summary>Character counts of numbers written as text.</summary>

@@ -38,4 +38,13 @@ public static partial class FootInchFractionSys
 		inch = T.CreateChecked(negativ ? -gesamt : gesamt);
 		return true;
 	}
+
+	/// <summary>
+	/// A length in feet and inches ("5'-3 1/2\"", a bare number counts as feet) as total feet;
+	/// <paramref name="defaultreturn"/> when the text can't be read.
+	/// </summary>
+	public static T ParseTotalFoot<T>(string imperialDist, T defaultreturn) where T : IFloatingPoint<T>
+		=> TryParseTotalInch(imperialDist, out T zoll, true)
+		   ? zoll / T.CreateChecked(Einheiten.FactorFtToIn)
+		   : defaultreturn;
 }

@@ -10,6 +10,10 @@ public static partial class String_
 		public int Laenge => 1;
 	}
 
+	/// <summary>True when the text begins or ends with <paramref name="zeichen"/>.</summary>
+	public static bool StartetOrEndetMit(this ReadOnlySpan<char> text, char zeichen)
+		=> text.Length > 0 && (text[0] == zeichen || text[^1] == zeichen);
+
 	/// <summary>True when the character is one of <paramref name="kandidaten"/>.</summary>
 	public static bool EqualsAny(this char zeichen, params ReadOnlySpan<char> kandidaten) => kandidaten.Contains(zeichen);
 
