@@ -1,6 +1,6 @@
 namespace ZalbeVel
 {
-    internal static class BamAPPmgmt
+    internal static partial class BamAPPmgmt
     {
         /// <summary>
         /// The text includes a non-ASCII arrow, so comparisons must match it exactly.

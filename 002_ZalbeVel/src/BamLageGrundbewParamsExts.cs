@@ -4,7 +4,7 @@ using System.Xml;
 
 namespace ZalbeVel
 {
-    public static class BamLageGrundbewParamsExts
+    public static partial class BamLageGrundbewParamsExts
     {
         /// <summary>
         /// Writes plan index and note onto each layer node that already exists and then saves the
@@ -136,9 +136,9 @@ namespace ZalbeVel
         /// Looks up the layer by its id attribute, so element order does not matter here.
         /// </summary>
         public static XmlNode Lageknoten(XmlDocument doc, Lage2CharsEN lage2CharEN)
-        { return doc.Root().Nachkommensuche("Rf", (byte)NodeType.Element, ("id", lage2CharEN.ToStr())); }
+        { return doc.Root().Nachkommensuche("Rf", (byte)XmlNodeType.Element, ("id", lage2CharEN.ToStr())); }
         public static XmlNode Lageknoten(XmlDocument doc, Lage2CharsEN lage2CharEN, bool erstellenFallsnichtvorhanden)
-        { return doc.Root().Nachkommensuche("Rf", (byte)NodeType.Element, ("id", lage2CharEN.ToStr()), erstellenFallsnichtvorhanden); }
+        { return doc.Root().Nachkommensuche("Rf", (byte)XmlNodeType.Element, ("id", lage2CharEN.ToStr()), erstellenFallsnichtvorhanden); }
         /// <summary>
         /// Positional like ReadXmlNodeOf, so it only finds the right layer when the Rf elements
         /// appear in enum order.
@@ -153,7 +153,7 @@ namespace ZalbeVel
         /// Returns defaultreturn when no component is selected or the attribute is absent. The file
         /// is reloaded on each call.
         /// </summary>
-        public static string Attributwert(Lage2CharsEN lage, string attributname, string defaultreturn = "0")
+        public static string Attributwert(this Lage2CharsEN lage, string attributname, string defaultreturn = "0")
         {
             var node = ReadXmlNodeOf(lage);
             return node == null ? defaultreturn : node.Attributes.Attributwertsuche(attributname.AsSpan(), defaultreturn);

@@ -523,7 +523,7 @@ namespace ZalbeVel
             // with the default key, outside the key loop.
             foreach (var (lage, color) in BetonUmrisse)
             {
-                LayerMgr.LayerexistenzSicherstellen(doc, LayerMgr.Layername(lage, default), (color, ListBis2<Verarbeitungsart>.Create(Verarbeitungsart.NurAnzeigen, Verarbeitungsart.GleichzeitigVerarbeitenAlle)));
+                LayerMgr.LayerexistenzSicherstellen(doc, LayerMgr.Layername(lage, default(ReadOnlySpan<char>)), (color, ListBis2<Verarbeitungsart>.Create(Verarbeitungsart.NurAnzeigen, Verarbeitungsart.GleichzeitigVerarbeitenAlle)));
             }
         }
     }

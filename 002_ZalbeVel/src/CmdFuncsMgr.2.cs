@@ -505,7 +505,7 @@ namespace ZalbeVel
 
 			var ply = rct.AsPolyline();
 
-			var lay = (Bamlayerkenner) LayerMgr.Bamtecphasename(null);
+			var lay = (Bamlayerkenner) LayerMgr.Bamtecphasename();
 
 			// On the hole phase, the new polyline is flagged as a hole for every single layer.
 			if (lay == Bamlayerkenner.UeberrolLoch)

@@ -207,7 +207,7 @@ namespace ZalbeVel
             foreach (Melmeren.BamTeppich teppich in tap)
                 TeppichMgr.StabgruppenErstellen(teppich, imperial, l_bargroups);
 
-            RedrawOutputReinf(doc, lage, tap.AsSpan(), out var tozeichnen, withPapierSwap: true);
+            RedrawOutputReinf(doc, lage, tap.AsSpan(), out var tozeichnen, machineDateiNeuSchreiben: true);
 
             Sicherungsmgr.Dateispeichernunter(ordner, "CADFile.vdcl");
 
@@ -288,7 +288,7 @@ namespace ZalbeVel
                 // opposite side before it is written into this layer's folder.
                 tp.LageSeitenBezDE = Melmeren.BamLage.GegenseiteVon(tp.LageSeitenBezDE);
 
-                tp.Dateischreiben(targetFolder: sourceOrdner, generierungszeit: true);
+                tp.Dateischreiben(ordnerpfad: sourceOrdner, bezeichnungGenerieren: true);
 
                 Teppi[itep] = tp;
             }
@@ -300,7 +300,7 @@ namespace ZalbeVel
 
             RedrawOutputReinf(doc, lage, Teppi, false, false);
 
-            Sicherungsmgr.Dateispeichernunter(null, "CADFile.vdcl");
+            Sicherungsmgr.Dateispeichernunter(bauteilordnerpfad: null, "CADFile.vdcl");
 
             if (abschlusshinweissMelden)
                 Melmeren.MsgBox.Inform(SprachenMgr.ElementladenAbschlusshinweis(), meldungsTitel);
@@ -379,7 +379,7 @@ namespace ZalbeVel
                 }
             }
 
-            RedrawOutputReinf(doc, lage, teppichliste.AsSpan(), redraw: false, withPapierSwap: false);
+            RedrawOutputReinf(doc, lage, teppichliste.AsSpan(), bamBlockLoeschen: false, machineDateiNeuSchreiben: false);
 
             Gl.Besetztstatusfenster.Verbergen();
             if (abschlusshinweissMelden)

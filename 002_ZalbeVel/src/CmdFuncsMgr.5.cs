@@ -160,7 +160,7 @@ internal partial class CmdFuncsMgr
                     // lage, with line weight 1.
                     var generateüberlappungen = maszlinien.GenerierenUeberlappungen(tepps, out _, out _).AsSpan();
                     generateüberlappungen.AddDimensions(doc,
-                        LayerMgr.Get(Bamlayerkenner.AutoDIMextra, LagenMgr.BewehrungsLagen2CharENStr(lage_n_querrichtung)), lw);
+                        LayerMgr.Get(Bamlayerkenner.AutoDIMextra, LagenMgr.BewehrungsLagen2CharENStr((Melmeren.LageDE)lage_n_querrichtung)), lw);
                 }
                 catch (Exception ex)
                 {
@@ -258,8 +258,8 @@ internal partial class CmdFuncsMgr
             {
                 var lastBar = stabgruppe.LastBar(true).ToLinie();
                 var firstBar = stabgruppe.FirstBar(true).ToLinie();
-                // abstand is passed by ref and receives the bar spacing stored with the line.
-                var l = Melmeren.Linie.PerpendikularMittigParalleler(ref lastBar, ref firstBar, ref abstand);
+                // abstand receives the bar spacing stored with the line.
+                var l = Melmeren.Linie.PerpendikularMittigParalleler(ref lastBar, ref firstBar, out abstand);
                 ls.Add((l, abstand, cnt));
             }
             cnt++;
@@ -519,7 +519,7 @@ internal partial class CmdFuncsMgr
             doc.Redraw(true);
         }
         // The file is saved whether the check passed or not.
-        Sicherungsmgr.Dateispeichernunter(null, "CADFile.vdcl");
+        Sicherungsmgr.Dateispeichernunter(bauteilordnerpfad: null, "CADFile.vdcl");
         return true;
     }
 

@@ -432,7 +432,7 @@ namespace ZalbeVel {
 			Vektor querRichtung092 = Textlayoutmgr.AnsatzQuadranteingangsvorschubInIInIV.LesbareRichtungEV(
 				ref diagonaleStart,
 				ref diagonaleEnde,
-				ref nebenrichtung, ref holtStartpunktMoeglichst);
+				out nebenrichtung, out holtStartpunktMoeglichst);
 			// The text starts at the end point when the readable direction runs from end to start.
 			diagonaltextStartpt = holtStartpunktMoeglichst ? diagonale.EndPoint : diagonale.StartPoint;
 			diagonaltextwinkel = querRichtung092.Angle2DDirection();
@@ -456,7 +456,7 @@ namespace ZalbeVel {
 					Textlayoutmgr.AnsatzQuadranteingangsvorschubInIInIV.LesbareRichtungEV(
 					ref stabStartPt,
 					ref stabEndPt,
-					ref nebenrichtung, ref txtReversed).Angle2DDirection();
+					out nebenrichtung, out txtReversed).Angle2DDirection();
 			}
 			return angl;
 		}

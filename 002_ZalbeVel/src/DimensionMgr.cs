@@ -98,7 +98,7 @@ namespace ZalbeVel
 				// length.
 				var dimAbschliesendAufgerundet = (dim.DimLength - darstellungsvielfaches.mindestTeppichBreite / 2).GerundetAufNxtArithmFolger(darstellungsvielfaches.mindestTeppichBreite, false); //Nicht mehr rundungsexakt abzufangen.
 				dim.dimText = darstellungsvielfaches.imperialDarstellung
-					? (dimAbschliesendAufgerundet, false).ImperialLaengenwert(true, 4).ToImperialLaengenFormat()
+					? LaengeIn2Einheiten.ImperialLaengenwert((dimAbschliesendAufgerundet, false), true, 4).ToImperialLaengenFormat()
 					: dimAbschliesendAufgerundet.ToString();
 			}
 			return dim;
@@ -140,7 +140,7 @@ namespace ZalbeVel
 				// 1 / 25.4, mm to inches.
 				masslin_ScaleFactor = 0.03937007874015748;
 			}
-			var darstellungsvielfaches = (Gl.AktuellesBauteil.Maszliniendarstellungsvielfaches.Wert(), imperialUnits);
+			var darstellungsvielfaches = (Gl.AktuellesBauteil.Maszliniendarstellungsvielfaches.Wert, imperialUnits);
 			AddDimensions(masse.Ueberlappungen.AsSpan(), doc, layerAutoDim, masslin_ScaleFactor, 1d, darstellungsvielfaches);
 			AddDimensions(masse.Grundrissentfernungen.AsSpan(), doc, layerAutoDim, masslin_ScaleFactor, 1d, darstellungsvielfaches);
 			AddDimensions(masse.Zwischenraeume.AsSpan(), doc, layerElemToElem, masslin_ScaleFactor, 1d, darstellungsvielfaches);
@@ -167,8 +167,9 @@ namespace ZalbeVel
 					layerExtra);
 		}
 
-		internal static void AddDimensions(Span<Linie> strecken, vdDocument doc
+		internal static void AddDimensions(this Span<Linie> strecken, vdDocument doc
 			, vdLayer layer = null
+			, double skalierung = 1
 			, double extraDimStyleScaleFactor = 1
 			, (double mindestTeppichBreite, bool imperialDarstellung) darstellungsvielfaches = default
 			, short darstellungskommastellenanzahl = -1)
@@ -176,7 +177,7 @@ namespace ZalbeVel
 			for (int i = 0; i < strecken.Length; i++)
 			{
 				ref var masslin = ref strecken[i];
-				var md = Hinzufuegen(masslin.P0.TOgPoint(), masslin.P1.TOgPoint(), doc, extraDimStyleScaleFactor, darstellungsvielfaches);
+				var md = Hinzufuegen(masslin.P0.TOgPoint(skalierung), masslin.P1.TOgPoint(skalierung), doc, extraDimStyleScaleFactor, darstellungsvielfaches);
 				// A null layer leaves the dimension on whatever layer AddEntity gave it.
 				if (layer != null) md.Layer = layer;
 				// -1 keeps the precision from the dim style.
@@ -242,7 +243,7 @@ namespace ZalbeVel
 		[Melmeren.Ermittlung("TranslateMatrix")]
 		public static void Verschieben(this vdDimension dim, double dx, double dy)
 		{
-			using (var matrix = Verschiebungsmatrix(dx, dy, 0d))
+			using (var matrix = ObnoRioExts.Verschiebungsmatrix(dx, dy, 0d))
 			{
 				dim.Transformby(matrix);
 				dim.Update(); // Wichtig bei vielen gleichzeitigen Massen!

@@ -130,7 +130,7 @@ namespace ZalbeVel
             // always span the full diameter.
             var cir = new vdCircle() { Center = mitte, Radius = radius * kreisskala };
 
-            using var vec = ObnoRio_.ToVector(new Vektor(winkel: xSchraegstrichswinkel, radius: radius));
+            using var vec = ObnoRio_.ToVector(new Vektor(winkel: xSchraegstrichswinkel, winkelInRad: true, laenge: radius));
 
             // The second stroke is the first one turned 90° in the XY plane; with the default
             // angle the strokes lie at 45° and 135°.

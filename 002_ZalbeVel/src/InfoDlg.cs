@@ -5,7 +5,6 @@ using System.Windows.Forms;
 
 using ZalbeVel.Properties;
 using Melmeren;
-using static Build.Info;
 
 namespace ZalbeVel
 {
@@ -85,7 +84,7 @@ namespace ZalbeVel
             // その他の場合、AutoScrollを無効にし、バージョン情報を表示する
             this.AutoScroll = false;
             this.Text = Build.Info.Stempel();
-            this.richTboxKopfzeile.Text = Melmeren.BamSprache.Uebersetzung(92, [Hauptnebenversion.HauptZiffer]);
+            this.richTboxKopfzeile.Text = Melmeren.BamSprache.Uebersetzung(92, [Build.Info.Hauptnebenversion.HauptZiffer]);
         }
 
         protected override void Dispose(bool disposing)

@@ -19,14 +19,14 @@ namespace ZalbeVel {
         /// <summary>
         /// bisher innen "Bewehrungslage" / seit ~9.2025 "Lage" / seit 12.2025 auch Wandteile "AussenInnenLinie" (Also keine eigentltche Lage mehr !)
         /// </summary>
-        static string TwoInOneKey(Melmeren.LageDE lage = Melmeren.LageDE.Undefiniert, Bamlayerkenner phase = new()) {
+        static string TwoInOneKey(Melmeren.LageDE lage = Melmeren.LageDE.Undefiniert, Bamlayerkenner phase = default) {
             // Builds the visibility key as side letter, phase and "_2in1". For example, a bottom
             // layer in phase "P1" gives "B_P1_2in1". Undefiniert falls back to Lage() with no
             // layer name. An empty phase falls back to LayerMgr.Bamtecphasename(null).
             return $"{(lage == Melmeren.LageDE.Undefiniert ? Lage() : lage).IsUnten() switch { true => "B", false => "T" }}" +
                 $"_{(phase.StringValue.IsNullOrEmpty() ? LayerMgr.Bamtecphasename((string?)null) : phase.StringValue.AsSpan())}_2in1";
         }
-        public static bool QuerrichtungsBewehrungsobjekteIsEingeschaltet(Melmeren.LageDE lage = Melmeren.LageDE.Undefiniert, Bamlayerkenner phase = new()) {
+        public static bool QuerrichtungsBewehrungsobjekteIsEingeschaltet(Melmeren.LageDE lage = Melmeren.LageDE.Undefiniert, Bamlayerkenner phase = default) {
             return Gl.GetLayer0XPropBool(TwoInOneKey(lage, phase));
         }
         public static Optional<bool> QuerrichtungsBewehrungsobjekteSichtbarkeit(Melmeren.LageDE lage = Melmeren.LageDE.Undefiniert) {
@@ -34,7 +34,7 @@ namespace ZalbeVel {
             // the setter only when the setter also got no phase.
             return Gl.Layer0XPropBool(TwoInOneKey(lage));
         }
-        public static void SetzeQuerrichtungsBewehrungsobjekteSichtbarkeit(Melmeren.Schaltzustand zustand, Melmeren.LageDE lage = Melmeren.LageDE.Undefiniert, Bamlayerkenner bamtecphasename = new()) {
+        public static void SetzeQuerrichtungsBewehrungsobjekteSichtbarkeit(Melmeren.Schaltzustand zustand, Melmeren.LageDE lage = Melmeren.LageDE.Undefiniert, Bamlayerkenner bamtecphasename = default) {
             // Must build the same key as the getters, or a stored state is never found again.
             Gl.SetLayer0XPropBool(TwoInOneKey(lage, bamtecphasename), zustand.ToBool());
         }
@@ -220,7 +220,7 @@ namespace ZalbeVel {
             // Runs before Grundbew is read, so the lookup uses AktuellesBauteil as this call
             // leaves it.
             Gl.AktuellesBauteil_DateilesenFallPfadAbweichendVomBaumstruktur();
-            return Gl.AktuellesBauteil.Grundbew[lage];
+            return Gl.AktuellesBauteil.Grundbew[(int)lage];
         }
         internal static Lagelayerkenner<Lage2CharsEN> Kenner(this Lage2CharsEN lagekenner, Bamlayerkenner layerkenner) {
             return new(lagekenner, lagekenner.ToStr(new Optional<(string, string)>(("", null))), layerkenner);

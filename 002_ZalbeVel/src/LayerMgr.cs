@@ -91,7 +91,7 @@ namespace ZalbeVel
         /// </summary>
         public static Span<char> LayernameSpan(this Bamlayerkenner kennzeichen, ReadOnlySpan<char> lage2CharsEN, [Melmeren.Ermittlung("Layernamenzeichenlaenge")] Span<char> genugpuffer)
         {
-            return Melmeren.String_.ChSV(genugpuffer, Namenkomponententrenner, MelmerenNamenspraefix, lage2CharsEN, kennzeichen.StringValue);
+            return Melmeren.String_.ChSV(genugpuffer, Namenkomponententrenner, MelmerenNamenspraefix, lage2CharsEN.ToString(), kennzeichen.StringValue);
         }
 
         internal static string LayernameProduktionsplanlayout(ReadOnlySpan<char> lage2CharsEN = default)

@@ -15,7 +15,7 @@ internal static partial class Meldungsbox
         => MsgBox.Ask(null, frage, thema, button0, button1, button2);
 
     /// <summary>Yes/No question with the buttons' own texts and a checkbox; a third (Cancel) button only when its text is given.</summary>
-    internal static DialogResult Ask(string caption, string meldung, string choicekachlas, out CheckState outCk, string button1text, string button2text, string? eingabebutton3text = default, TernaryNumSys minden = TernaryNumSys.N0, IWin32Window? owner = null)
-        => MsgBox.Ask(owner, meldung, caption, choicekachlas, out outCk, new(DialogResult.Yes, button1text), new(DialogResult.No, button2text),
+    internal static DialogResult Ask(string caption, string meldung, string choicekachlas, out CheckState outCk, Beschreibungssatz<DialogResult> button1text, Beschreibungssatz<DialogResult> button2text, string? eingabebutton3text = default, TernaryNumSys minden = TernaryNumSys.N0, IWin32Window? owner = null)
+        => MsgBox.Ask(owner, meldung, caption, choicekachlas, out outCk, button1text, button2text,
             eingabebutton3text is null ? default : new Optional<Beschreibungssatz<DialogResult>>(new(DialogResult.Cancel, eingabebutton3text)), minden);
 }

@@ -46,7 +46,7 @@ public static partial class ObnoRio_
         try
         {
             // The manager receives the program data and the current UI language.
-            BamGlo.Einsatzmgr = new EinsatzmgrObnoRio(new Programdaten(Build.Info.Anwendung, Build.Info.Hauptnebenversion, Build.Info.GUID, EinsatzmgrObnoRio.Loggenpfad), new((PreSettings.Language, default(BinaryNumSys))));
+            BamGlo.Einsatzmgr = new EinsatzmgrObnoRio(new Programdaten(Build.Info.Anwendung, Build.Info.Hauptnebenversion, Build.Info.GUID, EinsatzmgrObnoRio.Loggenpfad), sprache: new((PreSettings.Language, default(BinaryNumSys))));
             if (System.IO.File.Exists(EinsatzmgrObnoRio.Loggenpfad))
                 System.IO.File.Delete(EinsatzmgrObnoRio.Loggenpfad); //hier wird es nicht benutzt, in Enterprise schon
 
@@ -81,7 +81,8 @@ public static partial class ObnoRio_
     public static void ToXmlAttributes(this Kontaktdaten addr, XmlDocument doc, string idAttributwert)
     {
         XmlNode addrKnoten = doc.Nachkommensuche("addr", Sonderknoten.Alle_, ("id", idAttributwert), true);
-        addr.NeueAttributeAnhaengen(addrKnoten, KontaktdatenXmlAttributnamen.Reihenfolge);
+        var r = KontaktdatenXmlAttributnamen.Reihenfolge;
+        addr.NeueAttributeAnhaengen(addrKnoten, (r.Name1, r.Name2, r.Strasse, r.Plz, r.Ort, r.Land, r.Telefon, r.FaxEmail.Item1, r.FaxEmail.Item2));
     }
     public static void ToXmlAttributes(this Baubeteiligtenkontaktinfo addresen, XmlDocument doc)
     {
@@ -286,7 +287,7 @@ public static partial class ObnoRio_
     /// <param name="lage"></param>
     /// <param name="alleNGBumrisse"></param>
     /// <returns></returns>
-    public static bool SetzeNGBs(this BamBauteil bpb, LageDE lage, vdSelection? alleNGBumrisse)
+    public static bool SetzeNGBs(this BamBauteil bpb, LageDE lage, vdSelection? alleNGBumrisse = null)
     {
         // Without a passed selection, the NGB contours of this layer are taken from the document;
         // only if that is also null does the method fail.
@@ -328,7 +329,7 @@ public static partial class ObnoRio_
             }
             tgrs[j++] = tgr;
         }
-        bpb.TGR[ilage] = new TGReinerLage(j == tgrs.Length ? tgrs : tgrs.GetRange(0, j));
+        bpb.TGR[ilage] = new TGReinerLage(j == tgrs.Length ? tgrs : tgrs[..j]);
         // The boundaries are checked again as a whole. An error here returns false after bpb.TGR
         // has already been replaced.
         Aufgabenbericht liniennoch = bpb.TGR[ilage].Validate();
@@ -389,7 +390,7 @@ public static partial class ObnoRio_
         // Conversion comes last so that it scales the values just copied; it also converts the
         // support basket diameter to its metric equivalent.
         if (prj.Imperialeinheiten)
-            bamPrj.EinheitenUmrechnen(new MehrpraezisionsZahl<double, float>(25.4), prj.Rollenstuetzkorb.Stabdmsr.MetrischEquiv());
+            ((IProjekt)bamPrj).EinheitenUmrechnen(new MehrpraezisionsZahl<double, float>(25.4), prj.Rollenstuetzkorb.Stabdmsr.MetrischEquiv());
         return true;
     }
     /// <summary>

@@ -228,7 +228,7 @@ public static partial class ObnoRio_
                 {
                     // The size is formatted into a 40-character stack buffer for the message.
                     Span<char> sp1 = stackalloc char[40];
-                    Span<char> kombin_inkNullen = stabgroesse.ToSpan(sp1);
+                    Span<char> kombin_inkNullen = Rundstahlmasz.Bezeichnung(stabgroesse.Dmsr, sp1);
                     Span<Indexoffset> offsets = stackalloc Indexoffset[1];
                     MsgBox.Inform(BamSprache.Uebersetzung(1191, kombin_inkNullen.AsSpanKombi<char>(offsets)),
                         BamSprache.Stabgroesse);

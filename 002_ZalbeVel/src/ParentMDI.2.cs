@@ -185,7 +185,7 @@ namespace ZalbeVel
                 Sollstoss.GKSzuLSKS(stoss.Stossstreckenzug, ref stoss.UebergreifungszeigerImGUZS, bew.Aussenumriss, bl);
 
 
-                var teile = stoss.Teile(new BamBewehrungsfeldfamilie(bew.Aussenumriss) { Normalloecher = bew.Normalloecher }, Hauptrichtung.X, bl, 500, true);
+                var teile = stoss.Teile(new BamBewehrungsfeldfamilie(bew.Aussenumriss) { Normalloecher = bew.Normalloecher }, Hauptrichtung.X, bl, 500);
                 // The inverse matrix turns each part from the local system back to the global one.
                 var w2 = w.Kehrmatrix();
                 foreach (var teil in teile)

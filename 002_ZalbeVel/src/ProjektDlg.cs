@@ -27,7 +27,6 @@ public sealed class ProjektDlg : GenericForm
         Name = nameof(ProjektDlg);
         // Kennung dieses Dialogs für das Schreiben der Kontaktdaten in die Projektdatei (GenericForm.fh).
         Tag = "Project";
-        Text = BamSprache.Uebersetzung(1402, "Projektdatei");
         FormBorderStyle = FormBorderStyle.None;
         ControlBox = false;
         Dock = DockStyle.Fill;
@@ -41,20 +40,32 @@ public sealed class ProjektDlg : GenericForm
         projektbez = NeuesFeld(SuperCombo.VollnameXmlAdresse, 360);
         filename = new TextBox { ReadOnly = true, BorderStyle = BorderStyle.None, Width = 380 };
 
-        Zeile(BamSprache.Uebersetzung(796, "Nr."), projektnr);
-        Zeile(BamSprache.Uebersetzung(379, "Name"), projektbez);
-        Zeile(BamSprache.Uebersetzung(741, "Dateiname mit Pfad"), filename);
+        Zeile((796, "Nr."), projektnr);
+        Zeile((379, "Name"), projektbez);
+        Zeile((741, "Dateiname mit Pfad"), filename);
         Controls.Add(raster);
 
         // Verlässt die Maus ein geändertes Namensfeld, wird der Projektordner nach Rückfrage umbenannt.
         projektnr.ComboBoxxMouseLeave((s, e) => Ordnernamen_Nachfuehren((projektnr, BinaryNumSys.Dez), projektbez), Schaltzustand.Ein);
         projektbez.ComboBoxxMouseLeave((s, e) => Ordnernamen_Nachfuehren((projektbez, BinaryNumSys.A0), projektnr), Schaltzustand.Ein);
 
-        void Zeile(string beschriftung, Control feld)
+        void Zeile((int satznr, string deutsch) beschriftung, Control feld)
         {
-            raster.Controls.Add(new Label { Text = beschriftung, AutoSize = true, Anchor = AnchorStyles.Left });
+            raster.Controls.Add(new Label { Text = beschriftung.deutsch, Tag = beschriftung.satznr, AutoSize = true, Anchor = AnchorStyles.Left });
             raster.Controls.Add(feld);
         }
+    }
+
+    /// <summary>
+    /// Übersetzt erst beim Laden: der Dialog entsteht in <see cref="Gl.Initialize"/> vor dem Bibliotheksstart, der die Sprachdatei liest.
+    /// </summary>
+    protected override void OnLoad(EventArgs e)
+    {
+        Text = BamSprache.Uebersetzung(1402, "Projektdatei");
+        foreach (var beschriftung in Controls.OfType<TableLayoutPanel>().SelectMany(r => r.Controls.OfType<Label>()))
+            if (beschriftung.Tag is int satznr)
+                beschriftung.Text = BamSprache.Uebersetzung(satznr, beschriftung.Text);
+        base.OnLoad(e);
     }
 
     private static SuperCombo NeuesFeld(string xmlAdresse, int breite) => new()

@@ -396,7 +396,7 @@ namespace ZalbeVel
         /// <summary>
         /// Descends into nested vdBlock entities but not into the blocks of inserts.
         /// </summary>
-        internal static void AddEntitiesFrom<T> ( this vdSelection container, vdBlock block)
+        internal static void AddEntitiesFrom<T> ( this vdSelection container, vdBlock block) where T : vdFigure
         {
             if (block == null) return;
 

@@ -221,7 +221,7 @@ public static partial class VDrawExts
         return textbreitenlut.AlsUmschlagsachse(schriftgroesse);
     }
     public static Melmeren.Linie UnterstreichungXY(this vdText txt, double laenge,
-        Melmeren.RechtsoffenIntervall01stelle<double> tiefeAlsSchriftgroessenanteil = .15f,
+        [System.Runtime.InteropServices.Optional, System.Runtime.InteropServices.DefaultParameterValue(.15)] Melmeren.RechtsoffenIntervall01stelle<double> tiefeAlsSchriftgroessenanteil,
         bool zentrieren = false)
     {
         Melmeren.Vektor tutu = new(txt.Rotation, true);

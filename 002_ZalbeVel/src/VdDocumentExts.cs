@@ -300,7 +300,7 @@ public static partial class VdDocumentExts
     }
 
     internal static vdSelection GetFiguren(this vdDocument doc, string layername)
-        => doc.GetObjects(layername.AsSpan(), "vdLine", "vdArc", "vdPolyline", "vdCircle");
+        => doc.GetObjects(layername.ToZeichenfolge(), "vdLine", "vdArc", "vdPolyline", "vdCircle");
     
 
     /// <summary>Analysiert den activeLayout.</summary>
@@ -811,7 +811,7 @@ public static partial class VdDocumentExts
     {
         // Fractional units mean inches. Otherwise lengths are in millimetres.
         var imperial = doc.IsInImperialUnits();
-        LaengeneinheitStufe laengeneinheit = imperial ? Abkuerzung.inch : LaengeneinheitStufe.mm;
+        LaengeneinheitStufe laengeneinheit = imperial ? LaengeneinheitStufe.inch : LaengeneinheitStufe.mm;
 
         var stabmsr = doc.BenutzerStabdmsrangabe(imperial, out var stabindex, bewehrungsdefaultreturn);
 

@@ -251,8 +251,8 @@ namespace ZalbeVel
             Ct_Ho.SetzeTastenaussehen(Lochfuellung);
             Ct_Be.SetzeTastenaussehen(BewFUmrissfuellung);
             Ct_Ng.SetzeTastenaussehen(NGB);
-            Ct_Band.SetzeTastenaussehen(Band);
-            Ct_Err.SetzeTastenaussehen(Fehler);
+            Ct_Band.SetzeTastenaussehen(BamFarben.Band);
+            Ct_Err.SetzeTastenaussehen(BamFarben.Fehler);
             D8.SetzeTastenaussehen(Stab(8));
             D10.SetzeTastenaussehen(Stab(10));
             D12.SetzeTastenaussehen(Stab(12));
@@ -454,7 +454,7 @@ namespace ZalbeVel
             var project = new Project { Addresses = { [(int)index] = newAdresse } };
             project.WriteFile(null, filepath);
             var res = project.WriteFile(null, filepath);
-            if (res == FileMgmtErrorCode.ProgramExitSuccess)
+            if (res == FileMgmtErrorCode.None)
                 MsgBox.Inform(SprachenMgr.VorgangErfolgreichAbgeschlossen, dlgcaption);
             else
                 MsgBox.InformError($"{res}: " + Melmeren.BamSprache.Uebersetzung(785, filepath.ToZeichenfolge()),

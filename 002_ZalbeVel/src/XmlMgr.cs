@@ -129,7 +129,7 @@ public static partial class XmlMgr
         Span<char> span2 = attributnamenpuffer[attributnamenspraefix.Length..];
         // The returned span is a slice of the caller's buffer and is valid only while that buffer
         // lives.
-        return attributnamenpuffer[..(attributnamenspraefix.Length + index.Wert.ToSpan(span2, zahlformat).Length)];
+        return attributnamenpuffer[..(attributnamenspraefix.Length + index.Wert.ToSpan_Invariant(span2, zahlformat).Length)];
     }
     /// <param name="attributnamenspraefix">Präfix des gesuchten Attributs</param>
     /// <param name="defaultreturn"> Falls der Attributwert nicht gefunden wird, wird dieser

@@ -47,7 +47,7 @@ namespace ZalbeVel
         /// Item4=schwarz
         /// </summary>
         internal static (vdColor, vdColor, vdColor, vdColor) bLogo_UntenNachOben { get; } = new(
-            ((Color)Identity<ITuple>(Melmeren.BamFarben.bLogo_UntenNachOben, out var logofarben)[0]).TOvdColor(),
+            ((Color)ErweiterungenBCL.Identity<ITuple>(Melmeren.BamFarben.bLogo_UntenNachOben, out var logofarben)[0]).TOvdColor(),
             ((Color)logofarben[1]).TOvdColor(),
             ((Color)logofarben[2]).TOvdColor(),
             ((Color)logofarben[3]).TOvdColor()

@@ -80,7 +80,7 @@ public static class vdPolyExts
             // CmdOffset picks the side from this point. Inside uses a point found by PunktDrinnen
             // with vertex 3 as fallback; outside uses a point 3 units left of and above the
             // bounding box.
-            var drinnen = pli.ToPolygon().PunktDrinnen(3);
+            var drinnen = pli.PunktDrinnen(3);
             pt = drinnen.TOgPoint();
         }
         else
@@ -322,7 +322,7 @@ public static class vdPolyExts
             var p2 = vxes[kanten.Leiter];
             double deltax = p2.x - p1.x;
             double deltay = p2.y - p1.y;
-            var deltas = Melmeren.Winkel.MinimaleWinkelabweichungen(deltax, deltay).AsTuple().Abs();
+            var deltas = Melmeren.Winkel.MinimaleWinkelabweichungen(deltax, deltay).Abs();
             Melmeren.BinaryNumSys numsys;
             double delta;
             if (deltas.Item1 < deltas.Item2)
@@ -447,7 +447,7 @@ public static class vdPolyExts
     /// <summary>
     /// Überflüssiger 01-10-2024
     /// </summary>
-    [Windows.Foundation.Metadata.Deprecated("Nutzt BulgenUmgewandelt", Windows.Foundation.Metadata.DeprecationType.Deprecate, 5u)]
+    [Obsolete("Nutzt BulgenUmgewandelt")]
     public static vdPolyline BulgenInStreckenzugUmgewandelt(this vdPolyline pli, bool bulgeSicherBesteht = false)
     {
         if (pli == null)

@@ -28,7 +28,7 @@ namespace Melmeren
                 if (abstand < ToleranzN2) continue;
                 double t = kantenentlangPlatzierung.Wert;
                 Punkt anfang = new(kante.Linie.P0.X + t * (kante.Linie.P1.X - kante.Linie.P0.X), kante.Linie.P0.Y + t * (kante.Linie.P1.Y - kante.Linie.P0.Y));
-                var masz = new Linie(in anfang, anfang.NaechsterInEinheitsrichtung(in richtungEV, abstand));
+                var masz = new Linie(in anfang, anfang.NaechsterInEinheitsrichtung(richtungEV.Normiert(), abstand));
                 if (!MitteInEinemTeppichrahmen(in masz, teppicherahmen)) masze.Add(masz);
             }
             return masze;

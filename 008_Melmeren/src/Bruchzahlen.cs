@@ -8,7 +8,7 @@ namespace Melmeren;
 /// scale. A denominator of 0 (the default value) marks an invalid fraction. Fractions compare by
 /// value, so 1/2 equals 2/4.
 /// </summary>
-public readonly struct Bruchzahl : IEquatable<Bruchzahl>
+public readonly partial struct Bruchzahl : IEquatable<Bruchzahl>
 {
 	public readonly int Zaehler;
 	public readonly int Nenner;

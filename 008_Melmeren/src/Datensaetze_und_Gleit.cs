@@ -36,7 +36,7 @@ namespace Melmeren
         /// State and report number; a number of 0 together with the state Keine means a report
         /// without a problem.
         /// </summary>
-        public (Angelegenheitstand, ushort) Fall;
+        public (Angelegenheitstand Status, ushort) Fall;
         public string Text;
         public string Titel;
 

@@ -192,14 +192,13 @@ readonly partial struct Linie
     }
 
     /// <summary>
-    /// Überlappung zweier waagerechter (<paramref name="waagerecht"/> True) bzw. senkrechter (Contra) Linien: sie liegen auf derselben
-    /// Höhe (bis 0,01) und ihre Längsbereiche überschneiden oder berühren sich. Mit <paramref name="getUeberlap"/> der gemeinsame Teil.
+    /// Überlappung zweier waagerechter (<paramref name="waagerecht"/> True) bzw. senkrechter (Contra) Linien: ihre Längsbereiche
+    /// überschneiden oder berühren sich, gleich in welchem Abstand sie liegen. Mit <paramref name="getUeberlap"/> der gemeinsame Teil auf dieser Linie.
     /// </summary>
     internal (bool, Linie) Ortholinien_UebergreifenderTeilMit(in Linie linie2, Bool3states waagerecht, bool getUeberlap)
     {
         bool w = waagerecht == Bool3states.True;
         double quer = w ? P0.Y : P0.X;
-        if (Math.Abs(quer - (w ? linie2.P0.Y : linie2.P0.X)) > 0.01) return (false, default);
         double a0 = w ? P0.X : P0.Y, a1 = w ? P1.X : P1.Y, b0 = w ? linie2.P0.X : linie2.P0.Y, b1 = w ? linie2.P1.X : linie2.P1.Y;
         double von = Math.Max(Math.Min(a0, a1), Math.Min(b0, b1)), bis = Math.Min(Math.Max(a0, a1), Math.Max(b0, b1));
         if (von > bis) return (false, default);

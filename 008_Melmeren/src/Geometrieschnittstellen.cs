@@ -18,7 +18,7 @@ public interface IGerade
 }
 
 /// <summary>Eine Linie, die auf Parallelität zu ihresgleichen geprüft werden kann.</summary>
-public interface ILinie<T> where T : ILinie<T>
+public interface ILinie<T> : IComparable<T> where T : ILinie<T>
 {
     bool IsParallelTo(in T linie2, HexadezNumSys dezimal = HexadezNumSys.N2);
 }

@@ -8,7 +8,7 @@ using static System.Math;
 using System.Runtime.InteropServices;
 namespace Melmeren;
 
-public sealed class Baubeteiligtenkontaktinfo : ICloneable<Baubeteiligtenkontaktinfo>, IEnumerable<Kontaktdaten>
+public sealed partial class Baubeteiligtenkontaktinfo : ICloneable<Baubeteiligtenkontaktinfo>, IEnumerable<Kontaktdaten>
 {
     public const int Count = 4;
     public readonly int Length = 4;

@@ -1,7 +1,7 @@
 namespace Melmeren;
 
 /// <summary>Tiefe Kopien von Listen, deren Elemente sich selbst kopieren (<see cref="ICloneable{T}"/>).</summary>
-public static class Listenkopien
+public static partial class CollectionExts
 {
     /// <summary>Eine neue Liste mit je einer Kopie jedes Elements.</summary>
     public static List<T> Clone<T>(this List<T> liste) where T : ICloneable<T>

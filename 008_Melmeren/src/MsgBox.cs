@@ -41,7 +41,7 @@ public static class MsgBox
 	public static void Inform(string message, string caption, byte timeoutSeconds, IWin32Window owner = null /*Owner only to have the focus in app*/) {
 		AutoClosingMessageBox.Show(owner, message, caption, timeoutSeconds * 1000, MessageBoxButtons.OK, DialogResult.None, true, MessageBoxIcon.Information);
 	}
-	public static void InformError(string message, string caption = null) {
+	public static void InformError(this string message, string caption = null) {
 		MessageBox.Show(message, caption ?? BamSprache.Fehler_, MessageBoxButtons.OK, MessageBoxIcon.Error);
 	}
 	public static void InformError(Exception e, string nameofMethod) {
@@ -55,10 +55,10 @@ public static class MsgBox
 		return MessageBox.Show(aussage, thema, buttons, icon, defaultButton);
 	}
 
-	public static void Warn(string message, string caption = null) {
+	public static void Warn(this string message, string caption = null) {
 		MessageBox.Show(message, caption ?? BamSprache.Warnung(), MessageBoxButtons.OK, MessageBoxIcon.Warning);
 	}
-	public static DialogResult Ask(string frage, string caption, MessageBoxButtons buttons = MessageBoxButtons.YesNo, MessageBoxIcon icon = MessageBoxIcon.Question, MessageBoxDefaultButton defaultButton = MessageBoxDefaultButton.Button1) {
+	public static DialogResult Ask(this string frage, string caption, MessageBoxButtons buttons = MessageBoxButtons.YesNo, MessageBoxIcon icon = MessageBoxIcon.Question, MessageBoxDefaultButton defaultButton = MessageBoxDefaultButton.Button1) {
 		return MessageBox.Show(frage, caption, buttons, icon, defaultButton);
 	}
 

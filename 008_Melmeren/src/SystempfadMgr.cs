@@ -219,7 +219,7 @@ namespace Melmeren
 					if (extensions.Contains(file.Extension))
 						yield return file;
 		}
-		public static List<string> GetFiles(string ordnerpfad, string dateisuchmuster, int unterordnertiefe, params ReadOnlySpan<string> ausnahmeUnterordnernamen)
+		public static List<string> GetFiles(this string ordnerpfad, string dateisuchmuster, int unterordnertiefe, params ReadOnlySpan<string> ausnahmeUnterordnernamen)
 		{
 			try
 			{

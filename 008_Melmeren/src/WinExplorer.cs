@@ -8,7 +8,7 @@ namespace Melmeren;
 /// Static helpers around the Windows file and folder dialogs and Explorer. Every dialog is disposed
 /// by its using declaration, so values are read from it before the method returns.
 /// </summary>
-public static class WinExplorer
+public static partial class WinExplorer
 {
 	/// <summary>Öffnet ein Dialog zur Auswahl einer Datei über die Startadresse {<paramref name="startverzeichnis"/>} hinaus.
 	/// <div><paramref name="dateiendungfilter"/> und <paramref name="fileDialogTitle"/> werden ohne einschränkende Abprüfungen verwendet.</div>

@@ -70,7 +70,8 @@ public class PdfContents
 
 	/// <summary>
 	/// Draws the text with its baseline at y; x is its left end, centre or right end as justify
-	/// says. An outline width above 0 strokes the letters' outlines as well. Returns the text width.
+	/// says. Returns the text width. The letters are filled only: PDFsharp's core build draws no
+	/// text outlines, so an outline width (the label maker always passes 0) is not drawn.
 	/// </summary>
 	public double DrawText(PdfFont font, double fontSize, double posX, double posY, TextJustify justify, double outlineWidth
 		, Color strokingColor, Color nonStrokingColor, string text)
@@ -84,15 +85,7 @@ public class PdfContents
 			TextJustify.Right => XStringFormats.BaseLineRight,
 			_ => XStringFormats.BaseLineLeft,
 		};
-		var ort = new XPoint(posX, Seitenhoehe - posY);
-		var pinsel = new XSolidBrush(XColor.FromArgb(nonStrokingColor.ToArgb()));
-		if(outlineWidth > 0)
-		{
-			var pfad = new XGraphicsPath();
-			pfad.AddString(text, schrift.FontFamily, schrift.Style, fontSize, ort, format);
-			Grafik.DrawPath(new XPen(XColor.FromArgb(strokingColor.ToArgb()), outlineWidth), pinsel, pfad);
-		}
-		else Grafik.DrawString(text, schrift, pinsel, ort, format);
+		Grafik.DrawString(text, schrift, new XSolidBrush(XColor.FromArgb(nonStrokingColor.ToArgb())), new XPoint(posX, Seitenhoehe - posY), format);
 		return breite;
 	}
 }

@@ -10,6 +10,8 @@ namespace ZalbeVel.Properties {
 
         internal static global::System.Drawing.Bitmap AsIcon => (global::System.Drawing.Bitmap)ResourceManager.GetObject("AsIcon", Culture);
 
+        internal static global::System.Drawing.Bitmap Ebenenwinkel => (global::System.Drawing.Bitmap)ResourceManager.GetObject("Ebenenwinkel", Culture);
+
         internal static global::System.Drawing.Bitmap BamAPPicon => (global::System.Drawing.Bitmap)ResourceManager.GetObject("BamAPPicon", Culture);
 
         internal static global::System.Drawing.Bitmap Bandlayout => (global::System.Drawing.Bitmap)ResourceManager.GetObject("Bandlayout", Culture);

@@ -108,9 +108,9 @@ namespace MiviTro.Professional.Dialogs
     {
         public static bool ShowExpanded { get; set; }
         /// <summary>Point editor; the stand-in returns the points unchanged.</summary>
-        public static Vertexes Show(vdDocument doc, Vertexes points, MiviTroBaseControl control, vdPolyline polyline, out object result)
+        public static Vertexes Show(vdDocument doc, Vertexes points, MiviTroBaseControl control, vdPolyline polyline, out DialogResult result)
         {
-            result = null;
+            result = DialogResult.Cancel;
             return points;
         }
     }
@@ -255,7 +255,7 @@ namespace vdColorComboBox
     /// <summary>Colour picker combo (a plain combo box in the stand-in).</summary>
     public class vdColorCombo : ComboBox
     {
-        public vdColorCombo() { }
+        public vdColorCombo() { SetStyle(ControlStyles.SupportsTransparentBackColor, true); }
         public Form ApplicationsMainForm { get; set; }
         public System.Drawing.Color BackgroundColor { get; set; }
         public vdDocument ColorDocument { get; set; }

@@ -80,7 +80,7 @@ public class AlreLixTests
         Assert.Equal(bar / 8, rechner.TotalTageBar, 6);
     }
 
-    [Fact(Skip = "Fails: history holds 6 rows where 4 are expected; open, see the issue note")]
+    [Fact]
     public async Task GespeicherteBerechnungStehtImVerlaufUndIhrPdfHaeltDieSummen()
     {
         AppSession.Profile = await ProfileStore.LoadAsync();

@@ -15,7 +15,7 @@ namespace ZalbeVel.Tests.BamRED;
 [Collection(nameof(Programmzustand))]
 public class RedformTests
 {
-    [Fact(Skip = "Crashes the test process under Wine (ExecutionEngineException) in the full run: open, see the issue note")]
+    [Fact]
     public void ZweiLeichteTeppicheWerdenZuEinerREDDateiKombiniert()
     {
         string ordner = NeuerOrdner();
@@ -34,7 +34,7 @@ public class RedformTests
         Assert.Contains($"RED file {red}: T1.pxml (Nr 1) + T2.pxml (Nr 2)", bericht);
     }
 
-    [Fact(Skip = "Crashes the test process under Wine in the full run: open, see the issue note")]
+    [Fact]
     public void ZuSchwereTeppicheBleibenGetrennt()
     {
         string ordner = NeuerOrdner();

@@ -16,7 +16,7 @@ namespace ZalbeVel.Tests.Etiketten;
 [Collection(nameof(Programmzustand))]
 public class EtikettformTests
 {
-	[Fact(Skip = "PdfFileWriter stand-in finds no font file for Arial in the CI Wine prefix: open, see the issue note")]
+	[Fact]
 	public void OrdnerMitZweiMaschinendateienGibtEinePdfMitZweiEtiketten()
 	{
 		Programmzustand.Herstellen();

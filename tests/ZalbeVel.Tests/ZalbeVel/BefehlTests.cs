@@ -1,5 +1,6 @@
 using MiviTro.Actions;
 using MiviTro.Geometry;
+using MiviTro.Professional.ActionUtilities;
 using MiviTro.Professional.vdFigures;
 using Xunit;
 using ZalbeVel.Tests.Melmeren;

@@ -139,7 +139,18 @@ namespace MiviTro.Professional.vdFigures
     public class vdDimension : vdFigure
     {
         public vdDimension() { }
-        public vdDimension(vdDocument doc) { SetUnRegisterDocument(doc); setDocumentDefaults(); Style = doc?.ActiveDimStyle; }
+        public vdDimension(vdDocument doc) { SetUnRegisterDocument(doc); setDocumentDefaults(); }
+
+        /// <summary>Besides the figure defaults, takes the document's active dim style and its sizes.</summary>
+        public override void setDocumentDefaults()
+        {
+            base.setDocumentDefaults();
+            vdDimstyle st = Document?.ActiveDimStyle;
+            if (st == null) return;
+            Style = st;
+            TextHeight = st.TextHeight; TextDist = st.TextDist; ScaleFactor = st.ScaleFactor;
+            ArrowSize = st.ArrowSize; DecimalPrecision = st.DecimalPrecision;
+        }
 
         public VdConstDimType dimType { get; set; }
         public gPoint DefPoint1 { get; set; } = new gPoint();
@@ -159,8 +170,8 @@ namespace MiviTro.Professional.vdFigures
         public int ExtLineDist2 { get; set; }
         public bool ExtLineVisible { get; set; } = true;
         public double PenWidth { get; set; }
-        public double TextHeight { get; set; } = vdDimstyle.TextHeight;
-        public double TextDist { get; set; } = vdDimstyle.TextDist;
+        public double TextHeight { get; set; } = 2.5;
+        public double TextDist { get; set; } = 0.625;
         public double ArrowSize { get; set; } = 2.5;
         public vdDimstyle Style { get; set; }
         public vdBlock ArrowBlock { get; set; }

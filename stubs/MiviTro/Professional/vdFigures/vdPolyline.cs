@@ -101,7 +101,7 @@ namespace MiviTro.Professional.vdFigures
         }
 
         /// <summary>The segment nearest to <paramref name="p"/> as a line or arc.</summary>
-        public vdFigure GetSegmentAtPoint(gPoint p)
+        public vdCurve GetSegmentAtPoint(gPoint p)
         {
             var s = GetSegments();
             var (i, _, _) = CurveMath.Nearest(s, p);

@@ -11,7 +11,12 @@ namespace MiviTro.Professional.vdFigures
     {
         string TextString { get; set; }
     }
-    public interface IvdText : IvdTextCommon { }
+    public interface IvdText : IvdTextCommon
+    {
+        gPoint InsertionPoint { get; set; }
+        /// <summary>Angle of the text's base line in radians.</summary>
+        double Rotation { get; set; }
+    }
 
     /// <summary>Box of a text from an approximate font metric (character width 0.6 × height).</summary>
     internal static class TextMetric

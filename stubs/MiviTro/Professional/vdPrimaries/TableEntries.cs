@@ -150,9 +150,9 @@ namespace MiviTro.Professional.vdPrimaries
         public vdDimstyle() { }
         public vdDimstyle(vdDocument doc, string name) { SetUnRegisterDocument(doc); Name = name; }
 
-        public static double TextHeight { get; set; } = 2.5;
-        public static double ScaleFactor { get; set; } = 1.0;
-        public static double TextDist { get; set; } = 0.625;
+        public double TextHeight { get; set; } = 2.5;
+        public double ScaleFactor { get; set; } = 1.0;
+        public double TextDist { get; set; } = 0.625;
 
         public double ArrowSize { get; set; } = 2.5;
         public VdConstLineWeight DimLineLineWeight { get; set; } = VdConstLineWeight.LW_BYLAYER;
@@ -163,6 +163,9 @@ namespace MiviTro.Professional.vdPrimaries
         {
             base.Serialize(serializer);
             serializer.Serialize(Name, "Name");
+            serializer.Serialize(TextHeight, "TextHeight");
+            serializer.Serialize(ScaleFactor, "ScaleFactor");
+            serializer.Serialize(TextDist, "TextDist");
             serializer.Serialize(ArrowSize, "ArrowSize");
             serializer.Serialize(DimLineLineWeight, "DimLineLineWeight");
             serializer.Serialize(DimLunit, "DimLunit");
@@ -175,6 +178,9 @@ namespace MiviTro.Professional.vdPrimaries
             switch (fieldname)
             {
                 case "Name": Name = (string)value; return true;
+                case "TextHeight": TextHeight = (double)value; return true;
+                case "ScaleFactor": ScaleFactor = (double)value; return true;
+                case "TextDist": TextDist = (double)value; return true;
                 case "ArrowSize": ArrowSize = (double)value; return true;
                 case "DimLineLineWeight": DimLineLineWeight = (VdConstLineWeight)value; return true;
                 case "DimLunit": DimLunit = (LUnits.LUnitType)value; return true;

@@ -62,7 +62,7 @@ namespace MiviTro.Professional.vdPrimaries
         public override void Update() => mBoundBox.Empty();
 
         /// <summary>Takes the document's current layer, colour, line type and weight.</summary>
-        public void setDocumentDefaults()
+        public virtual void setDocumentDefaults()
         {
             vdDocument d = Document;
             if (d == null) return;

@@ -1,0 +1,44 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Runtime.InteropServices;
+using Melmeren;
+using static Melmeren.BamSprache;
+
+namespace ZalbeVel {
+    public partial class MelmerenEinstellungEweitert {
+        /// <summary>Thema der Meldungen zum Maschinendateienimport: die Überschrift seiner Gruppe.</summary>
+        private string MaschinendateienImportthema() => gbTecImport.Text;
+
+        /// <summary>Die Hinweistexte der IFC-Gruppierungsverfahren, wie sie die Auswahlliste anbietet.</summary>
+        private string dv() => string.Join(String_.NewLine_x2, comboIfcLagenGrpsverfahren.Items.Cast<object>());
+
+        /// <summary>
+        /// Liest die Maschinendateien (.pxml, .tec) der vier Lagenquellordner unter MachineFileImport ("{Lagennummer}-{Basisname}") als
+        /// Teppiche der jeweiligen Lage ein. Ein Erfolg gilt nur, wenn Dateien gefunden und alle eingelesen wurden.
+        /// </summary>
+        private void btnMaschinendateienImportieren_Click(object sender, EventArgs e) {
+            var thema = MaschinendateienImportthema();
+            var importordnerpfad = Path.Combine(Gl.AktuellesBauteil.Ordnerpfad(), Import.MaschinendateiOrdnername);
+            var ordnernamen = MaschinendateienimportQuellordnerbasisnamen(out _, out _);
+            List<float> stabdmsrn = [];
+            bool gefunden = false, erfolgreich = true;
+            foreach (var ordnername in ordnernamen) {
+                var ordnerpfad = Path.Combine(importordnerpfad, ordnername);
+                if (!Directory.Exists(ordnerpfad)) continue;
+                List<string> dateien = [.. Import.GetPxmlDateien(ordnerpfad, true), .. Import.GetTecDateien(ordnerpfad, true)];
+                if (dateien.Count == 0) continue;
+                gefunden = true;
+                // The folder name starts with the layer number ("3-UXSI").
+                var lage = (LageDE)int.Parse(ordnername.AsSpan(0, ordnername.IndexOf('-')));
+                erfolgreich &= Import.TeppichAusMaschinendateien(CollectionsMarshal.AsSpan(dateien), lage, 1, Gl.AktuellesBauteil.GetBearbeiterOrPCuser(), false, ref stabdmsrn);
+            }
+            TecImportErfolgreich = gefunden && erfolgreich;
+            if (!gefunden)
+                MsgBox.Inform(Uebersetzung(1631, "Verzeichnis (" + importordnerpfad + ") nicht gefunden.", true, new Zeichenfolge(importordnerpfad)), thema);
+            else if (TecImportErfolgreich)
+                MsgBox.Inform(SprachenMgr.VorgangErfolgreichAbgeschlossen, thema);
+        }
+    }
+}
