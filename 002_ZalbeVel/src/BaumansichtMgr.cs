@@ -784,6 +784,7 @@ public static partial class BaumansichtMgr
         }
         else
         { bauteilGewechselt = BisherAktiverKnoten == null || Bauteilknoten(BisherAktiverKnoten) != Bauteilknoten(newlySelectednode);
+          projektGewechselt = BisherAktiverKnoten == null || GetRootNode(BisherAktiverKnoten) != GetRootNode(newlySelectednode);
         }
 
         // Forces a component reload when no component is loaded yet.

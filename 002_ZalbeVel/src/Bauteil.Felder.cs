@@ -45,7 +45,7 @@ namespace ZalbeVel
         public Lagen<Beschreibungssatz<string>> Revisionsstand { get; set; }
         /// <summary>User plan numbers per layer: (RO, OV).</summary>
         public Lagen<(string, string)> BenutzerPlannummer = new((string.Empty, string.Empty));
-        public Lagen<Zeichenfolge> BenutzerEinbaubezeichnungen { get; set; }
+        public Lagen<Zeichenfolge> BenutzerEinbaubezeichnungen { get; set; } = new(Teppichbezeichnung.DefaultSuffixEinbaulagenbezeichnung);
         public bool BenutzerEinbaubezeichnungIsPraefix { get; set; }
         public byte OffsetAufLageneinbaureihenfolge;
         public Einbaufolgelagendaten<int> OffsetAufTeppichnummer = new();

@@ -185,6 +185,8 @@ namespace ZalbeVel
       new CommandFunc("pdfimageimport", Import.BildPDF, OsnapMode.DISABLE, new Tastenstatus(true, true), false, null),
 
       new CommandFunc("cadimport", Import.LadeBenutzerCADdatei, OsnapMode.NONE, default, false, null),
+
+      new CommandFunc("imptec", MelmerenEinstellungEweitert.MaschinendateienImportieren, OsnapMode.NONE, default, true, "Maschinendateien importieren"),
       
       new CommandFunc("dostamp", PlanlayoutMgr.FuegePlanlayoutEin, OsnapMode.NONE, new Tastenstatus(false, true), false, null),
 
@@ -215,6 +217,8 @@ namespace ZalbeVel
 
       //Layerdialog anzeigen
       new CommandFunc("layerdlg", LayerdialogAnzeigen, OsnapMode.NONE, default, false, "Layer Dlg starten"),
+
+      new CommandFunc("doprops", EigenschaftenUmschalten, OsnapMode.NONE, default, false, "Eigenschaften anzeigen"),
 
       new CommandFunc("basicreinfonoutline", SetzeGrundbewehrungsdatenFuerBFU, OsnapMode.NONE, default, true, "Grundbewehrung für Bewehrungsfeld setzen"),
       new CommandFunc("xaxisonoutline", SetzeXachseFuerBFU, OsnapMode.NONE, default, true, "X-Achse zur auto. MELMEREN Generierung"),

@@ -186,6 +186,7 @@ namespace ZalbeVel
 
                     case InputTyp.AnyPureText:
                     case InputTyp.EditcomboString:
+                    default:
                         // case else ist dafür da auf die neuen Editcomboeingaben zu reagieren
                         sc.ComboBoxErneutSetzen(t);
                         break;

@@ -602,10 +602,10 @@ namespace ZalbeVel
         internal static void SollstossOrTGR()
         {
             // Yes imports target lines, No imports TGR lines, Cancel does nothing.
-            var (jaButton, neinButton, abbrButton) = (new Beschreibungssatz<DialogResult>(DialogResult.Yes, SprachenMgr.Uebersetzung(176)) //JA
-                                           , new Beschreibungssatz<DialogResult>(DialogResult.No, SprachenMgr.Uebersetzung(338)) //Nein
-                                           , new Beschreibungssatz<DialogResult>(DialogResult.Cancel, SprachenMgr.Uebersetzung(108)));//Abbrechen  
-            DialogResult selection = Meldungsbox.Ask(null, SprachenMgr.Uebersetzung(1417), jaButton, neinButton, abbrButton);
+            var (jaButton, neinButton, abbrButton) = (new Beschreibungssatz<DialogResult>(DialogResult.Yes, SprachenMgr.Uebersetzung(176, "Ja"))
+                                           , new Beschreibungssatz<DialogResult>(DialogResult.No, SprachenMgr.Uebersetzung(338, "Nein"))
+                                           , new Beschreibungssatz<DialogResult>(DialogResult.Cancel, SprachenMgr.Uebersetzung(108, "Abbrechen")));
+            DialogResult selection = Meldungsbox.Ask(null, SprachenMgr.Uebersetzung(1417, "Soll-Linien / TGR importieren"), jaButton, neinButton, abbrButton);
 
             if (selection == jaButton.Kenner || selection == neinButton.Kenner)
             {

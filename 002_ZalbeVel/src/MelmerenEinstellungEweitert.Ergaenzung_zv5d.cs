@@ -30,8 +30,8 @@ namespace ZalbeVel {
                 List<string> dateien = [.. Import.GetPxmlDateien(ordnerpfad, true), .. Import.GetTecDateien(ordnerpfad, true)];
                 if (dateien.Count == 0) continue;
                 gefunden = true;
-                // The folder name starts with the layer number ("3-UXSI").
-                var lage = (LageDE)int.Parse(ordnername.AsSpan(0, ordnername.IndexOf('-')));
+                // The folder number is the installation order ("3-OXSI"); the layer comes from the base name, in LageDE order.
+                var lage = (LageDE)(1 + Array.IndexOf(new[] { "OXSI", "OETA", "UXSI", "UETA" }, ordnername[(ordnername.IndexOf('-') + 1)..]));
                 erfolgreich &= Import.TeppichAusMaschinendateien(CollectionsMarshal.AsSpan(dateien), lage, 1, Gl.AktuellesBauteil.GetBearbeiterOrPCuser(), false, ref stabdmsrn);
             }
             TecImportErfolgreich = gefunden && erfolgreich;

@@ -106,8 +106,9 @@ partial class BamBauteil
     NGB = new(0);
     TGR = new();
     NBB = new(0);
-    Betonumrisse = new Lagen<BamPolyfamilien<Polygon>>(false);
-    Bewehrungsumrisse = new(false);
+    // Each layer gets its own empty outline list: the outline sync clears and fills them on a new component.
+    Betonumrisse = new Lagen<BamPolyfamilien<Polygon>>(true);
+    Bewehrungsumrisse = new(true);
     Revisionsstand = new(IBauteildaten.DefaultRevisionsstand);
   }
 

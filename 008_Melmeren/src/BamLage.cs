@@ -88,7 +88,7 @@ public static partial class BamLage
     #endregion
 
     #region Bezeichnungen
-    public static string ToStr(this Lage2CharsEN lage) => IsEinzellage((int)lage) ? Kuerzel2CharsEN[(int)lage] : lage.ToString();
+    public static string ToStr(this Lage2CharsEN lage) => IsEinzellage((int)lage) ? Kuerzel2CharsEN[(int)lage] : lage == Lage2CharsEN.KEINE ? "" : lage.ToString();
     /// <param name="ersatz">Text für keine Lage (Item1) bzw. für jeden anderen Wert außerhalb der Einzellagen (Item2).</param>
     public static string ToStr(this Lage2CharsEN lage, Microsoft.CodeAnalysis.Optional<(string keine, string sonst)> ersatz)
     {

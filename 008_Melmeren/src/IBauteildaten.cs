@@ -75,14 +75,14 @@ namespace Melmeren
         {
             // User labels take precedence. Only an empty one falls back to quelloption, whose flag
             // then replaces the prefix setting.
-            var f = BenutzerEinbaubezeichnungen[lageEinbaureihe.Basis].Zeichen;
+            var f = BenutzerEinbaubezeichnungen[lageEinbaureihe.Basis].ToString();
             string R;
             bool isPraefix = BenutzerEinbaubezeichnungIsPraefix;
             switch (R = f)
             {
                 case "":
                     (var m, isPraefix) = quelloption;
-                    R = m[lageEinbaureihe.Basis].Zeichen;
+                    R = m[lageEinbaureihe.Basis].ToString();
                     break;
             }
             switch (R.Length)

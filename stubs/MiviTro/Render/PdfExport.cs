@@ -5,7 +5,6 @@ using MiviTro.Professional.vdFigures;
 using MiviTro.Professional.vdObjects;
 using MiviTro.Professional.vdPrimaries;
 using PdfSharp.Drawing;
-using PdfSharp.Fonts;
 using PdfSharp.Pdf;
 
 namespace RenderFormats
@@ -134,12 +133,12 @@ namespace RenderFormats
 
             void Text(string s, gPoint ins, double height, double rotation, VdConstHorJust hj, VdConstVerJust vj, Matrix m, XColor color)
             {
-                if (string.IsNullOrEmpty(s) || FileFonts.Family == null) return;
+                if (string.IsNullOrEmpty(s) || FileFonts.Schnitt == null) return;
                 gPoint p = m.Transform(ins);
                 gPoint dir = m.Transform(ins.Polar(rotation, 1));
                 double hh = height * m.ScaleXY() * mScale * PtPerMM;
                 if (hh <= 0.5) return;
-                var font = new XFont(FileFonts.Family, hh / 0.72);
+                var font = new XFont(FileFonts.Schnitt, hh / 0.72, new XPdfFontOptions(PdfFontEncoding.Unicode));
                 var xp = P(p);
                 var xd = P(dir);
                 double ang = Math.Atan2(xd.Y - xp.Y, xd.X - xp.X) * 180 / Math.PI;
@@ -156,13 +155,15 @@ namespace RenderFormats
         }
     }
 
-    /// <summary>Gives PDFsharp a sans-serif font file (from the Windows fonts folder or, under Wine, the host's fonts) for every family.</summary>
-    internal sealed class FileFonts : IFontResolver
+    /// <summary>
+    /// A sans-serif font file (from the Windows fonts folder or, under Wine, the host's fonts), read once and
+    /// handed straight to PDFsharp, which embeds it; PDFsharp's process-wide font resolver is left to the
+    /// other parts that set one.
+    /// </summary>
+    internal static class FileFonts
     {
-        static bool sInstalled, sOwn;
-        static string sFile;
-        /// <summary>Family to ask for: this resolver's face, or Arial when another resolver was set first.</summary>
-        internal static string Family => sOwn ? "MiviTroSans" : GlobalFontSettings.FontResolver != null ? "Arial" : null;
+        static bool sInstalled;
+        internal static XGlyphTypeface Schnitt { get; private set; }
 
         internal static void Install()
         {
@@ -175,15 +176,9 @@ namespace RenderFormats
                 foreach (var n in names)
                 {
                     var f = Directory.EnumerateFiles(d, n, SearchOption.AllDirectories).FirstOrDefault();
-                    if (f != null) { sFile = f; break; }
+                    if (f != null) { Schnitt = new XGlyphTypeface(XFontSource.GetOrCreateFrom(File.ReadAllBytes(f))); return; }
                 }
-                if (sFile != null) break;
             }
-            if (sFile == null) return;
-            if (GlobalFontSettings.FontResolver == null) { GlobalFontSettings.FontResolver = new FileFonts(); sOwn = true; }
         }
-
-        public FontResolverInfo ResolveTypeface(string familyName, bool isBold, bool isItalic) => new FontResolverInfo("MiviTroSans");
-        public byte[] GetFont(string faceName) => File.ReadAllBytes(sFile);
     }
 }

@@ -169,6 +169,8 @@ namespace MiviTro.Serialize
                     pairs.Add((int.Parse(lines[i].Trim(), Inv), lines[i + 1].TrimEnd()));
             }
             public bool More => Pos < pairs.Count;
+            public int Count => pairs.Count;
+            public (int code, string value) Peek => pairs[Pos + 1];
             public (int code, string value) Cur => pairs[Pos];
             public bool Is(int code, string value) => More && pairs[Pos].code == code && pairs[Pos].value.Trim().Equals(value, StringComparison.OrdinalIgnoreCase);
             /// <summary>The group codes up to the next 0 code.</summary>
@@ -211,6 +213,7 @@ namespace MiviTro.Serialize
                     r.Pos++;
                     switch (name)
                     {
+                        case "HEADER": ReadHeader(r, doc); break;
                         case "TABLES": ReadTables(r, doc); break;
                         case "BLOCKS": ReadBlocks(r, doc); break;
                         case "ENTITIES": ReadEntities(r, doc, doc.Model.Entities, "ENDSEC"); break;
@@ -219,6 +222,16 @@ namespace MiviTro.Serialize
                     if (r.Is(0, "ENDSEC")) r.Pos++;
                 }
                 else r.Pos++;
+            }
+        }
+
+        /// <summary>The drawing units ($INSUNITS) from the header.</summary>
+        static void ReadHeader(R r, vdDocument doc)
+        {
+            while (r.More && !r.Is(0, "ENDSEC"))
+            {
+                if (r.Is(9, "$INSUNITS") && r.Pos + 1 < r.Count) doc.InsUnits = (vdDocument.InsUnitsEnum)int.Parse(r.Peek.value.Trim(), Inv);
+                r.Pos++;
             }
         }
 

@@ -107,7 +107,7 @@ namespace MiviTro.Professional.ActionUtilities
     /// The user's answers to the pick functions of <see cref="ActionUtility"/>, queued by a test.
     /// With an empty queue every pick answers Cancel. Queue: a gPoint (point, corner, reference point),
     /// a double (distance or number), an int, a string, a vdSelection, a vdFigure (entity; a following gPoint is its pick point),
-    /// or null / StatusCode.Cancel for a cancel.
+    /// or null / StatusCode.Cancel for a cancel. A queued point is caught by the document's object snap and ortho like a mouse pick.
     /// </summary>
     public static class UserAnswers
     {
@@ -146,13 +146,35 @@ namespace MiviTro.Professional.ActionUtilities
 
         public void SetAcceptedStringValues(object values, object defaultValue) => mAcceptedStrings = values;
 
-        public StatusCode getUserPoint(out gPoint point)
+        public StatusCode getUserPoint(out gPoint point) => getUserPoint(out point, null);
+
+        /// <summary>A picked point: caught by the object snap, else (with <paramref name="reference"/> and ortho on) put square to the reference.</summary>
+        internal StatusCode getUserPoint(out gPoint point, gPoint reference)
         {
             point = null;
             if (!UserAnswers.Next(out var a) || a is not gPoint p) return StatusCode.Cancel;
-            point = new gPoint(p);
-            if (mDoc != null) mDoc.LastPoint = new gPoint(p);
+            point = Gefangen(p, reference);
+            if (mDoc != null) mDoc.LastPoint = new gPoint(point);
             return StatusCode.Success;
+        }
+
+        gPoint Gefangen(gPoint p, gPoint reference)
+        {
+            if (mDoc == null) return new gPoint(p);
+            var modi = mDoc.osnapMode & ~(OsnapMode.DISABLE | OsnapMode.TRACK | OsnapMode.TRACKS);
+            if (modi != OsnapMode.NONE && (mDoc.osnapMode & OsnapMode.DISABLE) == 0)
+            {
+                // The nearest snap point within the pick box; a point merely on a figure (Nea) only when no other is there.
+                double fang = mDoc.GlobalRenderProperties.PickSize * mDoc.ActiveLayOut.Render.PixelSize;
+                var punkte = new OsnapPoints();
+                foreach (vdFigure f in mDoc.ActiveLayOut.Entities)
+                    if (f != null && !f.Deleted && (f.Layer == null || !f.Layer.Frozen)) f.getOsnapPoints(new Matrix(), modi, p, reference ?? mDoc.LastPoint, -1, punkte);
+                var bester = punkte.Where(o => o.Distance2D(p) <= fang).OrderBy(o => o.Mode == OsnapMode.Nea).ThenBy(o => o.Distance2D(p)).FirstOrDefault();
+                if (bester != null) return new gPoint(bester.GetPosition(OsnapPoint.PointCoordSystem.World));
+            }
+            if (mDoc.OrthoMode && reference != null)
+                return Math.Abs(p.x - reference.x) >= Math.Abs(p.y - reference.y) ? new gPoint(p.x, reference.y, p.z) : new gPoint(reference.x, p.y, p.z);
+            return new gPoint(p);
         }
 
         public object getUserPoint() => getUserPoint(out gPoint p) == StatusCode.Success ? p : null;
@@ -161,7 +183,7 @@ namespace MiviTro.Professional.ActionUtilities
         public object getUserRefPoint(gPoint reference)
         {
             if (!UserAnswers.Next(out var a)) return null;
-            if (a is gPoint p) { if (mDoc != null) mDoc.LastPoint = new gPoint(p); return new gPoint(p); }
+            if (a is gPoint p) { var g = Gefangen(p, reference); if (mDoc != null) mDoc.LastPoint = new gPoint(g); return g; }
             return a as string;
         }
 
@@ -271,7 +293,7 @@ namespace MiviTro.Professional.ActionUtilities
     }
 
     /// <summary>The commands of a document. Commands that need the user (a "USER" argument) take their input from <see cref="UserAnswers"/>.</summary>
-    public class vdCommandAction
+    public partial class vdCommandAction
     {
         readonly vdDocument mDoc;
 
@@ -285,17 +307,20 @@ namespace MiviTro.Professional.ActionUtilities
         bool Run(string name, Func<bool> body)
         {
             if (mDoc != null && !mDoc.RaiseActionStart(name)) return false;
-            bool ok = body();
+            mDoc?.UndoHistory.StoreUndoGroup(true);
+            bool ok;
+            try { ok = body(); }
+            finally { mDoc?.UndoHistory.StoreUndoGroup(false); }
             Log.Add(name + (ok ? "" : " (cancelled)"));
             mDoc?.RaiseActionEnd(name);
             if (ok && mDoc != null) mDoc.IsModified = true;
             return ok;
         }
 
-        gPoint Point(object arg)
+        gPoint Point(object arg, gPoint reference = null)
         {
             if (arg is gPoint p) return p;
-            if (arg is string s && s == "USER" && mDoc.ActionUtility.getUserPoint(out var up) == StatusCode.Success) return up;
+            if (arg is string s && s == "USER" && mDoc.ActionUtility.getUserPoint(out var up, reference) == StatusCode.Success) return up;
             return null;
         }
 
@@ -332,12 +357,18 @@ namespace MiviTro.Professional.ActionUtilities
         public void Prompt(string text) => mDoc?.Prompt(text);
         public void Cancel() { }
         public void RegenAll() { }
-        public void Undo(string what) { }
-        public void Zoom(string how, object p1, object p2) { }
-        public void Zoom(string how, object p1) { }
-
-        /// <summary>Runs a typed command string (only logged).</summary>
-        internal void ExecuteCommandString(string command) { if (command != null) Log.Add(command); }
+        /// <summary>"begin"/"end" bracket one undo group; "u"/"undo" takes the last step back, "r"/"redo" does it again.</summary>
+        public void Undo(string what)
+        {
+            if (mDoc == null || what == null) return;
+            switch (what.ToLowerInvariant())
+            {
+                case "begin": mDoc.UndoHistory.StoreUndoGroup(true); break;
+                case "end": mDoc.UndoHistory.StoreUndoGroup(false); break;
+                case "u": case "undo": Log.Add("Undo" + (mDoc.UndoHistory.Undo() ? "" : " (nothing)")); break;
+                case "r": case "redo": Log.Add("Redo" + (mDoc.UndoHistory.Redo() ? "" : " (nothing)")); break;
+            }
+        }
 
         public bool CmdLine(object points) => Run("Line", () =>
         {
@@ -347,7 +378,7 @@ namespace MiviTro.Professional.ActionUtilities
             if (points is gPoints pts)
                 for (int i = 1; i < pts.Count; i++) { AddNew(new vdLine(mDoc, pts[i - 1], pts[i])); any = true; }
             else
-                for (var p2 = Point("USER"); p2 != null; p1 = p2, p2 = Point("USER")) { AddNew(new vdLine(mDoc, p1, p2)); any = true; }
+                for (var p2 = Point("USER", p1); p2 != null; p1 = p2, p2 = Point("USER", p1)) { AddNew(new vdLine(mDoc, p1, p2)); any = true; }
             return any;
         });
 
@@ -355,7 +386,7 @@ namespace MiviTro.Professional.ActionUtilities
         {
             var v = new Vertexes();
             if (points is gPoints pts) v.AddRange(pts);
-            else for (var p = Point("USER"); p != null; p = Point("USER")) v.Add(p);
+            else for (var p = Point("USER"); p != null; p = Point("USER", p)) v.Add(p);
             if (v.Count < 2) return false;
             AddNew(new vdPolyline(mDoc, v));
             return true;
@@ -374,7 +405,7 @@ namespace MiviTro.Professional.ActionUtilities
 
         public void CmdArc(string how, object p1, object p2, object p3) => Run("Arc", () =>
         {
-            var a = Point(p1); var b = Point(p2); var c = Point(p3);
+            var a = Point(p1 ?? "USER"); var b = a == null ? null : Point(p2 ?? "USER"); var c = b == null ? null : Point(p3 ?? "USER");
             if (a == null || b == null || c == null) return false;
             // arc through three points
             double d = 2 * (a.x * (b.y - c.y) + b.x * (c.y - a.y) + c.x * (a.y - b.y));
@@ -405,7 +436,7 @@ namespace MiviTro.Professional.ActionUtilities
         {
             var sel = Selection(what);
             var a = Point(from ?? (object)"USER");
-            var b = a == null ? null : Point(to);
+            var b = a == null ? null : Point(to, a);
             if (sel == null || a == null || b == null) return false;
             var m = new Matrix();
             m.TranslateMatrix(b - a);
@@ -422,7 +453,7 @@ namespace MiviTro.Professional.ActionUtilities
         {
             var sel = Selection(what);
             var a = Point(from ?? (object)"USER");
-            var b = a == null ? null : Point(to);
+            var b = a == null ? null : Point(to, a);
             if (sel == null || a == null || b == null) return false;
             var m = new Matrix();
             m.TranslateMatrix(b - a);
@@ -462,7 +493,7 @@ namespace MiviTro.Professional.ActionUtilities
         {
             var s = Selection(sel);
             var a = Point(p1 ?? (object)"USER");
-            var b = a == null ? null : Point(p2 ?? (object)"USER");
+            var b = a == null ? null : Point(p2 ?? (object)"USER", a);
             if (s == null || a == null || b == null) return false;
             double ang = Globals.GetAngle(a, b);
             var m = new Matrix();
@@ -471,6 +502,7 @@ namespace MiviTro.Professional.ActionUtilities
             m.ScaleMatrix(1, -1, 1);
             m.RotateZMatrix(ang);
             m.TranslateMatrix(a);
+            if (keepSource == "USER") keepSource = mDoc.ActionUtility.getUserString();
             bool erase = keepSource != null && keepSource.StartsWith("Y", StringComparison.OrdinalIgnoreCase);
             foreach (vdFigure f in s.ToArray())
             {
@@ -557,8 +589,6 @@ namespace MiviTro.Professional.ActionUtilities
             return null;
         }
 
-        public bool CmdExtend(object boundaries, string what) => Run("Extend", () => false);
-        public bool CmdTrim(object boundaries, string what) => Run("Trim", () => false);
         public void CmdJoin(string what) => Run("Join", () =>
         {
             var sel = Selection(what);
@@ -570,7 +600,6 @@ namespace MiviTro.Professional.ActionUtilities
             AddNew(pl);
             return true;
         });
-        public void CmdDivide(string what, string count) => Run("Divide", () => false);
         public void CmdDim(VdConstDimType type, object p1, object p2, object p3) => Run("Dim", () =>
         {
             gPoint a, b, pos;
@@ -596,13 +625,15 @@ namespace MiviTro.Professional.ActionUtilities
             AddNew(new vdImage(mDoc) { ImageDefinition = def, InsertionPoint = p, Width = w, Height = h });
             return true;
         });
-        public void CmdPDFImport(string file) => Run("PDFImport", () => false);
 
         /// <summary>Inserts the named block (made from a drawing file when <paramref name="block"/> is a path and no block has that name).</summary>
         public bool CmdInsert(object block, object position, double xscale, double yscale, object rotation) => Run("Insert", () =>
         {
             string name = block as string;
-            vdBlock b = block as vdBlock ?? (name == null ? null : mDoc.Blocks.FindName(name));
+            // "=path" inserts the drawing file as a block named after the file.
+            bool ausDatei = name != null && name.StartsWith('=');
+            if (ausDatei) name = name[1..];
+            vdBlock b = block as vdBlock ?? (name == null || ausDatei ? null : mDoc.Blocks.FindName(name));
             if (b == null && name != null && File.Exists(name))
             {
                 var src = new vdDocument();
@@ -618,7 +649,6 @@ namespace MiviTro.Professional.ActionUtilities
             return true;
         });
 
-        public bool CmdInsertBlockDialog() => false;
 
         /// <summary>A block of the selected figures (copies) with the given base point.</summary>
         public void CmdMakeBlock(string name, object basePoint, object what) => Run("MakeBlock", () =>

@@ -148,9 +148,51 @@ namespace MiviTro.Professional.Dialogs
             => new GetLineWeightDialog { DialogResult = DialogResult.Cancel, finalSelected = current };
     }
 
+    /// <summary>The layer dialog: the document's layers shown on forms, with their on, frozen and locked state; OK takes the changes, and the ticked current layer becomes the active one.</summary>
     public class LayersDialog : Form
     {
-        public static void Show(vdDocument doc) { }
+        internal readonly DataGridView Liste = new DataGridView { Name = "Liste", Dock = DockStyle.Fill, AllowUserToAddRows = false, AllowUserToDeleteRows = false, RowHeadersVisible = false };
+        readonly List<vdLayer> mLayers = new List<vdLayer>();
+
+        LayersDialog(vdDocument doc)
+        {
+            Text = "Layers";
+            Liste.Columns.Add(new DataGridViewCheckBoxColumn { Name = "Current" });
+            Liste.Columns.Add(new DataGridViewTextBoxColumn { Name = "Name", ReadOnly = true });
+            Liste.Columns.Add(new DataGridViewCheckBoxColumn { Name = "On" });
+            Liste.Columns.Add(new DataGridViewCheckBoxColumn { Name = "Frozen" });
+            Liste.Columns.Add(new DataGridViewCheckBoxColumn { Name = "Lock" });
+            foreach (vdLayer l in doc.Layers)
+            {
+                if (!l.VisibleOnForms) continue;
+                mLayers.Add(l);
+                Liste.Rows.Add(l == doc.ActiveLayer, l.Name, l.On, l.Frozen, l.Lock);
+            }
+            var ok = new Button { Name = "OK", Text = "OK", DialogResult = DialogResult.OK, Dock = DockStyle.Bottom };
+            var abbrechen = new Button { Name = "Cancel", Text = "Cancel", DialogResult = DialogResult.Cancel, Dock = DockStyle.Bottom };
+            AcceptButton = ok; CancelButton = abbrechen;
+            Controls.Add(Liste); Controls.Add(abbrechen); Controls.Add(ok);
+        }
+
+        public static void Show(vdDocument doc)
+        {
+            using var dlg = new LayersDialog(doc);
+            if (dlg.ShowDialog() == DialogResult.OK) dlg.Uebernehmen(doc);
+        }
+
+        void Uebernehmen(vdDocument doc)
+        {
+            Liste.EndEdit();
+            for (int i = 0; i < mLayers.Count; i++)
+            {
+                var r = Liste.Rows[i];
+                mLayers[i].On = (bool)r.Cells["On"].Value;
+                mLayers[i].Frozen = (bool)r.Cells["Frozen"].Value;
+                mLayers[i].Lock = (bool)r.Cells["Lock"].Value;
+                if ((bool)r.Cells["Current"].Value && mLayers[i] != doc.ActiveLayer) doc.ActiveLayer = mLayers[i];
+            }
+            doc.IsModified = true;
+        }
     }
 
     public class vdPrintDlg : Form

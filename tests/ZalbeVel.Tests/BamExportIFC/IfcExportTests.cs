@@ -30,11 +30,14 @@ public class IfcExportTests
             var tec = Path.Combine(ordner, teppich.Bez + MelmeRen.Dateiendung);
             Assert.True(MelmeRen.Dateischreiben(teppich, Maschinendateiformat.TEC, bauteil, staebe, tec).IsProblemlos());
 
+            var kontext = SynchronizationContext.Current;
             using (var dlg = new ExportIfcDlg())
             {
                 dlg.Show(); // Load sets up the progress display the export reports to
                 Assert.Null(dlg.Exportieren(ordner, [tec]));
             }
+            // A form leaves WinForms' synchronization context on the test thread; xunit would post its next step there.
+            SynchronizationContext.SetSynchronizationContext(kontext);
 
             using var modell = IfcStore.Open(Path.Combine(ordner, ExportIfcDlg.Zielunterordner, teppich.Bez + ".ifc"));
             var staebeIfc = modell.Instances.OfType<IIfcReinforcingBar>().ToList();

@@ -1,28 +1,91 @@
-using MiviTro.Actions;
+using System.Windows.Forms;
+using Melmeren;
 using MiviTro.Geometry;
 using MiviTro.Professional.ActionUtilities;
 using MiviTro.Professional.vdFigures;
 using Xunit;
+using ZalbeVel.Dialogs;
 using ZalbeVel.Tests.Melmeren;
 
 namespace ZalbeVel.Tests.ZalbeVel;
 
-/// <summary>A command from a button: PostExecute → command line → CmdFuncsMgr.Execute → the command table.</summary>
+/// <summary>The program behind the licence check: new project, new component, its drawing, and a command from a button
+/// (PostExecute → command line → CmdFuncsMgr.Execute → the command table).</summary>
 [Collection(nameof(Programmzustand))]
 public class BefehlTests
 {
     [Fact]
-    public void Verschieben_ueber_die_Befehlszeile_verschiebt_die_gewaehlte_Linie()
+    public void Verschieben_in_der_Zeichnung_eines_neuen_Bauteils()
     {
-        // Behind the licence check: the classes Gl.Initialize creates for the drawing.
+        var stammordner = Directory.CreateTempSubdirectory("zv-stamm").FullName;
+        Exception fehler = null;
+        var ui = new Thread(() =>
+        {
+            try { NeuesBauteilZeichnenUndVerschieben(stammordner); }
+            catch (Exception e) { fehler = e; }
+        }) { IsBackground = true };
+        ui.SetApartmentState(ApartmentState.STA);
+        ui.Start();
+        Assert.True(ui.Join(TimeSpan.FromSeconds(120)), "the program did not finish");
+        Assert.Null(fehler);
+    }
+
+    private static void NeuesBauteilZeichnenUndVerschieben(string stammordner)
+    {
+        // Program.Main: the factory settings write Settings.xml; then the library and the licence (Programmzustand).
+        PreSettings.SetzWerkeinstellung(false, true);
+        PreSettings.ReadFile(false);
         Programmzustand.Herstellen();
-        var hauptfenster = new ParentMDI();
-        Gl.MdiParent = hauptfenster;
-        Gl.VD = new VDDlg { MdiParent = hauptfenster };
+        BamGlo.Projekt = new BamProjekt(Bool3states.Nein);
+        BamGlo.Bauteil = new();
+
+        // A fresh start: no tree node or dialog handled yet (earlier tests may have left theirs).
+        BaumansichtMgr.BisherAktiverKnoten = null;
+        GenericForm.Aktiv = null;
+
+        // Gl.Initialize after the licence.
+        var fenster = new ParentMDI();
+        Gl.MdiParent = fenster;
+        Gl.ProjectDlg = new ProjektDlg { MdiParent = fenster };
+        Gl.BauteilDlg = new BT_AllgemDlg { MdiParent = fenster };
+        Gl.GrundbewDlg = new GrundBewDlg { MdiParent = fenster };
+        Gl.VD = new VDDlg { MdiParent = fenster };
+        Gl.Besetztstatusfenster = new Besetztstatusanzeige(fenster, "ZalbeVel ✋");
+        ObnoRio_.Sync(BamGlo.Einstell);
+        Gl.AktuellesProjekt = new Project();
+        Gl.AktuellesBauteil = new Bauteil();
+        Gl.MengenauswertungBAM = new(true);
+        Gl.MengenauswertungNBB = new(true);
+        // The tree raises its selection events once it has a window (the main window's Load would show it).
+        _ = fenster.Navigationsbaum.Handle;
+
+        // New project: the user names the root folder and confirms.
+        using var bestaetiger = new System.Windows.Forms.Timer { Interval = 100 };
+        bestaetiger.Tick += (_, _) =>
+        {
+            if (Application.OpenForms.OfType<SystempfadDlg>().FirstOrDefault() is not { Visible: true } dlg) return;
+            dlg.tbRootDir.Text = stammordner;
+            dlg.DialogResult = DialogResult.OK;
+        };
+        bestaetiger.Start();
+        fenster.TB_newProj.PerformClick();
+        var projektdatei = Assert.Single(Directory.GetFiles(stammordner, "Project.prj", SearchOption.AllDirectories));
+
+        // New component, then its outline phase: the drawing window opens the component's CADFile.vdcl.
+        fenster.TB_newBt.PerformClick();
+        Assert.Single(Directory.GetFiles(Path.GetDirectoryName(projektdatei)!, "*.xbt", SearchOption.AllDirectories));
+        // The user names the component and its editor in its dialog.
+        foreach (var (feld, text) in (ReadOnlySpan<(string, string)>)[("bauteilvollname", "Decke"), ("bearbeiter", "zv")])
+            ((SuperControls.SuperCombo)Gl.BauteilDlg.Controls.Find(feld, true)[0]).SText = text;
+        var bauteilknoten = fenster.Navigationsbaum.Nodes[0].Nodes[0];
+        fenster.Navigationsbaum.SelectedNode = bauteilknoten.Nodes.Cast<TreeNode>().First(k => k.Tag.ToString() == (string)Bamlayerkenner.Grundriss);
         var doc = Gl.Doc()!;
+        Assert.EndsWith("CADFile.vdcl", doc.FileName);
+        // Leaving the dialog saved it: the drawing's component, read from its file, has the typed name.
+        Assert.Equal("Decke", Gl.AktuellesBauteil.Vollname);
+
         var linie = new vdLine(doc, new gPoint(0, 0), new gPoint(100, 0));
         doc.ActiveLayOut.Entities.AddItem(linie);
-
         // The user picks the line, then the base point and the target point.
         UserAnswers.Clear();
         UserAnswers.Enqueue(linie, new gPoint(0, 0), new gPoint(10, 5));
@@ -33,3 +96,4 @@ public class BefehlTests
         Assert.True(doc.IsModified);
     }
 }
+

@@ -171,17 +171,6 @@ namespace MiviTro.Professional.vdObjects
         public Font FontStyle { get; set; } = SystemFonts.DefaultFont;
     }
 
-    /// <summary>Undo history; the stand-in records none (calls only nest).</summary>
-    public class vdUndoHistory
-    {
-        readonly Stack<bool> mEnable = new Stack<bool>();
-        public bool Enabled => mEnable.Count == 0 || mEnable.Peek();
-        public void Clear() { }
-        public void PushEnable(bool enable) => mEnable.Push(enable);
-        public void PopEnable() { if (mEnable.Count > 0) mEnable.Pop(); }
-        public void StoreUndoGroup(bool begin) { }
-    }
-
     public class vdFileProperties
     {
         [Flags]

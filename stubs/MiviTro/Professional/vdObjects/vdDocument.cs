@@ -88,6 +88,7 @@ namespace MiviTro.Professional.vdObjects
             LayOuts = new vdLayouts { mDocument = this };
             ActionUtility = new ActionUtility(this);
             CommandAction = new vdCommandAction(this);
+            UndoHistory = new vdUndoHistory(this);
             EnsureDefaults();
         }
 
@@ -145,6 +146,7 @@ namespace MiviTro.Professional.vdObjects
             ActivePenColor = new vdColor();
             FileName = "";
             EnsureDefaults();
+            UndoHistory?.Clear();
             IsModified = false;
         }
 
@@ -240,7 +242,7 @@ namespace MiviTro.Professional.vdObjects
         public ActionUtility ActionUtility { get; }
         public vdCommandAction CommandAction { get; }
         public MiviTroBaseControl ActionControl { get; set; }
-        public vdUndoHistory UndoHistory { get; } = new vdUndoHistory();
+        public vdUndoHistory UndoHistory { get; }
         public LUnits lunits { get; } = new LUnits();
         public AUnits aunits { get; } = new AUnits();
         public InsUnitsEnum InsUnits { get; set; } = InsUnitsEnum.Millimeters;
