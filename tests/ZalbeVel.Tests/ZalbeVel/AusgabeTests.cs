@@ -81,8 +81,6 @@ public class AusgabeTests
                 BamGlo.Projekt = new BamProjekt(Bool3states.Nein);
                 BamGlo.Bauteil = new();
                 PreSettings.Stammordnerpfad = Directory.CreateTempSubdirectory("zv-ausgabe").FullName;
-                // The test language file holds no texts; the plan number takes its letter from the plan name.
-                typeof(BamSprache).GetProperty(nameof(BamSprache.Rolloutplan))!.SetValue(null, "Verlegeplan");
                 // A fresh start: no node and no dialog of an earlier run is active.
                 BaumansichtMgr.BisherAktiverKnoten = null;
                 GenericForm.Aktiv = null;

@@ -15,13 +15,38 @@ namespace ZalbeVel.Tests.ZalbeVel;
 public class BefehlTests
 {
     [Fact]
-    public void Verschieben_in_der_Zeichnung_eines_neuen_Bauteils()
+    public void Verschieben_in_der_Zeichnung_eines_neuen_Bauteils() => ImProgramm(fenster =>
+    {
+        var bauteilknoten = fenster.Navigationsbaum.Nodes[0].Nodes[0];
+        fenster.Navigationsbaum.SelectedNode = bauteilknoten.Nodes.Cast<TreeNode>().First(k => k.Tag.ToString() == (string)Bamlayerkenner.Grundriss);
+        var doc = Gl.Doc()!;
+        Assert.EndsWith("CADFile.vdcl", doc.FileName);
+        // Leaving the dialog saved it: the drawing's component, read from its file, has the typed name.
+        Assert.Equal("Decke", Gl.AktuellesBauteil.Vollname);
+
+        var linie = new vdLine(doc, new gPoint(0, 0), new gPoint(100, 0));
+        doc.ActiveLayOut.Entities.AddItem(linie);
+        // The user picks the line, then the base point and the target point.
+        UserAnswers.Clear();
+        UserAnswers.Enqueue(linie, new gPoint(0, 0), new gPoint(10, 5));
+        CmdFuncsMgr.PostExecute("domove");
+
+        Assert.Equal((10d, 5d), (linie.StartPoint.x, linie.StartPoint.y));
+        Assert.Equal((110d, 5d), (linie.EndPoint.x, linie.EndPoint.y));
+        Assert.True(doc.IsModified);
+    });
+
+    /// <summary>
+    /// Runs <paramref name="schritte"/> on a UI thread in the program behind the licence check, after the user made a new
+    /// project (Project.prj) and a new component (Bauteil.xbt) in a new root folder and named the component in its dialog.
+    /// </summary>
+    internal static void ImProgramm(Action<ParentMDI> schritte)
     {
         var stammordner = Directory.CreateTempSubdirectory("zv-stamm").FullName;
         Exception fehler = null;
         var ui = new Thread(() =>
         {
-            try { NeuesBauteilZeichnenUndVerschieben(stammordner); }
+            try { schritte(NeuesProjektMitBauteil(stammordner)); }
             catch (Exception e) { fehler = e; }
         }) { IsBackground = true };
         ui.SetApartmentState(ApartmentState.STA);
@@ -30,7 +55,7 @@ public class BefehlTests
         Assert.Null(fehler);
     }
 
-    private static void NeuesBauteilZeichnenUndVerschieben(string stammordner)
+    private static ParentMDI NeuesProjektMitBauteil(string stammordner)
     {
         // Program.Main: the factory settings write Settings.xml; then the library and the licence (Programmzustand).
         PreSettings.SetzWerkeinstellung(false, true);
@@ -77,23 +102,7 @@ public class BefehlTests
         // The user names the component and its editor in its dialog.
         foreach (var (feld, text) in (ReadOnlySpan<(string, string)>)[("bauteilvollname", "Decke"), ("bearbeiter", "zv")])
             ((SuperControls.SuperCombo)Gl.BauteilDlg.Controls.Find(feld, true)[0]).SText = text;
-        var bauteilknoten = fenster.Navigationsbaum.Nodes[0].Nodes[0];
-        fenster.Navigationsbaum.SelectedNode = bauteilknoten.Nodes.Cast<TreeNode>().First(k => k.Tag.ToString() == (string)Bamlayerkenner.Grundriss);
-        var doc = Gl.Doc()!;
-        Assert.EndsWith("CADFile.vdcl", doc.FileName);
-        // Leaving the dialog saved it: the drawing's component, read from its file, has the typed name.
-        Assert.Equal("Decke", Gl.AktuellesBauteil.Vollname);
-
-        var linie = new vdLine(doc, new gPoint(0, 0), new gPoint(100, 0));
-        doc.ActiveLayOut.Entities.AddItem(linie);
-        // The user picks the line, then the base point and the target point.
-        UserAnswers.Clear();
-        UserAnswers.Enqueue(linie, new gPoint(0, 0), new gPoint(10, 5));
-        CmdFuncsMgr.PostExecute("domove");
-
-        Assert.Equal((10d, 5d), (linie.StartPoint.x, linie.StartPoint.y));
-        Assert.Equal((110d, 5d), (linie.EndPoint.x, linie.EndPoint.y));
-        Assert.True(doc.IsModified);
+        return fenster;
     }
 }
 

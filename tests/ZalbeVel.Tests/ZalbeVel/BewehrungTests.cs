@@ -41,6 +41,20 @@ public class BewehrungTests
     });
 
     [Fact]
+    public void Elementgrenze_teilt_das_Feld_in_zwei_Teppiche() => InBauteilzeichnung(doc =>
+    {
+        CmdFuncsMgr.PostExecute("groffset");
+        // The user draws an element border along the bars, across the whole slab.
+        UserAnswers.Clear();
+        UserAnswers.Enqueue(new gPoint(-100, 2000), new gPoint(6100, 2000));
+        CmdFuncsMgr.PostExecute("dotgr");
+        CmdFuncsMgr.PostExecute("doteppich");
+
+        Assert.Equal(2, Figuren<vdInsert>(doc, "MELMEREN_TX_BlkIns").Count());
+        Assert.Equal(2, Directory.GetFiles(Gl.AktuellesBauteil.Lagenordnerpfad(LageDE.OLage), "*.pxml", SearchOption.AllDirectories).Length);
+    });
+
+    [Fact]
     public void Stabgruppe_wird_zwischen_erstem_und_letztem_Stab_gezeichnet() => InBauteilzeichnung(doc =>
     {
         // The user picks the first bar, then the last one 1050 mm away; the group's dialog is closed unchanged.
@@ -51,6 +65,22 @@ public class BewehrungTests
         var gruppe = Assert.Single(Figuren<RebarGroup.Stabgruppe>(doc, "MELMEREN_TX_BarGroupsA"));
         // 1050 mm at the layer's 150 mm spacing: 8 bars.
         Assert.Equal(8, gruppe.Stabanzahl);
+    });
+
+    [Fact]
+    public void Stabgruppe_wird_zwischen_zwei_Grenzstaeben_geteilt() => InBauteilzeichnung(doc =>
+    {
+        UserAnswers.Clear();
+        UserAnswers.Enqueue(new gPoint(500, 500), new gPoint(3500, 500), new gPoint(500, 1550), new gPoint(3500, 1550));
+        CmdFuncsMgr.PostExecute("bar");
+        var gruppe = Assert.Single(Figuren<RebarGroup.Stabgruppe>(doc, "MELMEREN_TX_BarGroupsA"));
+
+        // The user shows the third and the fourth bar as the boundary bars.
+        UserAnswers.Enqueue(gruppe, new gPoint(2000, 800), gruppe, new gPoint(2000, 950));
+        CmdFuncsMgr.PostExecute("cutdiv");
+
+        var teile = Figuren<RebarGroup.Stabgruppe>(doc, "MELMEREN_TX_BarGroupsA").Where(g => !g.Deleted);
+        Assert.Equal([3, 5], teile.Select(g => g.Stabanzahl).Order());
     });
 
     private static IEnumerable<T> Figuren<T>(vdDocument doc, string layer) =>
