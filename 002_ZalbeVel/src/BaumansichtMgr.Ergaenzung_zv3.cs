@@ -15,13 +15,13 @@ public static partial class BaumansichtMgr
     {
         standlage = Lageknoten();
         var bauteil = Bauteilknoten();
-        if (bauteil is null || bauteil.Nodes.Count == 0)
+        // Only the layer nodes: the component's phase nodes (prep, outline, holes) stand beside them.
+        var knoten = bauteil?.Nodes.Cast<TreeNode>().Where(k => BamLage.GetLage2CharsEN(k.Tag.ToString()) != Lage2CharsEN.KEINE).ToArray() ?? [];
+        if (knoten.Length == 0)
         {
             lagen = [];
             return [];
         }
-        var knoten = new TreeNode[bauteil.Nodes.Count];
-        bauteil.Nodes.CopyTo(knoten, 0);
         lagen = new LageDE[knoten.Length];
         var reihenfolge = new byte[knoten.Length];
         for (int i = 0; i < knoten.Length; i++)

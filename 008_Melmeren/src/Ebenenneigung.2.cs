@@ -4,6 +4,10 @@ namespace Melmeren;
 
 public readonly partial struct Ebenenneigung<T>
 {
+    /// <summary>The three angles, comma-separated (invariant), as the component file's "plwinkel" attribute holds them.</summary>
+    public override string ToString() => string.Join(',', XachseZuKartesischXY.ToString(null, System.Globalization.CultureInfo.InvariantCulture),
+        YachseZuKartesischXY.ToString(null, System.Globalization.CultureInfo.InvariantCulture), InklXachseAufKartesischXY.ToString(null, System.Globalization.CultureInfo.InvariantCulture));
+
     /// <summary>Eines der drei Winkelmaße ist NaN.</summary>
     public readonly bool HasNaN() => T.IsNaN(XachseZuKartesischXY) || T.IsNaN(YachseZuKartesischXY) || T.IsNaN(InklXachseAufKartesischXY);
 

@@ -225,9 +225,10 @@ namespace MiviTro.Professional.ActionUtilities
             if (!UserAnswers.Next(out var a)) return StatusCode.Cancel;
             switch (a)
             {
-                case int i: value = i; return StatusCode.Success;
-                case double d when d == Math.Floor(d): value = (int)d; return StatusCode.Success;
-                case string s when int.TryParse(s, out var i2): value = i2; return StatusCode.Success;
+                // A typed whole number answers Normal (GetBenutzerGanzzahl takes the value only then).
+                case int i: value = i; return StatusCode.Normal;
+                case double d when d == Math.Floor(d): value = (int)d; return StatusCode.Normal;
+                case string s when int.TryParse(s, out var i2): value = i2; return StatusCode.Normal;
             }
             return StatusCode.Error;
         }
@@ -657,9 +658,12 @@ namespace MiviTro.Professional.ActionUtilities
             var bp = Point(basePoint);
             var sel = Selection(what);
             if (string.IsNullOrEmpty(name) || bp == null || sel == null) return false;
+            // A block of that name is redefined; the figures go into the block and leave the drawing.
             var b = mDoc.Blocks.FindName(name) ?? mDoc.Blocks.Add(name);
+            b.Entities.RemoveAll();
             b.Origin = new gPoint(bp);
-            foreach (vdFigure f in sel) if (f != null && !f.Deleted) b.Entities.AddItem((vdFigure)f.Clone(mDoc));
+            foreach (vdFigure f in sel)
+                if (f != null && !f.Deleted) { b.Entities.AddItem((vdFigure)f.Clone(mDoc)); f.Deleted = true; }
             return true;
         });
 

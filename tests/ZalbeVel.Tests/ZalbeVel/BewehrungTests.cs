@@ -83,6 +83,77 @@ public class BewehrungTests
         Assert.Equal([3, 5], teile.Select(g => g.Stabanzahl).Order());
     });
 
+    [Fact]
+    public void Stabgruppe_wird_mehrfach_unterbrochen() => InBauteilzeichnung(doc =>
+    {
+        UserAnswers.Clear();
+        UserAnswers.Enqueue(new gPoint(500, 500), new gPoint(3500, 500), new gPoint(500, 1550), new gPoint(3500, 1550));
+        CmdFuncsMgr.PostExecute("bar");
+        var gruppe = Assert.Single(Figuren<RebarGroup.Stabgruppe>(doc, "MELMEREN_TX_BarGroupsA"));
+
+        // The user types 2 bars before each break and 1 bar to skip: of the 8 bars at 150 mm, those at 800 and 1250 go.
+        UserAnswers.Enqueue(gruppe, new gPoint(2000, 500), 2, 1);
+        CmdFuncsMgr.PostExecute("breakdiv");
+
+        var teile = Figuren<RebarGroup.Stabgruppe>(doc, "MELMEREN_TX_BarGroupsA").Where(g => !g.Deleted);
+        Assert.Equal([(2, 500d), (2, 950d), (2, 1400d)], teile.Select(g => (g.Stabanzahl, Math.Round(g.FirstBar(true).StartPoint.y))).Order());
+    });
+
+    [Fact]
+    public void Stabgruppen_werden_nach_Querbereich_kombiniert() => InBauteilzeichnung(doc =>
+    {
+        // Two groups overlapping from 1100 to 1550 across the bars, the second one shifted along them.
+        UserAnswers.Clear();
+        UserAnswers.Enqueue(new gPoint(500, 500), new gPoint(3500, 500), new gPoint(500, 1550), new gPoint(3500, 1550));
+        UserAnswers.Enqueue(new gPoint(2000, 1100), new gPoint(5000, 1100), new gPoint(2000, 2000), new gPoint(5000, 2000));
+        CmdFuncsMgr.PostExecute("bar");
+        CmdFuncsMgr.PostExecute("bar");
+        var auswahl = new MiviTro.Professional.vdCollections.vdSelection();
+        foreach (var g in Figuren<RebarGroup.Stabgruppe>(doc, "MELMEREN_TX_BarGroupsA")) auswahl.Add(g);
+
+        // The command works in the manual carpet phase; the user selects both groups.
+        Gl.AktuelleBamlayerphase = Bamlayerkenner.Manual;
+        UserAnswers.Enqueue(auswahl);
+        CmdFuncsMgr.PostExecute("bgcombi");
+
+        // One group per strip of the cross range, each as long as the groups it covers together.
+        var teile = Figuren<RebarGroup.Stabgruppe>(doc, "MELMEREN_TX_BarGroupsA").Where(g => !g.Deleted)
+            .Select(g => (g.Stabanzahl, Math.Round(g.FirstBar(true).EndPoint.x), Math.Round(g.FirstBar(true).StartPoint.x)));
+        Assert.Equal([(5, 500d, 3500d), (3, 500d, 5000d), (3, 2000d, 5000d)], teile);
+    });
+
+    [Fact]
+    public void Elementdialog_gibt_dem_synchronisierten_Teppich_eine_neue_Nummer() => InBauteilzeichnung(doc =>
+    {
+        CmdFuncsMgr.PostExecute("groffset");
+        CmdFuncsMgr.PostExecute("doteppich");
+        CmdFuncsMgr.PostExecute("syncreinf");
+        // The next node after the holes phase adds the layer nodes; the dialog edits in the top X layer's manual phase.
+        var baum = Gl.MdiParent.Navigationsbaum;
+        var bauteilknoten = baum.Nodes[0].Nodes[0];
+        baum.SelectedNode = bauteilknoten.Nodes.Cast<TreeNode>().First(k => k.Tag.ToString() == (string)Bamlayerkenner.DDB);
+        BaumansichtMgr.AufNaechstenKnoten();
+        baum.SelectedNode = bauteilknoten.Nodes.Cast<TreeNode>().First(k => k.Tag.ToString() == LagenMgr.BewehrungsLagen2CharENStr(LageDE.OLage)).Nodes[3];
+        doc = Gl.Doc()!;
+        var element = Figuren<vdInsert>(doc, "MELMEREN_TX_BlkIns").Single(e => !e.Deleted);
+
+        // The user picks the element and gives it number 7 in the dialog.
+        using var nutzer = new System.Windows.Forms.Timer { Interval = 100 };
+        nutzer.Tick += (_, _) =>
+        {
+            if (Application.OpenForms.OfType<TeppichDlg>().FirstOrDefault() is not { Visible: true } dlg) return;
+            dlg.lfdntr.SText = "7";
+            ((Button)dlg.Controls.Find("OKbutton", true)[0]).PerformClick();
+        };
+        nutzer.Start();
+        UserAnswers.Clear();
+        UserAnswers.Enqueue(element, element.BoundingBox.MidPoint);
+        CmdFuncsMgr.PostExecute("dotepdlg");
+
+        Assert.Equal(7, global::SharedVDraw.XProperties.GetXPropInt(Figuren<vdInsert>(doc, "MELMEREN_TX_BlkIns").Single(e => !e.Deleted), "E"));
+        Assert.EndsWith(".7.bt12", Assert.Single(Directory.GetFiles(Gl.AktuellesBauteil.Lagenordnerpfad(LageDE.OLage), "*.bt12")));
+    });
+
     private static IEnumerable<T> Figuren<T>(vdDocument doc, string layer) =>
         doc.ActiveLayOut.Entities.OfType<T>().Where(f => (f as vdFigure)!.Layer.Name == layer);
 

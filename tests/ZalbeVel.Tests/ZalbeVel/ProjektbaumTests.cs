@@ -24,4 +24,27 @@ public class ProjektbaumTests
         fenster.TB_next.PerformClick();
         Assert.Equal((string)Bamlayerkenner.Prep, baum.SelectedNode.Tag.ToString());
     });
+
+    [Fact]
+    public void Voreinstellungen_mit_OK_schreiben_die_Settings_xml() => BefehlTests.ImProgramm(fenster =>
+    {
+        // The user changes the planner's town and the grip size in the settings dialog and confirms.
+        using var bestaetiger = new System.Windows.Forms.Timer { Interval = 100 };
+        bestaetiger.Tick += (_, _) =>
+        {
+            if (Application.OpenForms.OfType<VoreinstellungenDlg>().FirstOrDefault() is not { Visible: true } dlg) return;
+            bestaetiger.Stop();
+            ((SuperControls.SuperCombo)dlg.Controls.Find("plannerOrt", true)[0]).SText = "Bonn";
+            ((SuperControls.SuperCombo)dlg.Controls.Find("auswahlgriffgroesse", true)[0]).SText = "7";
+            ((Button)dlg.Controls.Find("OK", true)[0]).PerformClick();
+        };
+        bestaetiger.Start();
+        fenster.TB_settings.PerformClick();
+
+        var einstellungen = System.Xml.Linq.XDocument.Load(PreSettings.Dateipfad).Root!;
+        Assert.Equal("Bonn", einstellungen.Elements("addr").Single(a => (string)a.Attribute("id") == "engineer").Attribute("city")!.Value);
+        Assert.Equal("7", einstellungen.Element("CAD")!.Attribute("gripsize")!.Value);
+        // OK reads the file back into the settings in memory.
+        Assert.Equal(7, PreSettings.Auswahlgriffgroesse);
+    });
 }
