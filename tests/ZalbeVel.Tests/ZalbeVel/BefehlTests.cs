@@ -55,7 +55,8 @@ public class BefehlTests
         Assert.Null(fehler);
     }
 
-    private static ParentMDI NeuesProjektMitBauteil(string stammordner)
+    /// <summary>Program.Main's settings and what Gl.Initialize sets up after the licence: the main window with its dialogs.</summary>
+    internal static ParentMDI HauptfensterNachDerLizenz()
     {
         // Program.Main: the factory settings write Settings.xml; then the library and the licence (Programmzustand).
         PreSettings.SetzWerkeinstellung(false, true);
@@ -83,6 +84,12 @@ public class BefehlTests
         Gl.MengenauswertungNBB = new(true);
         // The tree raises its selection events once it has a window (the main window's Load would show it).
         _ = fenster.Navigationsbaum.Handle;
+        return fenster;
+    }
+
+    private static ParentMDI NeuesProjektMitBauteil(string stammordner)
+    {
+        var fenster = HauptfensterNachDerLizenz();
 
         // New project: the user names the root folder and confirms.
         using var bestaetiger = new System.Windows.Forms.Timer { Interval = 100 };

@@ -167,24 +167,7 @@ public class BewehrungTests
         {
             try
             {
-                PreSettings.SetzWerkeinstellung(false, true);
-                PreSettings.ReadFile(false);
-                Programmzustand.Herstellen();
-                BamGlo.Projekt = new BamProjekt(Bool3states.Nein);
-                BamGlo.Bauteil = new();
-                var fenster = new ParentMDI();
-                Gl.MdiParent = fenster;
-                Gl.ProjectDlg = new ProjektDlg { MdiParent = fenster };
-                Gl.BauteilDlg = new BT_AllgemDlg { MdiParent = fenster };
-                Gl.GrundbewDlg = new GrundBewDlg { MdiParent = fenster };
-                Gl.VD = new VDDlg { MdiParent = fenster };
-                Gl.Besetztstatusfenster = new Besetztstatusanzeige(fenster, "ZalbeVel ✋");
-                ObnoRio_.Sync(BamGlo.Einstell);
-                Gl.AktuellesProjekt = new Project();
-                Gl.AktuellesBauteil = new Bauteil();
-                Gl.MengenauswertungBAM = new(true);
-                Gl.MengenauswertungNBB = new(true);
-                _ = fenster.Navigationsbaum.Handle;
+                var fenster = BefehlTests.HauptfensterNachDerLizenz();
 
                 // The user answers the root-folder dialog and, for the field outline, enters an offset of 50 mm.
                 using var nutzer = new System.Windows.Forms.Timer { Interval = 100 };
