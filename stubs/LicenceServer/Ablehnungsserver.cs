@@ -1,32 +1,19 @@
 // Stand-in for the vendor's licence server, which can't be had. It speaks the protocol of the
 // licence client in 008_Melmeren (BamLizenzclient sends, LicenseResponse reads), listens on
 // 127.0.0.1 only and refuses every request: no request is ever granted, no code is ever accepted.
-using System.Net;
 using System.Net.Sockets;
 using System.Text;
 
 namespace LicenceServer;
 
-public sealed class Ablehnungsserver : IDisposable
+public sealed class Ablehnungsserver(int port) : Loopbackserver(port)
 {
 	// Topics as in CymeZo.BamwareNutzungsantragthema (the number goes over the wire).
 	private const int Nutzungsgenehmigung = 1, Registrierung = 2, Aktivierungscodebestaetigung = 3, Aktivierungscodeinvalidierung = 4;
 	// CymeZo.Nutzungsverneinungsgrund.Nichtfreigeschaltet
 	private const int Nichtfreigeschaltet = 1;
 
-	private readonly TcpListener Lauscher;
-	private readonly CancellationTokenSource Ende = new();
 	private int abgelehnteAnfragen;
-
-	/// <param name="port"> 0 takes a free port (see <see cref="Port"/>). </param>
-	public Ablehnungsserver(int port)
-	{
-		Lauscher = new TcpListener(IPAddress.Loopback, port);
-		Lauscher.Start();
-		_ = Task.Run(AnfragenAnnehmen);
-	}
-
-	public int Port => ((IPEndPoint)Lauscher.LocalEndpoint).Port;
 
 	/// <summary> Number of requests answered so far (all with a refusal). </summary>
 	public int AbgelehnteAnfragen => Volatile.Read(ref abgelehnteAnfragen);
@@ -52,48 +39,23 @@ public sealed class Ablehnungsserver : IDisposable
 		};
 	}
 
-	private async Task AnfragenAnnehmen()
-	{
-		while (!Ende.IsCancellationRequested)
-		{
-			TcpClient client;
-			try { client = await Lauscher.AcceptTcpClientAsync(Ende.Token); }
-			catch { return; }
-			_ = Task.Run(() => Beantworten(client));
-		}
-	}
-
 	/// <summary> Reads the request until "&lt;/html&gt;", the end of the stream or 5 s of silence, then
 	/// sends the refusal and closes the connection. </summary>
-	private async Task Beantworten(TcpClient client)
+	protected override async Task Beantworten(NetworkStream strom)
 	{
-		using (client)
+		var anfrage = new StringBuilder();
+		var puffer = new byte[4096];
+		while (!anfrage.ToString().Contains("</html>", StringComparison.OrdinalIgnoreCase))
 		{
-			try
-			{
-				var strom = client.GetStream();
-				var anfrage = new StringBuilder();
-				var puffer = new byte[4096];
-				while (!anfrage.ToString().Contains("</html>", StringComparison.OrdinalIgnoreCase))
-				{
-					using var frist = CancellationTokenSource.CreateLinkedTokenSource(Ende.Token);
-					frist.CancelAfter(TimeSpan.FromSeconds(5));
-					var gelesen = await strom.ReadAsync(puffer, frist.Token);
-					if (gelesen == 0) break;
-					anfrage.Append(Encoding.UTF8.GetString(puffer, 0, gelesen));
-				}
-				var antwort = Encoding.UTF8.GetBytes(Ablehnung(anfrage.ToString()));
-				await strom.WriteAsync(antwort, Ende.Token);
-				Interlocked.Increment(ref abgelehnteAnfragen);
-				Console.WriteLine($"{DateTime.Now:T} abgelehnt: {anfrage.ToString().ReplaceLineEndings(" ")}");
-			}
-			catch (Exception e) when (e is IOException or OperationCanceledException or SocketException) { }
+			using var frist = CancellationTokenSource.CreateLinkedTokenSource(Ende.Token);
+			frist.CancelAfter(TimeSpan.FromSeconds(5));
+			var gelesen = await strom.ReadAsync(puffer, frist.Token);
+			if (gelesen == 0) break;
+			anfrage.Append(Encoding.UTF8.GetString(puffer, 0, gelesen));
 		}
-	}
-
-	public void Dispose()
-	{
-		Ende.Cancel();
-		Lauscher.Stop();
+		var antwort = Encoding.UTF8.GetBytes(Ablehnung(anfrage.ToString()));
+		await strom.WriteAsync(antwort, Ende.Token);
+		Interlocked.Increment(ref abgelehnteAnfragen);
+		Console.WriteLine($"{DateTime.Now:T} abgelehnt: {anfrage.ToString().ReplaceLineEndings(" ")}");
 	}
 }
