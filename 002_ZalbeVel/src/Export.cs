@@ -330,18 +330,7 @@ internal partial class Export {
             }
 
             using (var stream = new FileStream(outfilepath, FileMode.Create)) {
-                // CreateFromDirectory leaves the stream open, so the ZipArchive below can reopen
-                // the same stream in update mode and append the project file. Update mode needs a
-                // readable, seekable stream; a FileStream opened with FileMode.Create is
-                // read/write by default. With includeBaseDirectory true, the component files sit
-                // under the component folder's name, and the project file lands at the archive
-                // root.
-                ZipFile.CreateFromDirectory(bauteilDir.FullName, stream,CompressionLevel.Optimal
-                        , true);
-                using (var archive = new ZipArchive(stream, ZipArchiveMode.Update)) {
-                    var projektdateipfad = projdatei.DateipfadXML();
-                    archive.CreateEntryFromFile(projektdateipfad, Path.GetFileName(projektdateipfad));
-                }
+                OrdnerUndProjektdateiInZIP(stream, bauteilDir.FullName, projdatei.DateipfadXML());
             }
 
             Melmeren.MsgBox.DateivorgangErfolgreichAbgeschlossen(outfilepath, dialogTitle);
@@ -352,6 +341,22 @@ internal partial class Export {
         }
         Gl.Besetztstatusfenster.Verbergen();
         return returnValue;
+    }
+
+    /// <summary>
+    /// Packs the folder <paramref name="ordnerpfad"/> into <paramref name="stream"/> and, if given, the project file.
+    /// </summary>
+    internal static void OrdnerUndProjektdateiInZIP(Stream stream, string ordnerpfad, string projektdateipfad) {
+        // CreateFromDirectory leaves the stream open, so the ZipArchive below can reopen
+        // the same stream in update mode and append the project file. Update mode needs a
+        // readable, seekable stream (a FileStream opened with FileMode.Create, a MemoryStream).
+        // With includeBaseDirectory true, the folder's files sit under the folder's name, and
+        // the project file lands at the archive root.
+        ZipFile.CreateFromDirectory(ordnerpfad, stream, CompressionLevel.Optimal, true);
+        if (projektdateipfad == null) return;
+        using (var archive = new ZipArchive(stream, ZipArchiveMode.Update)) {
+            archive.CreateEntryFromFile(projektdateipfad, Path.GetFileName(projektdateipfad));
+        }
     }
 
     public static bool MaschinendateienInZIP(vdDocument b) {
