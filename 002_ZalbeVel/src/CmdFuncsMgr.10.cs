@@ -130,7 +130,7 @@ namespace ZalbeVel
         else if (phase == Bamlayerkenner.UeberrolLoch)
         {
           msg = BamSprache.Uebersetzung(207, "Es gibt keine überrollbaren Löcher!");
-          titel = BamSprache.Uebersetzung(100, "Überrollbare Löcher");
+          titel = BamSprache.Uebersetzung(1001, "Überrollbare Löcher");
         }
         else if (phase == Bamlayerkenner.BewF)
         {

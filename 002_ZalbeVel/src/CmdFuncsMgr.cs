@@ -581,7 +581,7 @@ namespace ZalbeVel
 
         internal static bool SetzeGrundbewehrungsdatenFuerBFU(vdDocument doc)
         {
-            var pztitel = BamSprache.Uebersetzung(1412, "Außenumriss");
+            var pztitel = BamSprache.Uebersetzung(746, "Außenumriss");
             string grundtitel = pztitel + " " + BamSprache.Uebersetzung(849, "Grundbewehrung");
 
             var polygon = doc.GetBenutzerPolygonzug(pztitel);
@@ -622,7 +622,7 @@ namespace ZalbeVel
         internal static bool SetzeXachseFuerBFU(vdDocument doc)
         {
             const string xAXISGRADTITEL = "X-Achse zur auto. MELMEREN Generierung";
-            var pztitel = BamSprache.Uebersetzung(1412, "Außenumriss");
+            var pztitel = BamSprache.Uebersetzung(746, "Außenumriss");
             string xAXISGRADTITEL2 = BamSprache.Uebersetzung(79, xAXISGRADTITEL);
             string grundtitel = pztitel + " " + xAXISGRADTITEL2;
 
