@@ -132,7 +132,9 @@ public class AusgabeTests
         if (BaumansichtMgr.BisherAktiverKnoten != knoten) BaumansichtMgr.Event_AfterSelect(baum, new System.Windows.Forms.TreeViewEventArgs(knoten));
     }
 
-    private static async Task MeldungenBestaetigen(CancellationToken ende)
+    /// <summary>The user confirms every message box of the program; where a question has a button labelled
+    /// <paramref name="knopf"/>, the user clicks that one.</summary>
+    internal static async Task MeldungenBestaetigen(CancellationToken ende, string knopf = null)
     {
         while (!ende.IsCancellationRequested)
         {
@@ -142,7 +144,16 @@ public class AusgabeTests
                 var klasse = new StringBuilder(64);
                 GetClassName(f, klasse, klasse.Capacity);
                 GetWindowThreadProcessId(f, out var prozess);
-                if (prozess == Environment.ProcessId && klasse.ToString() == "#32770" && IsWindowVisible(f)) PostMessage(f, 0x0111 /*WM_COMMAND*/, 1 /*IDOK*/, 0);
+                if (prozess != Environment.ProcessId || klasse.ToString() != "#32770" || !IsWindowVisible(f)) return true;
+                var gedrueckt = false;
+                if (knopf != null) EnumChildWindows(f, (k, _) =>
+                {
+                    var text = new StringBuilder(64);
+                    GetWindowText(k, text, text.Capacity);
+                    if (text.ToString() == knopf) gedrueckt = PostMessage(k, 0x00F5 /*BM_CLICK*/, 0, 0);
+                    return !gedrueckt;
+                }, 0);
+                if (!gedrueckt) PostMessage(f, 0x0111 /*WM_COMMAND*/, 1 /*IDOK*/, 0);
                 return true;
             }, 0);
         }
@@ -150,6 +161,8 @@ public class AusgabeTests
 
     private delegate bool Fensterrueckruf(nint fenster, nint wert);
     [DllImport("user32.dll")] private static extern bool EnumWindows(Fensterrueckruf rueckruf, nint wert);
+    [DllImport("user32.dll")] private static extern bool EnumChildWindows(nint fenster, Fensterrueckruf rueckruf, nint wert);
+    [DllImport("user32.dll", CharSet = CharSet.Unicode)] private static extern int GetWindowText(nint fenster, StringBuilder text, int laenge);
     [DllImport("user32.dll", CharSet = CharSet.Unicode)] private static extern int GetClassName(nint fenster, StringBuilder name, int laenge);
     [DllImport("user32.dll")] private static extern uint GetWindowThreadProcessId(nint fenster, out int prozess);
     [DllImport("user32.dll")] private static extern bool IsWindowVisible(nint fenster);

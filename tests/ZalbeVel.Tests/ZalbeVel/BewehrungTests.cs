@@ -154,6 +154,27 @@ public class BewehrungTests
         Assert.EndsWith(".7.bt12", Assert.Single(Directory.GetFiles(Gl.AktuellesBauteil.Lagenordnerpfad(LageDE.OLage), "*.bt12")));
     });
 
+    [Fact]
+    public void Rollsymbol_wird_fuer_alle_Teppiche_der_Lage_verschoben() => InBauteilzeichnung(doc =>
+    {
+        CmdFuncsMgr.PostExecute("groffset");
+        CmdFuncsMgr.PostExecute("doteppich");
+        CmdFuncsMgr.PostExecute("syncreinf");
+        // In the manual carpet phase the user answers the question with "Alle" (all carpets of the layer), types 0.25 as
+        // the roll symbol's offset and 0 for keeping the roll direction, and confirms the closing message.
+        Gl.AktuelleBamlayerphase = Bamlayerkenner.Manual;
+        UserAnswers.Clear();
+        UserAnswers.Enqueue(0.25, 0);
+        using var ende = new CancellationTokenSource();
+        var nutzer = Task.Run(() => AusgabeTests.MeldungenBestaetigen(ende.Token, "Alle"));
+        CmdFuncsMgr.PostExecute("setrollsym");
+        ende.Cancel();
+        nutzer.Wait();
+
+        var gruppe = Assert.Single(Figuren<RebarGroup.Stabgruppe>(doc, "MELMEREN_TX_BarGroups"));
+        Assert.Equal(0.25f, global::SharedVDraw.XProperties.XPropZahl<float>(gruppe, "rollsymEccentric"));
+    });
+
     private static IEnumerable<T> Figuren<T>(vdDocument doc, string layer) =>
         doc.ActiveLayOut.Entities.OfType<T>().Where(f => (f as vdFigure)!.Layer.Name == layer);
 
