@@ -299,7 +299,15 @@ namespace MiviTro.Professional.vdCollections
         public vdBlock Add(string name) => AddNew(name, () => new vdBlock());
         /// <summary>Adds a block (a clone comes typed as vdPrimary).</summary>
         public void Add(vdPrimary block) => base.Add((vdBlock)block);
-        protected override vdBlock FindInDocument(vdDocument d, string name) => d.Blocks.FindName(name);
+        /// <summary>The block of that name in the document; when it has none, a block of the figures in the document's model.</summary>
+        protected override vdBlock FindInDocument(vdDocument d, string name)
+        {
+            var b = d.Blocks.FindName(name);
+            if (b != null) return b;
+            b = new vdBlock(d, name);
+            foreach (vdFigure f in d.Model.Entities) b.Entities.AddItem(f);
+            return b;
+        }
     }
 
     public class vdTextstyles : vdNamedCollection<vdTextstyle>
