@@ -174,7 +174,24 @@ namespace MiviTro.Professional.vdFigures
         public double TextDist { get; set; } = 0.625;
         public double ArrowSize { get; set; } = 2.5;
         public vdDimstyle Style { get; set; }
-        public vdBlock ArrowBlock { get; set; }
+
+        vdBlock mArrowBlock;
+        /// <summary>The block at the dimension's ends; without one of its own, the document's closed arrow (one unit long, tip at the origin), made when missing.</summary>
+        public vdBlock ArrowBlock
+        {
+            get
+            {
+                if (mArrowBlock != null || Document == null) return mArrowBlock;
+                mArrowBlock = Document.Blocks.FindName("_ClosedFilled");
+                if (mArrowBlock == null)
+                {
+                    mArrowBlock = Document.Blocks.Add("_ClosedFilled");
+                    mArrowBlock.Entities.AddItem(new vdPolyline(Document, new gPoints([new gPoint(0, 0), new gPoint(-1, 1.0 / 6), new gPoint(-1, -1.0 / 6)])) { Flag = VdConstPlineFlag.PlFlagCLOSE });
+                }
+                return mArrowBlock;
+            }
+            set => mArrowBlock = value;
+        }
 
         /// <summary>The measured value (length, or angle in radians for angular kinds) times the linear scale.</summary>
         public double DimLength
