@@ -132,5 +132,6 @@ public sealed partial class BamTeppich
         for (int i = 0; i < anzahlStabgruppen && z < zeilen.Length; i++)
             Stabgruppen.Add(StabgruppeAusZeile(Wert(), puffer, i < beschriftungen.Length ? beschriftungen[i] : ""));
         Schreibdateipfad = dateipfad;
+        Bezeichnung();
     }
 }
