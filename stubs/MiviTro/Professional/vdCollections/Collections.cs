@@ -77,6 +77,9 @@ namespace MiviTro.Professional.vdCollections
             foreach (vdFigure f in other.ToArray()) Add(f);
         }
 
+        /// <summary>Lets go of the figures (the list is empty afterwards).</summary>
+        public override void Dispose() => RemoveAll();
+
         /// <summary>Untyped enumeration (items are vdFigure).</summary>
         public new IEnumerator GetEnumerator()
         {
@@ -190,7 +193,8 @@ namespace MiviTro.Professional.vdCollections
             return true;
         }
 
-        public override void Dispose() { }
+        /// <summary>Ends the set: it is empty afterwards (a named set stays in the document's list).</summary>
+        public override void Dispose() => RemoveAll();
     }
 
     public class vdSelections : vdArray<vdSelection>

@@ -310,8 +310,14 @@ namespace MiviTro.Professional.vdObjects
         }
         #endregion
 
+        /// <summary>One drawing pass: nothing reaches a screen, but the handlers that draw over all run (what they draw for this pass alone goes with it).</summary>
+        public void Redraw(bool force)
+        {
+            bool cancel = false;
+            OnDrawOverAll?.Invoke(this, ActiveLayOut.Render, ref cancel);
+        }
+
         #region no-op display and command string calls
-        public void Redraw(bool force) { }
         public void ZoomWindow(gPoint p1, gPoint p2) { }
         public void Prompt(string text) { if (text != null) PromptLog.Add(text); }
         public void PostCommandActionString(MiviTroBaseControl control, string command) => CommandAction.ExecuteCommandString(command);
