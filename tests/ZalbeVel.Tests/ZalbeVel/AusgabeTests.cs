@@ -4,6 +4,7 @@ using ClosedXML.Excel;
 using Melmeren;
 using MiviTro.Geometry;
 using MiviTro.Professional.ActionUtilities;
+using MiviTro.Professional.vdFigures;
 using Xunit;
 using ZalbeVel.Tests.Melmeren;
 
@@ -65,6 +66,39 @@ public class AusgabeTests
         using var mappe = new XLWorkbook(lieferschein.Pfad);
         Assert.Contains("D1-7", mappe.Worksheets.First().CellsUsed().Select(z => z.GetString()));
     });
+
+    [Fact]
+    public void Wandmattenvormontageplan_mit_seinem_PDF() => BewehrungTests.InBauteilzeichnung(doc =>
+    {
+        // A wall: carpets of its inner side in X and in Y, and a plan layout right of the drawing.
+        foreach (var lage in (ReadOnlySpan<LageDE>)[LageDE.OLage, LageDE.ORichtung])
+        {
+            doc.ActiveLayer = LayerMgr.Get(Bamlayerkenner.BewF, LagenMgr.BewehrungsLagen2CharENStr(lage).AsSpan(), doc, true);
+            CmdFuncsMgr.PostExecute("groffset");
+            CmdFuncsMgr.PostExecute("doteppich");
+            CmdFuncsMgr.PostExecute("syncreinf");
+        }
+        UserAnswers.Enqueue(new gPoint(100000, 0));
+        CmdFuncsMgr.PostExecute("dostamp");
+        // The user opens the X layer's overview phase (the node after the holes adds the layer nodes).
+        var baum = Gl.MdiParent.Navigationsbaum;
+        var bauteilknoten = baum.Nodes[0].Nodes[0];
+        baum.SelectedNode = bauteilknoten.Nodes.Cast<System.Windows.Forms.TreeNode>().First(k => k.Tag.ToString() == (string)Bamlayerkenner.DDB);
+        BaumansichtMgr.AufNaechstenKnoten();
+        baum.SelectedNode = bauteilknoten.Nodes.Cast<System.Windows.Forms.TreeNode>().First(k => k.Tag.ToString() == LagenMgr.BewehrungsLagen2CharENStr(LageDE.OLage)).Nodes[5];
+
+        CmdFuncsMgr.PostExecute("matpasmplan");
+        // The sheet of the pair: the block of both mats, four hook dimensions under the traverse, the notes.
+        var blatt = doc.ActiveLayOut.Entities.ToArray().Where(f => !f.Deleted && f.Layer.Name == "MELMEREN_TX_stamp_OV").ToList();
+        Assert.Single(blatt, f => f is vdInsert i && i.Block.Name.StartsWith(Wandmattenvormontageplan.Stammdateiname));
+        Assert.Single(blatt, f => f is vdInsert { Block.Name: "Traverse-Hakenabstand1mBLK" });
+        Assert.Equal(4, blatt.OfType<vdDimension>().Count());
+        Assert.Contains(blatt, f => f is vdText { TextString: "Anzahl (Mattenhaken): 5" });
+
+        CmdFuncsMgr.PostExecute("matpasmplanprint");
+        using var pdf = UglyToad.PdfPig.PdfDocument.Open(Assert.Single(Directory.GetFiles(Gl.AktuellesBauteil.Ordnerpfad(), "*WallPre-assembly*.pdf", SearchOption.AllDirectories)));
+        Assert.Contains("(Mattenhaken):", Assert.Single(pdf.GetPages()).GetWords().Select(w => w.Text));
+    }, wand: true);
 
     /// <summary>
     /// Runs <paramref name="ausgabe"/> on a UI thread behind the licence check, in the drawing of a new component of a

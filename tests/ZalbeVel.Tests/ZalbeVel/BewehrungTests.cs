@@ -158,8 +158,9 @@ public class BewehrungTests
         doc.ActiveLayOut.Entities.OfType<T>().Where(f => (f as vdFigure)!.Layer.Name == layer);
 
     /// <summary>As BefehlTests: new project and component through their buttons, the outline phase opens the drawing; the
-    /// slab outline is drawn on the concrete layer and the top X field layer made the active one.</summary>
-    private static void InBauteilzeichnung(Action<vdDocument> befehle)
+    /// slab outline is drawn on the concrete layer and the top X field layer made the active one. With
+    /// <paramref name="wand"/> the user ticks "Wand" in the component's dialog first.</summary>
+    internal static void InBauteilzeichnung(Action<vdDocument> befehle, bool wand = false)
     {
         var stammordner = Directory.CreateTempSubdirectory("zv-bew").FullName;
         Exception fehler = null;
@@ -191,6 +192,9 @@ public class BewehrungTests
                 fenster.TB_newBt.PerformClick();
                 foreach (var (feld, text) in (ReadOnlySpan<(string, string)>)[("bauteilvollname", "Decke"), ("bearbeiter", "zv")])
                     ((SuperControls.SuperCombo)Gl.BauteilDlg.Controls.Find(feld, true)[0]).SText = text;
+                if (wand)
+                    typeof(Control).GetMethod("OnClick", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance)!
+                        .Invoke(Gl.BauteilDlg.Controls.Find("cbWall", true)[0].Controls.OfType<CheckBox>().Single(), [EventArgs.Empty]);
                 var bauteilknoten = fenster.Navigationsbaum.Nodes[0].Nodes[0];
                 fenster.Navigationsbaum.SelectedNode = bauteilknoten.Nodes.Cast<TreeNode>().First(k => k.Tag.ToString() == (string)Bamlayerkenner.Grundriss);
 

@@ -143,6 +143,34 @@ public class ZeichnenTests
     }
 
     [Fact]
+    public void Knotenmarken_gelten_einen_Zeichenvorgang()
+    {
+        var doc = Zeichnung();
+        var polylinie = new vdPolyline(doc, new gPoints([new gPoint(0, 0), new gPoint(100, 0), new gPoint(100, 50)]));
+        doc.ActiveLayOut.Entities.AddItem(polylinie);
+        var marken = new Marken();
+        typeof(Hilfskonstruktion).GetField("Konstrukte", BindingFlags.NonPublic | BindingFlags.Static)!.SetValue(null, marken);
+
+        // Circle and cross on each of the three knots, drawn once; hiding them draws none and leaves none.
+        UserAnswers.Enqueue(polylinie);
+        CmdFuncsMgr.PostExecute("showpoints");
+        Assert.Equal(9, marken.ImLetztenZeichenvorgang);
+        CmdFuncsMgr.PostExecute("hidepoints");
+        Assert.Equal(0, marken.ImLetztenZeichenvorgang);
+        Assert.Empty(marken);
+        // The pick cancelled: nothing is marked, not the earlier pick again.
+        CmdFuncsMgr.PostExecute("showpoints");
+        Assert.Equal(0, marken.ImLetztenZeichenvorgang);
+    }
+
+    /// <summary>The program's list of helper constructs, telling how many the last drawing pass drew before it let them go.</summary>
+    private sealed class Marken : vdEntities
+    {
+        public int ImLetztenZeichenvorgang;
+        public override void Dispose() { ImLetztenZeichenvorgang = Count; base.Dispose(); }
+    }
+
+    [Fact]
     public void Auswahlfilter_verschiebt_nur_die_Masslinien() => ImFensterthread(() =>
     {
         var doc = Zeichnung();
