@@ -2,7 +2,10 @@ using System.Globalization;
 using System.Text;
 using AlreLix.Classes;
 using AlreLix.Helpers;
+using AlreLix.Localization;
 using AlreLix.ViewModels;
+using Avalonia.Controls;
+using Avalonia.Headless;
 using Melmeren;
 using PdfSharp.Fonts;
 using Xunit;
@@ -124,5 +127,42 @@ public class AlreLixTests
 
         AppSession.Profile.SavedCalculations.Remove(calc);
         await ProfileStore.SaveAsync(AppSession.Profile);
+    }
+
+    /// <summary>Deutsch chosen in the main menu: its box, the menu's texts, the calculator's rows and a
+    /// calculation's PDF are German (de/AlreLix.resources.dll); English gives them back. The box needs
+    /// Avalonia, here its headless platform.</summary>
+    [Fact]
+    public async Task DeutschImMenueMachtMenueRechnerUndPdfDeutschEnglischWiederEnglisch()
+    {
+        AppSession.Profile = await ProfileStore.LoadAsync();
+        GlobalFontSettings.FontResolver ??= new EmbeddedFontResolver();
+        var (ifc, pdf) = (IfcMitZweiDurchmessern(), Path.Combine(Path.GetTempPath(), "alrelix-sprache.pdf"));
+        var gesehen = await HeadlessUnitTestSession.GetOrStartForAssembly(typeof(AlreLixTests).Assembly).Dispatch(async () =>
+        {
+            var (boxen, texte) = (new List<Window>(), new List<string?>());
+            using var _ = Window.WindowOpenedEvent.AddClassHandler<Window>((w, _) => boxen.Add(w));
+            LocalizationManager.CurrentCulture = CultureInfo.GetCultureInfo("en");     // a profile saying English
+            var menue = new MainMenuWindowViewModel(new Window());
+            foreach (var sprache in new[] { "Deutsch", "English" })
+            {
+                menue.SelectedLanguage = sprache;
+                while (boxen.Count == texte.Count / 5) await Task.Delay(10);
+                boxen[^1].Close();
+                var rechner = new CalculatorWindowViewModel();
+                rechner.LoadIfc(ifc);
+                PdfExporter.ExportCalculation(rechner.BuildSavedCalculation("P", "Decke 1"), pdf, AppSession.Profile);
+                using var dokument = UglyToad.PdfPig.PdfDocument.Open(pdf);
+                texte.AddRange([AppSession.Profile.PreferredLanguage, boxen[^1].Title, LocalizationManager.Get("SavingsCalculator"),
+                    rechner.CostSummaryRows[0].Position, dokument.GetPage(1).Text]);
+            }
+            return texte;
+        }, TestContext.Current.CancellationToken);
+        LocalizationManager.CurrentCulture = CultureInfo.GetCultureInfo("de");
+
+        Assert.Equal(["Deutsch", "Sprache geändert", "Ersparnisrechner", "Materialkosten"], gesehen[..4]);
+        Assert.Contains("Verlegezeit Stabstahl [h]", gesehen[4]);
+        Assert.Equal(["English", "Language changed", "Savings calculator", "Material costs"], gesehen[5..9]);
+        Assert.Contains("Installation time steel bars [h]", gesehen[9]);
     }
 }
