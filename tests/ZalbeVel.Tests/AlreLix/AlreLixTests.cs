@@ -147,7 +147,7 @@ public class AlreLixTests
             foreach (var sprache in new[] { "Deutsch", "English" })
             {
                 menue.SelectedLanguage = sprache;
-                while (boxen.Count == texte.Count / 5) await Task.Delay(10);
+                for (int i = 0; i < 500 && boxen.Count == texte.Count / 5; i++) await Task.Delay(10);
                 boxen[^1].Close();
                 var rechner = new CalculatorWindowViewModel();
                 rechner.LoadIfc(ifc);
