@@ -101,16 +101,11 @@ public static partial class Winkel
 public readonly partial record struct Winkel<T>
 {
     /// <summary>
-    /// Eine Orientierung (Atan2, −π..π) als Inklination in (−π/2, π/2]: um ±π gefaltet, so dass eine Gerade und ihre Umkehrung
-    /// dieselbe Inklination haben. Orientierungen bis <paramref name="nullerweiterung"/> über −π/2 zählen als +π/2.
+    /// Eine Orientierung (Atan2, −π..π) als Inklination in [0, 2π): negative um 2π erhöht, so dass die Richtung (und eine
+    /// Umkehrung um π) erhalten bleibt. Orientierungen bis <paramref name="nullerweiterung"/> unter 0 bleiben bei 0.
     /// </summary>
     public static T RadOrientierungZuInklination(T orientierung, Nullbereichsobergrenze<Vorzeichensoffenintervallstelle<double>> nullerweiterung = default)
-    {
-        T halbPi = T.Pi / T.CreateChecked(2), erweiterung = T.CreateChecked(nullerweiterung.Wert.Wert);
-        if (orientierung > halbPi + erweiterung) return orientierung - T.Pi;
-        if (orientierung <= -halbPi + erweiterung) return orientierung + T.Pi;
-        return orientierung;
-    }
+        => orientierung < -T.Abs(T.CreateChecked(nullerweiterung.Wert.Wert)) ? orientierung + T.Tau : orientierung;
 
     /// <summary>Die Inklination (Radiant) als Schlüssel paralleler Richtungen: in [0, π) gefaltet und auf <see cref="Winkel.VernuenftigeDezimalstellen"/> gerundet.</summary>
     public static double RadInklinationZuParallelitaetIndex(T inklinationRad)

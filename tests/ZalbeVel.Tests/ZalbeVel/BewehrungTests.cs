@@ -41,6 +41,27 @@ public class BewehrungTests
     });
 
     [Fact]
+    public void Ausrollrichtung_wird_umgekehrt_und_der_Teppich_bleibt_an_seinem_Ort() => InBauteilzeichnung(doc =>
+    {
+        CmdFuncsMgr.PostExecute("groffset");
+        CmdFuncsMgr.PostExecute("doteppich");
+        CmdFuncsMgr.PostExecute("syncreinf");
+        BamTeppich Teppich() => TeppichMgr.GetBamTeppich(Figuren<vdInsert>(doc, "MELMEREN_TX_BlkIns").Single(e => !e.Deleted), -1, LageDE.OLage);
+        double[] Rahmen() => Figuren<RebarGroup.Stabgruppe>(doc, "MELMEREN_TX_BarGroups").Single(g => !g.Deleted).BoundingBox
+            is var r ? [.. new[] { r.Min.x, r.Min.y, r.Max.x, r.Max.y }.Select(w => Math.Round(w, 3))] : [];
+        var (plus, rahmen) = (Teppich().PlusRichtung, Rahmen());
+
+        // The user picks the element.
+        var element = Figuren<vdInsert>(doc, "MELMEREN_TX_BlkIns").Single(e => !e.Deleted);
+        UserAnswers.Clear();
+        UserAnswers.Enqueue(element, element.BoundingBox.MidPoint);
+        CmdFuncsMgr.PostExecute("dorollchange");
+
+        Assert.Equal(!plus, Teppich().PlusRichtung);
+        Assert.Equal(rahmen, Rahmen());
+    });
+
+    [Fact]
     public void Elementgrenze_teilt_das_Feld_in_zwei_Teppiche() => InBauteilzeichnung(doc =>
     {
         CmdFuncsMgr.PostExecute("groffset");
