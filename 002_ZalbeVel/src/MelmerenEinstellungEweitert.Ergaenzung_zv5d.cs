@@ -27,7 +27,7 @@ namespace ZalbeVel {
             foreach (var ordnername in ordnernamen) {
                 var ordnerpfad = Path.Combine(importordnerpfad, ordnername);
                 if (!Directory.Exists(ordnerpfad)) continue;
-                List<string> dateien = [.. Import.GetPxmlDateien(ordnerpfad, true), .. Import.GetTecDateien(ordnerpfad, true)];
+                List<string> dateien = BamProduktion.Maschinendateien(ordnerpfad, null, true);
                 if (dateien.Count == 0) continue;
                 gefunden = true;
                 // The folder number is the installation order ("3-OXSI"); the layer comes from the base name, in LageDE order.

@@ -159,6 +159,8 @@ public class ImportTests
         CmdFuncsMgr.PostExecute("imptec");
 
         Assert.Single(Directory.GetFiles(Gl.AktuellesBauteil.Lagenordnerpfad(LageDE.O), BamTeppich.DateiSuchmuster));
+        // The folder holds no PXML file, which is no missing file.
+        Assert.DoesNotContain(Meldungen, m => m.Contains("nicht gefunden"));
     });
 
     /// <summary>An IFC4 file in millimetres holding the entities given (#30 is the placement at the origin).</summary>
@@ -192,6 +194,9 @@ public class ImportTests
         {string.Join("\n", punkte.Select((p, i) => $"#{n + 10 + i}=IFCCARTESIANPOINT({p});"))}
         """;
 
+    /// <summary>The texts of the messages answered, in turn.</summary>
+    private static readonly List<string> Meldungen = [];
+
     /// <summary>The files the user picks in the file dialogs, in turn.</summary>
     private static readonly List<string> Dateiwahl = [];
 
@@ -217,6 +222,7 @@ public class ImportTests
                 Gl.AktuellesBauteil = new Bauteil { UebergeordneterPfad = ordner.Parent!.FullName, Ordnername = ordner.Name, Dateiname = Einstellungen.Bauteildateiname };
                 Gl.UpdateBamGlo(true, true, true, default, false);
                 UserAnswers.Clear();
+                Meldungen.Clear();
                 import(ordner.FullName);
             }
             catch (Exception e) { fehler = e; }
@@ -251,8 +257,10 @@ public class ImportTests
                 // The file dialog has the file name field; any other dialog is a message or question, confirmed with its
                 // first button (OK, Yes).
                 nint feld = 0, knopf = 0;
+                var text = new StringBuilder();
                 EnumChildWindows(dialog, (f, _) =>
                 {
+                    if (Klasse(f) == "Static") text.Append(Text(f));
                     if (feld == 0 && Klasse(f) == "Edit") feld = f;
                     if (knopf == 0 && Klasse(f) == "Button") knopf = f;
                     return true;
@@ -262,6 +270,7 @@ public class ImportTests
                     SendMessage(feld, 0x000C /*WM_SETTEXT*/, 0, Dateiwahl[0]);
                     Dateiwahl.RemoveAt(0);
                 }
+                lock (Meldungen) Meldungen.Add(text.ToString());
                 PostMessage(dialog, 0x0111 /*WM_COMMAND*/, GetDlgCtrlID(knopf), 0);
             }
         }
@@ -274,9 +283,17 @@ public class ImportTests
         return name.ToString();
     }
 
+    private static string Text(nint fenster)
+    {
+        var text = new StringBuilder(1024);
+        GetWindowText(fenster, text, text.Capacity);
+        return text.ToString();
+    }
+
     private delegate bool Fensterrueckruf(nint fenster, nint wert);
     [DllImport("user32.dll")] private static extern bool EnumWindows(Fensterrueckruf rueckruf, nint wert);
     [DllImport("user32.dll")] private static extern bool EnumChildWindows(nint eltern, Fensterrueckruf rueckruf, nint wert);
+    [DllImport("user32.dll", CharSet = CharSet.Unicode)] private static extern int GetWindowText(nint fenster, StringBuilder text, int laenge);
     [DllImport("user32.dll", CharSet = CharSet.Unicode)] private static extern int GetClassName(nint fenster, StringBuilder name, int laenge);
     [DllImport("user32.dll")] private static extern uint GetWindowThreadProcessId(nint fenster, out int prozess);
     [DllImport("user32.dll")] private static extern bool IsWindowVisible(nint fenster);
