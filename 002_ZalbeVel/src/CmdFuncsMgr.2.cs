@@ -657,7 +657,7 @@ namespace ZalbeVel
 				MsgBox.Bestaetigen(
 					glw + ": " +
 					Uebersetzung(1860, "Der Wert liegt aktuell außerhalb des empfohlenen Bereichs."),
-					tt) != DialogResult.OK)
+					tt) != DialogResult.Yes)
 			{
 				return true;
 			}

@@ -11,7 +11,8 @@ using ZalbeVel.Tests.Melmeren;
 
 namespace ZalbeVel.Tests.ZalbeVel;
 
-/// <summary>Imports from the drawing window's buttons: the user picks the file in the program's own file dialog.</summary>
+/// <summary>Imports from the drawing window's buttons: the user picks the file in the program's own file dialog and confirms its
+/// messages (also the question of rectifypoly, which shares this set-up).</summary>
 [Collection(nameof(Programmzustand))]
 public class ImportTests
 {
@@ -161,6 +162,25 @@ public class ImportTests
         Assert.Single(Directory.GetFiles(Gl.AktuellesBauteil.Lagenordnerpfad(LageDE.O), BamTeppich.DateiSuchmuster));
         // The folder holds no PXML file, which is no missing file.
         Assert.DoesNotContain(Meldungen, m => m.Contains("nicht gefunden"));
+    });
+
+    [Fact]
+    public void KantenWerdenNachBestaetigtemWinkelAusserhalbDesEmpfohlenenBereichsAusgerichtet() => ImProgramm(ordner =>
+    {
+        // An outline whose bottom edge rises 2° (140 over 4000).
+        var doc = Gl.Doc()!;
+        var umriss = new vdPolyline(doc, new Vertexes());
+        foreach (var (x, y) in (ReadOnlySpan<(double, double)>)[(0, 0), (4000, 140), (4000, 3000), (0, 3000)]) umriss.VertexList.Add(new gPoint(x, y));
+        umriss.Flag = MiviTro.Professional.Constants.VdConstPlineFlag.PlFlagCLOSE;
+        doc.ActiveLayOut.Entities.AddItem(umriss);
+        var auswahl = new MiviTro.Professional.vdCollections.vdSelection();
+        auswahl.Add(umriss);
+        // The user selects it and allows 3°, outside the recommended range, then answers Yes.
+        UserAnswers.Enqueue(auswahl, 3d);
+
+        CmdFuncsMgr.PostExecute("rectifypoly");
+
+        Assert.Equal(umriss.VertexList[0].y, umriss.VertexList[1].y);
     });
 
     /// <summary>An IFC4 file in millimetres holding the entities given (#30 is the placement at the origin).</summary>
