@@ -102,7 +102,7 @@ public readonly partial record struct Winkel<T>
 {
     /// <summary>
     /// Eine Orientierung (Atan2, −π..π) als Inklination in [0, 2π): negative um 2π erhöht, so dass die Richtung (und eine
-    /// Umkehrung um π) erhalten bleibt. Orientierungen bis <paramref name="nullerweiterung"/> unter 0 bleiben bei 0.
+    /// Umkehrung um π) erhalten bleibt. Orientierungen bis <paramref name="nullerweiterung"/> unter 0 bleiben unverändert (nahe 0 statt nahe 2π).
     /// </summary>
     public static T RadOrientierungZuInklination(T orientierung, Nullbereichsobergrenze<Vorzeichensoffenintervallstelle<double>> nullerweiterung = default)
         => orientierung < -T.Abs(T.CreateChecked(nullerweiterung.Wert.Wert)) ? orientierung + T.Tau : orientierung;
