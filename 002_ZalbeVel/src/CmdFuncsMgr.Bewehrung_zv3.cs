@@ -75,19 +75,22 @@ namespace ZalbeVel
         }
 
         /// <summary>
-        /// Draws the bars of the bar fields as lines in the colour of their diameter on <paramref name="layer"/>; inch
-        /// drawings get the mm values converted.
+        /// Draws the bars of the bar fields as lines in the colour of their diameter on <paramref name="layer"/>, each family
+        /// turned from its field's axes into the drawing's (<see cref="Stabfeldfamilien.Drehmatrizen"/>); inch drawings get
+        /// the mm values converted.
         /// </summary>
         static void StabfelderZeichnen_Einzelncore(vdDocument doc, int iLage, Stabfeldfamilien sff, vdLayer layer, bool imperial, bool ifcUrsprung)
         {
             if (sff.Stabfamilien is null) return;
             var f = imperial ? 0.03937007874015748 : 1d;
             layer.Lock = false;
-            foreach (var familie in sff.Stabfamilien)
-                foreach (var stab in familie)
+            for (int k = 0; k < sff.Stabfamilien.Count; k++)
+                foreach (var stab in sff.Stabfamilien[k])
                 {
-                    var achse = stab.ToLinie();
-                    var linie = new vdLine(doc, new gPoint(achse.P0.X * f, achse.P0.Y * f), new gPoint(achse.P1.X * f, achse.P1.Y * f))
+                    var stabachse = stab.ToLinie();
+                    Span<Punkt> achse = [stabachse.P0, stabachse.P1];
+                    if (k < sff.Drehmatrizen.Length) sff.Drehmatrizen[k].Transformiere2D(achse);
+                    var linie = new vdLine(doc, new gPoint(achse[0].X * f, achse[0].Y * f), new gPoint(achse[1].X * f, achse[1].Y * f))
                     {
                         Layer = layer,
                         PenColor = Stabgruppe.DmsrFarbe(stab.Dmsr),

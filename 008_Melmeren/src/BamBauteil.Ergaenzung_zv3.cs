@@ -27,8 +27,58 @@ public sealed partial class BamBauteil
       ? Directory.GetFiles(querordner, BamTeppich.DateiSuchmuster) : null;
     if (querdateien is { Length: 0 }) querdateien = null;
     var zerlegung = new BamPlattenzerlegung(BamLage.IsETA(iLage), BamLage.Seite(iLage), querdateien);
-    var teppiche = zerlegung.PlatteZerteilen(iLage, mono, teppichnummerVersatzzahl);
-    problembenachrichtigung = zerlegung.Berichttext();
-    return teppiche;
+    // Felder und Sollstöße in die Feldachsen, in denen die Stäbe des Monoteppichs liegen; Teppiche und Gruppen danach ins GKS.
+    var stoesse = Stoesse[iLage];
+    Stoesse[iLage] = stoesse.Clone();
+    ng(Stoesse[iLage], Bewehrungsumrisse[iLage], iLage);
+    var lageachsenZurueck = AchsenMatrixGKSzuLSKS(iLage, 0).Kehrmatrix();
+    foreach (var stoss in Stoesse[iLage]) lageachsenZurueck.Transformiere2D(stoss.Stossstreckenzug);
+    var insGKS = InFeldachsen(Bewehrungsumrisse[iLage], iLage);
+    var nbb = NBB[iLage].Stabgruppen;
+    int nbbVorher = nbb.Count;
+    try
+    {
+      var teppiche = zerlegung.PlatteZerteilen(iLage, mono, teppichnummerVersatzzahl);
+      foreach (var tep in teppiche)
+      {
+        Span<Punkt> ort = [tep.Ort];
+        insGKS[tep.BFUmrFamilie].Transformiere2D(ort);
+        tep.Ort = ort[0];
+        foreach (var sg in tep.Stabgruppen) InsGKS(sg, in insGKS[tep.BFUmrFamilie]);
+      }
+      for (int j = nbbVorher; j < nbb.Count; j++) InsGKS(nbb[j], in insGKS[nbb[j].BFUmrFamilie]);
+      problembenachrichtigung = zerlegung.Berichttext();
+      return teppiche;
+    }
+    finally
+    {
+      for (int k = 0; k < insGKS.Length; k++) Bewehrungsumrisse[iLage][k].DrehenUm(insGKS[k], Punkt3D.Nullpt());
+      Stoesse[iLage] = stoesse;
+    }
+  }
+
+  /// <summary>
+  /// Dreht die Feldfamilien in ihre Achsen, in denen die Stäbe der Lage wie bei X-Achse 0 liegen: mit <see cref="nf"/> in das
+  /// Lagensystem ihres Feldes, ohne die Drehung der Lage selbst (<see cref="AchsenMatrixGKSzuLSKS(int, float)"/> bei X-Achse 0).
+  /// Liefert je Familie die Drehung zurück ins GKS.
+  /// </summary>
+  internal static Matrix4x4[] InFeldachsen(BamPolyfamilien<Bewehrungsfeld> familien, int iLage)
+  {
+    var lageachsen = AchsenMatrixGKSzuLSKS(iLage, 0);
+    familien.DrehenUm(lageachsen.Kehrmatrix(), Punkt3D.Nullpt());
+    Span<Matrix4x4> drehMatrizen = new Matrix4x4[familien.Count];
+    nf(familien, iLage, ref drehMatrizen);
+    var insGKS = new Matrix4x4[familien.Count];
+    for (int k = 0; k < insGKS.Length; k++) insGKS[k] = lageachsen * drehMatrizen[k].Kehrmatrix();
+    return insGKS;
+  }
+
+  /// <summary>Dreht die Gruppe um den Ursprung aus den Feldachsen ins GKS: ihr Offset wird mitgedreht, ihre Querrichtung um den Drehwinkel.</summary>
+  private static void InsGKS(BamStabgruppe sg, in Matrix4x4 insGKS)
+  {
+    Span<Punkt> offset = [sg.Offset];
+    insGKS.Transformiere2D(offset);
+    sg.Offset = offset[0];
+    sg.QuerrichtungsInklination += insGKS.DrehwinkelAufEbeneXY();
   }
 }

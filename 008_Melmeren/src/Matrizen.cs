@@ -37,6 +37,8 @@ public readonly struct Matrix4x4 : IEquatable<Matrix4x4>
     public static Matrix4x4 DrehmatrixUm(Raumachse achse, double winkel, bool winkelInRad = false, in Punkt3D ursprung = default)
     {
         var (s, c) = SinCos(winkelInRad ? winkel : Winkel.GradInRad(winkel));
+        // Vierteldrehungen exakt, damit eine Drehung und ihre Umkehrung die Koordinaten unverändert lassen.
+        if (Abs(s) < 1e-15) s = 0; else if (Abs(c) < 1e-15) c = 0;
         var r = Matrix3x3.DrehmatrixUm(achse, s, c);
         return new(r.M00, r.M01, r.M02, ursprung.X,
                    r.M10, r.M11, r.M12, ursprung.Y,

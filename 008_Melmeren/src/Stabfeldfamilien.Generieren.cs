@@ -4,9 +4,13 @@ namespace Melmeren
 {
     public sealed partial class Stabfeldfamilien
     {
+        /// <summary>Je Stabfamilie die Drehung ihrer Stäbe aus den Feldachsen ins GKS (<see cref="BamBauteil.InFeldachsen"/>), leer ohne <see cref="Generieren"/>.</summary>
+        public Matrix4x4[] Drehmatrizen = [];
+
         /// <summary>
-        /// Erzeugt je Bewehrungsfeldfamilie der Lage eine Stabfamilie: das Feld wird mit der Bewehrung des Feldes (sonst der Grundbewehrung)
-        /// in Stabrichtung der Lage gefüllt, ohne Löcher und Überrolllöcher. <paramref name="zentrieren"/> verteilt den Rest auf beide Ränder,
+        /// Erzeugt je Bewehrungsfeldfamilie der Lage eine Stabfamilie: das Feld wird in seinen Achsen (<see cref="BamBauteil.InFeldachsen"/>) mit
+        /// der Bewehrung des Feldes (sonst der Grundbewehrung) in Stabrichtung der Lage gefüllt, ohne Löcher und Überrolllöcher; die Stäbe bleiben
+        /// in den Feldachsen, <see cref="Drehmatrizen"/> dreht sie ins GKS. <paramref name="zentrieren"/> verteilt den Rest auf beide Ränder,
         /// <paramref name="gerundet"/> rundet die Stabknoten; mit <paramref name="schreibDatei"/> wird danach die Monodatei geschrieben.
         /// </summary>
         public void Generieren(int iLage, bool zentrieren, Bool gerundet, bool schreibDatei)
@@ -16,7 +20,8 @@ namespace Melmeren
             BFUmrFamilientrefferBeimGenerieren = [];
             bool isVert = BamLage.IsETA(iLage);
             var richtung = new Winkel<float>(BamLage.Hauptrichtungswinkel(iLage), true);
-            var familien = BamGlo.Bauteil.Bewehrungsumrisse[iLage];
+            var familien = BamGlo.Bauteil.Bewehrungsumrisse[iLage].Clone();
+            Drehmatrizen = BamBauteil.InFeldachsen(familien, iLage);
             for (int k = 0; k < familien.Count; k++)
             {
                 var familie = familien[k];

@@ -132,7 +132,7 @@ public class AusgabeTests
         if (BaumansichtMgr.BisherAktiverKnoten != knoten) BaumansichtMgr.Event_AfterSelect(baum, new System.Windows.Forms.TreeViewEventArgs(knoten));
     }
 
-    private static async Task MeldungenBestaetigen(CancellationToken ende)
+    internal static async Task MeldungenBestaetigen(CancellationToken ende)
     {
         while (!ende.IsCancellationRequested)
         {

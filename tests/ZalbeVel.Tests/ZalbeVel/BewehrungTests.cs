@@ -154,6 +154,34 @@ public class BewehrungTests
         Assert.EndsWith(".7.bt12", Assert.Single(Directory.GetFiles(Gl.AktuellesBauteil.Lagenordnerpfad(LageDE.OLage), "*.bt12")));
     });
 
+    [Fact]
+    public void Feld_mit_X_Achse_90_Grad_bekommt_um_90_Grad_gedrehte_Staebe_und_Teppiche() => InBauteilzeichnung(doc =>
+    {
+        double[] Achse(vdLine l) => [l.StartPoint.x, l.StartPoint.y, l.EndPoint.x, l.EndPoint.y];
+        IEnumerable<double[]> Monostaebe() => Figuren<vdLine>(doc, "MELMEREN_TX_Mono").Where(l => !l.Deleted).Select(Achse);
+        double[] ErsterTeppichstab() => Achse(Figuren<RebarGroup.Stabgruppe>(doc, "MELMEREN_TX_BarGroups").Single(g => !g.Deleted).FirstBar(true));
+        using var ende = new CancellationTokenSource();
+        var beantworter = Task.Run(() => AusgabeTests.MeldungenBestaetigen(ende.Token));
+
+        // Without its own x axis the field (50..5950 × 50..3950) is filled along X, so is the element.
+        CmdFuncsMgr.PostExecute("groffset");
+        Assert.All(Monostaebe(), s => Assert.Equal([50, s[1], 5950, s[1]], s));
+        CmdFuncsMgr.PostExecute("doteppich");
+        Assert.Equal([5950, 200, 50, 200], ErsterTeppichstab());
+
+        // The user picks the field outline and gives it the x axis 90°: bars and element run along Y.
+        UserAnswers.Clear();
+        UserAnswers.Enqueue(Figuren<vdPolyline>(doc, "MELMEREN_TX_BewF").Single(f => !f.Deleted), 90d);
+        CmdFuncsMgr.PostExecute("xaxisonoutline");
+        CmdFuncsMgr.PostExecute("domono");
+        Assert.Equal(40, Monostaebe().Count());
+        Assert.All(Monostaebe(), s => Assert.Equal([s[0], 50, s[0], 3950], s));
+        CmdFuncsMgr.PostExecute("doteppich");
+        Assert.Equal([5925, 3950, 5925, 50], ErsterTeppichstab());
+        ende.Cancel();
+        beantworter.Wait();
+    });
+
     private static IEnumerable<T> Figuren<T>(vdDocument doc, string layer) =>
         doc.ActiveLayOut.Entities.OfType<T>().Where(f => (f as vdFigure)!.Layer.Name == layer);
 
