@@ -31,6 +31,8 @@ public class Programmzustand
                 einstell.SetzeWerkseinstellungen();
                 BamGlo.Einstell = einstell;
             }
+            // The licence window switches to the system's language (LizenzpruefungTests): the program's tests start in German.
+            if (BamSprache.SprachNr != (int)Sprache.DEU) BamSprache.NeuLaden(Sprache.DEU);
         }
     }
 }
