@@ -133,7 +133,9 @@ namespace Melmeren
                 return;
             foreach (Control child in steuerelem.Controls)
             {
-                if (child is TextBox)
+                // A number field's text is its value (e.g. "0"), user input like a text box's, not
+                // a sentence number.
+                if (child is TextBox or UpDownBase)
                     continue;
                 // Only numeric child texts are replaced; any other text stays as designed, without
                 // a lookup by German text.
