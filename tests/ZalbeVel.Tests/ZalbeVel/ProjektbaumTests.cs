@@ -1,3 +1,4 @@
+using Melmeren;
 using Xunit;
 using ZalbeVel.Tests.Melmeren;
 
@@ -23,6 +24,30 @@ public class ProjektbaumTests
         // The next node of a new component is its first phase.
         fenster.TB_next.PerformClick();
         Assert.Equal((string)Bamlayerkenner.Prep, baum.SelectedNode.Tag.ToString());
+    });
+
+    [Fact]
+    public void Erweiterte_Einstellungen_des_Bauteils_zeigen_die_Texte_ihrer_Satznummern() => BefehlTests.ImProgramm(fenster =>
+    {
+        // The component node's dialog: its "extended" button opens the extended settings, whose designer texts and
+        // tooltips are sentence numbers of bamteclang.ran; the user reads them and closes the dialog.
+        (string IfcPlanung, string UnsicherTooltip) gelesen = default;
+        using var leser = new System.Windows.Forms.Timer { Interval = 100 };
+        leser.Tick += (_, _) =>
+        {
+            if (Application.OpenForms.OfType<MelmerenEinstellungEweitert>().FirstOrDefault() is not { Visible: true } dlg) return;
+            leser.Stop();
+            var tooltip = (ToolTip)typeof(MelmerenEinstellungEweitert).GetField("toolTipEw", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance)!.GetValue(dlg)!;
+            gelesen = (dlg.Controls.Find("cbIfc", true)[0].Text, tooltip.GetToolTip(dlg.Controls.Find("unsicherModus", true)[0]));
+            dlg.Close();
+        };
+        leser.Start();
+        fenster.Navigationsbaum.SelectedNode = fenster.Navigationsbaum.Nodes[0].Nodes[0];
+        ZeichnenTests.Klicken(Gl.BauteilDlg.Controls.Find("eweitert", true)[0]);
+
+        // In the language the program runs in: the records' texts, neither their numbers nor empty records.
+        Assert.Equal((BamSprache.Uebersetzung(1573), BamSprache.Uebersetzung(1576)), gelesen);
+        Assert.All([gelesen.IfcPlanung, gelesen.UnsicherTooltip], Assert.NotEmpty);
     });
 
     [Fact]

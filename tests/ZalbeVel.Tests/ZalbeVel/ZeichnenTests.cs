@@ -44,7 +44,7 @@ public class ZeichnenTests
         Assert.Null(fehler);
     }
 
-    private static void Klicken(Control taste) =>
+    internal static void Klicken(Control taste) =>
         typeof(Control).GetMethod("OnClick", BindingFlags.NonPublic | BindingFlags.Instance)!.Invoke(taste, [EventArgs.Empty]);
 
     private static vdFigure[] Figuren(vdDocument doc) => doc.ActiveLayOut.Entities.ToArray().Where(f => !f.Deleted).ToArray();
