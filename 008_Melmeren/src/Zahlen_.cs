@@ -631,6 +631,8 @@ public static partial class Zahlen_
 		Range(startzahl, anzahl, inkrement, ref verdoppler);
 		return arr;
 	}
+	/// <summary>Additive counterpart of the <see cref="Faktor{T}"/> overload: each element is the previous one plus inkrement.</summary>
+	internal static void Range<T>(T startzahl, int anzahl, T inkrement, ref Span<T> container) where T : INumber<T> => container.Range(startzahl, anzahl, inkrement);
 	/// <summary>
 	/// Lazy counterpart to Range. Each value is produced before the increment, so the first value
 	/// is startzahl itself.

@@ -35,6 +35,20 @@ public class EtikettformTests
 	}
 
 	[Fact]
+	public void PxmlDateiFuelltProduzentUndProjekt()
+	{
+		Programmzustand.Herstellen();
+		string ordner = NeuerOrdner();
+		Maschinendatei(ordner, "A1", "Ostmatten AG", "POS-101", Maschinendateiformat.PXML);
+
+		var felder = AlleEtikettenDesOrdners(ordner, Maschinendateiformat.PXML);
+
+		Assert.Equal(("Ostmatten AG", "Sporthalle Ost"), felder);
+		using var dokument = PdfDocument.Open(Assert.Single(Directory.GetFiles(ordner, "*.pdf")));
+		Assert.Contains("OstmattenAG", string.Concat(Assert.Single(dokument.GetPages()).Letters.Select(b => b.Value)).Replace(" ", ""));
+	}
+
+	[Fact]
 	public void OrdnerOhneMaschinendateienGibtKeinePdf()
 	{
 		Programmzustand.Herstellen();
@@ -47,10 +61,10 @@ public class EtikettformTests
 
 	private static string NeuerOrdner() => Directory.CreateDirectory(Path.Combine(Path.GetTempPath(), "SollaVik" + Guid.NewGuid().ToString("N"))).FullName;
 
-	/// <summary>A TEC file of one mat with one bar, written by the suite's own TEC writer.</summary>
-	private static void Maschinendatei(string ordner, string name, string produzent, string position)
+	/// <summary>A TEC (or PXML) file of one mat with one bar, written by the suite's own writer.</summary>
+	private static void Maschinendatei(string ordner, string name, string produzent, string position, Maschinendateiformat format = Maschinendateiformat.TEC)
 	{
-		var bauteil = new BauteilDaten("Decke", 240, "D1", MelmerenArten.Plate, new Baubeteiligtenkontaktinfo(""), "Prüfer") { Projektbez = "PRJ-7" };
+		var bauteil = new BauteilDaten("Decke", 240, "D1", MelmerenArten.Plate, new Baubeteiligtenkontaktinfo(""), "Prüfer") { Projektbez = "PRJ-7", Projektvollname = "Sporthalle Ost" };
 		bauteil.Addr.Produzent.Name1 = produzent;
 		var teppich = new Teppichdaten(4)
 		{
@@ -58,15 +72,19 @@ public class EtikettformTests
 			Stahlguetebez = "B500B", Placement = new Bewehrungsplatzierung(new Punkt3D(0, 0, 0), 0, 1, 0, 1, 0, 0),
 		};
 		List<Stab3D> staebe = [new(10, new Linie3D(0, 0, 0, 5200, 0, 0), 1, laenge_Buffer: 5200)];
-		Assert.True(MelmeRen.Dateischreiben(teppich, Maschinendateiformat.TEC, bauteil, staebe, Path.Combine(ordner, name + MelmeRen.Dateiendung)).IsProblemlos());
+		Assert.True((format == Maschinendateiformat.TEC
+			? MelmeRen.Dateischreiben(teppich, format, bauteil, staebe, Path.Combine(ordner, name + MelmeRen.Dateiendung))
+			: BamPXML.DateiSchreibe(teppich, bauteil, 0, staebe.AsSpan(), Path.Combine(ordner, name + ".pxml"))).IsProblemlos());
 	}
 
 	/// <summary>
 	/// Open (the folder picker shows the last folder, which is confirmed) and then all labels, with
-	/// the standard layout; message boxes are confirmed with OK.
+	/// the standard layout, of the files of <paramref name="format"/>; message boxes are confirmed with OK.
+	/// Gives the producer's first line (Tx1) and the project's name (Tx10) as the form filled them.
 	/// </summary>
-	private static void AlleEtikettenDesOrdners(string ordner)
+	private static (string, string) AlleEtikettenDesOrdners(string ordner, Maschinendateiformat format = Maschinendateiformat.TEC)
 	{
+		(string, string) felder = default;
 		using (var tag = Registry.CurrentUser.CreateSubKey(@"Software\MELMEREN\Tag"))
 		{
 			tag.SetValue("lastFolder", ordner);
@@ -85,8 +103,10 @@ public class EtikettformTests
 				bestaetiger.Tick += (_, _) => DialogeBestaetigen();
 				bestaetiger.Start();
 				var leiste = (ToolStrip)form.Controls["Tstrip"];
+				((ToolStripComboBox)leiste.Items["tsComboMaschinendateityp"]).SelectedItem = format;
 				leiste.Items["Open"].PerformClick();
 				leiste.Items["alllabel"].PerformClick();
+				felder = (form.Controls.Find("Tx1", true)[0].Text, form.Controls.Find("Tx10", true)[0].Text);
 			}
 			catch (Exception e) { fehler = e; }
 		}) { IsBackground = true };
@@ -94,6 +114,7 @@ public class EtikettformTests
 		ui.Start();
 		Assert.True(ui.Join(TimeSpan.FromSeconds(120)), "the label window did not finish");
 		Assert.Null(fehler);
+		return felder;
 	}
 
 	/// <summary>Presses OK in every dialog the calling thread shows.</summary>

@@ -132,7 +132,8 @@ public class AusgabeTests
         if (BaumansichtMgr.BisherAktiverKnoten != knoten) BaumansichtMgr.Event_AfterSelect(baum, new System.Windows.Forms.TreeViewEventArgs(knoten));
     }
 
-    private static async Task MeldungenBestaetigen(CancellationToken ende)
+    /// <summary>Confirms with OK every message box of this process until <paramref name="ende"/>.</summary>
+    internal static async Task MeldungenBestaetigen(CancellationToken ende)
     {
         while (!ende.IsCancellationRequested)
         {

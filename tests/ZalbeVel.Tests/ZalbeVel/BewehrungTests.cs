@@ -125,16 +125,7 @@ public class BewehrungTests
     [Fact]
     public void Elementdialog_gibt_dem_synchronisierten_Teppich_eine_neue_Nummer() => InBauteilzeichnung(doc =>
     {
-        CmdFuncsMgr.PostExecute("groffset");
-        CmdFuncsMgr.PostExecute("doteppich");
-        CmdFuncsMgr.PostExecute("syncreinf");
-        // The next node after the holes phase adds the layer nodes; the dialog edits in the top X layer's manual phase.
-        var baum = Gl.MdiParent.Navigationsbaum;
-        var bauteilknoten = baum.Nodes[0].Nodes[0];
-        baum.SelectedNode = bauteilknoten.Nodes.Cast<TreeNode>().First(k => k.Tag.ToString() == (string)Bamlayerkenner.DDB);
-        BaumansichtMgr.AufNaechstenKnoten();
-        baum.SelectedNode = bauteilknoten.Nodes.Cast<TreeNode>().First(k => k.Tag.ToString() == LagenMgr.BewehrungsLagen2CharENStr(LageDE.OLage)).Nodes[3];
-        doc = Gl.Doc()!;
+        doc = SynchronisierteTeppicheInDerManuellenPhase();
         var element = Figuren<vdInsert>(doc, "MELMEREN_TX_BlkIns").Single(e => !e.Deleted);
 
         // The user picks the element and gives it number 7 in the dialog.
@@ -153,6 +144,41 @@ public class BewehrungTests
         Assert.Equal(7, global::SharedVDraw.XProperties.GetXPropInt(Figuren<vdInsert>(doc, "MELMEREN_TX_BlkIns").Single(e => !e.Deleted), "E"));
         Assert.EndsWith(".7.bt12", Assert.Single(Directory.GetFiles(Gl.AktuellesBauteil.Lagenordnerpfad(LageDE.OLage), "*.bt12")));
     });
+
+    [Fact]
+    public void Lagenuebergreifendes_Umnummerieren_gibt_den_Teppichen_neue_Nummern() => InBauteilzeichnung(doc =>
+    {
+        CmdFuncsMgr.PostExecute("groffset");
+        UserAnswers.Clear();
+        UserAnswers.Enqueue(new gPoint(-100, 2000), new gPoint(6100, 2000));
+        CmdFuncsMgr.PostExecute("dotgr");
+        doc = SynchronisierteTeppicheInDerManuellenPhase();
+
+        using var ende = new CancellationTokenSource();
+        var bestaetiger = Task.Run(() => AusgabeTests.MeldungenBestaetigen(ende.Token));
+        CmdFuncsMgr.PostExecute("renumelemsacrlayers");
+        ende.Cancel();
+        bestaetiger.Wait();
+
+        // The two carpets of the top X layer, the first layer in install order, are numbered 1 and 2.
+        Assert.Equal([1, 2], Figuren<vdInsert>(Gl.Doc()!, "MELMEREN_TX_BlkIns").Where(e => !e.Deleted).Select(e => global::SharedVDraw.XProperties.GetXPropInt(e, "E")).Order());
+        Assert.Equal([".1.bt12", ".2.bt12"], Directory.GetFiles(Gl.AktuellesBauteil.Lagenordnerpfad(LageDE.OLage), "*.bt12").Select(d => d[^7..]).Order());
+    });
+
+    /// <summary>Generates and synchronises the carpets of the field, then opens the top X layer's manual phase (the next
+    /// node after the holes phase adds the layer nodes); gives its drawing.</summary>
+    private static vdDocument SynchronisierteTeppicheInDerManuellenPhase()
+    {
+        CmdFuncsMgr.PostExecute("groffset");
+        CmdFuncsMgr.PostExecute("doteppich");
+        CmdFuncsMgr.PostExecute("syncreinf");
+        var baum = Gl.MdiParent.Navigationsbaum;
+        var bauteilknoten = baum.Nodes[0].Nodes[0];
+        baum.SelectedNode = bauteilknoten.Nodes.Cast<TreeNode>().First(k => k.Tag.ToString() == (string)Bamlayerkenner.DDB);
+        BaumansichtMgr.AufNaechstenKnoten();
+        baum.SelectedNode = bauteilknoten.Nodes.Cast<TreeNode>().First(k => k.Tag.ToString() == LagenMgr.BewehrungsLagen2CharENStr(LageDE.OLage)).Nodes[3];
+        return Gl.Doc()!;
+    }
 
     private static IEnumerable<T> Figuren<T>(vdDocument doc, string layer) =>
         doc.ActiveLayOut.Entities.OfType<T>().Where(f => (f as vdFigure)!.Layer.Name == layer);
