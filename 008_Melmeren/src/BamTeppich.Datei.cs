@@ -131,6 +131,8 @@ public sealed partial class BamTeppich
         Span<System.Range> puffer = stackalloc System.Range[0x12];
         for (int i = 0; i < anzahlStabgruppen && z < zeilen.Length; i++)
             Stabgruppen.Add(StabgruppeAusZeile(Wert(), puffer, i < beschriftungen.Length ? beschriftungen[i] : ""));
+        // Die Datei hält keinen Namen: er folgt aus Nummer, Lage und Bauteil, wie beim Schreiben.
+        Bezeichnung();
         Schreibdateipfad = dateipfad;
     }
 }

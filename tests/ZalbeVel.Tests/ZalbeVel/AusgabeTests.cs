@@ -132,8 +132,7 @@ public class AusgabeTests
         if (BaumansichtMgr.BisherAktiverKnoten != knoten) BaumansichtMgr.Event_AfterSelect(baum, new System.Windows.Forms.TreeViewEventArgs(knoten));
     }
 
-    /// <summary>Confirms with OK every message box of this process until <paramref name="ende"/>.</summary>
-    internal static async Task MeldungenBestaetigen(CancellationToken ende)
+    private static async Task MeldungenBestaetigen(CancellationToken ende)
     {
         while (!ende.IsCancellationRequested)
         {

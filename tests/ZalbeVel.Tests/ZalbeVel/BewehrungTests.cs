@@ -154,16 +154,54 @@ public class BewehrungTests
         CmdFuncsMgr.PostExecute("dotgr");
         doc = SynchronisierteTeppicheInDerManuellenPhase();
 
-        using var ende = new CancellationTokenSource();
-        var bestaetiger = Task.Run(() => AusgabeTests.MeldungenBestaetigen(ende.Token));
-        CmdFuncsMgr.PostExecute("renumelemsacrlayers");
-        ende.Cancel();
-        bestaetiger.Wait();
+        MitDialogantworten(() => CmdFuncsMgr.PostExecute("renumelemsacrlayers"));
 
         // The two carpets of the top X layer, the first layer in install order, are numbered 1 and 2.
         Assert.Equal([1, 2], Figuren<vdInsert>(Gl.Doc()!, "MELMEREN_TX_BlkIns").Where(e => !e.Deleted).Select(e => global::SharedVDraw.XProperties.GetXPropInt(e, "E")).Order());
         Assert.Equal([".1.bt12", ".2.bt12"], Directory.GetFiles(Gl.AktuellesBauteil.Lagenordnerpfad(LageDE.OLage), "*.bt12").Select(d => d[^7..]).Order());
     });
+
+    [Fact]
+    public void Ausgaben_der_Teppiche_nennen_sie_beim_Namen() => InBauteilzeichnung(doc =>
+    {
+        CmdFuncsMgr.PostExecute("groffset");
+        UserAnswers.Clear();
+        UserAnswers.Enqueue(new gPoint(-100, 2000), new gPoint(6100, 2000));
+        CmdFuncsMgr.PostExecute("dotgr");
+        SynchronisierteTeppicheInDerManuellenPhase();
+        var bauteilordner = Gl.AktuellesBauteil.Ordnerpfad();
+        var bauteilpxml = Path.Combine(bauteilordner, "Decke.pxml");
+        var einzelordner = Directory.CreateDirectory(Path.Combine(bauteilordner, "einzeln")).FullName;
+
+        // The user picks the component's .pxml, copied to a folder of its own, for the single files.
+        MitDialogantworten(() =>
+        {
+            foreach (var befehl in (ReadOnlySpan<string>)["tablesXcel", "tablesXcelPerElem", "btpxml"]) CmdFuncsMgr.PostExecute(befehl);
+            File.Copy(bauteilpxml, Path.Combine(einzelordner, "Decke.pxml"));
+            ImportTests.Dateiwahl.Add(Path.Combine(einzelordner, "Decke.pxml"));
+            CmdFuncsMgr.PostExecute("btpxmltosingles");
+        });
+
+        var namen = TeppichMgr.GetTeppiche(LageDE.OLage).Select(t => t.Bez).Order().ToList();
+        Assert.Equal(2, namen.Distinct().Count(n => !string.IsNullOrEmpty(n)));
+        using (var mappe = new ClosedXML.Excel.XLWorkbook(Path.Combine(bauteilordner, MassenTabelle.DateinameExcel)))
+            Assert.All(namen, n => Assert.Contains(n, mappe.Worksheets.First().CellsUsed().Select(z => z.GetString())));
+        var stahlliste = Directory.GetFiles(bauteilordner, "*.xlsx", SearchOption.AllDirectories).Single(d => !d.EndsWith(MassenTabelle.DateinameExcel));
+        using (var mappe = new ClosedXML.Excel.XLWorkbook(stahlliste))
+            Assert.Equal(namen.Select(n => "Element-Nr. " + n), mappe.Worksheets.First().CellsUsed().Select(z => z.GetString()).Where(t => t.StartsWith("Element-Nr.")).Order());
+        Assert.True(BamPXML.Dateilesen(bauteilpxml, out var produkte, out _).IsProblemlos());
+        Assert.Equal(namen, produkte.SelectMany(p => p.Buenddaten).Select(t => t.Bez).Order());
+        Assert.Equal(namen.Select(n => n + ".pxml").Append("Decke.pxml").Order(), Directory.GetFiles(einzelordner).Select(Path.GetFileName).Order());
+    });
+
+    /// <summary>Runs <paramref name="befehle"/> while the user answers the dialogs (see <see cref="ImportTests.DialogeBeantworten"/>).</summary>
+    private static void MitDialogantworten(Action befehle)
+    {
+        using var ende = new CancellationTokenSource();
+        var beantworter = Task.Run(() => ImportTests.DialogeBeantworten(ende.Token));
+        try { befehle(); }
+        finally { ende.Cancel(); beantworter.Wait(); ImportTests.Dateiwahl.Clear(); }
+    }
 
     /// <summary>Generates and synchronises the carpets of the field, then opens the top X layer's manual phase (the next
     /// node after the holes phase adds the layer nodes); gives its drawing.</summary>

@@ -193,7 +193,7 @@ public class ImportTests
         """;
 
     /// <summary>The files the user picks in the file dialogs, in turn.</summary>
-    private static readonly List<string> Dateiwahl = [];
+    internal static readonly List<string> Dateiwahl = [];
 
     /// <summary>
     /// Runs <paramref name="import"/> on a UI thread behind the licence check, with an empty drawing of a new component
@@ -233,7 +233,8 @@ public class ImportTests
         if (fehler != null) throw new Exception(fehler.Message, fehler);
     }
 
-    private static async Task DialogeBeantworten(CancellationToken ende)
+    /// <summary>Answers the dialogs of this process until <paramref name="ende"/>: file dialogs from <see cref="Dateiwahl"/>, others with their first button.</summary>
+    internal static async Task DialogeBeantworten(CancellationToken ende)
     {
         var beantwortet = new HashSet<nint>();
         while (!ende.IsCancellationRequested)
