@@ -221,7 +221,9 @@ namespace ZalbeVel
             Logopath.SetFilePath(Logopath.StringBzwComboboxText(),
                                  Melmeren.BamSprache.Uebersetzung(321, "Firmenlogo"),
                                  "BMP (*.bmp)|*.bmp|PNG (*.png)|*.png|JPG (*.jpg)|*.jpg|JPEG (*.jpeg)|*.jpeg");
-            Projektestammordnerpfad.SetFolder(Projektestammordnerpfad.StringBzwComboboxText(),
+            // The root folder is the user's own: the factory file leaves it out (which would empty the field), so a
+            // reset keeps the current one.
+            Projektestammordnerpfad.SetFolder(factorydefault ? PreSettings.Stammordnerpfad : Projektestammordnerpfad.StringBzwComboboxText(),
                                               Melmeren.BamSprache.Uebersetzung(1219, "Wählen Sie das Root-Verzeichnis für die Projekte"));
             BauteilvorlageXML.SetFilePath(BauteilvorlageXML.StringBzwComboboxText(),
                                           Melmeren.BamSprache.Uebersetzung(1356, "Bauteildatei") + ", " +

@@ -29,17 +29,7 @@ public class ProjektbaumTests
     public void Voreinstellungen_mit_OK_schreiben_die_Settings_xml() => BefehlTests.ImProgramm(fenster =>
     {
         // The user changes the planner's town and the grip size in the settings dialog and confirms.
-        using var bestaetiger = new System.Windows.Forms.Timer { Interval = 100 };
-        bestaetiger.Tick += (_, _) =>
-        {
-            if (Application.OpenForms.OfType<VoreinstellungenDlg>().FirstOrDefault() is not { Visible: true } dlg) return;
-            bestaetiger.Stop();
-            ((SuperControls.SuperCombo)dlg.Controls.Find("plannerOrt", true)[0]).SText = "Bonn";
-            ((SuperControls.SuperCombo)dlg.Controls.Find("auswahlgriffgroesse", true)[0]).SText = "7";
-            ((Button)dlg.Controls.Find("OK", true)[0]).PerformClick();
-        };
-        bestaetiger.Start();
-        fenster.TB_settings.PerformClick();
+        ImEinstellungsdialog(fenster, "OK", ("plannerOrt", "Bonn"), ("auswahlgriffgroesse", "7"));
 
         var einstellungen = System.Xml.Linq.XDocument.Load(PreSettings.Dateipfad).Root!;
         Assert.Equal("Bonn", einstellungen.Elements("addr").Single(a => (string)a.Attribute("id") == "engineer").Attribute("city")!.Value);
@@ -47,4 +37,40 @@ public class ProjektbaumTests
         // OK reads the file back into the settings in memory.
         Assert.Equal(7, PreSettings.Auswahlgriffgroesse);
     });
+
+    [Fact]
+    public void Voreinstellungen_zuruecksetzen_gibt_die_Werkseinstellungen_zurueck() => BefehlTests.ImProgramm(fenster =>
+    {
+        ImEinstellungsdialog(fenster, "OK", ("plannerOrt", "Bonn"), ("auswahlgriffgroesse", "7"), ("cBoxStababstandVorzeichen", "@"));
+        var stammordner = PreSettings.Stammordnerpfad;
+
+        // The user resets (answering the question Yes) and confirms.
+        ImEinstellungsdialog(fenster, "reset");
+
+        var einstellungen = System.Xml.Linq.XDocument.Load(PreSettings.Dateipfad).Root!;
+        Assert.Equal("Muster-town", einstellungen.Elements("addr").Single(a => (string)a.Attribute("id") == "engineer").Attribute("city")!.Value);
+        Assert.Equal(("10", "-"), (einstellungen.Element("CAD")!.Attribute("gripsize")!.Value, einstellungen.Element("Rf")!.Attribute("spcPrefix")!.Value));
+        Assert.Equal(stammordner, einstellungen.Element("globs")!.Attribute("root")!.Value);
+    });
+
+    /// <summary>Opens the settings from the tool bar; the user types <paramref name="eingaben"/>, then presses
+    /// <paramref name="taste"/> (after reset answering its question Yes) and OK.</summary>
+    private static void ImEinstellungsdialog(ParentMDI fenster, string taste, params (string Feld, string Text)[] eingaben)
+    {
+        using var nutzer = new System.Windows.Forms.Timer { Interval = 100 };
+        nutzer.Tick += (_, _) =>
+        {
+            if (Application.OpenForms.OfType<VoreinstellungenDlg>().FirstOrDefault() is not { Visible: true } dlg) return;
+            nutzer.Stop();
+            foreach (var (feld, text) in eingaben) ((SuperControls.SuperCombo)dlg.Controls.Find(feld, true)[0]).SText = text;
+            using var ende = new CancellationTokenSource();
+            var beantworter = Task.Run(() => ImportTests.DialogeBeantworten(ende.Token));
+            ((Button)dlg.Controls.Find(taste, true)[0]).PerformClick();
+            ende.Cancel();
+            beantworter.Wait();
+            if (dlg.Visible) ((Button)dlg.Controls.Find("OK", true)[0]).PerformClick();
+        };
+        nutzer.Start();
+        fenster.TB_settings.PerformClick();
+    }
 }
