@@ -148,13 +148,9 @@ public class BewehrungTests
     [Fact]
     public void Lagenuebergreifendes_Umnummerieren_gibt_den_Teppichen_neue_Nummern() => InBauteilzeichnung(doc =>
     {
-        CmdFuncsMgr.PostExecute("groffset");
-        UserAnswers.Clear();
-        UserAnswers.Enqueue(new gPoint(-100, 2000), new gPoint(6100, 2000));
-        CmdFuncsMgr.PostExecute("dotgr");
-        doc = SynchronisierteTeppicheInDerManuellenPhase();
+        doc = SynchronisierteTeppicheInDerManuellenPhase(true);
 
-        MitDialogantworten(() => CmdFuncsMgr.PostExecute("renumelemsacrlayers"));
+        ImportTests.MitDialogantworten(() => CmdFuncsMgr.PostExecute("renumelemsacrlayers"));
 
         // The two carpets of the top X layer, the first layer in install order, are numbered 1 and 2.
         Assert.Equal([1, 2], Figuren<vdInsert>(Gl.Doc()!, "MELMEREN_TX_BlkIns").Where(e => !e.Deleted).Select(e => global::SharedVDraw.XProperties.GetXPropInt(e, "E")).Order());
@@ -164,17 +160,13 @@ public class BewehrungTests
     [Fact]
     public void Ausgaben_der_Teppiche_nennen_sie_beim_Namen() => InBauteilzeichnung(doc =>
     {
-        CmdFuncsMgr.PostExecute("groffset");
-        UserAnswers.Clear();
-        UserAnswers.Enqueue(new gPoint(-100, 2000), new gPoint(6100, 2000));
-        CmdFuncsMgr.PostExecute("dotgr");
-        SynchronisierteTeppicheInDerManuellenPhase();
+        SynchronisierteTeppicheInDerManuellenPhase(true);
         var bauteilordner = Gl.AktuellesBauteil.Ordnerpfad();
         var bauteilpxml = Path.Combine(bauteilordner, "Decke.pxml");
         var einzelordner = Directory.CreateDirectory(Path.Combine(bauteilordner, "einzeln")).FullName;
 
         // The user picks the component's .pxml, copied to a folder of its own, for the single files.
-        MitDialogantworten(() =>
+        ImportTests.MitDialogantworten(() =>
         {
             foreach (var befehl in (ReadOnlySpan<string>)["tablesXcel", "tablesXcelPerElem", "btpxml"]) CmdFuncsMgr.PostExecute(befehl);
             File.Copy(bauteilpxml, Path.Combine(einzelordner, "Decke.pxml"));
@@ -194,20 +186,18 @@ public class BewehrungTests
         Assert.Equal(namen.Select(n => n + ".pxml").Append("Decke.pxml").Order(), Directory.GetFiles(einzelordner).Select(Path.GetFileName).Order());
     });
 
-    /// <summary>Runs <paramref name="befehle"/> while the user answers the dialogs (see <see cref="ImportTests.DialogeBeantworten"/>).</summary>
-    private static void MitDialogantworten(Action befehle)
-    {
-        using var ende = new CancellationTokenSource();
-        var beantworter = Task.Run(() => ImportTests.DialogeBeantworten(ende.Token));
-        try { befehle(); }
-        finally { ende.Cancel(); beantworter.Wait(); ImportTests.Dateiwahl.Clear(); }
-    }
-
-    /// <summary>Generates and synchronises the carpets of the field, then opens the top X layer's manual phase (the next
-    /// node after the holes phase adds the layer nodes); gives its drawing.</summary>
-    private static vdDocument SynchronisierteTeppicheInDerManuellenPhase()
+    /// <summary>Generates (with <paramref name="elementgrenze"/> two, split by an element border the user draws along the
+    /// bars across the slab) and synchronises the carpets of the field, then opens the top X layer's manual phase (the
+    /// next node after the holes phase adds the layer nodes); gives its drawing.</summary>
+    private static vdDocument SynchronisierteTeppicheInDerManuellenPhase(bool elementgrenze = false)
     {
         CmdFuncsMgr.PostExecute("groffset");
+        if (elementgrenze)
+        {
+            UserAnswers.Clear();
+            UserAnswers.Enqueue(new gPoint(-100, 2000), new gPoint(6100, 2000));
+            CmdFuncsMgr.PostExecute("dotgr");
+        }
         CmdFuncsMgr.PostExecute("doteppich");
         CmdFuncsMgr.PostExecute("syncreinf");
         var baum = Gl.MdiParent.Navigationsbaum;

@@ -268,6 +268,15 @@ public class ImportTests
         }
     }
 
+    /// <summary>Runs <paramref name="befehle"/> while the user answers the dialogs (see <see cref="DialogeBeantworten"/>).</summary>
+    internal static void MitDialogantworten(Action befehle)
+    {
+        using var ende = new CancellationTokenSource();
+        var beantworter = Task.Run(() => DialogeBeantworten(ende.Token));
+        try { befehle(); }
+        finally { ende.Cancel(); beantworter.Wait(); Dateiwahl.Clear(); }
+    }
+
     private static string Klasse(nint fenster)
     {
         var name = new StringBuilder(64);

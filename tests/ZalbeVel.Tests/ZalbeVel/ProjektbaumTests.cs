@@ -63,11 +63,7 @@ public class ProjektbaumTests
             if (Application.OpenForms.OfType<VoreinstellungenDlg>().FirstOrDefault() is not { Visible: true } dlg) return;
             nutzer.Stop();
             foreach (var (feld, text) in eingaben) ((SuperControls.SuperCombo)dlg.Controls.Find(feld, true)[0]).SText = text;
-            using var ende = new CancellationTokenSource();
-            var beantworter = Task.Run(() => ImportTests.DialogeBeantworten(ende.Token));
-            ((Button)dlg.Controls.Find(taste, true)[0]).PerformClick();
-            ende.Cancel();
-            beantworter.Wait();
+            ImportTests.MitDialogantworten(((Button)dlg.Controls.Find(taste, true)[0]).PerformClick);
             if (dlg.Visible) ((Button)dlg.Controls.Find("OK", true)[0]).PerformClick();
         };
         nutzer.Start();
