@@ -132,6 +132,7 @@ public sealed partial class BamTeppich
         for (int i = 0; i < anzahlStabgruppen && z < zeilen.Length; i++)
             Stabgruppen.Add(StabgruppeAusZeile(Wert(), puffer, i < beschriftungen.Length ? beschriftungen[i] : ""));
         Schreibdateipfad = dateipfad;
+        // Die Datei hält keinen Namen: er folgt aus Nummer, Lage und Bauteil, wie beim Schreiben.
         Bezeichnung();
     }
 }

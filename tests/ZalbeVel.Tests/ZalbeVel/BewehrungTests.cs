@@ -146,16 +146,7 @@ public class BewehrungTests
     [Fact]
     public void Elementdialog_gibt_dem_synchronisierten_Teppich_eine_neue_Nummer() => InBauteilzeichnung(doc =>
     {
-        CmdFuncsMgr.PostExecute("groffset");
-        CmdFuncsMgr.PostExecute("doteppich");
-        CmdFuncsMgr.PostExecute("syncreinf");
-        // The next node after the holes phase adds the layer nodes; the dialog edits in the top X layer's manual phase.
-        var baum = Gl.MdiParent.Navigationsbaum;
-        var bauteilknoten = baum.Nodes[0].Nodes[0];
-        baum.SelectedNode = bauteilknoten.Nodes.Cast<TreeNode>().First(k => k.Tag.ToString() == (string)Bamlayerkenner.DDB);
-        BaumansichtMgr.AufNaechstenKnoten();
-        baum.SelectedNode = bauteilknoten.Nodes.Cast<TreeNode>().First(k => k.Tag.ToString() == LagenMgr.BewehrungsLagen2CharENStr(LageDE.OLage)).Nodes[3];
-        doc = Gl.Doc()!;
+        doc = SynchronisierteTeppicheInDerManuellenPhase();
         var element = Figuren<vdInsert>(doc, "MELMEREN_TX_BlkIns").Single(e => !e.Deleted);
 
         // The user picks the element and gives it number 7 in the dialog.
@@ -223,6 +214,69 @@ public class BewehrungTests
         ende.Cancel();
         beantworter.Wait();
     });
+
+    [Fact]
+    public void Lagenuebergreifendes_Umnummerieren_gibt_den_Teppichen_neue_Nummern() => InBauteilzeichnung(doc =>
+    {
+        doc = SynchronisierteTeppicheInDerManuellenPhase(true);
+
+        ImportTests.MitDialogantworten(() => CmdFuncsMgr.PostExecute("renumelemsacrlayers"));
+
+        // The two carpets of the top X layer, the first layer in install order, are numbered 1 and 2.
+        Assert.Equal([1, 2], Figuren<vdInsert>(Gl.Doc()!, "MELMEREN_TX_BlkIns").Where(e => !e.Deleted).Select(e => global::SharedVDraw.XProperties.GetXPropInt(e, "E")).Order());
+        Assert.Equal([".1.bt12", ".2.bt12"], Directory.GetFiles(Gl.AktuellesBauteil.Lagenordnerpfad(LageDE.OLage), "*.bt12").Select(d => d[^7..]).Order());
+    });
+
+    [Fact]
+    public void Ausgaben_der_Teppiche_nennen_sie_beim_Namen() => InBauteilzeichnung(doc =>
+    {
+        SynchronisierteTeppicheInDerManuellenPhase(true);
+        var bauteilordner = Gl.AktuellesBauteil.Ordnerpfad();
+        var bauteilpxml = Path.Combine(bauteilordner, "Decke.pxml");
+        var einzelordner = Directory.CreateDirectory(Path.Combine(bauteilordner, "einzeln")).FullName;
+
+        // The user picks the component's .pxml, copied to a folder of its own, for the single files.
+        ImportTests.MitDialogantworten(() =>
+        {
+            foreach (var befehl in (ReadOnlySpan<string>)["tablesXcel", "tablesXcelPerElem", "btpxml"]) CmdFuncsMgr.PostExecute(befehl);
+            File.Copy(bauteilpxml, Path.Combine(einzelordner, "Decke.pxml"));
+            ImportTests.Dateiwahl.Add(Path.Combine(einzelordner, "Decke.pxml"));
+            CmdFuncsMgr.PostExecute("btpxmltosingles");
+        });
+
+        var namen = TeppichMgr.GetTeppiche(LageDE.OLage).Select(t => t.Bez).Order().ToList();
+        Assert.Equal(2, namen.Distinct().Count(n => !string.IsNullOrEmpty(n)));
+        using (var mappe = new ClosedXML.Excel.XLWorkbook(Path.Combine(bauteilordner, MassenTabelle.DateinameExcel)))
+            Assert.All(namen, n => Assert.Contains(n, mappe.Worksheets.First().CellsUsed().Select(z => z.GetString())));
+        var stahlliste = Directory.GetFiles(bauteilordner, "*.xlsx", SearchOption.AllDirectories).Single(d => !d.EndsWith(MassenTabelle.DateinameExcel));
+        using (var mappe = new ClosedXML.Excel.XLWorkbook(stahlliste))
+            Assert.Equal(namen.Select(n => "Element-Nr. " + n), mappe.Worksheets.First().CellsUsed().Select(z => z.GetString()).Where(t => t.StartsWith("Element-Nr.")).Order());
+        Assert.True(BamPXML.Dateilesen(bauteilpxml, out var produkte, out _).IsProblemlos());
+        Assert.Equal(namen, produkte.SelectMany(p => p.Buenddaten).Select(t => t.Bez).Order());
+        Assert.Equal(namen.Select(n => n + ".pxml").Append("Decke.pxml").Order(), Directory.GetFiles(einzelordner).Select(Path.GetFileName).Order());
+    });
+
+    /// <summary>Generates (with <paramref name="elementgrenze"/> two, split by an element border the user draws along the
+    /// bars across the slab) and synchronises the carpets of the field, then opens the top X layer's manual phase (the
+    /// next node after the holes phase adds the layer nodes); gives its drawing.</summary>
+    private static vdDocument SynchronisierteTeppicheInDerManuellenPhase(bool elementgrenze = false)
+    {
+        CmdFuncsMgr.PostExecute("groffset");
+        if (elementgrenze)
+        {
+            UserAnswers.Clear();
+            UserAnswers.Enqueue(new gPoint(-100, 2000), new gPoint(6100, 2000));
+            CmdFuncsMgr.PostExecute("dotgr");
+        }
+        CmdFuncsMgr.PostExecute("doteppich");
+        CmdFuncsMgr.PostExecute("syncreinf");
+        var baum = Gl.MdiParent.Navigationsbaum;
+        var bauteilknoten = baum.Nodes[0].Nodes[0];
+        baum.SelectedNode = bauteilknoten.Nodes.Cast<TreeNode>().First(k => k.Tag.ToString() == (string)Bamlayerkenner.DDB);
+        BaumansichtMgr.AufNaechstenKnoten();
+        baum.SelectedNode = bauteilknoten.Nodes.Cast<TreeNode>().First(k => k.Tag.ToString() == LagenMgr.BewehrungsLagen2CharENStr(LageDE.OLage)).Nodes[3];
+        return Gl.Doc()!;
+    }
 
     private static IEnumerable<T> Figuren<T>(vdDocument doc, string layer) =>
         doc.ActiveLayOut.Entities.OfType<T>().Where(f => (f as vdFigure)!.Layer.Name == layer);

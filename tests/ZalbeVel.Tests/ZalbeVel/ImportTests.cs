@@ -218,7 +218,7 @@ public class ImportTests
     private static readonly List<string> Meldungen = [];
 
     /// <summary>The files the user picks in the file dialogs, in turn.</summary>
-    private static readonly List<string> Dateiwahl = [];
+    internal static readonly List<string> Dateiwahl = [];
 
     /// <summary>
     /// Runs <paramref name="import"/> on a UI thread behind the licence check, with an empty drawing of a new component
@@ -259,7 +259,8 @@ public class ImportTests
         if (fehler != null) throw new Exception(fehler.Message, fehler);
     }
 
-    private static async Task DialogeBeantworten(CancellationToken ende)
+    /// <summary>Answers the dialogs of this process until <paramref name="ende"/>: file dialogs from <see cref="Dateiwahl"/>, others with their first button.</summary>
+    internal static async Task DialogeBeantworten(CancellationToken ende)
     {
         var beantwortet = new HashSet<nint>();
         while (!ende.IsCancellationRequested)
@@ -294,6 +295,15 @@ public class ImportTests
                 PostMessage(dialog, 0x0111 /*WM_COMMAND*/, GetDlgCtrlID(knopf), 0);
             }
         }
+    }
+
+    /// <summary>Runs <paramref name="befehle"/> while the user answers the dialogs (see <see cref="DialogeBeantworten"/>).</summary>
+    internal static void MitDialogantworten(Action befehle)
+    {
+        using var ende = new CancellationTokenSource();
+        var beantworter = Task.Run(() => DialogeBeantworten(ende.Token));
+        try { befehle(); }
+        finally { ende.Cancel(); beantworter.Wait(); Dateiwahl.Clear(); }
     }
 
     private static string Klasse(nint fenster)
