@@ -188,13 +188,13 @@ public sealed partial class BamTeppich
     /// Bandoffset mitverschieben, damit die Bänder auf denselben Stäben bleiben; auf Wunsch die Rollrichtung nach der Breit-nach-schmal-Regel prüfen.
     /// </summary>
     /// <param name="ortImLTKSvorTeilung">LTKS-Ursprung vor dem Teilen; ohne Angabe der dieses Teppichs.</param>
-    internal void AnpassungNachTeilen(in ListBis2<BamTeppich> teile, bool offsetAnpassen, bool rollrichtungPruefen, Punkt ortImLTKSvorTeilung)
+    internal void AnpassungNachTeilen(in ListBis2<BamTeppich> teile, bool offsetAnpassen, bool rollrichtungPruefen, in Microsoft.CodeAnalysis.Optional<Punkt> ortImLTKSvorTeilung)
     {
-        if (ortImLTKSvorTeilung.Equals(default(Punkt)) && Stabgruppen.Count > 0) ortImLTKSvorTeilung = OrtImLTKS();
+        var vorTeilung = ortImLTKSvorTeilung.HasValue ? ortImLTKSvorTeilung.Value : Stabgruppen.Count > 0 ? OrtImLTKS() : default;
         foreach (var teil in teile)
         {
             if (teil is null || teil.Stabgruppen.Count == 0) continue;
-            teil.OrtAnpassenNachAnderungVonSgrpnAnzahl(ortImLTKSvorTeilung);
+            teil.OrtAnpassenNachAnderungVonSgrpnAnzahl(vorTeilung);
             BamStabgruppe_.LueckeInLTKoordEntf(teil.Stabgruppen, out var delta);
             if (offsetAnpassen)
                 teil.Bandoffset0 = teil.Bandoffset0.NeuesMit(Bandoffset.Runden(teil.Bandoffset0.Offset - (float)delta.laengs));

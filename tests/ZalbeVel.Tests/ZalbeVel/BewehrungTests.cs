@@ -224,6 +224,23 @@ public class BewehrungTests
         beantworter.Wait();
     });
 
+    [Fact]
+    public void Teppiche_eines_gedrehten_Umrisses_liegen_im_Umriss() => InBauteilzeichnung(doc =>
+    {
+        // The slab outline is turned by -30°, so no field edge runs along the top Y layer's bars.
+        var (s, c) = Math.SinCos(-Math.PI / 6);
+        foreach (gPoint v in doc.ActiveLayOut.Entities.OfType<vdPolyline>().Single().VertexList) (v.x, v.y) = (c * v.x - s * v.y, s * v.x + c * v.y);
+        doc.ActiveLayer = LayerMgr.Get(Bamlayerkenner.BewF, LagenMgr.BewehrungsLagen2CharENStr(LageDE.ORichtung).AsSpan(), doc, true);
+        CmdFuncsMgr.PostExecute("groffset");
+        CmdFuncsMgr.PostExecute("doteppich");
+
+        // Turned back, each bar end of each element lies inside the 6000 × 4000 outline.
+        var enden = Figuren<RebarGroup.Stabgruppe>(doc, "MELMEREN_TY_BarGroups").SelectMany(g => Enumerable.Range(0, g.Stabanzahl)
+            .Select(i => g.Bar(i, true)).SelectMany(l => new[] { l.StartPoint, l.EndPoint })).ToList();
+        Assert.NotEmpty(enden);
+        Assert.All(enden, p => { Assert.InRange(c * p.x + s * p.y, 0, 6000); Assert.InRange(c * p.y - s * p.x, 0, 4000); });
+    });
+
     private static IEnumerable<T> Figuren<T>(vdDocument doc, string layer) =>
         doc.ActiveLayOut.Entities.OfType<T>().Where(f => (f as vdFigure)!.Layer.Name == layer);
 
