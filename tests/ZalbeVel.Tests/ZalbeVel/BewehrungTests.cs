@@ -169,12 +169,9 @@ public class BewehrungTests
     [Fact]
     public void Rollsymbol_wird_fuer_alle_Teppiche_der_Lage_verschoben() => InBauteilzeichnung(doc =>
     {
-        CmdFuncsMgr.PostExecute("groffset");
-        CmdFuncsMgr.PostExecute("doteppich");
-        CmdFuncsMgr.PostExecute("syncreinf");
+        doc = SynchronisierteTeppicheInDerManuellenPhase();
         // In the manual carpet phase the user answers the question with "Alle" (all carpets of the layer), types 0.25 as
         // the roll symbol's offset and 0 for keeping the roll direction, and confirms the closing message.
-        Gl.AktuelleBamlayerphase = Bamlayerkenner.Manual;
         UserAnswers.Clear();
         UserAnswers.Enqueue(0.25, 0);
         using var ende = new CancellationTokenSource();
