@@ -23,10 +23,11 @@ namespace ZalbeVel {
             var importordnerpfad = Path.Combine(Gl.AktuellesBauteil.Ordnerpfad(), Import.MaschinendateiOrdnername);
             var ordnernamen = MaschinendateienimportQuellordnerbasisnamen(out _, out _);
             List<float> stabdmsrn = [];
-            bool gefunden = false, erfolgreich = true;
+            bool vorhanden = false, gefunden = false, erfolgreich = true;
             foreach (var ordnername in ordnernamen) {
                 var ordnerpfad = Path.Combine(importordnerpfad, ordnername);
                 if (!Directory.Exists(ordnerpfad)) continue;
+                vorhanden = true;
                 List<string> dateien = BamProduktion.Maschinendateien(ordnerpfad, null, true);
                 if (dateien.Count == 0) continue;
                 gefunden = true;
@@ -35,7 +36,7 @@ namespace ZalbeVel {
                 erfolgreich &= Import.TeppichAusMaschinendateien(CollectionsMarshal.AsSpan(dateien), lage, 1, Gl.AktuellesBauteil.GetBearbeiterOrPCuser(), false, ref stabdmsrn);
             }
             TecImportErfolgreich = gefunden && erfolgreich;
-            if (!gefunden)
+            if (!vorhanden)
                 MsgBox.Inform(Uebersetzung(1631, "Verzeichnis (" + importordnerpfad + ") nicht gefunden.", true, new Zeichenfolge(importordnerpfad)), thema);
             else if (TecImportErfolgreich)
                 MsgBox.Inform(SprachenMgr.VorgangErfolgreichAbgeschlossen, thema);

@@ -162,6 +162,13 @@ public class ImportTests
         Assert.Single(Directory.GetFiles(Gl.AktuellesBauteil.Lagenordnerpfad(LageDE.O), BamTeppich.DateiSuchmuster));
         // The folder holds no PXML file, which is no missing file.
         Assert.DoesNotContain(Meldungen, m => m.Contains("nicht gefunden"));
+
+        // Only an empty layer folder is left: the one missing-file message, no missing import folder.
+        Directory.Delete(quelle, true);
+        Directory.CreateDirectory(Path.Combine(ordner, Import.MaschinendateiOrdnername, "2-UETA"));
+        Meldungen.Clear();
+        CmdFuncsMgr.PostExecute("imptec");
+        Assert.Contains("Datei nicht gefunden", Assert.Single(Meldungen));
     });
 
     [Fact]
