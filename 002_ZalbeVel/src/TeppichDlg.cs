@@ -26,7 +26,7 @@ public partial class TeppichDlg : vdFigDatenDlg
 	private (vdInsert, vdInsert)                 ZuTauschendeTeppiche;
 	public           int[]                      BesetzteLfdNr;
 	private readonly LageDE                     AktuelleLage;
-	private readonly vdInsert                   InsObj;
+	private          vdInsert                   InsObj;
 	internal         BamTeppich                 AktTep;
 	private          string                     AktTepPath;
 	private          int                        EingangsLfdNr;
@@ -339,7 +339,8 @@ public partial class TeppichDlg : vdFigDatenDlg
 			}
 
 			// Any change, including a number change alone, rebuilds the element through Update,
-			// which draws a new block. The insert the dialog was opened on is then marked deleted.
+			// which draws a new block. The element's current insert (the one the dialog was opened
+			// on, or the one a band offset change redrew) is then marked deleted.
 			if (besonderheiteBeiZeichnungsaktualisierung || neueTeppichLfdNr != EingangsLfdNr)
 			{
 				besonderheiteBeiZeichnungsaktualisierung = true;
@@ -464,6 +465,7 @@ public partial class TeppichDlg : vdFigDatenDlg
 		if (newOffset <= MaxBandoffset.Angabe && newOffset >= MinBandoffset.Angabe)
 		{
 			TeppichMgr.ModifyBand(InsObj, newOffset, AktTep, AktTepPath);
+			InsObj = TeppichMgr.FindBlock(LagenMgr.Lage(InsObj), EingangsLfdNr);
 			previousBandOffset1 = newOffset;
 			offset.SText  = Zahlen_.ToStringEN(newOffset);
 		}

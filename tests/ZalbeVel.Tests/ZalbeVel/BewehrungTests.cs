@@ -225,6 +225,34 @@ public class BewehrungTests
     });
 
     [Fact]
+    public void Bandreihe_verschieben_ersetzt_das_Element_durch_eines_mit_dem_neuen_Bandoffset() => InBauteilzeichnung(doc =>
+    {
+        doc = SynchronisierteTeppicheInDerManuellenPhase(true);
+        List<vdInsert> Elemente() => [.. Figuren<vdInsert>(doc, "MELMEREN_TX_BlkIns").Where(e => !e.Deleted)];
+        var element = Elemente()[0];
+        var (lfdNr, band) = (global::SharedVDraw.XProperties.GetXPropInt(element, "E"), global::SharedVDraw.XProperties.GetXPropFLT(element, "Band") + 200);
+
+        // The user picks the element and raises its band offset by 200 in the dialog.
+        using var nutzer = new System.Windows.Forms.Timer { Interval = 100 };
+        nutzer.Tick += (_, _) =>
+        {
+            if (Application.OpenForms.OfType<TeppichDlg>().FirstOrDefault() is not { Visible: true } dlg) return;
+            dlg.numUpDownOffset.Value = (decimal)band;
+            ((Button)dlg.Controls.Find("OKbutton", true)[0]).PerformClick();
+        };
+        nutzer.Start();
+        UserAnswers.Clear();
+        UserAnswers.Enqueue(element, element.BoundingBox.MidPoint);
+        CmdFuncsMgr.PostExecute("dobandmove2");
+
+        var neu = Assert.Single(Elemente(), e => global::SharedVDraw.XProperties.GetXPropInt(e, "E") == lfdNr);
+        Assert.Equal(band, global::SharedVDraw.XProperties.GetXPropFLT(neu, "Band"));
+        Assert.Equal(band, TeppichMgr.GetBamTeppich(lfdNr, LageDE.OLage).Bandoffset0.Offset);
+        ImportTests.MitDialogantworten(() => CmdFuncsMgr.PostExecute("renumelemsacrlayers"));
+        Assert.Equal([1, 2], Elemente().Select(e => global::SharedVDraw.XProperties.GetXPropInt(e, "E")).Order());
+    });
+
+    [Fact]
     public void Ausgaben_der_Teppiche_nennen_sie_beim_Namen() => InBauteilzeichnung(doc =>
     {
         SynchronisierteTeppicheInDerManuellenPhase(true);
