@@ -168,6 +168,7 @@ namespace ZalbeVel
                         if (imperial && isDefaultVal)
                             t = Gl.AktuellesProjekt.DefaultBetonstab().ToString();
 
+                        sc.ComboBoxElementenErneutSetzen(Gl.AktuellesProjekt.Stabdmsrn.Select(d => new Rundstahlmasz(d)).ToArray());
                         sc.ComboBoxErneutSetzen(t);
                         break;
 
