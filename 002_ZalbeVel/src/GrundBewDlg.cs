@@ -135,9 +135,9 @@ namespace ZalbeVel
                 stabdmsr = gepruefterDmsr;
                 rebar = new Melmeren.Rundstahlmasz(stabdmsr);
             }
-            // While this flag is set, the diameter is still checked, but the area label and the
-            // node title stay untouched.
-            if (NaechsterBewehrungseingabeereignisaufrufIgnorieren) { return; }
+            // The first call after the dialog is made (while its fields are filled) is checked only;
+            // the area label and the node title stay untouched.
+            if (NaechsterBewehrungseingabeereignisaufrufIgnorieren) { NaechsterBewehrungseingabeereignisaufrufIgnorieren = false; return; }
             SetzeBewehrungsmengesatz(stabdmsr, stababstand, bewehrungsmengeKannBerechnetWerden);
             // The sender test comes first, so StabgroessencomboClicked is read only for events
             // from the size combo. The hint then appears only after a click on that combo.
