@@ -267,13 +267,46 @@ public class BewehrungTests
         }
         CmdFuncsMgr.PostExecute("doteppich");
         CmdFuncsMgr.PostExecute("syncreinf");
+        Gl.MdiParent.Navigationsbaum.SelectedNode = OberesXLagenknoten().Nodes[3];
+        return Gl.Doc()!;
+    }
+
+    /// <summary>Selects the holes phase and goes to the next node, which adds the layer nodes; gives the top X layer's node.</summary>
+    private static TreeNode OberesXLagenknoten()
+    {
         var baum = Gl.MdiParent.Navigationsbaum;
         var bauteilknoten = baum.Nodes[0].Nodes[0];
         baum.SelectedNode = bauteilknoten.Nodes.Cast<TreeNode>().First(k => k.Tag.ToString() == (string)Bamlayerkenner.DDB);
         BaumansichtMgr.AufNaechstenKnoten();
-        baum.SelectedNode = bauteilknoten.Nodes.Cast<TreeNode>().First(k => k.Tag.ToString() == LagenMgr.BewehrungsLagen2CharENStr(LageDE.OLage)).Nodes[3];
-        return Gl.Doc()!;
+        return bauteilknoten.Nodes.Cast<TreeNode>().First(k => k.Tag.ToString() == LagenMgr.BewehrungsLagen2CharENStr(LageDE.OLage));
     }
+
+    [Fact]
+    public void Grundbewehrungsdialog_bietet_die_Stabgroessen_des_Projekts_und_die_Staebe_folgen_der_Wahl() => InBauteilzeichnung(doc =>
+    {
+        // The main window's controls exist as once it is shown, so the dialog the tree opens gets its window and Load.
+        typeof(Control).GetMethod("CreateControl", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance, [typeof(bool)])!.Invoke(Gl.MdiParent, [true]);
+        var lageknoten = OberesXLagenknoten();
+        Gl.MdiParent.Navigationsbaum.SelectedNode = lageknoten;
+        var box = Gl.GrundbewDlg.Controls.Find("comboStabgroessen", true)[0].Controls.OfType<ComboBox>().Single();
+        Assert.Equal("8", box.Text);
+        Assert.Equal(Gl.AktuellesProjekt.Stabdmsrn.Select(d => new Rundstahlmasz(d)), box.Items.Cast<Rundstahlmasz>());
+
+        // The user types a spacing of 200 mm and chooses 12 mm bars: 565 mm²/m.
+        ((SuperControls.SuperCombo)Gl.GrundbewDlg.Controls.Find("tbStababstand", true)[0]).SText = "200";
+        box.SelectedIndex = box.FindStringExact("12");
+        Assert.Equal("565", Gl.GrundbewDlg.Controls.Find("AsLabel", true)[0].Text);
+
+        // Going on to the layer's field outline phase saves the layer; its bar field and carpet are of 12 mm bars.
+        Gl.MdiParent.Navigationsbaum.SelectedNode = lageknoten.Nodes[0];
+        var rf = System.Xml.Linq.XDocument.Load(Gl.AktuellesBauteil.DateipfadXML()).Descendants("Rf").Single(r => (string)r.Attribute("id") == "TX");
+        Assert.Equal(("12", "200"), ((string)rf.Attribute("diam"), (string)rf.Attribute("dist")));
+        CmdFuncsMgr.PostExecute("groffset");
+        CmdFuncsMgr.PostExecute("doteppich");
+        doc = Gl.Doc()!;
+        Assert.Equal([RebarGroup.Stabgruppe.DmsrFarbe(12).SystemColor], Figuren<vdLine>(doc, "MELMEREN_TX_Mono").Select(l => l.PenColor.SystemColor).Distinct());
+        Assert.Equal(12f, Assert.Single(Figuren<RebarGroup.Stabgruppe>(doc, "MELMEREN_TX_BarGroups")).Dmsr());
+    });
 
     [Fact]
     public void Teppiche_eines_gedrehten_Umrisses_liegen_im_Umriss() => InBauteilzeichnung(doc =>
