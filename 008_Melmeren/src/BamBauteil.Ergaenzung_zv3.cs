@@ -30,9 +30,12 @@ public sealed partial class BamBauteil
     // Felder und Sollstöße in die Feldachsen, in denen die Stäbe des Monoteppichs liegen; Teppiche und Gruppen danach ins GKS.
     var stoesse = Stoesse[iLage];
     Stoesse[iLage] = stoesse.Clone();
+    // ng dreht nur die Stöße, deren Feld es findet; die übrigen bleiben im GKS.
+    var stossfelder = BamSollstoss.BFUmrissFamilien(iLage, Stoesse[iLage], Bewehrungsumrisse[iLage]);
     ng(Stoesse[iLage], Bewehrungsumrisse[iLage], iLage);
     var lageachsenZurueck = AchsenMatrixGKSzuLSKS(iLage, 0).Kehrmatrix();
-    foreach (var stoss in Stoesse[iLage]) lageachsenZurueck.Transformiere2D(stoss.Stossstreckenzug);
+    for (int k = 0; k < stossfelder.Length; k++)
+      if (!stossfelder[k].Ungueltig()) lageachsenZurueck.Transformiere2D(Stoesse[iLage][k].Stossstreckenzug);
     var insGKS = InFeldachsen(Bewehrungsumrisse[iLage], iLage);
     var nbb = NBB[iLage].Stabgruppen;
     int nbbVorher = nbb.Count;

@@ -52,7 +52,7 @@ public sealed partial class Teppichgrenze
 public sealed partial class Sollstoss
 {
     /// <summary>Der Stoßstreckenzug ohne die beiden Übergreifungszeigerknoten an seinen Enden.</summary>
-    private ReadOnlySpan<Punkt> Hauptstreckenzug()
+    internal ReadOnlySpan<Punkt> Hauptstreckenzug()
         => Stossstreckenzug.Length >= MinKnotenanzahlEinesGesamtstosszugs ? Stossstreckenzug.AsSpan(1, Stossstreckenzug.Length - UebergreifungszeigerGesamtbeitragZurKnotenanzahl) : Stossstreckenzug;
 
     /// <summary>
@@ -84,7 +84,7 @@ public sealed partial class Sollstoss
 
 public sealed partial class BamSollstoss
 {
-    /// <summary>Je Stoß der Index der Bewehrungsfeldfamilie, in deren Außenumriss sein Streckenzug beginnt (ungültig, wenn in keiner).</summary>
+    /// <summary>Je Stoß der Index der Bewehrungsfeldfamilie, durch deren Außenumriss seine Stoßlinie läuft: die Mitte ihres ersten Abschnitts ohne Übergreifungszeiger liegt darin (ungültig, wenn in keiner).</summary>
     internal static Index[] BFUmrissFamilien(int iLage, Sollstoesse stoesse, BamPolyfamilien<Bewehrungsfeld>? familien = null)
     {
         familien ??= BamGlo.Bauteil.Bewehrungsumrisse[iLage];
@@ -94,7 +94,8 @@ public sealed partial class BamSollstoss
             ergebnis[k] = Index.DefaultUngueltig();
             var zug = stoesse[k].Stossstreckenzug;
             if (zug is null || zug.Length == 0) continue;
-            var probe = zug.Length > 1 ? new Punkt((zug[0].X + zug[1].X) / 2, (zug[0].Y + zug[1].Y) / 2) : zug[0];
+            var linie = stoesse[k].Hauptstreckenzug();
+            var probe = linie.Length > 1 ? new Punkt((linie[0].X + linie[1].X) / 2, (linie[0].Y + linie[1].Y) / 2) : linie[0];
             for (int f = 0; f < familien.Count; f++)
                 if (probe.IsIm(familien[f].Aussenumriss)) { ergebnis[k] = f; break; }
         }

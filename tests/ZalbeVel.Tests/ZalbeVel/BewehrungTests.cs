@@ -76,6 +76,25 @@ public class BewehrungTests
     });
 
     [Fact]
+    public void Stoss_quer_ueber_die_Platte_teilt_den_Teppich_der_X_Lage() => InBauteilzeichnung(doc =>
+    {
+        using var ende = new CancellationTokenSource();
+        var beantworter = Task.Run(() => AusgabeTests.MeldungenBestaetigen(ende.Token));
+        CmdFuncsMgr.PostExecute("groffset");
+        // The user draws a joint across the bars, across the whole slab, and confirms the question on the lap direction;
+        // the lap pointer lies outside the slab.
+        UserAnswers.Clear();
+        UserAnswers.Enqueue(new gPoint(3000, -200), new gPoint(3000, 4200));
+        CmdFuncsMgr.PostExecute("dostoss");
+        CmdFuncsMgr.PostExecute("doteppich");
+        ende.Cancel();
+        beantworter.Wait();
+
+        Assert.Equal(2, Figuren<vdInsert>(doc, "MELMEREN_TX_BlkIns").Count());
+        Assert.Equal([3000d, 5950d], Figuren<RebarGroup.Stabgruppe>(doc, "MELMEREN_TX_BarGroups").Select(g => Math.Round(g.FirstBar(true).StartPoint.x)).Order());
+    });
+
+    [Fact]
     public void Stabgruppe_wird_zwischen_erstem_und_letztem_Stab_gezeichnet() => InBauteilzeichnung(doc =>
     {
         // The user picks the first bar, then the last one 1050 mm away; the group's dialog is closed unchanged.
