@@ -1977,7 +1977,7 @@ namespace ZalbeVel
       superCombo5.DropDownStyle = ComboBoxStyle.Simple;
       superCombo5.EingabefehlerVerbergen = false;
       superCombo5.EmptyInputOK = Melmeren.Bool.Falsch;
-      superCombo5.FactorImperialToSI = "0.4536";
+      superCombo5.FactorImperialToSI = "";
       superCombo5.FehlerAufgetreten = false;
       superCombo5.HatSuchtaste = false;
       superCombo5.Input = InputTyp.Double;
