@@ -42,7 +42,7 @@ namespace ZalbeVel
             bewNode.SetOrCreateAppendAttribute("dist", bew.Stababstand.ToStringEN());
             bewNode.SetOrCreateAppendAttribute("diam", bew.Dmsr.ToStringEN());
             bewNode.SetOrCreateAppendAttribute("isauto", bew.Stosslaenge.NachBerechnung.ToBinaryNumStr());
-            bewNode.SetOrCreateAppendAttribute("overlap", bew.Stosslaenge.Wert.ToString());
+            bewNode.SetOrCreateAppendAttribute("overlap", bew.Stosslaenge.Wert.ToString(System.Globalization.CultureInfo.InvariantCulture));
             bool ganzaussen = bew.Ganzaussen;
             var lageGa = bew.Lage;
             var node = bewNode;
