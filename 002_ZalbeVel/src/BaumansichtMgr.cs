@@ -790,8 +790,8 @@ public static partial class BaumansichtMgr
         // Forces a component reload when no component is loaded yet.
         bauteilGewechselt |= Melmeren.BamGlo.Bauteil == null || Melmeren.BamGlo.Bauteil.OrdnerPfad == null;
 
-        // Set before the file reads below, so even a FileNotFound return leaves it on the new
-        // node.
+        // Set before the file reads below; a missing component file puts the previous node back.
+        var vorherigerKnoten = BisherAktiverKnoten;
         BisherAktiverKnoten = newlySelectednode;    // Nach erfolgter Aktualisierung cachen
 
         var teppich = false;
@@ -821,6 +821,7 @@ public static partial class BaumansichtMgr
             if (Gl.AktuellesBauteil.ReadFile(bauteilpfad).Item1 == FileMgmtErrorCode.FileNotFound)
             {   Melmeren.MsgBox.InformError(Melmeren.BamSprache.Uebersetzung(1158, bauteilpfad), null);
                 // A component whose file is missing is removed from the tree.
+                BisherAktiverKnoten = vorherigerKnoten;
                 treeView.Nodes.Remove(newlySelectednode);
                 return FileMgmtErrorCode.FileNotFound;
             }
