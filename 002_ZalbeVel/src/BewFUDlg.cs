@@ -78,7 +78,7 @@ public partial class BewFUDlg : GenericForm
 
         if( !this.TryParseOffset( offset.Text, out offsetWert ) )
         {
-            return default((float Offset, bool AlsRandbetondeckungVerwenden));
+            return default;
         }
 
         return (offsetWert, cboxOffsetIsBetondeckungZumRand.Checked);
@@ -280,8 +280,8 @@ public partial class BewFUDlg : GenericForm
 
         Gl.Doc().Layer_0().SetXPropBool( "stabfeldzentrieren", cboxStabverteilungImBFUmrZentrieren.Checked );
 
-        this.Close();
         this.DialogResult = DialogResult.OK;
+        this.Close();
     }
 
     /// <summary>einmalig beim Schließen des Formulars</summary>
