@@ -167,7 +167,7 @@ public static class ClosedXmlExts
   {
     internal double WidthInInch()
     {
-      return Einheiten.PointToInch(spalte.Width);
+      return Einheiten.PixelToInch((int)spalte.Width.CharToPixel(false), 96);
     }
   }
 
@@ -204,7 +204,7 @@ public static class ClosedXmlExts
       {
         return;
       }
-      using (FileStream stream = new FileStream(bilddateipfad, FileMode.Open))
+      using (FileStream stream = new FileStream(bilddateipfad, FileMode.Open, FileAccess.Read))
       {
         var bild = ws.AddPicture(stream, bildname);
         if (newPixelWidth > 0)
