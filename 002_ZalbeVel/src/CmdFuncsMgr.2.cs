@@ -269,6 +269,9 @@ namespace ZalbeVel
 
 			var lineG = plG as vdLine;
 
+			if (lineG == null)
+				return true;
+
 			var p1_ = lineG.getStartPoint();
 			var p2_ = lineG.getEndPoint();
 			var lotfuss = seitenwahlLot.ProjectOnLine(p1_, p2_);
@@ -355,7 +358,7 @@ namespace ZalbeVel
 			{
 				OsnapClicked(null, false);
 
-				Gl.Doc().Redraw(true);
+				Gl.Doc()?.Redraw(true);
 
 				cancel = true;
 			}
