@@ -277,12 +277,12 @@ namespace ZalbeVel
 		/// </summary>
 		internal static double ZusatzhoeheFuerBruchschreibweise(this vdDimstyle dim, out double bruchzwischenraum, double mmZurZEinh = 0.03937007874015748)
 		{
-			bruchzwischenraum = Bruchzahlentrennraum(dim, Stift_OrLinienstaerke(dim, mmZurZEinh));
+			bruchzwischenraum = Bruchzahlentrennraum(dim, dim.DimLineLineWeight.Millimeter() * mmZurZEinh);
 			return Textumfeldhoehe(dim) + bruchzwischenraum;
 		}
 		internal static double ZusatzhoeheFuerBruchschreibweise(this vdDimension dim, out double bruchzwischenraum, double mmZurZEinh = 0.03937007874015748)
 		{
-			bruchzwischenraum = Bruchzahlentrennraum(dim, Stift_OrLinienstaerke(dim, mmZurZEinh));
+			bruchzwischenraum = Bruchzahlentrennraum(dim, dim.PenWidth == 0 ? dim.LineWeight.Millimeter() * mmZurZEinh : dim.PenWidth);
 			return Textumfeldhoehe(dim) + bruchzwischenraum;
 		}
 		internal static double CircaUmfeldhoehe(this vdDimstyle dim, float faktorMmZurZEinh)
