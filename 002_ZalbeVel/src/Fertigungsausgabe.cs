@@ -86,12 +86,16 @@ internal static partial class Fertigungsausgabe
                 Gl.Besetztstatusfenster.Verbergen();
                 return true;
             }
-            // Old plans are deleted only once a frame anchor exists, so a missing frame leaves
-            // them untouched.
-            ProdPhaseAusgabeMgr.LoescheProdplaene(doc);
+            // Old plans are deleted only once a frame anchor and the plan template exist, so a
+            // missing one leaves them untouched.
             var planDokument = PlanlayoutMgr.DateilesenA4(modelImpEinheiten,
                         Gl.AktuellesBauteil.Typ.HasFlag(Melmeren.MelmerenArten.Rohrmatte).ToBool());
-            if (planDokument == null) return true;
+            if (planDokument == null)
+            {
+                Gl.Besetztstatusfenster.Verbergen();
+                return true;
+            }
+            ProdPhaseAusgabeMgr.LoescheProdplaene(doc);
             var bluepnt = anchor;
             var L = LagenMgr.Lage(); var teppichlinien = new Teppichgrafikkonturstile(doc);
             var szName = Gl.AktuellesBauteil.EinbauLageIndex(L, out var stueck);
