@@ -36,7 +36,6 @@ namespace ZalbeVel {
             using (vdFilterObject filter = new vdFilterObject()) {
                 foreach (vdLayer item in searchlayers) filter.Layers.AddItem(item.Name);
                 filter.Types.AddItem("Stabgruppe");
-                filter.Types.AddItem("vdText");
                 if (cbTxts.Checked) {
                     filter.Types.AddItem("vdText");
                     filter.Types.AddItem("vdMText");
