@@ -181,8 +181,9 @@ namespace ZalbeVel
                 // definieren wir mal, dass die Layer_0 - Entities NIE im Fachwerk- oder Verbandlayer liegen dürfen.
                 XProperties.AddFallsnichtvorhanden(((vdPrimary)doc.Layer_0()).XProperties, l0XpropsArray);
             }
-            // Null when the last entity is not an insert, which includes a cancelled or failed
-            // insert.
+            else return null;
+            // Null when the insert fails, is cancelled or adds nothing, or when the last entity
+            // is not an insert.
             return doc.LastEntity() as vdInsert;
         }
 
@@ -356,9 +357,9 @@ namespace ZalbeVel
                     // own Ort.Y.
                     lastLgBr = (_teppichdaten.Laenge, _teppichdaten.Breite);
 
-                    // For X main direction this keeps the smallest X seen so far, otherwise the
+                    // On layers O and U this keeps the smallest X seen so far, otherwise the
                     // largest. Positions taken from a file placement feed into it as well.
-                    vorherigerMin = teppich.NennstabrichtungGR == Hauptrichtung.X ? Math.Min(vorherigerMin, teppich.Ort.X) : Math.Max(vorherigerMin, teppich.Ort.X);
+                    vorherigerMin = AdjustFactor < 0 ? Math.Min(vorherigerMin, teppich.Ort.X) : Math.Max(vorherigerMin, teppich.Ort.X);
 
                     // 6.Stäbe Stabgruppe zuweisen
                     teppich.Stabgruppen = BamProduktion.Stabgruppen(stabdaten, teppich.Rolloutrichtung);
@@ -496,10 +497,10 @@ namespace ZalbeVel
             xmldoc.Load(pfad);
             XmlNodeList nodelist;
             nodelist = xmldoc.SelectNodes("/BAMPOLY/Geom");
-            if (nodelist == null)
+            if (nodelist == null || nodelist.Count == 0)
             {
                 nodelist = xmldoc.SelectNodes("/XML/Geom");
-                if (nodelist == null)
+                if (nodelist == null || nodelist.Count == 0)
                 {
                     MessageBox.Show(Melmeren.BamSprache.Uebersetzung(1646, "Objekt nicht gefunden"));
                     return;
@@ -530,11 +531,11 @@ namespace ZalbeVel
                         foreach (XmlElement ptList in node.ChildNodes)
                         {
                             if (ptList.Name != "Pts") continue;
-                            if (!VDrawExts.Parse_gPointString(ptList.Attributes.GetNamedItem("center").Value, out gPoint mp) &&
-                                !VDrawExts.Parse_gPointString(ptList.Attributes.GetNamedItem("c").Value, out mp)) break;
+                            if (!VDrawExts.Parse_gPointString(ptList.GetAttribute("center"), out gPoint mp) &&
+                                !VDrawExts.Parse_gPointString(ptList.GetAttribute("c"), out mp)) break;
 
-                            if (!Double.TryParse(ptList.Attributes.GetNamedItem("radius").Value, out double naturalRadius) &&
-                                !Double.TryParse(ptList.Attributes.GetNamedItem("r").Value, out naturalRadius)) break;
+                            if (!Double.TryParse(ptList.GetAttribute("radius"), out double naturalRadius) &&
+                                !Double.TryParse(ptList.GetAttribute("r"), out naturalRadius)) break;
                             if (kreise == null) kreise = new List<vdCircle>();
 
                             if(mp != null)
@@ -654,6 +655,7 @@ namespace ZalbeVel
                                 ++fehlerzaehler;
                             else
                             {
+                                pl.Deleted = true;
                                 sel.ReplaceAt(i, _Tgr);             //<------ passiert nur auf der Bildschirmebene
                                 fig = sel[i];
                                 doc.AddEntity(fig);
