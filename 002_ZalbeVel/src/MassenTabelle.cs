@@ -494,6 +494,7 @@ namespace ZalbeVel
                         Zahlen_.Gerundet(katNbb_StreuBewehrungMasse, 2),
                         Zahlen_.Gerundet(katBamBewehrungMasse+ katNbb_StreuBewehrungMasse, 2)
                     ]);
+                    iZeile++;
 
                     // After each row the default threshold of 31 applies.
                     NeueSeiteWennVoll(ref tb, doc, lage, einheiten, papier, ref pageindex, ref iZeile, planRahmenInsPt_UntenRecht, bewMassen_nachKategorieText, kategorienthema, spalten);
