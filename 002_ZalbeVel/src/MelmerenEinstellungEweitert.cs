@@ -133,13 +133,13 @@ namespace ZalbeVel {
             // other one. ReadSetXml treats a missing attribute, or any value other than "1", as
             // the default.
             string hier = (radBtnBYbekommt2.Checked ? "0" : "1");
-            var xa = node.Attributes.GetNamedItem("outher");
-            if (xa == null) doc.CreateAppendAttribute(node, "outher", hier); else xa.Value = hier;
+            var xa = node?.Attributes.GetNamedItem("outher");
+            if (xa == null) { if (node != null) doc.CreateAppendAttribute(node, "outher", hier); } else xa.Value = hier;
 
             node = doc.GetNode(Bauteil.BewehrungslageKnotenxpfad(Lage2CharsEN.Ty));
             hier = (radBtnTYbekommt3.Checked ? "0" : "1");
-            xa = node.Attributes.GetNamedItem("outher");
-            if (xa == null) doc.CreateAppendAttribute(node, "outher", hier); else xa.Value = hier;
+            xa = node?.Attributes.GetNamedItem("outher");
+            if (xa == null) { if (node != null) doc.CreateAppendAttribute(node, "outher", hier); } else xa.Value = hier;
 
             Gl.AktuellesBauteil.BewQuelle = cbIfc.Checked ? Bewehrungsquellen.Ifc : Bewehrungsquellen.Standard;
             SetzeIfcImporteinstellungenAn(Gl.AktuellesBauteil, Imp);
