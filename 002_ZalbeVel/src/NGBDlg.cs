@@ -79,6 +79,14 @@ namespace ZalbeVel
          var gesamtBewehrungsmengenbedarf = gesamtAsreq.GetDBL(0);
          // An empty distance field becomes NaN and is stored as NaN.
          var abstandZumGrundbewstab = new AngabewertOrNaN<double>(tbAbstandZumGrundbewstab.GetDBL(Double.NaN));
+         // Asks only when a proposal is selected and the total stays below the requirement.
+         // Example: 800 needed, 688.5 existing and 100 chosen gives 788.5 and triggers the
+         // question.
+         if (cbBoxBew.SelectedItemIndex > -1 && (gesamtBewehrungsmengenbedarf > AktuellGesamtVorhandeneBewehrungsmenge()))
+         {
+            if (Melmeren.MsgBox.Ask(Melmeren.BamSprache.Uebersetzung(1192, "Die gewählte Bewehrungsmenge ist kleiner als der Gesamtbedarf!\nWollen Sie ändern?"), SprachenMgr.Uebersetze("Bitte prüfen"), MessageBoxButtons.YesNo, MessageBoxIcon.Question, MessageBoxDefaultButton.Button1) == DialogResult.Yes)
+               return;
+         }
          Optional<(Index iVorschl, NGBewBasisdaten basisdaten, double bewehrungsmengenauswahl)> auswahlfeld = default;
          if (cbBoxBew.SelectedItemIndex > -1)
          {
@@ -94,17 +102,9 @@ namespace ZalbeVel
             nGB.AnzahlNGBstaebeInGB = basisdaten.AnzahlNGBstaebeInGB;
             nGB.AnzGBFaecherVorRgasse = basisdaten.AnzGBFaecherVorRgasse;
          }
-         // The outline properties are written before the shortfall question. Answering Yes keeps
-         // the dialog open with the values already stored, and the next OK overwrites them.
+         // The outline properties are written after the shortfall question, so answering Yes
+         // keeps the dialog open with nothing stored yet.
          SetzeXProp((gesamtBewehrungsmengenbedarf, abstandZumGrundbewstab), auswahlfeld, NGBewPolygon);
-         // Asks only when a proposal is selected and the total stays below the requirement.
-         // Example: 800 needed, 688.5 existing and 100 chosen gives 788.5 and triggers the
-         // question.
-         if (auswahlfeld.HasValue && (gesamtBewehrungsmengenbedarf > GesamtFremdbewehrungsmenge + auswahlfeld.Value.bewehrungsmengenauswahl))
-         {
-            if (Melmeren.MsgBox.Ask(Melmeren.BamSprache.Uebersetzung(1192, "Die gewählte Bewehrungsmenge ist kleiner als der Gesamtbedarf!\nWollen Sie ändern?"), SprachenMgr.Uebersetze("Bitte prüfen"), MessageBoxButtons.YesNo, MessageBoxIcon.Question, MessageBoxDefaultButton.Button1) == DialogResult.Yes)
-               return;
-         }
          DialogResult = DialogResult.OK;
          FensterlayoutSpeichern();
       }
@@ -323,6 +323,10 @@ namespace ZalbeVel
          // first one fixes ngbIndex, for which the proposals are computed.
          foreach (var probeNGB in empfaengerNGBsEinesBFU)
          {
+            if (alleNGBumrisse.GetObjectIndex(probeNGB) < 0)
+            {
+               continue;
+            }
             Index blablapolyindex = alleNGBumrisse.GetObjectIndex(probeNGB);
             nGewLage[(int)blablapolyindex].ImBewFUmrissLKoordSys(ilage, out var bfu, (TasksguenstigeToleranz<double>)AbstandstoleranzWoUmrissknotenAnBFUmrisskantenAlsDrinnenGilt);
             // No field outline, or a different one from the first, aborts with an empty list.
@@ -336,6 +340,10 @@ namespace ZalbeVel
                ngbPolyfamilie = bfu;
                ngbIndex = blablapolyindex;
             }
+         }
+         if (ngbPolyfamilie == null)
+         {
+            return new List<VorschlagNGB>();
          }
          grundbewInZeichEinh = ngbPolyfamilie.Aussenumriss.GetBewehrung(Melmeren.BamGlo.Bauteil.Grundbew[ilage].Bewehrungsdaten());
          if (Gl.Doc().IsInImperialUnits())
