@@ -76,8 +76,9 @@ namespace ZalbeVel {
 				}
 				// Requires an offset to be present when no copy source is given.
 				result = ObnoRio_.GenerateBewFU(BamGlo.Bauteil, aktuelleLage, doc, eingabe.Value);
-				// Erases only after generation, so an exception in GenerateBewFU leaves the old
-				// layer content in place.
+				if (result == null) return null;
+				// Erases only after generation, so an exception or a null result (failed checks) in
+				// GenerateBewFU leaves the old layer content in place.
 				doc.CommandAction.CmdErase(doc.GetObjects(currlayer.Name.ToZeichenfolge()));
 				foreach (vdFigure item in result) {
 					doc.AddEntity(item);

@@ -550,7 +550,7 @@ public static partial class ObnoRio_
         int ilage = (int)lage;
         bool doconversion = doc.IsInImperialUnits();
         bpb.ReadFile(Bool3states.Ja);
-        bpb.SyncDataOk(bt, new(Control_.Null), Bool.Ja);
+        if (bpb.SyncDataOk(bt, new(Control_.Null), Bool.Ja) == Bool3states.Fehler) return null;
         // Only the plan outline and overrollable holes are synced here. If that fails, null is
         // returned and nothing is written.
         if (!bpb.SyncGeom(doc, true, false, true, out List<vdBamPolyfamilie> polyfamilien, lage)) return null;
@@ -861,6 +861,7 @@ public static partial class ObnoRio_
         int i = CollectionExts.Count_minTOmax(start, ende);
         // A passed buffer that is too short is replaced by a new array.
         if (puffer.Length < i) puffer = new Punkt[i];
+        else puffer = puffer.Slice(0, i);
         int k = start;
         for (int j = 0; j < puffer.Length; j++)
             puffer[j] = ((gPoint)vertices[k++]).ToPunkt();
