@@ -258,7 +258,7 @@ namespace ZalbeVel
 				doc.Redraw(true);
 
 				// Aussparungen
-				List<Polygon> polyRaender = bauteilkoerper.Durchbrueche;
+				List<Polygon> polyRaender = new List<Polygon>(bauteilkoerper.Durchbrueche);
 				List<Aussparung> inlayedPolyZwingen = bauteilkoerper.Aussparungen;
 				if (inlayedPolyZwingen != null && inlayedPolyZwingen.Count > 0)
 				{
