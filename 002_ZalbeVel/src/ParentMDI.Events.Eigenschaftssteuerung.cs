@@ -53,6 +53,7 @@ public sealed partial class ParentMDI : GenericForm
         foreach (ToolStripMenuItem objektfangauswahl in EinstellungOsnap.DropDownItems)
             objektfangauswahl.Checked = false;
         OsnapAll.Checked = false;
+        OsnapNone.Checked = true;
     }
     private void OsnapDeactivate_Click(object sender, EventArgs e)
     {
