@@ -1394,6 +1394,7 @@ internal static partial class PlanlayoutMgr
                 // Imperial production plans scale x and y separately, from A4 to the equivalent
                 // format, times MaszstabnennerVerhaeltnisZuBasis.
                 var (b, l) = Papierformat.A4.UmrechnungsfaktorZu(prodplan.plapierformat.Standard().A4Equiv(), false).Faktorisiert(Gl.AktuellesBauteil.MaszstabnennerVerhaeltnisZuBasis);
+                if (insPt == null) insPt = new gPoint(doc.LastPoint);
                 layoutobjekte.Scale(insPt, b, l, 1);
                 TranslateStahlLegende(layoutobjekte, true, true);
             }
