@@ -137,7 +137,7 @@ namespace ZalbeVel
 					{
 						if(printwindow.PrintScale == null || printwindow.GetPaper().IsNullOrEmpty())
 						{
-							printwindow.PrinterName = _papier;
+							printwindow.PrinterName = Gl.GetLayer0XPropStr(plotterentryname);
 
 							if(_skalierung != null)
 							{
