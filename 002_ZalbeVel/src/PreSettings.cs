@@ -190,6 +190,7 @@ namespace ZalbeVel
             AnzahlNachkommastellen = (XmlMgr.ReadAttributenummer<byte>(Rf, XmlAttributnamen.Stababstandsnachkommast,0),
                                         XmlMgr.ReadAttributenummer<byte>(Rf, XmlAttributnamen.Laengenwertnachkommast,0));
             ExtraMengenauswertung = XmlMgr.ReadBool(Rf, XmlAttributnamen.ExtraMengenauswertung);
+            Lagerstablaenge = XmlMgr.ReadAttributenummer<int>(Rf, XmlAttributnamen.Lagerstablaenge, Lagerstablaenge);
 
             float lgeSpiral = XmlMgr.ReadAttributezahl<float>(Rf, "length", 0f);
             // Must run after Imperialeinheiten is read above, because the default diameter is the
