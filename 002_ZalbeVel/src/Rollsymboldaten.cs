@@ -325,7 +325,8 @@ internal partial record Rollsymboldaten : IDisposable
             double ellipsenbreite = Planlayout.LayoutmaszToModellmasz<double>(Ellipse.Hauptachsenlaenge, 50.0) * rahmensgrafik;
             double tempfaktorsitE = Planlayout.LayoutmaszToModellmasz<double>(8, 50.0) * rahmensgrafik;
             // wenn mit der verringerten Länge das Symbol sonst zu groß wird, wird es skaliert
-            double tempgrafikfaktor = Math.Min(AbstandZwischenEllipsenmitteUndPfeilkopfgrundseite() / (symbolhiTextPunkte + ellipsenbreite + tempfaktorsitE), Grafikfaktor);
+            double abstandEllipsePfeilkopf = AbstandZwischenEllipsenmitteUndPfeilkopfgrundseite();
+            double tempgrafikfaktor = abstandEllipsePfeilkopf > 0 ? Math.Min(abstandEllipsePfeilkopf / (symbolhiTextPunkte + ellipsenbreite + tempfaktorsitE), Grafikfaktor) : Grafikfaktor;
             Grafikfaktor = tempgrafikfaktor * symbolMaxSkalierfaktor;
         }
 
