@@ -476,17 +476,15 @@ namespace ZalbeVel
                         return insert;
 
 
-                    for (int i = anzahlUntergeordneteSuche; i > 0; i--)
+                    // Each pass searches the children of the inserts one level further down.
+                    List<vdInsert> ebene = [insert];
+                    for (int i = anzahlUntergeordneteSuche; i > 0 && ebene.Count > 0; i--)
                     {
-                        var sub = insert.GetSubInsertion(blockname);
-                        if (sub == null)
-                        {
-                            break;
-                        }
+                        foreach (var ins in ebene)
+                            if (ins.GetSubInsertion(blockname) is vdInsert sub)
+                                return sub;
 
-                        if (sub.Block.Name == blockname)
-                            return sub;
-
+                        ebene = ebene.SelectMany(ins => ins.Block.Entities.OfType<vdInsert>()).ToList();
                     }
 
                 }
