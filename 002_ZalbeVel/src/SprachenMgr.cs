@@ -528,11 +528,11 @@ public static partial class SprachenMgr
 
     /// <summary>
     /// The lookup is exact and case-sensitive. Unknown, null and empty texts come back unchanged,
-    /// as does every text when the language is Sprache.Deutsch.
+    /// as does every text when the language is neither Sprache.Deutsch nor Sprache.Keine.
     /// </summary>
     public static string UebersetzeVDrawDialogtext(string englishtext)
     {
-        if (PreSettings.Language == Sprache.Deutsch) return englishtext;
+        if (PreSettings.Language is not (Sprache.Deutsch or Sprache.Keine)) return englishtext;
         if (String_.IsNullOrEmpty(englishtext)) return englishtext;
         return VDrawDlgWoerterverzeichnisEN_DE.TryGetValue(englishtext, out var deutscher_Text) ? deutscher_Text : englishtext;
     }
