@@ -556,7 +556,7 @@ internal static class StabgruppeMgr
     public static vdSelection GetStabgruppen(LageDE lage, bool mitNBB = false,
                                              params ReadOnlySpan<int> teppicheLfdnrn)
     {
-        using vdSelection sel = GetStabgruppenNachLayer(lage, mitNBB);
+        vdSelection sel = GetStabgruppenNachLayer(lage, mitNBB);
         if(teppicheLfdnrn.IsEmpty)
         {
             return sel;
@@ -1852,7 +1852,7 @@ internal static class StabgruppeMgr
         float dmsr = stabdmsr;
         // The bar size designation must fit in 17 characters.
         Span<char> source = stackalloc char[17];
-        return Beschriftung(Melmeren.Rundstahlmasz.Bezeichnung(dmsr, source), -1,
+        return Beschriftung(Melmeren.Rundstahlmasz.Bezeichnung(dmsr, source), stabpositionNr,
                             stabanzahl, stababstand, laengenbezeichnung, zusatztext);
     }
 
