@@ -114,8 +114,6 @@ internal sealed class TableBuilder : IDisposable
             Entities?.Dispose();
             SchreibRichtX_Skaliert?.Dispose();
             SchreibRichtY_Skaliert?.Dispose();
-            Textstil?.Dispose();
-            Linientyp?.Dispose();
 
             OriginObenLinks?.Dispose();
             CurrWritePos?.Dispose();
@@ -189,8 +187,8 @@ internal sealed class TableBuilder : IDisposable
 
         // Taking over the existing insert point lines the redrawn cells up with the table the user
         // already placed, and RedefineBlock then skips inserting and moving.
-        OriginObenLinks = insert0.InsertionPoint;
-        CurrWritePos = OriginObenLinks;
+        OriginObenLinks = insert0.InsertionPoint.CloneP();
+        CurrWritePos = OriginObenLinks.CloneP();
         AlreadyExistsInModelAsBlock = true;
         return true;
     }
