@@ -310,6 +310,7 @@ public partial class TeppichDlg : vdFigDatenDlg
 	#endregion
 	private void UpdateAll(int neueTeppichLfdNr, float neuesBandoffset, string neuerBandStatus, float rollsymMittenabweichung = float.NaN)
 	{
+		if (AktTep is null) return;
 		var doc = InsObj.Document;
 		var LyNm = LagenMgr.Lage(InsObj);
 		vdSelection? sgrpn = null;
@@ -1397,7 +1398,7 @@ public partial class TeppichDlg : vdFigDatenDlg
 		// 
 		// btnSelectToRenumber
 		// 
-		btnSelectToRenumber.DialogResult = DialogResult.Cancel;
+		btnSelectToRenumber.DialogResult = DialogResult.None;
 		btnSelectToRenumber.Eckenradius = 15;
 		btnSelectToRenumber.FlatStyle = FlatStyle.Flat;
 		btnSelectToRenumber.Location = new Point(6, 18);
@@ -1645,7 +1646,7 @@ public partial class TeppichDlg : vdFigDatenDlg
 		// 
 		// btnZumLfdnrnTauschenAuswaehlen
 		// 
-		btnZumLfdnrnTauschenAuswaehlen.DialogResult = DialogResult.Cancel;
+		btnZumLfdnrnTauschenAuswaehlen.DialogResult = DialogResult.None;
 		btnZumLfdnrnTauschenAuswaehlen.Eckenradius = 15;
 		btnZumLfdnrnTauschenAuswaehlen.FlatStyle = FlatStyle.Flat;
 		btnZumLfdnrnTauschenAuswaehlen.Location = new Point(7, 129);
