@@ -222,8 +222,8 @@ namespace ZalbeVel
 							NichtBamBewEinerLage nichtBamBew = null;
 							if (t.FixBandOffsetZur2Baender(ref nichtBamBew, chPosGrps))
 							{
-								foreach (Stabgruppe sg in elmtGrps)
-									sg.SetXPropFLT("tOffs", Bandoffset.Runden(t.Bandoffset0.Offset * xFactor));
+								vdSelection tSgrpn = null;
+								TeppichDlg.SetzeNeuesOffsetAnSgrpn((float)Bandoffset.Runden(t.Bandoffset0.Offset * xFactor), lage, ref tSgrpn, t.LfdNr);
 							}
 							else t.Bandoffset0 = altesBandoffset;
 						}
