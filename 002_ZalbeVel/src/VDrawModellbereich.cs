@@ -81,8 +81,9 @@ namespace ZalbeVel
                 Melmeren.MsgBox.Show("ToolStrip Tag = null", "SichtbarkeitstagsAnwenden");
                 return;
             }
-            ts.Visible= FunktionsschaltflaecheEinzublenden(targetbaumknoten, ts.Tag.ToString());
-            if (!ts.Visible)
+            var tsVisi = FunktionsschaltflaecheEinzublenden(targetbaumknoten, ts.Tag.ToString());
+            ts.Visible= tsVisi;
+            if (!tsVisi)
             {
                 return; // schon im tag ausgeschlossen;
             }
