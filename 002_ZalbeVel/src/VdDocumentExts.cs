@@ -675,7 +675,8 @@ public static partial class VdDocumentExts
 
     public static vdInsert? CommandActionCmdInsert(this vdDocument doc, string blockname, gPoint einfuegept, double skalierfaktor, double drehwinkel)
     {
-        doc.CommandAction.CmdInsert(blockname, einfuegept, skalierfaktor, skalierfaktor, drehwinkel);
+        if (!doc.CommandAction.CmdInsert(blockname, einfuegept, skalierfaktor, skalierfaktor, drehwinkel))
+            { return null; }
 
         return doc.LastEntity() as vdInsert;
     }
