@@ -131,7 +131,11 @@ namespace ZalbeVel
                 var layoutvorlage = PlanlayoutMgr.DateilesenA4(imperial, Bool.True);
 
                 if (layoutvorlage == null || TraverseVorbereiten(doc) == null)
+                {
+                    Gl.Besetztstatusfenster.Verbergen();
+
                     return true;
+                }
 
                 var einbaurangNebenstelle_eigene = Gl.AktuellesBauteil.EinbauLageIndex(lage, out var einbaureihenfolgeziffer);
                 var einbaurangstelle_Querlage = (byte)BamLage.QuerRichtung(einbaurangNebenstelle_eigene);
@@ -140,7 +144,11 @@ namespace ZalbeVel
                 ReadOnlySpan<BamTeppich> querMattenpaare = TeppichMgr.GetTeppiche(BamLage.QuerRichtung(lage)).AsSpan();
 
                 if (mattenpaare.IsEmpty || querMattenpaare.IsEmpty)
+                {
+                    Gl.Besetztstatusfenster.Verbergen();
+
                     return true;
+                }
 
                 if (!BamLage.IsXSI(lage))
                     new RefTuple<ReadOnlySpan<BamTeppich>, ReadOnlySpan<BamTeppich>>(mattenpaare, querMattenpaare).Swapped().Deconstruct(out mattenpaare, out querMattenpaare);
@@ -150,7 +158,11 @@ namespace ZalbeVel
                 var mattenpaarkombis = BamMaszlinien.MontagepaareFuerWand(mattenpaare, querMattenpaare).AsReadOnlySpan();
 
                 if (mattenpaarkombis.IsNullOrEmpty())
+                {
+                    Gl.Besetztstatusfenster.Verbergen();
+
                     return true;
+                }
 
                 var seitePageNr = 1;
 
