@@ -171,7 +171,7 @@ public partial class vdFigDatenDlg : Form
         if (beimErfolg_Dialogfenster.ZufigurUebertragen == TruePremise.@true)
             RegMgr.LayoutSpeichern(this, FormText);
 
-        if (beimErfolg_Dialogfenster.dialogOffenLassen == TruePremise.@true) 
+        if (beimErfolg_Dialogfenster.dialogOffenLassen != TruePremise.@true) 
             Close();
         
         return true;
