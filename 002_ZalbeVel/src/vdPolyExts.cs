@@ -965,9 +965,9 @@ public static class vdPolyExts
             return 0;
         var res1test = new Vertexes
         {
-            pli.VertexList[0],
-            pli.VertexList[1],
-            pli.VertexList[2],
+            new Vertex(pli.VertexList[0]),
+            new Vertex(pli.VertexList[1]),
+            new Vertex(pli.VertexList[2]),
         };
         using (res1test)
         using (var minusgehzurweldefizite = pli.ECSMatrix.GetInvertion())
