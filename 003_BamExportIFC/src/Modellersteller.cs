@@ -148,7 +148,9 @@ public class Modellersteller
         IfcQuantityWeight gesamtmasseStahl = GesamtStahlEigenschaftenEinfuegen(elementAssembly, bd, teppichdaten, gesamtMasseDerStaebe, gesamtMasseDerBaender, gesamtMasseDerSpirale);
         // The suffix stays empty while BauteilHingefuegt is 0; otherwise it reads " +n".
         var bauteilNrSuffix = BauteilHingefuegt == 0 ? string.Empty : " +" + BauteilHingefuegt;
-        Gesamtstahlmenge += gesamtmasseStahl.WeightValue;
+        // With a combined model each carpet passes here twice; its mass counts in the combined pass only.
+        if (GesamtmodellImVorgang || !ErstelleGesamtmodell)
+            Gesamtstahlmenge += gesamtmasseStahl.WeightValue;
         // The summary estimate is written only once: into the combined model, during its pass over
         // the last file, using the mass accumulated in Gesamtstahlmenge.
         if (GesamtmodellImVorgang && ErstelleGesamtmodell && LetzteDateiImVorgang)
