@@ -46,7 +46,7 @@ internal static partial class RollsymbolMgr {
         context.ContextIdentifier = "Annotation";
         assembly.AddElement(new IfcAnnotation(building, null, new IfcProductDefinitionShape(new IfcShapeRepresentation(context,
               rollindicator,
-              ShapeRepresentationType.Curve3D))));
+              ShapeRepresentationType.SurfaceModel))));
     }
 
     public static int PlotpunktanzahlSelektor(GraphicsPath g) {

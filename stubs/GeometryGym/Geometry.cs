@@ -6,7 +6,7 @@ using IfcStep;
 namespace GeometryGym.Ifc
 {
     public enum IfcGeometricProjectionEnum { GRAPH_VIEW, MODEL_VIEW, PLAN_VIEW }
-    public enum ShapeRepresentationType { Brep, Curve3D, SweptSolid }
+    public enum ShapeRepresentationType { Brep, Curve3D, SurfaceModel, SweptSolid }
 
     /// <summary>What a presentation layer can hold: representations and representation items.</summary>
     public interface IfcLayeredItem
