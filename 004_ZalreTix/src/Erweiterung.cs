@@ -51,7 +51,7 @@ internal static partial class Erweiterung {
     internal static Punkt3D ToPunkt(this XbimPoint3D pt) => new Punkt3D(pt.X, pt.Y, pt.Z);
     internal static Vektor3D VektorZu(this IIfcCartesianPoint p1, IIfcCartesianPoint p2) => new Vektor3D(p2.X - p1.X, p2.Y - p1.Y, p2.Z - p1.Z);
     public static double AbstandZum(this IIfcCartesianPoint p1, IIfcCartesianPoint p2)
-        => Math.Sqrt(Math.Pow(p1.X - p2.X, 2) + Math.Pow(p1.Y - p2.Y, 2) + Math.Pow(p1.Z - p2.Z, 2));
+        => Math.Sqrt(Math.Pow(p1.X - p2.X, 2) + Math.Pow(p1.Y - p2.Y, 2) + Math.Pow(p1.ToPunkt3D().Z - p2.ToPunkt3D().Z, 2));
 
     public static Punkt3D[] ToPunkt3D(this IIfcCartesianPoint[] knoten)
     {
@@ -357,11 +357,11 @@ internal static partial class Erweiterung {
     public static XbimVector3D DerivedDirectionEV(this IIfcAxis2Placement3D d)
     {
         // The third axis is Axis × RefDirection, normalised. With only one of the two given, the
-        // other converts through the null-direction path.
+        // other takes its default direction.
         if (d.RefDirection is not null || d.Axis is not null)
         {
-            XbimVector3D v1 = XbimVector(d.Axis).Normalized();
-            XbimVector3D v2 = XbimVector(d.RefDirection);
+            XbimVector3D v1 = (d.Axis is null ? new XbimVector3D(0, 0, 1) : XbimVector(d.Axis)).Normalized();
+            XbimVector3D v2 = d.RefDirection is null ? new XbimVector3D(1, 0, 0) : XbimVector(d.RefDirection);
             XbimVector3D v3 = XbimVector3D.CrossProduct(v1, v2.Normalized());
             return v3.Normalized();
         }
@@ -371,10 +371,9 @@ internal static partial class Erweiterung {
        => DerivedDirectionEV(d).ToVektor3D();
 
     /// <summary>
-    /// This test compares the vector length with 2, not a dimension count, so Z is dropped for
-    /// vectors shorter than 2.
+    /// A NaN Z component is replaced by 0.
     /// </summary>
-    public static Vektor3D ToVektor3D(this XbimVector3D d) => new Vektor3D(d.X, d.Y, d.Length > 2 && !double.IsNaN(d.Z) ? d.Z : 0);
+    public static Vektor3D ToVektor3D(this XbimVector3D d) => new Vektor3D(d.X, d.Y, !double.IsNaN(d.Z) ? d.Z : 0);
 
     public static bool AllesNull(this IIfcDirection? d) =>
         d is null || d.DirectionRatios.All(d => (double)d == 0);
@@ -425,9 +424,9 @@ internal static partial class Erweiterung {
     }
     public static Matrix3x3 ToMatrix3x3(this IIfcAxis2Placement3D axis3)
     {
-        // Rotation is taken only when both RefDirection and Axis exist; with only one of them,
-        // just the translation is used.
-        if (axis3.RefDirection is { } refDir && axis3.Axis is not null)
+        // Rotation is taken from RefDirection when it exists; without it, the default X direction
+        // leaves just the translation.
+        if (axis3.RefDirection is { } refDir)
         {
             var xAchse = new Vektor(refDir.X, refDir.Y).Normiert();
             var yAchse = xAchse.Perpendikular().Normiert();
@@ -445,10 +444,10 @@ internal static partial class Erweiterung {
 
     public static Matrix4x4 ToMatrix4x4(this IIfcAxis2Placement3D axis3)
     {
-        if (axis3.RefDirection is { } dir && axis3.Axis is { } axis)
+        if (axis3.RefDirection is not null || axis3.Axis is not null)
         {
-            var zAchse = new Vektor3D(axis.X, axis.Y, axis.Z).Normiert();
-            var xAchse = new Vektor3D(dir.X, dir.Y, dir.Z).Normiert();
+            var zAchse = axis3.AxisVektor().Normiert();
+            var xAchse = axis3.RefDirectionVektor().Normiert();
             // Y = Z × X completes the right-handed frame; X is used as given, so it is assumed
             // perpendicular to the axis.
             var yAchse = Vektor3D.KreuzProdukt(ref zAchse, ref xAchse).Normiert();
@@ -601,22 +600,22 @@ internal static partial class Erweiterung {
     public static List<IIfcCartesianPoint> IfcCartesianPts(this IIfcTrimmedCurve trimmedCurve, IModel map)
     {
         var pts = new List<IIfcCartesianPoint>();
-        // Trim1 and Trim2 are read pairwise by index, so Trim2 must have at least as many entries
-        // as Trim1.
-        for (int i = 0; i < trimmedCurve.Trim1.Count; i++)
+        // Trim1 and Trim2 each hold alternative representations of one end point, so only the
+        // first entry of each is used.
+        if (trimmedCurve.Trim1.Count > 0 && trimmedCurve.Trim2.Count > 0)
         {
-            pts.Add(trimmedCurve.IfcCartesianPt(trimmedCurve.Trim1[i], map));
-            pts.Add(trimmedCurve.IfcCartesianPt(trimmedCurve.Trim2[i], map));
+            pts.Add(trimmedCurve.IfcCartesianPt(trimmedCurve.Trim1[0], map));
+            pts.Add(trimmedCurve.IfcCartesianPt(trimmedCurve.Trim2[0], map));
         }
         return pts;
     }
     public static List<Punkt3D> Punkte(this IIfcTrimmedCurve trimmedCurve)
     {
         var pts = new List<Punkt3D>();
-        for (int i = 0; i < trimmedCurve.Trim1.Count; i++)
+        if (trimmedCurve.Trim1.Count > 0 && trimmedCurve.Trim2.Count > 0)
         {
-            pts.Add(trimmedCurve.Punkt(trimmedCurve.Trim1[i]));
-            pts.Add(trimmedCurve.Punkt(trimmedCurve.Trim2[i]));
+            pts.Add(trimmedCurve.Punkt(trimmedCurve.Trim1[0]));
+            pts.Add(trimmedCurve.Punkt(trimmedCurve.Trim2[0]));
         }
         return pts;
     }
@@ -696,7 +695,7 @@ internal static partial class Erweiterung {
         // the largest distance; for fewer than two points the pair is (-1, 0).
         int ind = ((IIfcPolyline)curve).Points.IndexBySequentialComparison(
             (vorher, aktuell) => vorher.AbstandZum(aktuell),
-            (a, b) => b.IsGroesserAls(a));
+            (a, b) => a.IsGroesserAls(b));
         return ((Index)ind, new Index(ind + 1));
     }
     public static int IndexBySequentialComparison<T, TObject>(this IList<T> inventory, Func<T, TObject> comparisionObjectDeterminer, Func<TObject, TObject, bool> comparer_CurrentToSelectedObject) where TObject:INumber<TObject>
