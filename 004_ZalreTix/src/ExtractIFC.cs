@@ -178,8 +178,8 @@ namespace ZalreTix
         public static void MelmerenNichtgeeignetenLoesche()
         {
 
-            // A composite directrix with more than one segment, or a polyline with more than one
-            // point, counts as unsuitable. Any other directrix never does.
+            // A composite directrix with more than one segment, or a polyline with more than two
+            // points, counts as unsuitable. Any other directrix never does.
             bool FuerMelmerenNichtgeeignet(IIfcSweptDiskSolid sDiscSolid)
             {
                 if(sDiscSolid.Directrix is IIfcCompositeCurve ifcCompCurve)
@@ -191,7 +191,7 @@ namespace ZalreTix
                 {
                     if(sDiscSolid.Directrix is IIfcPolyline polyline)
                     {
-                        if (polyline.Points.Count > 1)
+                        if (polyline.Points.Count > 2)
                             return true;
                     }
                 }
@@ -208,7 +208,7 @@ namespace ZalreTix
                 using var store = IfcStore.Open(dateiname);
                 using (var txn = store.BeginTransaction("Delete the door"))
                 {
-                    var wnisbs = store.Instances.OfType<IIfcProduct>();
+                    var wnisbs = store.Instances.OfType<IIfcProduct>().ToList();
                     foreach (var product in wnisbs)
                     {
                         if (product is IIfcReinforcingBar IfcStabGruppeQuelle)
