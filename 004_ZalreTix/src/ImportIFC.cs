@@ -220,7 +220,7 @@ public static partial class ImportIFC
         // false when the ranges interleave that way.
         if (querDimStab2[0] > querDimStab1[0])
         {
-            Span<double> spalten = stackalloc double[3] { querDimStab2[1], querDimStab1[0], querDimStab1[0] };
+            Span<double> spalten = stackalloc double[3] { querDimStab2[1], querDimStab1[0], querDimStab1[1] };
             spalten.Sort();
             if (Math.Round(spalten.Last(), 3) != Math.Round(querDimStab2[1], 3))
             {
@@ -723,7 +723,7 @@ public static partial class ImportIFC
 
     internal static Bauteilkoerper? Wandkoerper(IIfcWall wall, double unitFaktor)
     {
-        (IIfcRepresentationItem, IIfcRepresentationItem) shpl = (wall.Representation.Representations[0].Items.FirstOrDefault(), wall.Representation.Representations[1].Items.FirstOrDefault());
+        (IIfcRepresentationItem, IIfcRepresentationItem) shpl = (wall.Representation.Representations[0].Items.FirstOrDefault(), wall.Representation.Representations.ElementAtOrDefault(1)?.Items.FirstOrDefault());
         if (ErweiterungenBCL.Identity(Itemsgruppen.AnyAs<IIfcRepresentationItem, IIfcRepresentationItem, IIfcPolygonalFaceSet>(shpl), out IIfcPolygonalFaceSet? faceTessel) is not null)
         {
             return Wandkoerper(faceTessel, wall, unitFaktor, false);
