@@ -58,7 +58,8 @@ namespace ZalreTix
             IIfcDerivedUnit newunit = ModelInstancesNew.NewIfcDerivedUnit(newModel);
             newunit.UnitType = unit.UnitType;
             newunit.UserDefinedType = unit.UserDefinedType;
-
+            foreach (var element in unit.Elements)
+                newunit.Elements.Add(element.CloneTo(newModel));
             return newunit;
         }
         internal static IIfcDerivedUnitElement CloneTo(this IIfcDerivedUnitElement unit, IModel newModel)
@@ -120,7 +121,7 @@ namespace ZalreTix
             if (axis2Placement is IIfcAxis2Placement2D placement2D)
             {
                 Xbim.Ifc4.Interfaces.IIfcAxis2Placement2D neuplacement2D = ModelInstancesNew.NewIfcAxis2Placement2D(newModel);
-                neuplacement2D.RefDirection = placement2D.RefDirection.CloneTo(newModel);
+                neuplacement2D.RefDirection = placement2D.RefDirection?.CloneTo(newModel);
                 // The location point is built in the new model from the source point.
                 neuplacement2D.Location = ModelInstancesNew.NewIfcCartesianPoint(newModel, placement2D.Location);
                 return neuplacement2D;
@@ -128,9 +129,9 @@ namespace ZalreTix
             else if (axis2Placement is IIfcAxis2Placement3D placement3D)
             {
                 IIfcAxis2Placement3D neuplacement3D = ModelInstancesNew.NewIfcAxis2Placement3D(newModel);
-                neuplacement3D.RefDirection = placement3D.RefDirection.CloneTo(newModel);
+                neuplacement3D.RefDirection = placement3D.RefDirection?.CloneTo(newModel);
                 // The 3D branch also copies Axis, which a 2D placement does not have.
-                neuplacement3D.Axis = placement3D.Axis.CloneTo(newModel);
+                neuplacement3D.Axis = placement3D.Axis?.CloneTo(newModel);
                 neuplacement3D.Location = ModelInstancesNew.NewIfcCartesianPoint(newModel, placement3D.Location);
                 return neuplacement3D;
             }
