@@ -499,6 +499,7 @@ public partial class REDteppichenzug : Teppichdaten
 
     public bool WriteTec(string path)
     {
+        var pxmlAchsen = Ispxml ? Staebe.ConvertAll(s => s.Axis) : null;
         try
         {
             RedTeppichbezeichnung();
@@ -515,10 +516,11 @@ public partial class REDteppichenzug : Teppichdaten
             }
             var laengentoleranz = BamGlo.Projekt.StabpositionLaengentoleranzGR();
             Staebe.SetPositionen(in laengentoleranz);
+            pxmlAchsen = Ispxml ? Staebe.ConvertAll(s => s.Axis) : null;
             foreach (Stab3D stab in Staebe)
             {
-                // Bars are rewritten in TEC coordinates in place, so after WriteTec a PXML carpet
-                // no longer holds its PXML X values.
+                // Bars are rewritten in TEC coordinates in place; a PXML carpet gets its PXML
+                // axes back after writing.
                 stab.Axis = new(new Punkt3D(TecQuerMass(stab), stab.Axis.P0.Y, 0), default(Punkt3D), -1);
             }
             MelmerenTypenKontrollieren();
@@ -526,10 +528,17 @@ public partial class REDteppichenzug : Teppichdaten
             MelmeRen.Dateischreiben(this, Maschinendateiformat.TEC, Bauteil, Staebe, path, BamGlo.Projekt);
             return true;
         }
-        catch
+        catch (Exception e)
         {
+            MsgBox.InformError(e, nameof(WriteTec));
             return false;
 
+        }
+        finally
+        {
+            if (pxmlAchsen != null)
+                for (var i = 0; i < Staebe.Count && i < pxmlAchsen.Count; i++)
+                    Staebe[i].Axis = pxmlAchsen[i];
         }
 
     }
@@ -711,8 +720,9 @@ public partial class REDteppichenzug : Teppichdaten
             BamPXML.DateiSchreibe(this, Bauteil, BamGlo.Einstell.AnzahlHelixwindung, Staebe.AsSpan(), new(path.ToZeichenfolge(), false), false, 0, BamGlo.Projekt);
             return true;
         }
-        catch
+        catch (Exception e)
         {
+            MsgBox.InformError(e, nameof(WritePXML));
             return false;
         }
 
