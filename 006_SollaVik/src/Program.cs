@@ -36,6 +36,7 @@ namespace SollaVik
             {
                 MessageBox.Show(aBericht.Text, "SollaVik: " + aBericht.Titel);
                 Application.Exit();
+                return;
             }
             // Removes a debug file left from an earlier run.
             if (System.IO.File.Exists(BamGlo.Einsatzmgr.Progdaten.Debugpfad))
