@@ -265,8 +265,8 @@ public static class PdfExporter
         // The percentage is the total saving relative to the conventional hours. If the
         // conventional total is missing, unparsable or zero, the percentage falls back to 0, which
         // rates red.
-        double ersparnisPercent = double.TryParse(calc.TotalStundenBar, out double totalBar) && totalBar > 0
-            ? double.Parse(calc.TotalErsparnis) / totalBar * 100
+        double ersparnisPercent = zz(calc.TotalStundenBar) > 0
+            ? zz(calc.TotalErsparnis) / zz(calc.TotalStundenBar) * 100
             : 0;
         // The x position is the sum of the first four column widths, which is the left edge of the
         // savings column.
@@ -277,8 +277,8 @@ public static class PdfExporter
         DrawRow(gfx, new[] { $"≈ {LocalizationManager.Get("WorkingDays")} ({calc.StundenProTag} h)", "-", calc.TotalTageBar, calc.TotalTageMelmeren, calc.TotalTageErsparnis },
                 colWidths, ref y, PdfFonts.Normal, false, margin, rowHeight);
 
-        double ersparnisTagePercent = double.TryParse(calc.TotalTageBar, out double totalTageBar) && totalTageBar > 0
-            ? double.Parse(calc.TotalTageErsparnis) / totalTageBar * 100
+        double ersparnisTagePercent = zz(calc.TotalTageBar) > 0
+            ? zz(calc.TotalTageErsparnis) / zz(calc.TotalTageBar) * 100
             : 0;
         // DrawRow has already moved y past the working-days row, so y - rowHeight is that row's
         // top.
