@@ -237,9 +237,11 @@ public class ProfileWindowViewModel : ReactiveObject
         // Only the extension is kept, e.g. "photo.JPG" becomes "logo.JPG". A later pick with the
         // same extension overwrites the earlier copy.
         var targetPath = Path.Combine(logoDir, "logo" + Path.GetExtension(file.Name));
-        await using var src = await file.OpenReadAsync();
-        await using var dst = File.Create(targetPath);
-        await src.CopyToAsync(dst);
+        await using (var src = await file.OpenReadAsync())
+        await using (var dst = File.Create(targetPath))
+        {
+            await src.CopyToAsync(dst);
+        }
 
         LogoPath = targetPath;
         return Unit.Default;
