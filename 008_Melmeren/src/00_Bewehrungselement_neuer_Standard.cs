@@ -307,7 +307,7 @@ internal class SIA_262() : ABaunorm(Norm.Sia262, Stabdmsrn, [
         }
         return alpha * fck / 1.5f;
     }
-    private static double Fctk_005(float fck) => 0.7 * Math.Pow(fck, 2.0 / 3.0);
+    private static double Fctk_005(float fck) => 0.7 * 0.3 * Math.Pow(fck, 2.0 / 3.0);
     internal static float Fcm(float fck) => fck + 8;
     private static double Fbd(float fck) => 1.4 * Fctk_005(fck) / 1.5;
     private static double Lb_net(float stabdmsr, Stahlbetontupel<float> festigkeiten) =>
