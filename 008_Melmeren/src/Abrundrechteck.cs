@@ -57,13 +57,13 @@ namespace Melmeren {
 
       // The extra -1 ends the arc on the last pixel column: width 100 and radius 10 put the arc
       // box at 79 to 99.
-      arc = new RectangleF(width - diameter - 1, y, diameter, diameter); // Rechts oben
+      arc = new RectangleF(x + width - diameter - 1, y, diameter, diameter); // Rechts oben
       path.AddArc(arc, 270, 90);
 
-      arc = new RectangleF(width - diameter - 1, height - diameter - 1, diameter, diameter); // Rechts unten
+      arc = new RectangleF(x + width - diameter - 1, y + height - diameter - 1, diameter, diameter); // Rechts unten
       path.AddArc(arc, 0, 90);
 
-      arc = new RectangleF(x, height - diameter - 1, diameter, diameter); // Links unten
+      arc = new RectangleF(x, y + height - diameter - 1, diameter, diameter); // Links unten
       path.AddArc(arc, 90, 90);
 
       path.CloseAllFigures();
