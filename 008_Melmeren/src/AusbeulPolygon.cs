@@ -172,7 +172,7 @@ internal partial class AusbeulPolygon
 
             // The overload without parameters passes a threshold of 0, so only a factor of exactly
             // 0 is measured as a straight edge.
-            if (Math.Abs(ausbeulfaktor) < ausbeulschwelle)
+            if (ausbeulfaktor == 0 || Math.Abs(ausbeulfaktor) < ausbeulschwelle)
             {
                 // Segment ist gerade
                 gesamt += länge;
@@ -228,7 +228,7 @@ internal partial class AusbeulPolygon
             double ausbeulFaktor = Ausbeulfaktoren[i];
             // Edges below the threshold add no segment area; their share is already in the base
             // area.
-            if (Math.Abs(ausbeulFaktor) < ausbeulschwelle) continue;
+            if (ausbeulFaktor == 0 || Math.Abs(ausbeulFaktor) < ausbeulschwelle) continue;
 
             Punkt start = Knoten[i];
             Punkt ende = Knoten[(i + 1) % anzahl];
@@ -268,7 +268,7 @@ internal partial class AusbeulPolygon
         if (anzahl == 0)
             return new Polygon([], Id, IsKreisformig, Markiert);
 
-        using ValueList<Punkt> tessellatedPunkte = ValueList<Punkt>.FromBuffer(stackalloc Punkt[anzahl * segmenteProBogen]);
+        using ValueList<Punkt> tessellatedPunkte = ValueList<Punkt>.FromBuffer(new Punkt[anzahl * segmenteProBogen]);
 
         for (int i = 0; i < anzahl; i++)
         {
