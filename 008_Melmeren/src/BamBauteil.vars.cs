@@ -1006,13 +1006,13 @@ partial class BamBauteil
       {
         binWriter.Write(NGB_UebererforderlichHinausverlaengern);
         binWriter.Write(Vollname);
-        binWriter.Write(Betonbez);
+        binWriter.Write(String_.GetEmptyIfNull(Betonbez));
         binWriter.Write(Glaetten);
         binWriter.Write(HkoteOK);
         binWriter.Write(Massstab);
         // Bez is Stockwerk. The reader discards this string, and Stockwerk is stored separately
         // above.
-        binWriter.Write(Bez);
+        binWriter.Write(String_.GetEmptyIfNull(Bez));
         binWriter.Write(Planungsart);
         binWriter.Write(MoeglichstMaxTeppichbreite);
         binWriter.Write(Projektvollname);
@@ -1076,9 +1076,12 @@ partial class BamBauteil
       NGB.Dateischreiben(binWriter);
 
       Grundbew.DateiSchreibe(binWriter);
-      Stoesse.DateiSchreibe(binWriter);
 
-      DateiSchreibeEhemaligesBamBauteils(binWriter);
+      if (!Stoesse.DateiSchreibe(binWriter) || !DateiSchreibeEhemaligesBamBauteils(binWriter))
+      {
+        binWriter.Close();
+        return false;
+      }
 
       TGR.Dateischreiben(binWriter);
 
