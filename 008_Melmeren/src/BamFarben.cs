@@ -187,7 +187,7 @@ public static partial class BamFarben
     /// as millimetres when it does not.
     /// </summary>
     public static Color Stab(float barSize, bool isImperialBarNum) => isImperialBarNum
-        ? Stab(Rundstahlmasz.FindImperialBarD_InchOf((byte)barSize))
+        ? Stab_ASTM(Rundstahlmasz.FindImperialBarD_InchOf((byte)barSize))
         : Rundstahlmasz.BarDiameterIsInInch(barSize) ? Stab(barSize * 25.4f) : Stab(barSize);
 
     #endregion Rundstahl nach "ISO"(im Grunde DIN) ODER Baraufmachung EN 1792 
