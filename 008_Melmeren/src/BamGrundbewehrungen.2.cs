@@ -229,9 +229,9 @@ public partial class Flaechenbew : IStabdurchmesser
 			BamGlo.Einsatzmgr.SchreibeLog("D", nameof (BamGrundbewehrungen), nameof (ValidateAbstand), aersterBericht.Text);
 			return aersterBericht;
 		}
-		// The fixed 50 lower bound is compared directly with Stababstand, in whatever unit it
-		// currently holds.
-		if (Stababstand < 50d)
+		// The fixed 50 lower bound applies to metric layers and is compared directly with
+		// Stababstand.
+		if (!IsImperial_Inch() && Stababstand < 50d)
 		{
 			var aersterBericht = new Aufgabenbericht(1, Aufgabenbericht.ErrorInfo(245, 50d, Einheiten.LaengeneinheitStufePaar(1)), FehlerTitel(lage));
 			BamGlo.Einsatzmgr.SchreibeLog("D", nameof (BamGrundbewehrungen), nameof (ValidateAbstand), aersterBericht.Text);
