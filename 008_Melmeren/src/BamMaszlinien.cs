@@ -598,7 +598,7 @@ namespace Melmeren
 
                 kandidat = kandidat.VerschobenUm(freiplatzsuchverschiebung, in freiplatzsuchrichtungEV);
             }
-            if (!belegt) return kandidat;
+            if (!belegt && kandidat.Einfuegept.IsIm(in umschlagAllerTeps, true)) return kandidat;
             return default;
         }
 
