@@ -300,7 +300,7 @@ public static partial class BamPXML
                 // The worst report of all the writes is kept. One failed file does not stop the
                 // remaining mats from being written.
                 ret = ret.ErsatzFallsSchlimmer(DateiSchreibe(t, bauteil, 2, p.StabBuendeln[iT].AsSpan(), Dateipfad.FuerNeuesSchreibenVorbereiten(
-                    zielordnerpfad, String_.IsNullOrEmpty(t.Bez) ? $"{zwischenzählerLfdNr++}" : $"{t.Bez}{Dateiendung}"),
+                    zielordnerpfad, String_.IsNullOrEmpty(t.Bez) ? $"{zwischenzählerLfdNr++}{Dateiendung}" : $"{t.Bez}{Dateiendung}"),
                     false, t.RollenschwerptOffsetInStabricht));
             }
         return ret;
