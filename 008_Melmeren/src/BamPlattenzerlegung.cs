@@ -335,7 +335,8 @@ public partial class BamPlattenzerlegung
                         }
                     }
                     // The list can be empty once every piece has been released. In that case the
-                    // original carpet stays in place and the loop moves on.
+                    // original carpet is removed, because its groups now belong to the non-carpet
+                    // reinforcement.
                     if (ausgeschnitteneTeppiche.Count > 0)
                     {
                         tep = teppiche[i] = ausgeschnitteneTeppiche[0];
@@ -356,6 +357,11 @@ public partial class BamPlattenzerlegung
                         // The index jumps past every inserted piece. The pieces have already been
                         // cut to weight and are not checked again.
                         i += ausgeschnitteneTeppiche.Count;
+                        continue;
+                    }
+                    else
+                    {
+                        teppiche.RemoveAt(i);
                         continue;
                     }
                 }
@@ -555,14 +561,18 @@ public partial class BamPlattenzerlegung
             {
                 schnitteDurchJedesLoch =new();
                 // Without holes, both halves go straight to the result. With holes, only the half
-                // at index 1 is slit here, and both halves then go through the concave-edge
+                // at index 1 is slit here, and the other half then goes through the concave-edge
                 // splitting below.
                 if (bfUmrisseNachKreisung.Length > 1)
                 {
                     var probe = bfUmrisseNachKreisung[BinaryNumSys.N1];
                     schnitteDurchJedesLoch.AddRange(Unikursalstreckenzug.NewBamUnicursal(StabrichtX, iLage, probe.Knoten, probe.VolligInnenliegendenAus_(loecher)).AnSchlitzeTeilen(probe, probe.VolligInnenliegendenAus_(loecher), StabrichtX, iLage));
+                    finalPolys = new(bfUmrisseNachKreisung[BinaryNumSys.N0]);
                 }
-                finalPolys = bfUmrisseNachKreisung;
+                else
+                {
+                    finalPolys = bfUmrisseNachKreisung;
+                }
             }
         }
         else if (loecher==null || loecher.Count == 0)
@@ -865,12 +875,12 @@ public partial class BamPlattenzerlegung
                         zuBesuchende.Stabgruppen.InsertRange(zielstelle, SgrpnPufferBeimSpleissen, quellstelle, CollectionExts.Count_minTOmax(quellstelle, SgrpnPufferBeimSpleissen.LastIndex()), false);
                         if (incldUpdate)
                         {
-                            // When leftovers were also inserted, the partner index moves ahead by
-                            // the whole spliced buffer count.
-                            andererTepLaufindex += SgrpnPufferBeimSpleissen.Count;
+                            // When leftovers were also inserted, the partner index moves on to
+                            // the next carpet here.
+                            andererTepLaufindex++;
                         }
                     }
-                    if (!incldUpdate)
+                    if (!incldUpdate || vorhernummer == SgrpnPufferBeimSpleissen.Count)
                     {
                         andererTepLaufindex++;
                     }
@@ -1416,7 +1426,7 @@ public partial class BamPlattenzerlegung
                     // and then each segment becomes its own carpet with a new polygon.
                     if (Trapeze_.Laengsmaszegrenzen(jfaz, double.NaN).Laenge() > werHerUndRueber)
                     {
-                        if ((segmente = BamStabgruppe_.TeileGrundseiteInSegmente(jfaz, werHerUndRueber, BamGlo.Bauteil.ZulMinStablaenge4Grundbew(iLage), BamGlo.Bauteil.MoeglichstMaxTeppichbreite)).Count != lokaleStgrpRepresentierendeSgrpList.Count)
+                        if ((segmente = BamStabgruppe_.TeileGrundseiteInSegmente(jfaz, werHerUndRueber, BamGlo.Bauteil.ZulMinStablaenge4Grundbew(iLage), BamGlo.Bauteil.MoeglichstMaxTeppichbreite)).Count != jfaz.Length)
                         {
                             lokaleStgrpRepresentierendeSgrpList.RemoveFrom(statusVorher);
                             uebrigeGruppen = segmente;
@@ -1440,7 +1450,7 @@ public partial class BamPlattenzerlegung
             
             if (!uebrigeGruppen.IsNullOrEmpty())
             {
-                Index einsplittingstelleFuerKreuzung = (Index)(lokaleStgrpRepresentierendeSgrpList.Count == 0 ? Math.Max(splittingpolyNr, 0) : splittingpolyNr + 1);
+                Index einsplittingstelleFuerKreuzung = (Index)(splittingpolyNr + 1);
                 var einfuegestelle = (int)einsplittingstelleFuerKreuzung;
                 foreach (var stgr in uebrigeGruppen)
                 {
