@@ -169,8 +169,8 @@ public static class BamProduktion
 
         var rst = teppichdatenImTecFormat.Rollenstuetzkorb;
         // An invalid status string is replaced by one with all bands active. The length of that
-        // default is taken from the current Baender count, not from banddatenImTecFormat.
-        if(!Bandstelledaten.Schaltungszustand.ChSV_IsGueltig(teppichdatenImTecFormat.BandstatusChSV, banddatenImTecFormat.Count)) teppichdatenImTecFormat.BandstatusChSV = Bandstelledaten.Schaltungszustand.ChSV_AlleAktiv(teppichdatenImTecFormat.Baender.Count);
+        // default is taken from banddatenImTecFormat, the same count the check uses.
+        if(!Bandstelledaten.Schaltungszustand.ChSV_IsGueltig(teppichdatenImTecFormat.BandstatusChSV, banddatenImTecFormat.Count)) teppichdatenImTecFormat.BandstatusChSV = Bandstelledaten.Schaltungszustand.ChSV_AlleAktiv(banddatenImTecFormat.Count);
         teppichdatenImTecFormat.Baender = Baender<Stab3D>(teppichdatenImTecFormat.Bandanzahl, staebeImTecFormat, teppichdatenImTecFormat.Laenge, bandoffset0,
             (teppichdatenImTecFormat.BandstatusChSV, Maschinendateiformat.PXML),
             rst.OptionInstanz());
