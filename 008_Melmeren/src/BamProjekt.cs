@@ -124,7 +124,8 @@ public sealed class BamProjekt : IProjekt
 			{
 				// The file is a fixed-width record read in strict order; zeiger must advance by
 				// exactly each field width or every later field shifts.
-				string bam = File.ReadAllText(dateiPfad);
+				byte[] bamBytes = File.ReadAllBytes(dateiPfad);
+				string bam = Encoding.Latin1.GetString(bamBytes);
 				int zeiger = 0;
 				const byte adressenzeilensatzlaenge = 60;
 				// Each contact takes 8 fields of 60 characters, which is 480 characters per entry.
@@ -146,12 +147,11 @@ public sealed class BamProjekt : IProjekt
 				byte lengthByteFloat2Chars = 4;
 				for (int i = 0; i < floats.Length; i++)
 				{
-					// Each float is stored as 4 characters whose bytes are converted with
-					// BitConverter; the result depends on the system default encoding and on the
+					// Each float is stored as 4 raw bytes that are converted with
+					// BitConverter; the result depends on the
 					// byte order of the machine.
-					byte[] tmp4Bytes = Encoding.Default.GetBytes(bam.Substring(zeiger, lengthByteFloat2Chars).Trim());
+					floats[i] = ToSingle(bamBytes, zeiger);
 					zeiger += lengthByteFloat2Chars;
-					floats[i] = ToSingle(tmp4Bytes);
 				}
 
 				Stabdmsrn = floats.AsReadOnlyArray();
@@ -161,31 +161,27 @@ public sealed class BamProjekt : IProjekt
 				// not kept.
 				for (int i = 0; i < shorts.Length; i++)
 				{
-					var tmp2Bytes = Encoding.Default.GetBytes(bam.Substring(zeiger, lengthByteShort1Chars).Trim());
+					shorts[i] = ToInt16(bamBytes, zeiger);
 					zeiger += lengthByteShort1Chars;
-					shorts[i] = ToInt16(tmp2Bytes);
 				}
 
 				{
-					var tmp2Bytes = Encoding.Default.GetBytes(bam.Substring(zeiger, 2).Trim());
-					zeiger += 2;
 					// Assigning through the property also replaces Baunorm to match the code that
 					// was read.
-					NormIndex = (Norm)ToInt16(tmp2Bytes);
+					NormIndex = (Norm)ToInt16(bamBytes, zeiger);
+					zeiger += 2;
 				}
 				const short lengthChar = 15;
 				Ringbez = bam.AsSpan(zeiger, lengthChar).Trim().ToString();
 				zeiger += lengthChar;
 				float rollenstuetzkorbdmsrn, rollenstuetzkorbstablaenge;
 				{
-					var tmp4Bytes = Encoding.Default.GetBytes(bam.Substring(zeiger, lengthByteFloat2Chars).Trim());
+					rollenstuetzkorbdmsrn = ToSingle(bamBytes, zeiger);
 					zeiger += lengthByteFloat2Chars;
-					rollenstuetzkorbdmsrn = ToSingle(tmp4Bytes);
 				}
 				{
-					var tmp4Bytes = Encoding.Default.GetBytes(bam.Substring(zeiger, lengthByteFloat2Chars).Trim());
+					rollenstuetzkorbstablaenge = ToSingle(bamBytes, zeiger);
 					zeiger += lengthByteFloat2Chars;
-					rollenstuetzkorbstablaenge = ToSingle(tmp4Bytes);
 				}
 				Rollenstuetzkorb = new BamRollenstuetzteil(new(rollenstuetzkorbdmsrn), new(rollenstuetzkorbstablaenge), BamGlo.Einstell.AnzahlHelixwindung);
 				{
