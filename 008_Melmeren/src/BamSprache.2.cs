@@ -42,7 +42,7 @@ partial class BamSprache
         // An 8-bit character set is used, so one byte becomes one character and 1000 bytes give
         // 1000 characters.
         var stringDecoder = String_._8BitCharacterSetsCompatibleWithASCII;
-        for (long i = 0; i < fileStream.Length; i += 12102)
+        for (long i = 0; i + 12102 <= fileStream.Length; i += 12102)
         {
             // The record is read into the whole-file buffer at the same offset it has in the file,
             // so startindex skips the 102-byte header.
