@@ -465,8 +465,8 @@ public static partial class BamStabgruppe_
 
     public static Stabausmasze[] Ausmasze(this List<BamStabgruppe> sgrpn, double guenstigeLaengengleichheitstoleranz = 1.0, bool nurEineBeiGleicherStablaenge = false)
     {
-        // One count per group is kept on the stack: 1 for a multi-bar parallelogram, otherwise the
-        // bar count.
+        // One count per group is kept on the stack: 1 for a multi-bar parallelogram when the flag
+        // is set, otherwise the bar count.
         Span<int> stabanzahlencontainer = stackalloc int[sgrpn.Count];
         Stabausmasze[] ausmasze = new Stabausmasze[RechteckigkeitsbedingteGesamtstabanzahl(sgrpn, guenstigeLaengengleichheitstoleranz, nurEineBeiGleicherStablaenge, ref stabanzahlencontainer)];
 
@@ -787,12 +787,12 @@ public static partial class BamStabgruppe_
     {
         if (deltaLaengsmin < 0)
         {
-            // The capped value is negative, so the cap of 5 never takes effect and the bar moves
-            // by the full negative delta.
-            deltaLaengsmin = Min(deltaLaengsmin, 5);
+            // The shift towards the bound is capped at 5, so a start far below the bound is only
+            // partly moved up.
+            deltaLaengsmin = Min(-deltaLaengsmin, 5);
             stab.Laengsmin += deltaLaengsmin;
-            // Subtracting a negative delta lengthens the buffer by the amount the minimum moved
-            // back, so the maximum stays fixed.
+            // The buffer shrinks by the amount the minimum moved forward, so the maximum stays
+            // fixed.
             stab.Laengenpuffer -= deltaLaengsmin;
         }
     }
@@ -803,9 +803,9 @@ public static partial class BamStabgruppe_
         for (int i = 0; i < stabanzahlencontainer.Length; i++)
         {
             var sg = sgrpn[i];
-            // A multi-bar group that is a parallelogram within the tolerance counts as one bar
-            // length.
-            int percont = sg.Stabanzahl > 1 && sg.IsParallelogrammOrStabOrPunkt(guenstigeLaengengleichheitstoleranz)
+            // When the flag is set, a multi-bar group that is a parallelogram within the tolerance
+            // counts as one bar length.
+            int percont = nurEinStabBeiRechteckigkeit && sg.Stabanzahl > 1 && sg.IsParallelogrammOrStabOrPunkt(guenstigeLaengengleichheitstoleranz)
                 ? 1 : sg.Stabanzahl;
             gesamtStkAnzahl += percont;
             stabanzahlencontainer[i] = percont;
@@ -1252,6 +1252,8 @@ public static partial class BamStabgruppe_
         // Duplicate heights are merged first, so a zero gap between equal layers does not hide the
         // real gap.
         region.Sort_MoveDistinctsForward(out var distincts, true);
+        if (distincts.Length < 2)
+            return new Grenzwerte<double>(defaultreturn, defaultreturn);
 
         var upper = distincts[1].hoehe;
         var uhvorher = upper;
