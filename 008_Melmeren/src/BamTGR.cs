@@ -156,7 +156,7 @@ namespace Melmeren
                     }
                 }
             }
-            catch (Exception ex) { BamGlo.Einsatzmgr.SchreibeLog("F", "BamTGR", "Dateischreiben", ex.Message); }
+            catch (Exception ex) { BamGlo.Einsatzmgr.SchreibeLog("F", "BamTGR", "Dateischreiben", ex.Message); throw; }
         }
         #endregion
     }
