@@ -25,7 +25,8 @@ public sealed partial class BamTeppich : ATeppichdaten, ICloneable<BamTeppich>
         bool prospekttrapezneigungsausgleichVersuchtMachen = false;
         float ogBandoffs;
 
-        // Runs until the check passes or every bar group has been moved to two-strap handling.
+        // Runs until the check passes, every bar group has been moved to two-strap handling, or no
+        // further group can be moved.
         while (Stabgruppen.Count > 0)
         {
             ogBandoffs = (float)Bandoffset0;
@@ -70,7 +71,9 @@ public sealed partial class BamTeppich : ATeppichdaten, ICloneable<BamTeppich>
                     prospekttrapezneigungsausgleichVersuchtMachen = false;
                     prioVors = tz(Stabgruppen, out vCent, out vOspan, prioVors, vCent, vOspan);
                 }
+                else break;
             }
+            else break;
         }
 
         // If what is left cannot form a carpet, all remaining groups also go to two-strap
