@@ -95,7 +95,7 @@ namespace Melmeren
 
             // Überflüssige Punkte, welche aus der Ortsselektierung am Rand stammen, herausfiltern bzw. ignorieren:
             ur(ref teilrandmin, randStaebeInQuerSortiert, 1);
-            return (teilrandmin, teilrandmax);
+            return (teilrandmax, teilrandmin);
         }
 
 
