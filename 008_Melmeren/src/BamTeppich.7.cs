@@ -125,9 +125,9 @@ namespace Melmeren
 
                 var ptsHilfsstabInNominanz = randStaebe[i];
                 var rechtsowieId = RandRichtVonRecht(laengsSelektor(ptsHilfsstabInNominanz), laengsSelektor(current));
-                // A skip is considered only when the direction stays constant for both the old and
-                // the new step.
-                if (rechtsowieId == oldRechtsowieId && rechtsowieId == Koordinatenbewegung.Konstante)
+                // A skip is considered only when the direction of the new step differs from the old
+                // step.
+                if (rechtsowieId != oldRechtsowieId)
                 {
                     var sollIgnorieren = true;
                     if (oldRechtsowieId == Koordinatenbewegung.Auf)
@@ -246,7 +246,7 @@ namespace Melmeren
                 var rechteckig = Rechteck.IsRechteckig(pkete, laengstoleranz, out var entartung);
                 if (!entartung.Ungueltig())
                 {
-                    stirnknoten.Swap((int)entartung.Start, (int)entartung.End);
+                    stirnknoten.Swap(b + (int)entartung.Start, b + (int)entartung.End);
                     if (Polygonzug.Orientation(pkete, Orientierung.Kollinear) == urspruenglicheStrecke)
                         Rechteck.AnSymmetrieachseSpiegeln(stirnknoten.Slice(b, 4), false);
                 }
