@@ -363,6 +363,11 @@ namespace Melmeren
                         restrest.AnCuspsTeilen(stabrichtXSI, ref fragmente, ref restfragmente_RecursionBuffer);
                     }
                 }
+                else if (restfragmente_RecursionBuffer.Count > 0)
+                {
+                    poly = restfragmente_RecursionBuffer.Last();
+                    restfragmente_RecursionBuffer.RemoveLast();
+                }
             }
             while (restfragmente_RecursionBuffer.Count > 0);
         }
@@ -416,7 +421,7 @@ namespace Melmeren
                         if (nullen > 0)
                         {
                             wrapper.Wegschiebe(new Indexoffset(ziffern.Start, nullen));
-                            bereich = bereich.EndeErweitertUm(nullen);
+                            bereich = bereich.EndeErweitertUm(-nullen);
                         }
                     }
                 }
