@@ -44,9 +44,9 @@ namespace Melmeren
             Typ = typ;
             Dicke = dicke;
             Bez = kurzbezeichnung;
-            // A null adressen leaves Addr null here, unlike the parameterless constructor. Clone
+            // A null adressen gets an empty contact object, as in the parameterless constructor. Clone
             // and SetzePxmlOrderAus dereference it.
-            Addr = adressen;
+            Addr = adressen ?? new Baubeteiligtenkontaktinfo(string.Empty);
             Bearbeiter = bearbeiter;
         }
 
