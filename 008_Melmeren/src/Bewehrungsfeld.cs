@@ -174,7 +174,7 @@ public sealed partial class Bewehrungsfeld : Polygon
 		var xachsinkl = this.GetXAchseninklination();
 		// For ETA layers the bars run perpendicular to the x axis: 90° is added with the angle's
 		// own sign and the result normalised, e.g. 30 -> 120, -30 -> -120.
-		return BamLage.IsETA(iLage) ? Winkel.NormalisierterGrad(xachsinkl + Zahlen_.Sign(xachsinkl) * 90f) : xachsinkl;
+		return BamLage.IsETA(iLage) ? Winkel.NormalisierterGrad(xachsinkl + (xachsinkl < 0f ? -90f : 90f)) : xachsinkl;
 	}
 
 	internal double StabOrientierungRad_QuadratI_IV(int iLage)
