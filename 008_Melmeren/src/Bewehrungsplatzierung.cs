@@ -90,8 +90,8 @@ namespace Melmeren
 
 		/// <summary>
 		/// Rotates the placement by the slab tilt, conjugated by the rotation about Z that aligns
-		/// the tilt's X axis with the Cartesian X axis; directions skip the inverse Z rotation,
-		/// only the point gets it.
+		/// the tilt's X axis with the Cartesian X axis; the point and the directions both get the
+		/// inverse Z rotation.
 		/// </summary>
 		internal Bewehrungsplatzierung XYebeneGedrehtNach(Ebenenneigung<float> plattenwinkel, in Abmessungen<double> aussenmasze)
 		{
@@ -129,11 +129,13 @@ namespace Melmeren
 
 			Vektor3D staurichtung = this.StabverteilungsrichtungEV.GedrehtUm(in xyebenedrehung);
 			staurichtung = staurichtung.GedrehtUm(in plattenebenedrehung);
-			// Renormalised so rounding from two rotations does not drift the unit length.
+			staurichtung = staurichtung.GedrehtUm(in xyebeneDrehger);
+			// Renormalised so rounding from the rotations does not drift the unit length.
 			staurichtung = staurichtung.Normiert();
 
 			Vektor3D stabricht = this.StabrichtungEV.GedrehtUm(in xyebenedrehung);
 			stabricht = stabricht.GedrehtUm(in plattenebenedrehung);
+			stabricht = stabricht.GedrehtUm(in xyebeneDrehger);
 			stabricht = stabricht.Normiert();
 
 
