@@ -355,8 +355,8 @@ namespace CymeZo
             catch (Exception ex)
             {
                 if (ex is SmtpException)
-                    Loggen($"{nameof(Exception)} bei {nameof(EMailmeldung)} während {StringOf(nameof(SmtpClient.Send))}: {ex.Message}", aufrufkenner);
-                else Loggen($"{nameof(Exception)} bei {nameof(EMailmeldung)}: {ex.Message}", aufrufkenner);
+                    Loggen(LogLevel.Information, aufrufkenner, $"{nameof(Exception)} bei {nameof(EMailmeldung)} während {StringOf(nameof(SmtpClient.Send))}: {ex.Message}", Loggendateipfad);
+                else Loggen(LogLevel.Information, aufrufkenner, $"{nameof(Exception)} bei {nameof(EMailmeldung)}: {ex.Message}", Loggendateipfad);
             }
         }
         public static bool
