@@ -88,8 +88,8 @@ public readonly struct Dreieck
 
 	internal (double a,double b,double y) Baryzentrisch(in Punkt p,[Optional, DefaultParameterValue(0.000001)] RechtsoffenIntervall01stelle<double> nullerweiterungZurDegeneriertheit)
 	{
-		// Flaeche is half the determinant, and the cross products below are divided by this same
-		// value, so the factor 1/2 on both sides has to stay consistent.
+		// Flaeche is half the determinant, while the cross products below are full determinants,
+		// so they are divided by twice this value.
 		double flaeche=Flaeche().Rohwert;
 		//-
 		if(Zahlen_.Abs(flaeche)<nullerweiterungZurDegeneriertheit.Wert)
@@ -100,8 +100,8 @@ public readonly struct Dreieck
 		}
 		var (vecP0P1,vecP0P2,vecP0P)=VektorenAusgehendVomP0(in p);
 		//-
-		double mix_b=(Vektor.ProxyKreuzprodukt(vecP0P1,vecP0P))/flaeche;
-		double mix_a=(Vektor.ProxyKreuzprodukt(vecP0P,vecP0P2))/flaeche;
+		double mix_b=(Vektor.ProxyKreuzprodukt(vecP0P1,vecP0P))/(2*flaeche);
+		double mix_a=(Vektor.ProxyKreuzprodukt(vecP0P,vecP0P2))/(2*flaeche);
 
 		// The three weights always sum to 1, because the first is derived from the other two.
 		return (1-mix_a-mix_b,mix_a,mix_b);
