@@ -122,7 +122,7 @@ namespace Melmeren
         /// <summary>
         /// 1cm²/m = 1in²/ft
         /// </summary>
-        public const float FactorCm2PerMToIn2PerFt = 4.72441e-6f;
+        public const float FactorCm2PerMToIn2PerFt = 4.72441e-2f;
 
         /// <summary>
         /// 1in²/ft = <see cref="FactorIn2PerFtToMm2PerM"/>mm²/m
@@ -247,7 +247,7 @@ namespace Melmeren
         public static double CharToMm(double charcterSize, bool hoehe, double h_B_ratio = 1d)
         {
             //  2.1166666666666663 < a < 2.1166666666666693
-            return  hoehe ? charcterSize * 2.116666666666688 : charcterSize * h_B_ratio * 2.116666666666688; // >= 2.1166666666666663 * 8
+            return  hoehe ? charcterSize * 2.116666666666688 : charcterSize / h_B_ratio * 2.116666666666688; // >= 2.1166666666666663 * 8
         }
         public static double PointToMm(double point) => point * PointToMM;
         public static double MmToChar(double mm, bool hoehe, double h_B_ratio = 1d)
@@ -449,7 +449,7 @@ namespace Melmeren
             {
                 -3 => LaengeneinheitStufe.mm,
                 -2 => LaengeneinheitStufe.cm,
-                01 => LaengeneinheitStufe.m,
+                00 => LaengeneinheitStufe.m,
                 03 => LaengeneinheitStufe.km,
                 _ => LaengeneinheitStufe.None
             };
@@ -585,7 +585,7 @@ namespace Melmeren
             {
                 // Both parts must be plain integers, so a fractional inch such as 3 1/2 makes
                 // parsing fail.
-                inch = fuss * 12 + zoll;
+                inch = fuss * 12 + (footStr.IndexOf('-') > -1 ? -zoll : zoll);
                 return true;
             }
             inch = 0;
