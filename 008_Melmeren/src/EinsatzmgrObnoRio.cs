@@ -182,7 +182,7 @@ public sealed partial class EinsatzmgrObnoRio
 
 			// The level is stored as text under the value name "Debug" in the per-user key of the
 			// program.
-			reg.SetValue("Debug", zielSchaltzustand.ToString(), RegistryValueKind.String);
+			reg.SetValue("Debug", ((byte) zielSchaltzustand).ToString(), RegistryValueKind.String);
 			reg.Dispose();
 			// The property changes only after the registry write has succeeded; on any exception
 			// the method returns false and the old level stays.
