@@ -374,13 +374,14 @@ public readonly struct Geradengleichung : IGerade
         // An exact zero determinant means parallel or identical lines; there is no single point,
         // so the Optional stays empty.
         if (determinant == 0d) return default;
-        // A result comes only when both lines share the same Form; a pair of mixed forms yields an
-        // empty Optional even when the lines do cross.
+        // Lines of the same Form use their own formula; a pair of mixed forms is first brought to
+        // the inhomogeneous form.
         var guenstigsterRechenweg = Form == Gleichungsform.Inhomogen && andere.Form == Gleichungsform.Inhomogen
                     ? new Optional<Punkt>(Schnittpunkt_AxPlusByGleichtC(andere, determinant))
             : Form == Gleichungsform.GleichtNull && andere.Form == Gleichungsform.GleichtNull
                     ? new Optional<Punkt>(Schnittpunkt_AxPlusByPlusCGleicht0(andere, determinant))
-            : default;
+            : new Optional<Punkt>(new Geradengleichung(A, B, -C_RHSeiteIst0, Gleichungsform.Inhomogen)
+                .Schnittpunkt_AxPlusByGleichtC(new Geradengleichung(andere.A, andere.B, -andere.C_RHSeiteIst0, Gleichungsform.Inhomogen), determinant));
         return guenstigsterRechenweg;
     }
 
