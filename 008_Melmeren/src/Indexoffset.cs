@@ -85,7 +85,7 @@ public readonly partial struct Indexoffset
 		=> new(Start.Wert, Count==0? Start: Ende);
 	internal System.Range ToSystemRange()
 	{
-		return new System.Range(new System.Index(Start.Wert), new System.Index(Start.LaufendeNr));
+		return new System.Range(new System.Index(Start.Wert), new System.Index(Danach.Wert));
 	}
 	/// <summary>
 	/// Moving the start by count shrinks the range by the same amount, keeping the end fixed; the
