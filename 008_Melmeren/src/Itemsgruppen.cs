@@ -298,7 +298,7 @@ public static partial class Itemsgruppen
     => wert.IsZwischen(bereich.Item1, bereich.Item2, absToleranz);
 
     public static bool AnyEquals<T1, T2>(this (T1 item1, T2 item2) tup, double wert) where T1 : INumber<T1> where T2 : INumber<T2>
-    => tup.item1.CompareTo((object)wert) == 0 || tup.item2.CompareTo((object)wert) == 0;
+    => double.CreateChecked(tup.item1).CompareTo(wert) == 0 || double.CreateChecked(tup.item2).CompareTo(wert) == 0;
 
     public static TResult[] Select<T, TResult>(this (T, T) tup, Func<T, TResult> selector)
     => [selector(tup.Item1), selector(tup.Item2)];
