@@ -237,8 +237,8 @@ namespace Melmeren
 			var segmenthoehe = Math.Abs(Segmenthoehe(Radius, ZentriWinkel(anz)));
 			var segmenthoehenziel = 2 * minKantenlaenge;
 			// Adds segments in steps of 10 until the sagitta is at most twice the minimum edge.
-			// The check is on anz itself, and a byte wraps past 255.
-			while (segmenthoehe > segmenthoehenziel && anz <= 255)
+			// The check stops before the next step would wrap the byte past 255.
+			while (segmenthoehe > segmenthoehenziel && anz <= byte.MaxValue - 10)
 			{
 				anz += 10;
 				segmenthoehe = Math.Abs(Segmenthoehe(Radius, ZentriWinkel(anz)));
@@ -362,7 +362,8 @@ namespace Melmeren
 			// When start is greater than ende, the arc crosses angle 0, so the inclination only
 			// needs to lie on one side of it.
 			if (start <= ende)
-				return inklinationRad >= start && inklinationRad <= ende;
+				return (inklinationRad >= start && inklinationRad <= ende)
+					|| (inklinationRad + 2 * Math.PI >= start && inklinationRad + 2 * Math.PI <= ende);
 			else
 				return inklinationRad >= start || inklinationRad <= ende;
 		}
