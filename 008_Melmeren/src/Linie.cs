@@ -624,8 +624,8 @@ public readonly partial struct Linie : IGerade, ILinie<Linie>, IEquatable<Linie>
 	{
 		double kosWinkel = CosinuswinkelMit(l);
 		bool res = Math.Abs(kosWinkel).EqualsApprox(1d, toleranz.Wert);
-		// gleichlaeufig is set when the cosine is negative, that is for opposite directions.
-		gleichlaeufig = res && Math.Sign(kosWinkel) == -1;
+		// gleichlaeufig is set when the cosine is positive, that is for same directions.
+		gleichlaeufig = res && Math.Sign(kosWinkel) == 1;
 		return res;
 	}
 	public bool IsParallelTo(in Linie l, HexadezNumSys dezimal = HexadezNumSys.N2) => AbsCosinuswinkelMit(l, (byte)dezimal) == 1d;
