@@ -142,10 +142,10 @@ partial class MelmeRen
 		bauteildatenziel.Projektvollname = headerzeile.Substring(12, 20).Trim();
 		teppichdatenziel.Bez = headerzeile.Substring(33, 16).Trim(); // 33 + 16
 		teppichdatenziel.Stahlguetebez = headerzeile.Substring(83, 10).Trim(); // 83 + 10
-		teppichdatenziel.Laenge = double.Parse(headerzeileSpan.Slice(51, 10).Trim(), NumberStyles.Float | NumberStyles.AllowThousands, null); // 51 + 10
-		teppichdatenziel.Breite = double.Parse(headerzeileSpan.Slice(62, 10).Trim(), NumberStyles.Float | NumberStyles.AllowThousands, null); // 62 + 10
-		teppichdatenziel.Gesamtmasse = double.Parse(headerzeileSpan.Slice(73, 10).Trim(), NumberStyles.Float | NumberStyles.AllowThousands, null); // 73 + 10
-		var offset0 = float.Parse(headerzeileSpan.Slice(106, 10).Trim(), NumberStyles.Float | NumberStyles.AllowThousands, null); // 106 + 10
+		teppichdatenziel.Laenge = double.Parse(headerzeileSpan.Slice(51, 10).Trim(), NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.InvariantCulture); // 51 + 10
+		teppichdatenziel.Breite = double.Parse(headerzeileSpan.Slice(62, 10).Trim(), NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.InvariantCulture); // 62 + 10
+		teppichdatenziel.Gesamtmasse = double.Parse(headerzeileSpan.Slice(73, 10).Trim(), NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.InvariantCulture); // 73 + 10
+		var offset0 = float.Parse(headerzeileSpan.Slice(106, 10).Trim(), NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.InvariantCulture); // 106 + 10
 		teppichdatenziel.Bandoffset0 = new(bandoffset0Normalisieren ? BamTeppich.NormalisiertesErsteBandoffset(offset0) : offset0, false);
 		// The band count is the last space-separated token of the trimmed line. Without a valid
 		// position, Bandanzahl keeps its previous value.
