@@ -17,7 +17,7 @@ partial class MelmeRen
             if (masseBew < 0) masseBew = tep.Bewehrungsmasse(staebe);
             var abm = tep.Aussenmasze();
             double gesamtmasse = BamTeppich.GesamtMasse(masseBew, bands.Baender, out _);
-            ValueStringBuilder sb = new(stackalloc char[CircaGesamtZeichenlaenge(staebe.Length)]);
+            scoped ValueStringBuilder sb = new(new char[CircaGesamtZeichenlaenge(staebe.Length)]);
             DateiSchreibeBisKopfzeile(ref sb, tep, prj, bt, placement, koteGrundBewInMM, gesamtmasse, bands, abm.Breite, abm.Laenge);
             StaebeSchreibenIn(ref sb, staebe);
             DateiSchreibeFertigen(ref sb, datei);

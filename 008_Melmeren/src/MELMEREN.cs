@@ -73,7 +73,7 @@ public sealed partial class MelmeRen
 			BaenderwrapperTEC baender = new(CollectionExts.AsSpan(teppichdaten.Baender), bandformatInTeppichdaten == Maschinendateiformat.TEC);
 
 			// Jetzt die TEC-Datei exportieren
-			ValueStringBuilder sb = new(stackalloc char[CircaGesamtZeichenlaenge(staebe.Count)]);
+			ValueStringBuilder sb = new(new char[CircaGesamtZeichenlaenge(staebe.Count)]);
 			prj ??= bt.ProjektDaten(teppichdaten);
 			// File order: header, address blocks, carpet details and summary line, then one line
 			// per bar.
@@ -179,7 +179,7 @@ public sealed partial class MelmeRen
 
 
 	/// <summary>
-	/// Sizes only the initial stack buffer: a constant plus one bar line and line break per bar.
+	/// Sizes only the initial buffer: a constant plus one bar line and line break per bar.
 	/// With 100 bars and a two-char break: 1726 + 100 × (55 + 2) = 7426 chars.
 	/// </summary>
 	static int CircaGesamtZeichenlaenge(int stabanzahl) =>
