@@ -29,7 +29,7 @@ public readonly partial struct Maszstab
 		int indexMaszsgrenze = Planlayout.MaszstabDaten.IsNullOrEmpty() ? -1 :
 			Planlayout.MaszstabDaten.AsSpan().FindIndex((e) => e.Item1.Nenner * 12d / e.Item1.Zaehler, imperialichemNennerImZoll, FindMode.Nearest);
 		if(indexMaszsgrenze <= -1)
-			return ImperialAusMetrischemNenner((int)(imperialichemNennerImZoll * 12d));
+			return ImperialAusMetrischemNenner(imperialichemNennerImZoll);
 
 
 		return AusImperialMaszstabzaehler(Planlayout.MaszstabDaten[indexMaszsgrenze].Item1);
