@@ -182,11 +182,12 @@ public static partial class Punkte_
 			n++;
 			if (_2punktetrefferctr == 2)
 			{
-				// Once both hits are found, n is no longer wrapped, so the index must stay below
-				// Length here.
+				// Once both hits are found, n is still wrapped at the end of the array.
 				if (poly[n].Equals(punkt1) || poly[n].Equals(punkt2))
 				{
 					ctr++;
+					if (n == poly.Length - 1)
+					{ n = -1; }
 				}
 				else
 				{
@@ -494,7 +495,11 @@ public static partial class Punkte_
 		}
 	}
 	internal static void Distinkt(this List<Punkt> punkte, double toleranz)
-	=> punkte.Distinct(CircaGleichheit<Punkt, double>.Punktrechner(toleranz));
+	{
+		var verschieden = punkte.Distinct(CircaGleichheit<Punkt, double>.Punktrechner(toleranz)).ToList();
+		punkte.Clear();
+		punkte.AddRange(verschieden);
+	}
 	#region Runden und Vektorisierung
 	public static void Runden(this Span<Punkt> punkte, byte dezimal)
 	{
