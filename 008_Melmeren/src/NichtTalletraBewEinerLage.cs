@@ -273,13 +273,14 @@ namespace Melmeren
         {
             dateipfad ??= Dateipfad();
 
-            // The old file is deleted before the try, so a failure while writing leaves no file at
-            // all.
-            if (File.Exists(dateipfad)) File.Delete(dateipfad);
+            // The old file is replaced only after the new one has been written completely, so a
+            // failure while writing keeps the previous file.
             try {
             if (Stabgruppen != null)
                 {
-                    using BinaryWriter bw = new(new FileStream(dateipfad, FileMode.Create));
+                    string tmpPfad = dateipfad + ".tmp";
+                    using (BinaryWriter bw = new(new FileStream(tmpPfad, FileMode.Create)))
+                    {
                     // Header order is version, then the three positioning parts; Dateilesen
                     // expects exactly this order for version 12.203 and later.
                     BinaryWriterReader.Write(bw, Builddaten.LibraryVersion); bw.Write(Positionierung.Item1); bw.Write(Positionierung.Item2); bw.Write(Positionierung.Item3);
@@ -293,6 +294,9 @@ namespace Melmeren
                         bw.Write(nbb_i.Zusatzbeschriftung);
                         bw.WriteByte(nbb_i.Verlegungskategorie);
                     }
+                    }
+                    if (File.Exists(dateipfad)) File.Delete(dateipfad);
+                    File.Move(tmpPfad, dateipfad);
                     return true;
                 }
                 BamGlo.Einsatzmgr.SchreibeLog("D", nameof(BamNBB), "Dateischreiben", $"iLage: {Lage} sg = null ");
