@@ -785,10 +785,10 @@ namespace Melmeren
 
                 var minPt = intersParaPunkte.First();
                 foreach (var p in intersParaPunkte)
-                    if (laengsCoord(p) - Laengsmin < laengsCoord(minPt))
+                    if (laengsCoord(p) - Laengsmin < laengsCoord(minPt) - Laengsmin)
                         minPt = p;
 
-                return (querCoord(minPt) != Quer && laengsCoord(minPt) > minOverlap);
+                return (querCoord(minPt) != Quer && laengsCoord(minPt) - Laengsmin > minOverlap);
             }
             else
             {
@@ -799,10 +799,10 @@ namespace Melmeren
 
                 var minPt = intersParaPunkte.First();
                 foreach (var p in intersParaPunkte)
-                    if (Laengsmax - laengsCoord(p) < laengsCoord(minPt))
+                    if (Laengsmax - laengsCoord(p) < Laengsmax - laengsCoord(minPt))
                         minPt = p;
 
-                return (querCoord(minPt) != Quer && laengsCoord(minPt) < minOverlap);
+                return (querCoord(minPt) != Quer && Laengsmax - laengsCoord(minPt) > minOverlap);
             }
         }
 
