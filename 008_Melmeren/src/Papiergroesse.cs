@@ -248,8 +248,8 @@ public static class PapierExts
         // The halving rule swaps the aspect ratio back and forth between two values (ISO keeps
         // about 1:sqrt 2). One halving step from the base size is enough to get the ratio of the
         // other parity. Which parity needs the step depends on the standard's start index.
-        if (std == Papierstandard.ANSI && i.IsUngerade()
-            || std == Papierstandard.ARCH && i.IsGerade())
+        if (std == Papierstandard.ANSI && i.IsGerade()
+            || std == Papierstandard.ARCH && i.IsUngerade())
         {
             format4Masse = Papiergroesse.NxtStandardmaszeNachRegel(format4Masse.Breite,
                format4Masse.Hoehe);
