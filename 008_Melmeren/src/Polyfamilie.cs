@@ -68,9 +68,8 @@ public sealed class BamPolyfamilien<T> : List<BamPolyfamilie<T>>, ICloneable<Bam
 	/// </summary>
 	public Rechteck Aussenbegrenzungsrahmen(double defaultreturn = 0)
 	{
-		// stackalloc sized by the total outline node count; very large families can exhaust the
-		// stack.
-		Span<Punkt> ptAlle = stackalloc Punkt[KnotenanzahlAussenumr()];
+		// Heap buffer sized by the total outline node count.
+		Span<Punkt> ptAlle = new Punkt[KnotenanzahlAussenumr()];
 		if(ptAlle.Length == 0)
 			return new Rechteck(defaultreturn, defaultreturn, defaultreturn, defaultreturn, 0);
 		int j = 0;

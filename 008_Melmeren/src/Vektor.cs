@@ -700,8 +700,8 @@ namespace Melmeren
         public (Index polyMove_iStopKante, Linie tangent) TangentialknotenAm(Polygon polygon)
         {
             // The buffer is sized by the number of vertices because a closed polygon has as many
-            // edges as vertices; a large polygon uses a matching amount of stack.
-            Span<Linie> sidelines = stackalloc Linie[polygon.Knoten.Length];
+            // edges as vertices; it lies on the heap, so a large polygon cannot exhaust the stack.
+            Span<Linie> sidelines = new Linie[polygon.Knoten.Length];
             polygon.Kanten(ref sidelines);
             Rechteck bbox = polygon.Rahmen();
             double toleranz = BamGlo.Einstell.LaengenmaszGenakt.AbsToleranz;
