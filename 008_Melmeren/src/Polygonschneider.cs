@@ -80,7 +80,7 @@ public partial class Polygonschneider
             if (L0Seite != L1Seite && L1Seite != Halbebenenorientierung.Randgerade &&
                 l.Intercepts(splittline, out Punkt schnittpt) == Geradenreferenzbezug.Schnittstelle)
             {
-                if (L0Seite != Halbebenenorientierung.Randgerade || schnittpt.Equals(l.P0, 1e-3))
+                if (L0Seite != Halbebenenorientierung.Randgerade || !schnittpt.Equals(l.P0, 1e-3))
                     Kantenfragmente.Add(new Kante(schnittpt, Halbebenenorientierung.Randgerade));
                 // Count - 1 is the crossing just added, or the vertex itself when none was added.
                 auftrennlinieLiegendeFragmente.Add(Kantenfragmente.Count - 1);
