@@ -482,6 +482,9 @@ public static partial class Polygonzug
     /// </summary>
     private static void EntferneBenachbarteDuplikate<T, F>(RemoveCollItemWrapper<T> polyline, F gleichheitrechner) where F : IGleichheitsrechner<Punkt> where T:IPunkt
     {
+        if(polyline.Depth == 0)
+            return;
+
         int vgl = 1;
         Punkt key = polyline[vgl - 1].Point;
         Punkt val;
@@ -510,7 +513,7 @@ public static partial class Polygonzug
         {
             var anfangUndEnde = polyline[0].Point;
 
-            if(anfangUndEnde.Equals(polyline[orientationslos].Point))
+            if(gleichheitrechner.Equals(anfangUndEnde, polyline[orientationslos].Point))
                 polyline.WegschiebenAn(orientationslos);
         }
     }
@@ -553,7 +556,7 @@ public static partial class Polygonzug
             deckenbelagsabstand = punkt.AbsAbstandZurGleichungVon (obkante);
         }
 
-        for(int i = 2; i < polyline.Count; i++)
+        for(int i = polylinieIsGeschlossen ? 1 : 2; i < polyline.Count; i++)
         {
             Linie val5 = new(polyline[i - 1], polyline[i]);
 
@@ -578,9 +581,9 @@ public static partial class Polygonzug
 
         bool? kzstug = null;
 
-        for(int i = ii.Stand; i < poly.Length; i++)
+        for(int i = ii.Stand; i < poly.Length + (typ == Streckenzugende.Geschlossen ? 1 : 0); i++)
         {
-            Punkt ptKante = poly[i];
+            Punkt ptKante = poly[i % poly.Length];
             double det = Linie.Determinante(v0, v1, ptKante);
 
             // Near-zero determinants, from collinear triples, are skipped so they never decide the
