@@ -321,7 +321,7 @@ namespace Melmeren
             double d1 = this.AbstandsquadratZum(new(p.X, this.Y), dezimal),
                    d2 = this.AbstandsquadratZum(new(this.X, p.Y), dezimal);
             // ... und ab hier dann kann Dezimalstelle angegeben werden, die Wurzelbildung kostet bei einzelnen Instanzen nicht viel.
-            return Math.Sqrt((kurzesterAbstIsVert = d1 < d2) ? d1 : d2);
+            return Math.Sqrt((kurzesterAbstIsVert = d2 < d1) ? d2 : d1);
         }
 
         public double AbsAbstandZurGleichungVon(in Linie linie) => Math.Abs(AbstandZurGleichungVon(in linie));
@@ -393,7 +393,7 @@ namespace Melmeren
                 { ref Linie polygonLinie = ref polygon[i];
                     // A point lying on an edge is reported as inside before any ray is cast, so
                     // edge points never depend on the crossing parity.
-                    if (IsAn(in polygonLinie, HexadezNumSys.N0)) return true;
+                    if (IsAn_(in polygonLinie)) return true;
                 }
             }
             // The ray is built from this point and the box only when the caller did not supply
@@ -437,7 +437,7 @@ namespace Melmeren
             if (checkPointOnPoly)
             { for (int i = 0; i < polygon.Length; i++)
                 { ref Linie polygonLinie = ref polygon[i];
-                    if (IsAn(in polygonLinie, HexadezNumSys.N0)) return true;
+                    if (IsAn_(in polygonLinie)) return true;
                 }
             }
             if (ray is null) ray = new(in this, polygon, in bBox);
@@ -966,6 +966,7 @@ namespace Melmeren
 			Vektor senkrechte = linie.ToVektor();
 			senkrechte = senkrechte.Perpendikular();
 			var (projektion, skalar) = lot.ProjektionAuf(senkrechte);
+			if (projektion.Betrag() == 0) return this;
 
 			lot = projektion.Normiert();
 			// The point moves along the unit normal by the absolute projection length, which lands
