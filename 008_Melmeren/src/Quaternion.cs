@@ -187,7 +187,7 @@ public readonly partial struct Quaternion
     /// <summary>
     /// Prüft, ob ein <i>Einheitsquaternion</i> vorliegt.
     /// </summary>
-    public bool IsEinheitsquaternion() => this.Betrag() == 1.0f;
+    public bool IsEinheitsquaternion() => Math.Abs(this.Betrag() - 1.0) < 1e-9;
 
     #endregion OPERATOR-ÜBERLADUNGEN
 }
