@@ -267,8 +267,8 @@ readonly partial struct Rechteck
    public static bool IsRechteckig(Span<Linie> polygon, double abstoleranz)
    {
       if (polygon.Length != 4) return false;
-      Linie diagonaleA = new Linie(polygon[0].P0, polygon[2].P1),
-         diagonaleB = new Linie(polygon[1].P0, polygon[3].P1);
+      Linie diagonaleA = new Linie(polygon[0].P0, polygon[2].P0),
+         diagonaleB = new Linie(polygon[1].P0, polygon[3].P0);
       return IsRechteckig(diagonaleA, diagonaleB, abstoleranz);
    }
    public static bool IsRechteckig(Span<Punkt> polygon, double abstoleranz)
@@ -427,7 +427,7 @@ readonly partial struct Rechteck
                return Ueberschneidung2Rechtecke.JedesHat1KnotenImAnderen;
             return Ueberschneidung2Rechtecke.EinesHat2KnotenImAnderen;
          } else if(knotenImAnderen.Count == 4
-            && knotenImAnderen.DistinctCountBy(&Punkt_Index.IndexSelektor) == 4)
+            && knotenImAnderen.DistinctCountBy(&Punkt_Index.IndexSelektor) == 1)
                return Ueberschneidung2Rechtecke.EinesIsVoelligImAnderen;
       }
       else if (SchneidenSichAnKanten(rect0, rect1, out knotenAmAnderen)
