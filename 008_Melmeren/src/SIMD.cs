@@ -444,10 +444,11 @@ public static partial class SIMD
 			return new Vector<T>(b);
 		}
 
-		// The three compare-swap rounds form a sorting network for four lanes: first pairs (0,1)
-		// and (2,3), then (0,3) and (1,2), then the middle pair (1,2). After the third round lanes
-		// 0 to 3 are ascending.
-		v = CompareSwap(v,SwapPairs(v,1,0,3,2));
+		// The three compare-swap rounds form a sorting network for four lanes: first pairs (0,2)
+		// and (1,3), then the two minima and the two maxima after regrouping, then the middle
+		// pair (1,2). After the third round lanes 0 to 3 are ascending.
+		v = CompareSwap(v,SwapPairs(v,2,3,0,1));
+		v = SwapPairs(v,0,2,1,3);
 		v = CompareSwap(v, SwapPairs(v,2,3,0,1));
 		v = CompareSwap(v, SwapPairs(v,0,2,1,3));
 
