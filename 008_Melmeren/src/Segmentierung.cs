@@ -34,13 +34,13 @@ public readonly partial struct Segmentierung<T> where T : INumber<T> {
     public static Segmentierung<double> OptimalerVerlegeabstand(double gesamtbereichlaenge, Grenzwerte<double> verlegeabstandvorstellung, bool moeglichstMaxVerlegeabstand = false) {
 
         // Starts with the fewest segments whose spacing fits under Max, then reduces the count
-        // until the spacing falls within the limits. Example: length 10 with limits 3 to 4 gives
-        // ceil(10/4)=3, spacing 3.33, overhang 0.
+        // only while the spacing stays under Max, until it falls within the limits. Example:
+        // length 10 with limits 3 to 4 gives ceil(10/4)=3, spacing 3.33, overhang 0.
         Segmentierung<double> MoeglichstGleicherVerlegeabstand(double gesamtbereichlaenge, Grenzwerte<double> verlegeabstandvorstellung) {
             int gesamtsegmente = Segmentanzahl(gesamtbereichlaenge, verlegeabstandvorstellung.Max);
             double direktverlegeabstand = gesamtbereichlaenge / gesamtsegmente;
 
-            while (!verlegeabstandvorstellung.Miteinschliesst(direktverlegeabstand) && gesamtsegmente > 1) {
+            while (!verlegeabstandvorstellung.Miteinschliesst(direktverlegeabstand) && gesamtsegmente > 1 && gesamtbereichlaenge / (gesamtsegmente - 1) <= verlegeabstandvorstellung.Max) {
                 direktverlegeabstand = gesamtbereichlaenge / --gesamtsegmente;
             }
 
@@ -58,9 +58,9 @@ public readonly partial struct Segmentierung<T> where T : INumber<T> {
 
         Segmentierung<double> MoeglichstMaxVerlegeabstand(double gesamtbereichlaenge, Grenzwerte<double> verlegeabstandvorstellung) {
 
-            // The whole length fits as one spacing: one point, with the length as the start
-            // offset.
-            if (verlegeabstandvorstellung.Miteinschliesst(gesamtbereichlaenge))
+            // The whole length fits as one spacing, or is shorter than any allowed spacing: one
+            // point, with the length as the start offset.
+            if (verlegeabstandvorstellung.Miteinschliesst(gesamtbereichlaenge) || gesamtbereichlaenge < verlegeabstandvorstellung.Min)
                 return new Segmentierung<double>(gesamtbereichlaenge, 0, 1, 0);
 
             // Example: length 10, Max 4 gives 2 segments and a remainder of 2. With Min 3, the
