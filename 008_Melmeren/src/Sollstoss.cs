@@ -223,15 +223,15 @@ public sealed partial class Sollstoss : IKnoten, ICloneable<Sollstoss>
     /// <param name="container">Zielcontainer</param>
     public void Strecken(ref System.Span<Linie> container, System.Span<Punkt> stossstreckenzug = default)
     {
-        // A container that is too small is replaced by a new array; since it is passed by ref, the
-        // caller sees the new array, not its own memory.
-        if (container.Length < Kantenanzahl)
-            container = new Linie[Kantenanzahl];
-
         // An empty span falls back to the stored line, so a deliberately empty line cannot be
         // passed in.
         if (stossstreckenzug.Length == 0)
             stossstreckenzug = Stossstreckenzug.AsSpan();
+
+        // A container that is too small is replaced by a new array; since it is passed by ref, the
+        // caller sees the new array, not its own memory.
+        if (container.Length < stossstreckenzug.Length - 1)
+            container = new Linie[stossstreckenzug.Length - 1];
 
         ref Punkt startpunkt = ref stossstreckenzug[0];
         var i = 0;
