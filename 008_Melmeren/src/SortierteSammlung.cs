@@ -100,12 +100,12 @@ public static partial class SortierteSammlung
 
     /// <summary>
     /// A missing match, or a position at the end, steps back to the element before, so the result
-    /// is an existing slot, e.g. position 4 in four items gives 3; with at most one item it stays.
+    /// is an existing slot, e.g. position 4 in four items gives 3; with no item, or position 0 in one item, it stays.
     /// </summary>
     private static System.Index InsertionToPlacement(System.Index insertionpos,
                                                     bool insertionspositionIsRechts,
                                                      int collCount)
-        => (insertionspositionIsRechts || insertionpos.Value == collCount) && collCount > 1
+        => (insertionspositionIsRechts || insertionpos.Value == collCount) && (collCount > 1 || insertionpos.Value == 1)
         ? new System.Index(insertionpos.Value - 1) :
         insertionpos;
 
