@@ -492,7 +492,7 @@ public class Stab : IStab
 {
 	public Linie Axis;
 
-	public Stab(float dmsr, in Punkt p0, in Punkt p1, int id = -1) : base() => (Dmsr, Axis) = (dmsr, new Linie(in p0, in p1, id));
+	public Stab(float dmsr, in Punkt p0, in Punkt p1, int id = -1) : base() { (Dmsr, Axis) = (dmsr, new Linie(in p0, in p1, id)); Laengenpuffer = Axis.Laenge(); }
 
 	public Stab(float dmsr, in Linie axis, int positionNr = -1, bool markiert = default, double laenge_Buffer = default) : base() => (Dmsr, Axis, PositionNr, Markiert, Laengenpuffer) = (dmsr, axis, positionNr, markiert, laenge_Buffer);
 

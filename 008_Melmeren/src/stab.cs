@@ -206,7 +206,7 @@ namespace Melmeren
 					stabbes.EnsureCapacity(stabbes.Count + erzeugteStaebe.Length);
 					ref Linie ptrInLinien = ref GetReference(erzeugteStaebe);
 					for (int i = 0; i < erzeugteStaebe.Length; i++)
-						stabbes.Add(new(dmsr, in Unsafe.Add(ref ptrInLinien, i), -1, false, 0d));
+						stabbes.Add(new(dmsr, in Unsafe.Add(ref ptrInLinien, i), -1, false, Unsafe.Add(ref ptrInLinien, i).Laenge()));
 				}
 				//Überrolllöcher entfernen:
 				bewFlaechenpolys.RemoveRange(bfaendernoetig, bewfam.Ueberrollloecher.Count);
