@@ -220,7 +220,10 @@ public static partial class Staebe_
 				{
 					var breite = Math.Abs(gruppenNachStababstand[j].Mitglieder.MaxBy(OrthoLinie.LaengsmaxSelektor<OrthoStab>).Laengsmax - gruppenNachStababstand[j].Mitglieder.MinBy(OrthoLinie.LaengsminSelektor<OrthoStab>).Laengsmin);
 					if (breite > breite1)
+					{
 						Indexe_.Neusetzen(ref i, ref gruppe1, gruppenNachStababstand, (Index)j, default);
+						breite1 = breite;
+					}
 				}
 			}
 			aca(gruppe1, stababstandsvarianten, toleranz);
@@ -326,7 +329,7 @@ public static partial class Staebe_
 					if (rtLst[i][rand - 1].NichtUebergreift(rtLst[i][rand]))
 					{
 						indexe.Add(i);
-						lostab.Add([rtLst[i][rand - 1]]);
+						lostab.Add(rtLst[i].GetRange(indxLetztZwsp, CollectionExts.Count_minTOmax(indxLetztZwsp, rand - 1)));
 						indxLetztZwsp = rand;
 						rand++;
 						if (rand <= rtLst[i].Count - 1)
@@ -691,7 +694,7 @@ public static partial class Staebe_
 					else if (DoesNotLap(staebeInI[rand - 1], staebeInI[rand]))
 					{
 						indexe.Add(rtLst.IndexOf(staebeInI));
-						lostab.Add([staebeInI[rand - 1]]);
+						lostab.Add(staebeInI.GetRange(indxLetztZwsp, CollectionExts.Count_minTOmax(indxLetztZwsp, rand - 1)));
 						indxLetztZwsp = rand++;
 						if (rand <= staebeInI.Count - 1)
 							sstand = staebeInI[rand].Axis.P0.Y - staebeInI[rand - 1].Axis.P0.Y;
