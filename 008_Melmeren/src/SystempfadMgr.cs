@@ -170,7 +170,7 @@ namespace Melmeren
 			// This direct comparison is ordinal and case-sensitive and happens before UNC
 			// conversion. Equal spellings return rueckgabeBeiGleichheit, while differently cased
 			// equal paths return false.
-			if (uebergeordneterAbsolutpfad == untergeordneterAbsolutpfad)
+			if (uebergeordneterAbsolutpfad.SequenceEqual(untergeordneterAbsolutpfad))
 				return rueckgabeBeiGleichheit;
 			if (inUNC_Umwandeln.IsTrue())
 			{
@@ -516,7 +516,7 @@ namespace Melmeren
 	}
 	/// <summary>Nutzt die mit Dateiendung verknüpfte Anwendung</summary>
 	public static bool DateiOeffnen(this string dateipfad) => Process.Start(new ProcessStartInfo { FileName = dateipfad, UseShellExecute = true }) != null;
-	public static Process? DateiOeffnenMit(Zeichenfolge anwendungsbasisdateiname, string dateipfad) => Process.Start(anwendungsbasisdateiname.Zeichen, dateipfad);
+	public static Process? DateiOeffnenMit(Zeichenfolge anwendungsbasisdateiname, string dateipfad) => Process.Start(anwendungsbasisdateiname.Zeichen, new[] { dateipfad });
 
 		/// <returns>
 		/// Die Datei ist in einem Prozess geöffnet.<br></br>
@@ -620,12 +620,12 @@ namespace Melmeren
 		{
 			Split(pfad, out elternteilpfad, out ortsname);
 
-			// The parent path is checked against the path set and the last name against the extra
-			// set. Both checks run on the trimmed split, so a trailing separator doesn't hide the
+			// The parent path is checked against the path set and the last name against the full
+			// file name set. Both checks run on the trimmed split, so a trailing separator doesn't hide the
 			// name.
 			if (elternteilpfad.ContainsAny(FuerAusserortspfad.AsSpan()))
 				return false;
-			if (ortsname.ContainsAny(ExtraFuerOrtsname.AsSpan()))
+			if (ortsname.ContainsAny(FuerPfadBisOrtsname.AsSpan()))
 				return false;
 			return !bamOrdnernamePruefen || !ortsname.ContainsAny(BamOrdnername.AsSpan());
 		}
@@ -653,7 +653,7 @@ namespace Melmeren
 				// hold every replaced character.
 				Span<char> ersetzteZeichen = stackalloc char[ordnernameOrDateiname.Length];
 				ersetztenden = [];
-				var beanstandungen = ExtraFuerOrtsname.AsSpan();
+				var beanstandungen = FuerPfadBisOrtsname.AsSpan();
 				int ersetztezahl = 0;
 				for (Index alzkun = 0; ;)
 				{
@@ -682,12 +682,12 @@ namespace Melmeren
 					{
 						Span<char> originaltext = stackalloc char[iterat.Length];
 						iterat.AsSpan().CopyTo(originaltext);
-						var bereinigt = originaltext.RemoveAll(new EinzelneZeichen(ExtraFuerOrtsname.AsSpan()));
+						var bereinigt = originaltext.RemoveAll(new EinzelneZeichen(FuerPfadBisOrtsname.AsSpan()));
 						return bereinigt.Length != iterat.Length ? bereinigt.ToString() : iterat;
 					}
 					// A single-character replacement uses the char overload. A longer one replaces
 					// each invalid character with the whole string, and an empty one removes them.
-					return ersat.Length is 1 ? ImOrtsnameErsetzen(iterat, ersat[0]) : iterat.Replace(new EinzelneZeichen(ExtraFuerOrtsname.AsSpan()), ersat);
+					return ersat.Length is 1 ? ImOrtsnameErsetzen(iterat, ersat[0]) : iterat.Replace(new EinzelneZeichen(FuerPfadBisOrtsname.AsSpan()), ersat);
 				}
 				if (ordnernameOrDateiname is null)
 					return rueckgabeFallsNullOrLeerOrLeerraum;
@@ -701,7 +701,7 @@ namespace Melmeren
 			public static readonly ReadOnlyArray<char> FuerPfadBisOrtsname = new(GetInvalidFileNameChars());
 			/// <summary>
 			/// Holds only the characters that are invalid in a file name but allowed elsewhere in a
-			/// path, so a name is checked against these extra characters alone.
+			/// path.
 			/// </summary>
 			public static readonly ReadOnlyArray<char> ExtraFuerOrtsname = new(FuerPfadBisOrtsname.Where(c => !FuerAusserortspfad.Contains(c)).ToArray());
 			public static readonly FrozenSet<char> BamOrdnernameSet = Teppichbezeichnung.ReservierteZeichen;
