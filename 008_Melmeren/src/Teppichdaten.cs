@@ -91,7 +91,7 @@ namespace Melmeren
   /// <summary>Ggf. Bänder neu ermitteln, dann Bandstatus und Masse</summary>
   public void KontrolliereBanddaten(Span<Stab3D> staebe)
   {
-   if (Bandanzahl <= 0) Bandanzahl = (byte)BandAnzahl();
+   if (Bandanzahl <= 0) Bandanzahl = (byte)BamTeppich.Bandanzahl((float)Bandoffset0, Breite);
 
    // An invalid switch-state string is replaced by all bands active for the current band count.
    if (!Bandstelledaten.Schaltungszustand.ChSV_IsGueltig(BandstatusChSV, Bandanzahl)) BandstatusChSV = Bandstelledaten.Schaltungszustand.ChSV_AlleAktiv((int)Bandanzahl);
