@@ -140,6 +140,7 @@ namespace Melmeren; public partial class Trapez : ICloneable<Trapez> {
         LaengsminQmax = LaengsminQmax,
         IsVert = IsVert,
         Id = Id,
+        Kenner0 = Kenner0,
         QuerrichtungsInklination = QuerrichtungsInklination,
         Offset = Offset        
     };
@@ -482,9 +483,9 @@ namespace Melmeren; public partial class Trapez : ICloneable<Trapez> {
     }
     internal InlineSammlung4<Punkt3D> KnotenExtrudiertInEinheitsrichtung(in Vektor3D richtungEV, double hoehe, ref Span<Punkt> _4knoten, Raumsystem sys) {
         if (sys == Raumsystem.LSKS)
-            KnotenGKS(ref _4knoten);
-        else
             Knoten(ref _4knoten);
+        else
+            KnotenGKS(ref _4knoten);
         return [
             _4knoten[0].NaechsterInEinheitsrichtung(richtungEV, hoehe), _4knoten[1].NaechsterInEinheitsrichtung(richtungEV, hoehe),
             _4knoten[2].NaechsterInEinheitsrichtung(richtungEV, hoehe), _4knoten[3].NaechsterInEinheitsrichtung(richtungEV, hoehe)];
@@ -746,7 +747,7 @@ namespace Melmeren; public partial class Trapez : ICloneable<Trapez> {
                 if (typInnGrenze.Miteinschliesst(maszestarkeLaengs[mitt_]))
                     return new(maszestarkeLaengs[mitt], maszestarkeLaengs[mitt_], AppGlobals.Einstell.LaengenmaszGenakt.AnzNkommast);
             }
-            return new(maszestarkeLaengs[mitt], maszestarkeLaengs[mitt - 1], AppGlobals.Einstell.LaengenmaszGenakt.AnzNkommast);
+            return new(maszestarkeLaengs[mitt - 1], maszestarkeLaengs[mitt], AppGlobals.Einstell.LaengenmaszGenakt.AnzNkommast);
         }
     }
     internal bool ParalelKantenKontaktLaps(Trapez sg2) {
@@ -1359,7 +1360,7 @@ internal unsafe List<OrthoStab> StaebeGruppenExtrahieren(List<OrthoStab> staebe)
                         return false;}
 
                 else return false;
-            } else if((!kontaktAnParaKanteMax) || (!kontaktAnParaKanteMin))
+            } else if((!kontaktAnParaKanteMax) && (!kontaktAnParaKanteMin))
                 return false;
         }
         // Only this branch can return true. Without returnFalseIfKantenNichtOrthoSind the method
