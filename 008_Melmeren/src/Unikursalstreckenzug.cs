@@ -122,6 +122,7 @@ public sealed partial class Unikursalstreckenzug : List<Punkt_Bool>
 		{
 			if (markInd >= unbenutzteLochInd.Count) break;
 
+			int anzahlUnbenutztVorher = unbenutzteLochInd.Count;
 			int auInd = 0;
 			List<Punkt[]> neuerAussenumriss = null;
 			for (; auInd < polygonausschnitte.Count; auInd++)
@@ -165,6 +166,7 @@ public sealed partial class Unikursalstreckenzug : List<Punkt_Bool>
 			}
 			// A hole that fit into no section is dropped so the loop can move on.
 			if (neuerAussenumriss == null && auInd == polygonausschnitte.Count - 1) unbenutzteLochInd.RemoveAt(markInd);
+			if (unbenutzteLochInd.Count < anzahlUnbenutztVorher) markInd--;
 		}
 		return polygonausschnitte;
 	}
@@ -328,9 +330,10 @@ public sealed partial class Unikursalstreckenzug : List<Punkt_Bool>
 
 		// Marks points until the rebar coordinate again equals that of the last collected point,
 		// compared exactly.
-		while (i < schleifencount && stabrichtkoord((curPtBool = this[i++]).P) != stabPosLetzter)
+		while (i < schleifencount && stabrichtkoord((curPtBool = this[i]).P) != stabPosLetzter)
 		{
 			curPtBool.Markiert = true;
+			i++;
 		}	
 		return i >= schleifencount ? Index.DefaultUngueltig() : (Index)i;
 	}
