@@ -320,7 +320,7 @@ namespace Melmeren
         /// <returns><paramref name="end"/>-Vektor im UZS-Winkel im Bezugskoordinatensystem dieses Vektors.</returns>
         internal double UZS_RadWinkelZu(in Vektor end) => 
             Vorzeichenbehafteter0BisPiWinkelZu(end).Identity(out double winkel) <= 0 ? 
-                winkel : (winkel - Math.PI);
+                winkel : (winkel - 2 * Math.PI);
         #endregion
 
         /// <returns>True, wenn X oder Y NaN ist.</returns>
