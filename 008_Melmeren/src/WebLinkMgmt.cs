@@ -209,10 +209,12 @@ public static partial class WebLinkMgmt
         string? contentDisposition = response.Headers["Content-Disposition"];
         if (!string.IsNullOrEmpty(contentDisposition) && contentDisposition.Contains("filename="))
         {
-            // Takes the text after the first '=' and strips quotes. Path.GetFileName drops any
+            // Takes the text after "filename=" up to the next ';' and strips quotes. Path.GetFileName drops any
             // directory part, so the header cannot redirect the file outside the target folder.
             // Example: attachment; filename="a.pdf" gives a.pdf.
-            string dateiname = Path.GetFileName(contentDisposition.Split('=')[1].Trim('"'));
+            int start = contentDisposition.IndexOf("filename=", StringComparison.Ordinal) + "filename=".Length;
+            string wert = contentDisposition.Substring(start).Split(';')[0].Trim().Trim('"');
+            string dateiname = Path.GetFileName(wert);
             // Empty names, "." and ".." would resolve to the folder itself, so they fall back to
             // the URL name.
             if (dateiname.Length > 0 && dateiname != "." && dateiname != "..")
@@ -221,7 +223,8 @@ public static partial class WebLinkMgmt
             }
         }
 
-        return Path.GetFileName(url);
+        string urlName = DateinameAusLink(url);
+        return urlName.Length > 0 ? urlName : Path.GetRandomFileName();
     }
 	#endregion METHODEN
 }
