@@ -175,7 +175,7 @@ public static partial class WinExplorer
 			}
 			var processStartInfo = new ProcessStartInfo() {
 				FileName = Basisdateiname,
-				Arguments = pfad + ",/" + open,
+				Arguments = "/" + open + ",\"" + pfad + "\"",
 				UseShellExecute = true,
 			};
 			using var launchProcess = new Process {
