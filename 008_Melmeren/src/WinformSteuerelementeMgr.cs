@@ -228,6 +228,8 @@ namespace Melmeren
 		{
 			Font font = basisfontVomParent is Bool.Yes && lbl.Parent is not null && lbl.Parent.Font is not null ? lbl.Parent.Font : lbl.Font!;
 			SizeF schriftgroesse = TextRenderer.MeasureText(lbl.Text, font);
+			if (schriftgroesse.Width <= 0 || schriftgroesse.Height <= 0)
+				return;
 			// The factor is the ratio of label size to text size. A label 100 wide with text 50
 			// wide gives 2, which doubles the font.
 			float xFaktor = lbl.Width / schriftgroesse.Width;
