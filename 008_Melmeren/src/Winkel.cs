@@ -218,6 +218,8 @@ public static partial class Winkel
 		// The absolute value is taken first, so Max returns the explement 2π - betrag. For a
 		// betrag of π/2, Min gives π/2 and Max gives 3π/2.
 		double betrag = Zahlen_.Abs(Messen(in scheitel, in schenkel1, in schenkel2));
+		if (betrag > Math.PI)
+			betrag = ZweiPI - betrag;
 		return
 			wuenschExplementaerkomponent.Selekt(betrag /*Min*/, ZweiPI - betrag /*Max*/);
 	}
