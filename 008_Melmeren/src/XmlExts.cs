@@ -76,7 +76,7 @@ public static class XmlExts
         // The same helper serves both documents and nodes, because a document's OwnerDocument is
         // null.
         XmlDocument doc = Inhaberdocument(parent);
-        XmlElement element = doc.CreateElement(string.Empty, localName, doc.NamespaceURI);
+        XmlElement element = doc.CreateElement(string.Empty, localName, doc.DocumentElement?.NamespaceURI ?? string.Empty);
         // When the document itself is passed, the element goes under the root element, because a
         // document accepts only one element child. A document without a root element gets the new
         // element as its root instead.
@@ -434,10 +434,11 @@ public static class XmlExts
         if (node != null) foreach (XmlAttribute? att in node.Attributes) if (att.Name == attributeName) return att.Value; //Attribut gefunden? erledigt.
         //Ansonsten erstelle ihn bzw. schaue, ob der Knoten erstellt werden darf?
         if (!erstellenFallsnichtvorhanden) return null;
-        // Only the last path component is used, so the attribute is added to the first element
-        // with that name anywhere in the document, or to a new one. For example,
-        // "Root/Passwords/Password" targets "Password". This may not be the node at fullNodePath.
-        CreateAppendAttribute(doc, CurrentNode(fullNodePath), attributeName, "");
+        // An existing node gets the attribute directly. Otherwise only the last path component is
+        // used, so the attribute is added to the first element with that name anywhere in the
+        // document, or to a new one. For example, "Root/Passwords/Password" targets "Password".
+        if (node != null) CreateAppendAttribute(doc, node, attributeName, "");
+        else CreateAppendAttribute(doc, CurrentNode(fullNodePath), attributeName, "");
         createdNew = true;
         return "";
     }
@@ -457,9 +458,11 @@ public static class XmlExts
         if (node != null) foreach (XmlAttribute? att in node.Attributes) if (att.Name == attributeName) return att.Value; //Attribut gefunden? erledigt.
         //Ansonsten erstelle ihn bzw. schaue, ob der Knoten erstellt werden darf?
         if (!erstellenFallsnichtvorhanden) return null;
-        // nodeName alone is searched for, not the combined path, so the attribute can end up on a
-        // same-named node under a different parent.
-        CreateAppendAttribute(doc, nodeName, attributeName, "");
+        // An existing node gets the attribute directly. Otherwise nodeName alone is searched for,
+        // not the combined path, so the attribute can end up on a same-named node under a
+        // different parent.
+        if (node != null) CreateAppendAttribute(doc, node, attributeName, "");
+        else CreateAppendAttribute(doc, nodeName, attributeName, "");
         isNeuErstellt = true;
         return "";
     }
