@@ -412,7 +412,7 @@ public static partial class Zahlen_
 	public static Anzahl<T> Zahl<T>(this T wert) where T : IBinaryInteger<T>, IUnsignedNumber<T> => Anzahl<T>.New(wert);
 
 
-	public static double ToDouble<T>(this T wert) where T : INumber<T> => ((IConvertible)(object)wert).ToDouble(null);
+	public static double ToDouble<T>(this T wert) where T : INumber<T> => double.CreateTruncating(wert);
 
 
 	/// <summary>
