@@ -67,7 +67,13 @@ namespace Melmeren
             where TAussenumr : Polygon, new()
         {
             if (polygamie is null)
-            { bw.Write(0); return; }
+            {
+                if (typeof(TAussenumr) == typeof(Bewehrungsfeld))
+                { bw.Write(0); bw.Write(false); bw.Write(float.NaN); bw.Write(0f); bw.Write(0d); bw.Write(0f); }
+                else
+                    Write(bw, (Polygon?)null);
+                bw.Write(0); bw.Write(0); return;
+            }
             // A Bewehrungsfeld outline carries extra fields after the polygon; the reader chooses
             // the matching format from TAussen, so the writer and reader must agree on that type.
             if (polygamie.Aussenumriss is Bewehrungsfeld bf)
@@ -85,10 +91,10 @@ namespace Melmeren
         }
         internal static void Write(this BinaryWriter bw, Polygon? poly)
         {
-            // A null polygon is written as only a zero count and has no flag after it, but
-            // Polygon() always reads the flag. A null polygon therefore desynchronises the reader.
+            // A null polygon is written as a zero count followed by a false flag, which
+            // Polygon() reads back as an empty polygon.
             if (poly is null)
-            { bw.Write(0); return; }
+            { bw.Write(0); bw.Write(false); return; }
             Write(bw, poly.Knoten);
             bw.Write(Logikstatus_.IsTrue(poly.IsKreisformig));
         }
