@@ -480,11 +480,11 @@ namespace Melmeren
 		static Span<Punkt> StabRayingSpan(Span<Linie> kanten, OrthoStab stab, Span<Punkt> speicherpool)
 		{
 			// Returns at most two distinct intersection points. Repeated hits at a shared corner
-			// are counted once, and the clear stops old points from the previous bar from matching
-			// in Contains.
+			// are counted once; only the hits found so far are searched, so neither old points from
+			// the previous bar nor the cleared (0, 0) slots can match in Contains.
 			speicherpool.Clear(); int treffer = 0;
 			for (int k = 0; k < kanten.Length && treffer < 2; k++)
-				if (stab.Schneidet(in kanten[k], out Punkt o) && !speicherpool.Contains(o))
+				if (stab.Schneidet(in kanten[k], out Punkt o) && !speicherpool[..treffer].Contains(o))
 					speicherpool[treffer++] = o;
 			return speicherpool[..treffer];
 		}
