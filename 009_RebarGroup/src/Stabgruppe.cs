@@ -1024,10 +1024,10 @@ public sealed partial class Stabgruppe : vdFigure, IvdProxyFigure, IvdProxySeria
 		for (int i2 = 0; i2 < stabanzahlencontainer.Length; i2++)
 		{
 			Stabgruppe sgs = (Stabgruppe)sgrpn[i2];
-			// A multi-bar group that forms a parallelogram within tolerance contributes one entry,
-			// since its bars share one length; otherwise it contributes one entry per bar. Every
-			// selected item must be a Stabgruppe.
-			int desAktuellenSgrpneigeneStabsachsen = sgs.Stabanzahl > 1 && sgs.IsParallelogrammOrStabOrPunkt(guenstigeLaengengleichheitstoleranz) ? 1 : (sgs.Stabanzahl);
+			// When the flag is set, a multi-bar group that forms a parallelogram within tolerance
+			// contributes one entry, since its bars share one length; otherwise it contributes one
+			// entry per bar. Every selected item must be a Stabgruppe.
+			int desAktuellenSgrpneigeneStabsachsen = nurEinStabBeiRechteckigkeit && sgs.Stabanzahl > 1 && sgs.IsParallelogrammOrStabOrPunkt(guenstigeLaengengleichheitstoleranz) ? 1 : (sgs.Stabanzahl);
 			endanzahlInkl1ZurKlammerung += desAktuellenSgrpneigeneStabsachsen;
 			stabanzahlencontainer[i2] = desAktuellenSgrpneigeneStabsachsen;
 		}
