@@ -480,16 +480,16 @@ namespace SharedVDraw
             sel.vdSelectionArray().EnsureCapacity(capacity);
             sel.vdSelectionDictionary().EnsureCapacity(capacity);
         }
-        public static Span<vdFigure> AsSpan(this vdEntities entities, int start = 0, int count = -1) => entities.ArrayItems.AsSpan(start, count != -1 ? count : entities.Count);
+        public static Span<vdFigure> AsSpan(this vdEntities entities, int start = 0, int count = -1) => entities.ArrayItems.AsSpan(start, count != -1 ? count : entities.Count - start);
         public static Span<T> AsSpan<T>(this vdArray<T> array, int start, int length) => array.ArrayItems.AsSpan(start, length);
         [MethodImpl(MethodImplOptions.AggressiveInlining)]
         public static Span<int> AsSpan(this Int32Array array, int start, int length) => array.ArrayItems.AsSpan(start, length);
         [MethodImpl(MethodImplOptions.AggressiveInlining)]
-        public static Span<int> AsSpan(this Int32Array array, int start = 0) => array.ArrayItems.AsSpan(start, array.Count);
+        public static Span<int> AsSpan(this Int32Array array, int start = 0) => array.ArrayItems.AsSpan(start, array.Count - start);
         [MethodImpl(MethodImplOptions.AggressiveInlining)]
-        public static Span<Vertex> AsSpan(this Vertexes array, int start = 0) => array.ArrayItems.AsSpan(start, array.Count);
+        public static Span<Vertex> AsSpan(this Vertexes array, int start = 0) => array.ArrayItems.AsSpan(start, array.Count - start);
         [MethodImpl(MethodImplOptions.AggressiveInlining)]
-        public static Span<vdFigure> AsSpan(this vdSelection sel, int start = 0) => sel.vdSelectionArray().AsSpan(start, sel.Count);
+        public static Span<vdFigure> AsSpan(this vdSelection sel, int start = 0) => sel.vdSelectionArray().AsSpan(start, sel.Count - start);
         public static Vertexes ToVertexe(this ReadOnlySpan<Vertex> items)
         {
             Vertexes vx = new(items.Length);
@@ -596,7 +596,7 @@ namespace SharedVDraw
         /// <summary>
         /// Directions within 0.0001 rad of each other count as equal.
         /// </summary>
-        public static bool IsCoDirecional(this Vector v1, Vector v2) => Abs(v1.Angle2DDirection() - v2.Angle2DDirection()) < 0.0001;
+        public static bool IsCoDirecional(this Vector v1, Vector v2) => Abs(IEEERemainder(v1.Angle2DDirection() - v2.Angle2DDirection(), 2 * PI)) < 0.0001;
         public static bool IsParallel(this Vector v1, Vector v2)
         {
             if (v1.IsCoDirecional(v2))
