@@ -428,12 +428,12 @@ public static partial class XProperties
           bool result = false;
           var raw = UnsafeAccess.FindPropValue(ent.XProperties, key);
 
-          // A boxed int is reinterpreted directly as TEnum, which assumes the enum is int-sized;
+          // A boxed int is converted to TEnum whatever the enum's underlying type;
           // it is only accepted when the number is a defined member, so 7 for an enum with members
           // 0..3 fails.
-          if (raw is int i && Enum.IsDefined(typeof(TEnum), i))
+          if (raw is int i && Enum.IsDefined(typeof(TEnum), Enum.ToObject(typeof(TEnum), i)))
           {
-            value = Unsafe.As<int, TEnum>(ref i);
+            value = (TEnum)Enum.ToObject(typeof(TEnum), i);
             result = true;
           }
           else if (raw is string s && Enum.TryParse(s, out value))
