@@ -929,9 +929,15 @@ namespace SuperControls
                 || ((EmptyInputOK == Melmeren.Bool.True) && eingabewert == string.Empty))
                 return false;
             double value;
-            if (IsImperialLaengenfeld())
+            if (IsImperialLaengenfeld(out bool fuss))
             {
-                if (!FootInchFractionSys.TryParseTotalInch(eingabewert, out value))
+                if (fuss)
+                {
+                    value = FootInchFractionSys.ParseTotalFoot<double>(eingabewert, double.NaN);
+                    if (double.IsNaN(value))
+                        return true;
+                }
+                else if (!FootInchFractionSys.TryParseTotalInch(eingabewert, out value))
                     return true;
             }
             else
