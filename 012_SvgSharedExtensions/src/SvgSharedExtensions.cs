@@ -156,8 +156,8 @@ namespace SvgSharedExtensions
                                 var path = ele as SvgPath;
                                 if (path != null)
                                 {
-                                    // Only the end points of move, line and arc segments are
-                                    // shifted.
+                                    // The end points of move, line, arc and curve segments and
+                                    // the control points of curve segments are shifted.
                                     foreach (var genseg in path.PathData)
                                     {
                                         
@@ -175,7 +175,9 @@ namespace SvgSharedExtensions
                                             }
                                             else if (genseg is SvgCubicCurveSegment cseg)
                                             {
-                                                User32.MessageBox.Show("cseg");
+                                                cseg.FirstControlPoint = cseg.FirstControlPoint.Add(dx, dy);
+                                                cseg.SecondControlPoint = cseg.SecondControlPoint.Add(dx, dy);
+                                                cseg.End = cseg.End.Add(dx, dy);
                                             }
                                             else
                                             {
@@ -186,11 +188,12 @@ namespace SvgSharedExtensions
                                                 }
                                                 else if (genseg is SvgQuadraticCurveSegment qseg)
                                                 {
-                                                    User32.MessageBox.Show("qseg");
+                                                    qseg.ControlPoint = qseg.ControlPoint.Add(dx, dy);
+                                                    qseg.End = qseg.End.Add(dx, dy);
                                                 }
                                                 else if (genseg is SvgClosePathSegment zseg)
                                                 {
-                                                    User32.MessageBox.Show("zseg");
+                                                    // A close segment has no point to shift.
                                                 }
                                                 else User32.MessageBox.Show("unknown segment type");
 
