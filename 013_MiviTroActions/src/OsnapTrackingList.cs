@@ -175,7 +175,7 @@ namespace MiviTro.Actions
                 if (oseg is Geometry.ILineSegment)
                 {
                     Geometry.ILineSegment lseg = oseg as Geometry.ILineSegment;
-                    Geometry.Matrix m = osnap.Object2World;
+                    Geometry.Matrix m = lseg.ECSMatrix.GetInvertion() * osnap.Object2World;
                     Geometry.gPoint startp = m.Transform(lseg.StartPoint);
                     Geometry.gPoint endp = m.Transform(lseg.EndPoint);
                     double angle = startp.GetAngle(endp);
@@ -651,7 +651,7 @@ namespace MiviTro.Actions
                                     // The segment is drawn from the intersection to its nearer end
                                     // point, or always to the start point for an
                                     // "OsnapTrackExtension".
-                                    if (isp.Distance3D(startp) < isp.Distance3D(endp) || od1.lockedextension.CustomData.ToString() == "OsnapTrackExtension")
+                                    if (isp.Distance3D(startp) < isp.Distance3D(endp) || (od1.lockedextension.CustomData != null && od1.lockedextension.CustomData.ToString() == "OsnapTrackExtension"))
                                         ren.DrawLine(null, isp, startp);
                                     else
                                         ren.DrawLine(null, isp, endp);
