@@ -91,6 +91,23 @@ public class ImportTests
     });
 
     [Fact]
+    public void PolyDateiMitXmlWurzelWirdGezeichnet() => ImProgramm(ordner =>
+    {
+        // A .poly file with the root XML: a closed polyline and a circle given by "c" and "r".
+        var datei = Path.Combine(ordner, "umriss.poly");
+        File.WriteAllText(datei, """
+            <XML><Geom Typ="0" Closed="1"><Pts p0="0,0" p1="1000,0" p2="1000,500" /></Geom><Geom Typ="1"><Pts c="500,250,0" r="100" /></Geom></XML>
+            """);
+        Dateiwahl.Add(datei);
+
+        Import.PolyLinien();
+
+        var figuren = Gl.Doc()!.ActiveLayOut.Entities;
+        Assert.Equal(3, Assert.Single(figuren.OfType<vdPolyline>()).VertexList.Count);
+        Assert.Equal(100d, Assert.Single(figuren.OfType<vdCircle>()).Radius);
+    });
+
+    [Fact]
     public void IfcBewehrungWirdNachMelmereneignungGetrennt() => ImProgramm(ordner =>
     {
         // Two straight bars, and one that ends in a bend (an arc of five chords) and a short leg.
