@@ -140,6 +140,19 @@ public class IfcImportTests
     }
 
     [Fact]
+    public void WandMitNurEinerDarstellungBrichtDenImportNichtAb()
+    {
+        // The slab of the plate file as a wall: its body is its only shape representation, no axis.
+        string wand = Platte().Replace("#50=IFCSLAB('0007',$,'Decke',$,$,#51,#52,$,.FLOOR.);", "#50=IFCWALL('0007',$,'Wand',$,$,#51,#52,$,.STANDARD.);");
+        List<float> stabdmsrn = [8f, 10f, 12f, 16f];
+
+        var daten = ImportIFC.Dateilesen(Datei(wand), new Importeinstellungen(false, HexadezNumSys.hex2, ref stabdmsrn, Bool.True, true));
+
+        Assert.DoesNotContain(true, daten.Fehlercodeauftretungen);
+        Assert.Equal(new[] { 2, 0, 0, 2 }, daten.Bewehrungen.EnumeratFrom1().Select(b => b.Eisen.Stabgruppen.Count));
+    }
+
+    [Fact]
     public void ExtraktionSchreibtZweiDateienDieSichLesenLassen()
     {
         var pfad = Datei(Platte());
