@@ -356,6 +356,16 @@ public class BewehrungTests
     });
 
     [Fact]
+    public void Stosslaenge_nach_SIA_262_folgt_der_Verbundfestigkeit() => InBauteilzeichnung(doc =>
+    {
+        // A C30/37 slab with B500B bars under SIA 262: fbd = 1.4 · 0.7 · 0.3 · 30^(2/3) / 1.5 = 1.89 N/mm²,
+        // so Ø12 anchors over 12/4 · 435/1.89 = 689 mm and laps 700 mm.
+        BamGlo.Projekt.NormIndex = Norm.Sia262;
+        (BamGlo.Bauteil.Fck, BamGlo.Bauteil.Fyk) = (30, 500);
+        Assert.Equal(700, BamGlo.Bauteil.Uebergreifungslaenge((int)LageDE.OLage, 12f, 150));
+    });
+
+    [Fact]
     public void Teppiche_eines_gedrehten_Umrisses_liegen_im_Umriss() => InBauteilzeichnung(doc =>
     {
         // The slab outline is turned by -30°, so no field edge runs along the top Y layer's bars.
