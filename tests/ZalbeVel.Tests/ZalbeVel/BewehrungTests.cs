@@ -76,6 +76,24 @@ public class BewehrungTests
     });
 
     [Fact]
+    public void Elementgrenze_laengs_der_Staebe_der_Y_Lage_teilt_das_Feld_in_zwei_Teppiche() => InBauteilzeichnung(doc =>
+    {
+        using var ende = new CancellationTokenSource();
+        var beantworter = Task.Run(() => AusgabeTests.MeldungenBestaetigen(ende.Token));
+        // In the top Y layer the bars run along Y; the user draws an element border along them, across the whole slab.
+        doc.ActiveLayer = LayerMgr.Get(Bamlayerkenner.BewF, LagenMgr.BewehrungsLagen2CharENStr(LageDE.ORichtung).AsSpan(), doc, true);
+        CmdFuncsMgr.PostExecute("groffset");
+        UserAnswers.Clear();
+        UserAnswers.Enqueue(new gPoint(3000, -100), new gPoint(3000, 4100));
+        CmdFuncsMgr.PostExecute("dotgr");
+        CmdFuncsMgr.PostExecute("doteppich");
+        ende.Cancel();
+        beantworter.Wait();
+
+        Assert.Equal(2, Figuren<vdInsert>(doc, "MELMEREN_TY_BlkIns").Count());
+    });
+
+    [Fact]
     public void Stoss_quer_ueber_die_Platte_teilt_den_Teppich_der_X_Lage() => InBauteilzeichnung(doc =>
     {
         using var ende = new CancellationTokenSource();
