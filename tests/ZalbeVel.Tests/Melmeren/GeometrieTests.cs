@@ -106,4 +106,30 @@ public class GeometrieTests
         Assert.Equal(0d, lokal.Y, 12);
         Assert.Equal(0d, lokal.Z, 12);
     }
+
+    [Fact]
+    public void PunktKnappUeberDerEinspringendenKanteLiegtAusserhalb()
+    {
+        // L-Umriss in mm; (3500, 2020) liegt 20 mm über der einspringenden Kante y = 2000, also außerhalb.
+        var l = new Polygon(new Punkt[] { new(0, 0), new(5000, 0), new(5000, 2000), new(2000, 2000), new(2000, 5000), new(0, 5000) });
+        Assert.False(new Punkt(3500, 2020).IsIm(l));
+        Assert.True(new Punkt(3500, 2000).IsIm(l));
+    }
+
+    [Fact]
+    public void SegmenteWerdenNichtLaengerAlsErlaubt()
+    {
+        // 12,5 m zwischen 6,3 und 12 m: zwei gleiche Teile wären zu kurz, ein Teil ist zu lang.
+        var s = Segmentierung<double>.OptimalerVerlegeabstand(12500, new Grenzwerte<double>(6300, 12000));
+        Assert.InRange(s.Verlegeabstand, 6300d, 12000d);
+    }
+
+    [Fact]
+    public void DiagonaleDurchZweiKnotenTeiltDasQuadratInZweiDreiecke()
+    {
+        var teile = new Polygonschneider().Teile(Rechteckknoten(0, 0, 4, 4), new Linie(0, 0, 4, 4));
+
+        Assert.Equal(2, teile.Count);
+        Assert.All(teile, t => { Assert.Equal(3, t.Length); Assert.Equal(8d, Math.Abs(Polygon.Flaeche(t).Rohwert), 9); });
+    }
 }
