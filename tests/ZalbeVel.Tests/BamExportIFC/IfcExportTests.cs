@@ -43,6 +43,8 @@ public class IfcExportTests
             var staebeIfc = modell.Instances.OfType<IIfcReinforcingBar>().ToList();
             Assert.Equal(staebe.Select(s => ((double)s.Dmsr, Math.Round(s.Laenge(), 3))),
                 staebeIfc.Select(s => ((double)s.NominalDiameter!.Value, Math.Round((double)s.BarLength!.Value, 3))));
+            // The file holds no band count, so the bands are worked out from the carpet's width.
+            Assert.Equal(3, modell.Instances.OfType<IIfcBuildingElementProxy>().Count(p => p.Tag == "Band"));
         }
         finally { Directory.Delete(ordner, true); }
     }
