@@ -1,5 +1,6 @@
 using BamIfc;
 using Melmeren;
+using System.Text.RegularExpressions;
 using Xbim.Ifc;
 using Xbim.Ifc4.Interfaces;
 using Xunit;
@@ -45,6 +46,9 @@ public class IfcExportTests
                 staebeIfc.Select(s => ((double)s.NominalDiameter!.Value, Math.Round((double)s.BarLength!.Value, 3))));
             // The file holds no band count, so the bands are worked out from the carpet's width.
             Assert.Equal(3, modell.Instances.OfType<IIfcBuildingElementProxy>().Count(p => p.Tag == "Band"));
+            // The roll symbol, its labels too, is made of shell-based surface models.
+            var rollsymbol = Regex.Match(File.ReadAllText(Path.Combine(ordner, ExportIfcDlg.Zielunterordner, teppich.Bez + ".ifc")), @"IFCSHAPEREPRESENTATION\(#\d+,'Annotation','(\w+)'");
+            Assert.Equal("SurfaceModel", rollsymbol.Groups[1].Value);
         }
         finally { Directory.Delete(ordner, true); }
     }
