@@ -52,4 +52,45 @@ public class IfcExportTests
         }
         finally { Directory.Delete(ordner, true); }
     }
+
+    [Fact]
+    public void GesamtmodellSchaetztDieStahlmasseJedesTeppichsEinmal()
+    {
+        Programmzustand.Herstellen();
+        var ordner = Directory.CreateTempSubdirectory("zv-ifc-").FullName;
+        try
+        {
+            var bauteil = new BauteilDaten("Decke über EG", 240, "D1", MelmerenArten.Plate, new Baubeteiligtenkontaktinfo(""), "Prüfer") { HkoteOK = 3000 };
+            List<Stab3D> staebe = [new(10, new Linie3D(0, 0, 0, 5000, 0, 0), 1, laenge_Buffer: 5000), new(12, new Linie3D(0, 150, 0, 4500, 150, 0), 2, laenge_Buffer: 4500)];
+            List<string> tecs = [];
+            foreach (var nr in (int[])[7, 8])
+            {
+                var teppich = new Teppichdaten(4)
+                {
+                    Bez = "D1-" + nr, LfdNr = nr, NennstabrichtungGR = Hauptrichtung.XSI, Breite = 5000, Laenge = 300, HkoteGrundbew = 2950,
+                    Stahlguetebez = "B500B", Placement = new Bewehrungsplatzierung(new Punkt3D(1000, 2000 * nr, 2950), 0, 1, 0, 1, 0, 0),
+                };
+                tecs.Add(Path.Combine(ordner, teppich.Bez + MelmeRen.Dateiendung));
+                Assert.True(MelmeRen.Dateischreiben(teppich, Maschinendateiformat.TEC, bauteil, staebe, tecs[^1]).IsProblemlos());
+            }
+
+            var kontext = SynchronizationContext.Current;
+            using (var dlg = new ExportIfcDlg())
+            {
+                dlg.Show();
+                // The user asks for the combined model of the component as well.
+                ((CheckBox)dlg.Controls.Find("bauteilIfcBox", true)[0]).Checked = true;
+                Assert.Null(dlg.Exportieren(ordner, tecs));
+            }
+            SynchronizationContext.SetSynchronizationContext(kontext);
+
+            // The summary estimate of the combined model holds the steel mass of its two carpets, each counted once.
+            var gesamtmodell = File.ReadAllText(Assert.Single(Directory.GetFiles(Path.Combine(ordner, ExportIfcDlg.Zielunterordner, "All IFC BIM"), "*.ifc")));
+            var massen = Regex.Matches(gesamtmodell, @"IFCQUANTITYWEIGHT\('([^']*)',\$,[^,]*,([^,]+),").Select(m => (Name: m.Groups[1].Value, Wert: double.Parse(m.Groups[2].Value, System.Globalization.CultureInfo.InvariantCulture))).ToList();
+            var teppichmassen = massen.Where(m => m.Name == BamSprache.Uebersetzung(204, "Gesamtmasse") + " ").Select(m => m.Wert).ToList();
+            Assert.Equal(2, teppichmassen.Count);
+            Assert.Equal(teppichmassen.Sum(), massen.Single(m => m.Name == "MELMEREN " + BamSprache.Uebersetzung(795, "Masse") + " ").Wert, 0.02);
+        }
+        finally { Directory.Delete(ordner, true); }
+    }
 }
