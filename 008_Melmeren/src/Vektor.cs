@@ -320,7 +320,7 @@ namespace Melmeren
         /// <returns><paramref name="end"/>-Vektor im UZS-Winkel im Bezugskoordinatensystem dieses Vektors.</returns>
         internal double UZS_RadWinkelZu(in Vektor end) => 
             Vorzeichenbehafteter0BisPiWinkelZu(end).Identity(out double winkel) <= 0 ? 
-                winkel : (winkel - Math.PI);
+                winkel : (winkel - 2 * Math.PI);
         #endregion
 
         /// <returns>True, wenn X oder Y NaN ist.</returns>
@@ -700,8 +700,8 @@ namespace Melmeren
         public (Index polyMove_iStopKante, Linie tangent) TangentialknotenAm(Polygon polygon)
         {
             // The buffer is sized by the number of vertices because a closed polygon has as many
-            // edges as vertices; a large polygon uses a matching amount of stack.
-            Span<Linie> sidelines = stackalloc Linie[polygon.Knoten.Length];
+            // edges as vertices; it lies on the heap, so a large polygon cannot exhaust the stack.
+            Span<Linie> sidelines = new Linie[polygon.Knoten.Length];
             polygon.Kanten(ref sidelines);
             Rechteck bbox = polygon.Rahmen();
             double toleranz = BamGlo.Einstell.LaengenmaszGenakt.AbsToleranz;

@@ -76,6 +76,24 @@ public class BewehrungTests
     });
 
     [Fact]
+    public void Elementgrenze_laengs_der_Staebe_der_Y_Lage_teilt_das_Feld_in_zwei_Teppiche() => InBauteilzeichnung(doc =>
+    {
+        using var ende = new CancellationTokenSource();
+        var beantworter = Task.Run(() => AusgabeTests.MeldungenBestaetigen(ende.Token));
+        // In the top Y layer the bars run along Y; the user draws an element border along them, across the whole slab.
+        doc.ActiveLayer = LayerMgr.Get(Bamlayerkenner.BewF, LagenMgr.BewehrungsLagen2CharENStr(LageDE.ORichtung).AsSpan(), doc, true);
+        CmdFuncsMgr.PostExecute("groffset");
+        UserAnswers.Clear();
+        UserAnswers.Enqueue(new gPoint(3000, -100), new gPoint(3000, 4100));
+        CmdFuncsMgr.PostExecute("dotgr");
+        CmdFuncsMgr.PostExecute("doteppich");
+        ende.Cancel();
+        beantworter.Wait();
+
+        Assert.Equal(2, Figuren<vdInsert>(doc, "MELMEREN_TY_BlkIns").Count());
+    });
+
+    [Fact]
     public void Stoss_quer_ueber_die_Platte_teilt_den_Teppich_der_X_Lage() => InBauteilzeichnung(doc =>
     {
         using var ende = new CancellationTokenSource();
@@ -353,6 +371,16 @@ public class BewehrungTests
         doc = Gl.Doc()!;
         Assert.Equal([RebarGroup.Stabgruppe.DmsrFarbe(12).SystemColor], Figuren<vdLine>(doc, "MELMEREN_TX_Mono").Select(l => l.PenColor.SystemColor).Distinct());
         Assert.Equal(12f, Assert.Single(Figuren<RebarGroup.Stabgruppe>(doc, "MELMEREN_TX_BarGroups")).Dmsr());
+    });
+
+    [Fact]
+    public void Stosslaenge_nach_SIA_262_folgt_der_Verbundfestigkeit() => InBauteilzeichnung(doc =>
+    {
+        // A C30/37 slab with B500B bars under SIA 262: fbd = 1.4 · 0.7 · 0.3 · 30^(2/3) / 1.5 = 1.89 N/mm²,
+        // so Ø12 anchors over 12/4 · 435/1.89 = 689 mm and laps 700 mm.
+        BamGlo.Projekt.NormIndex = Norm.Sia262;
+        (BamGlo.Bauteil.Fck, BamGlo.Bauteil.Fyk) = (30, 500);
+        Assert.Equal(700, BamGlo.Bauteil.Uebergreifungslaenge((int)LageDE.OLage, 12f, 150));
     });
 
     [Fact]
