@@ -1,7 +1,7 @@
 namespace ZalbeVel;
 
 /// <summary>
-/// The controls and components that <see cref="ParentMDI.InitializeComponent"/> (ParentMDI.3.cs) creates.
+/// The controls and components that <see cref="ParentMDI.InitializeComponent"/> (ParentMDI.Designer.cs) creates.
 /// </summary>
 public sealed partial class ParentMDI
 {

@@ -3,7 +3,7 @@ using MiviTro.Professional.vdObjects;
 
 namespace ZalbeVel;
 
-internal static class VDrawExtsBenutzerzahlErgaenzung
+internal static partial class VDrawExtsBenutzerzahl
 {
     /// <summary>Fragt eine Zahl ab; bei Abbruch oder ungültiger Eingabe <paramref name="defaultreturn"/>.</summary>
     internal static T GetBenutzerZahl<T>(this vdDocument doc, string hinweis, string prompt, T defaultreturn) where T : IFloatingPointIeee754<T>

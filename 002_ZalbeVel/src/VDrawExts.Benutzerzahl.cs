@@ -6,7 +6,7 @@ using MiviTro.Professional.vdObjects;
 namespace ZalbeVel;
 
 /// <summary>Zahleneingabe des Benutzers in der Kommandozeile.</summary>
-internal static class VDrawExtsBenutzerzahl
+internal static partial class VDrawExtsBenutzerzahl
 {
     /// <summary>Fragt eine Zahl ab; bei Abbruch oder ungültiger Eingabe NaN.</summary>
     internal static T GetBenutzerZahl<T>(this vdDocument doc, string hinweis = "", string prompt = null) where T : IFloatingPointIeee754<T>

@@ -6,7 +6,7 @@ using Melmeren;
 namespace BamRED;
 
 /// <summary>
-/// Changes the element number in one or more machine files (#524): the chosen files get the
+/// Changes the element number in one or more machine files: the chosen files get the
 /// numbers from the start number on, in list order, and are written back in place.
 /// </summary>
 public class ChangeElemNrDlg : Form

@@ -715,7 +715,7 @@ public partial class Redform : Form
 
     private void TsMItemChangeElemNr_Click(object? sender, EventArgs? e)
     {
-        // #524 neuer Dialog ermöglicht die Änderung der Teppichnummer in einer oder mehreren Maschinendateien
+        // neuer Dialog ermöglicht die Änderung der Teppichnummer in einer oder mehreren Maschinendateien
         ChangeElemNrDlg dlg = new();
         _ = dlg.ShowDialog();
     }

@@ -3,7 +3,7 @@ using System.Runtime.Intrinsics;
 
 namespace Melmeren;
 
-// Winkelhelfer, die Winkel.cs, Winkel.2.cs und ihre Aufrufer voraussetzen.
+// Winkelhelfer, die Winkel.cs, Winkel.Generisch.cs und ihre Aufrufer voraussetzen.
 
 public static partial class Winkel
 {
