@@ -6,7 +6,7 @@ namespace Melmeren
         /// Ob ein Rand der <paramref name="teilnehmer"/> quer zwischen den Rändern der <paramref name="referenzen"/> liegt (mehr als 2 von jedem
         /// entfernt) und sich längs mit ihnen um mehr als 2 überschneidet; dann gibt <paramref name="ueberlappendesLaengs"/> das überlappende Ende.
         /// </summary>
-        private static bool uu(LinienParallelitaet[] referenzen, LinienParallelitaet[] teilnehmer, out Extremum ueberlappendesLaengs)
+        private static bool RandZwischenRaendern(LinienParallelitaet[] referenzen, LinienParallelitaet[] teilnehmer, out Extremum ueberlappendesLaengs)
         {
             ueberlappendesLaengs = Extremum.Min;
             if (referenzen.Length < 2 || teilnehmer.Length < 1) return false;

@@ -96,26 +96,26 @@ namespace Melmeren
 
             for (int a = 0; a < StabgrpenRaender.Length; a++)
             {
-                ref LinienParallelitaet r_bbbgrv = ref StabgrpenRaender[a];
+                ref LinienParallelitaet rand = ref StabgrpenRaender[a];
                 for (int b = 0; b < bundle2.StabgrpenRaender.Length; b++)
                 {
-                    ref LinienParallelitaet r_bbbgrv2 = ref bundle2.StabgrpenRaender[b];
+                    ref LinienParallelitaet rand2 = ref bundle2.StabgrpenRaender[b];
 
-                    var (istErgBerechenbar, abstand) = Linie.ParallelenBeruehrenSich(r_bbbgrv.Linie, r_bbbgrv2.Linie);
+                    var (istErgBerechenbar, abstand) = Linie.ParallelenBeruehrenSich(rand.Linie, rand2.Linie);
                     // Contacts of 2 or less, including point contact, do not count as overlap;
                     // only the first pair found decides the end.
                     if (istErgBerechenbar && abstand > 2)  // Punktberührungen (Überlappung = 0) möglich/zulässig
                     {
-                        ueberlappendesLaengs = UeberlappendesLaengsEnde(r_bbbgrv, r_bbbgrv2);
+                        ueberlappendesLaengs = UeberlappendesLaengsEnde(rand, rand2);
                         return true;
                     }
                 }
             }
 
-            // Checked in both orders because uu takes one side as reference; the out value of the
+            // Checked in both orders because RandZwischenRaendern takes one side as reference; the out value of the
             // second call wins if the first fails.
-            return uu(StabgrpenRaender, bundle2.StabgrpenRaender, out ueberlappendesLaengs) ||
-                   uu(bundle2.StabgrpenRaender, StabgrpenRaender, out ueberlappendesLaengs);
+            return RandZwischenRaendern(StabgrpenRaender, bundle2.StabgrpenRaender, out ueberlappendesLaengs) ||
+                   RandZwischenRaendern(bundle2.StabgrpenRaender, StabgrpenRaender, out ueberlappendesLaengs);
         }
 
         /// <summary>
