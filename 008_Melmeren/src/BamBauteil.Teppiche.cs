@@ -30,9 +30,9 @@ public sealed partial class BamBauteil
     // Felder und Sollstöße in die Feldachsen, in denen die Stäbe des Monoteppichs liegen; Teppiche und Gruppen danach ins GKS.
     var stoesse = Stoesse[iLage];
     Stoesse[iLage] = stoesse.Clone();
-    // ng dreht nur die Stöße, deren Feld es findet; die übrigen bleiben im GKS.
+    // StoesseInLagenachsenDrehen dreht nur die Stöße, deren Feld es findet; die übrigen bleiben im GKS.
     var stossfelder = BamSollstoss.BFUmrissFamilien(iLage, Stoesse[iLage], Bewehrungsumrisse[iLage]);
-    ng(Stoesse[iLage], Bewehrungsumrisse[iLage], iLage);
+    StoesseInLagenachsenDrehen(Stoesse[iLage], Bewehrungsumrisse[iLage], iLage);
     var lageachsenZurueck = AchsenMatrixGKSzuLSKS(iLage, 0).Kehrmatrix();
     for (int k = 0; k < stossfelder.Length; k++)
       if (!stossfelder[k].Ungueltig()) lageachsenZurueck.Transformiere2D(Stoesse[iLage][k].Stossstreckenzug);
@@ -61,7 +61,7 @@ public sealed partial class BamBauteil
   }
 
   /// <summary>
-  /// Dreht die Feldfamilien in ihre Achsen, in denen die Stäbe der Lage wie bei X-Achse 0 liegen: mit <see cref="nf"/> in das
+  /// Dreht die Feldfamilien in ihre Achsen, in denen die Stäbe der Lage wie bei X-Achse 0 liegen: mit <see cref="FamilienInLagenachsenDrehen"/> in das
   /// Lagensystem ihres Feldes, ohne die Drehung der Lage selbst (<see cref="AchsenMatrixGKSzuLSKS(int, float)"/> bei X-Achse 0).
   /// Liefert je Familie die Drehung zurück ins GKS.
   /// </summary>
@@ -70,7 +70,7 @@ public sealed partial class BamBauteil
     var lageachsen = AchsenMatrixGKSzuLSKS(iLage, 0);
     familien.DrehenUm(lageachsen.Kehrmatrix(), Punkt3D.Nullpt());
     Span<Matrix4x4> drehMatrizen = new Matrix4x4[familien.Count];
-    nf(familien, iLage, ref drehMatrizen);
+    FamilienInLagenachsenDrehen(familien, iLage, ref drehMatrizen);
     var insGKS = new Matrix4x4[familien.Count];
     for (int k = 0; k < insGKS.Length; k++) insGKS[k] = lageachsen * drehMatrizen[k].Kehrmatrix();
     return insGKS;

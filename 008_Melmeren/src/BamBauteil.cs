@@ -9,7 +9,7 @@ public sealed partial class BamBauteil : BauteilDaten, IBauteildaten
   /// Each family is rotated in place about the origin into the layer axes. drehMatrizen must hold
   /// at least as many entries as there are families, and entry k belongs to family k.
   /// </summary>
-  internal static void nf(BamPolyfamilien<Bewehrungsfeld> bfuFamilien, int iLage, ref Span<Matrix4x4> drehMatrizen)
+  internal static void FamilienInLagenachsenDrehen(BamPolyfamilien<Bewehrungsfeld> bfuFamilien, int iLage, ref Span<Matrix4x4> drehMatrizen)
   {
     var koordTransfOrigin = Punkt3D.Nullpt();
     for (int k = 0; k < bfuFamilien.Count; k++)
@@ -20,7 +20,7 @@ public sealed partial class BamBauteil : BauteilDaten, IBauteildaten
     }
   }
 
-  internal static void ng(Sollstoesse stoesse, BamPolyfamilien<Bewehrungsfeld> bfuFamilien, int iLage)
+  internal static void StoesseInLagenachsenDrehen(Sollstoesse stoesse, BamPolyfamilien<Bewehrungsfeld> bfuFamilien, int iLage)
   {
     // Lap k pairs with family index k. The inclination buffer is set for every lap, including
     // those without a valid family.
