@@ -38,7 +38,7 @@ namespace Melmeren
         /// Von den Maszen zwischen Teppichen im <paramref name="bereich"/> bleibt je Teppichpaar (Ids der Kanten in <paramref name="kanten"/>) und
         /// Richtung nur das kürzeste; z. B. misst die linke Kante von A über A hinweg zur linken Kante von B, wenn schon A rechts zu B links gemessen ist.
         /// </summary>
-        private static void oj(List<Bemaszungsdaten> tep_tep, Indexoffset bereich, Span<LinienParallelitaet> kanten)
+        private static void KuerzesteMaszeBehalten(List<Bemaszungsdaten> tep_tep, Indexoffset bereich, Span<LinienParallelitaet> kanten)
         {
             var entfernen = new bool[bereich.Count];
             for (int i = 0; i < bereich.Count; i++)
@@ -70,7 +70,7 @@ namespace Melmeren
         /// Rahmenknoten des Teppichs auf einem Schnittpunkt liegt. Zwei gleich breite, sich überlappende Teppiche schneiden sich in 4 Punkten, zwei
         /// davon Rahmenknoten: 5; zwei sich kreuzende Teppiche: 4.
         /// </summary>
-        private static int oh(ReadOnlySpan<Schnittstellenbericht> uberlappungPts, ReadOnlySpan<Punkt> tepRahmenKnoten)
+        private static int Ueberlappungsknotenanzahl(ReadOnlySpan<Schnittstellenbericht> uberlappungPts, ReadOnlySpan<Punkt> tepRahmenKnoten)
         {
             int anzahl = 0;
             bool knotenGetroffen = false;

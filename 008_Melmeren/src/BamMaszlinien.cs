@@ -298,7 +298,7 @@ namespace Melmeren
                 }
             }
 
-            oj(tep_tep, new Indexoffset(0, tep_tep.Count), kanten);
+            KuerzesteMaszeBehalten(tep_tep, new Indexoffset(0, tep_tep.Count), kanten);
 
             return tep_grundriss;
         }
@@ -668,7 +668,7 @@ namespace Melmeren
         /// <returns> true falls ein Rechteck sich ergibt, ansonsten false </returns>
         internal static bool UeberlappungsrechteckErmitteln(ReadOnlySpan<Schnittstellenbericht> uberlappungPts, out Parallelogramm rechteck, ReadOnlySpan<Punkt> tepRahmenKnoten_i, Span<Punkt> _4KnotenPuffer, bool fall4Ignorieren = true)
         {
-            int anzahlKnoten = oh(uberlappungPts, tepRahmenKnoten_i);
+            int anzahlKnoten = Ueberlappungsknotenanzahl(uberlappungPts, tepRahmenKnoten_i);
             // A rectangle is taken from 5 counted points, or from 4 when fall4Ignorieren is false.
             if (anzahlKnoten == 5 || (!fall4Ignorieren && anzahlKnoten == 4))
             {
