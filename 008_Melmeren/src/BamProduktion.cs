@@ -142,7 +142,7 @@ public static class BamProduktion
         foreach (var stab in staebeImTecFormat) stab.Axis = new(new Punkt3D(stab.Axis.P0.X + deltaElemBreite, stab.Axis.P0.Y, stab.Axis.P0.Z), new Punkt3D(stab.Axis.P1.X + deltaElemBreite, stab.Axis.P1.Y, stab.Axis.P1.Z), -1);
     }
 
-    internal static int qm(Stab3D a, Stab3D b) => a.Axis.P0.Y.CompareTo(b.Axis.P0.Y);
+    internal static int StartYComparison(Stab3D a, Stab3D b) => a.Axis.P0.Y.CompareTo(b.Axis.P0.Y);
     public static void ImportierteTECdatenFuerPxmlBereiten(Span<Stab3D> staebeImTecFormat, Teppichdaten teppichdatenImTecFormat, List<Bandstelledaten> banddatenImTecFormat)
     {
         ImportierteTecStaebe4PxmlBereiten(staebeImTecFormat, out var mttBamBreiten);
