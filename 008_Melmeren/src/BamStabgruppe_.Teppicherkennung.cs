@@ -12,7 +12,7 @@ public static partial class BamStabgruppe_
     /// (<see cref="PassendeStabgruppeSuchen"/>) angehängt, solange sie neben die bisherigen passen (<see cref="PasstNebenTeppiche"/>).
     /// Zugeordnete Gruppen verlassen ihre Inklinationsgruppe; was allein bleibt, bleibt dort für die spätere Einzelzuordnung.
     /// </summary>
-    internal static void sk(Span<List<BamStabgruppe>> gruppenNachInklination, List<List<BamStabgruppe>> stabTeppiche)
+    internal static void TeppicheAusInklinationsgruppenBilden(Span<List<BamStabgruppe>> gruppenNachInklination, List<List<BamStabgruppe>> stabTeppiche)
     {
         var zulAbstand = BamTeppich.Stababstandpruefungsdaten();
         foreach (var liste in gruppenNachInklination)

@@ -1628,8 +1628,8 @@ public static partial class BamStabgruppe_
 
         var stabTeppiche = zuerstNachAussenkonturenZuordnen ? NachAussenkonturenZuordnen(stabGruppenNachInklinationund2sfachLangerbereich.AsSpan()) : new();
 
-        // sk fills the carpets from the inclination groups.
-        sk(stabGruppenNachInklinationund2sfachLangerbereich.AsSpan(), stabTeppiche);
+        // TeppicheAusInklinationsgruppenBilden fills the carpets from the inclination groups.
+        TeppicheAusInklinationsgruppenBilden(stabGruppenNachInklinationund2sfachLangerbereich.AsSpan(), stabTeppiche);
 
         // Spacing conflicts are split off before the leftovers are added one per carpet.
         AbstandskonflikteAbtrennen(stabTeppiche);
