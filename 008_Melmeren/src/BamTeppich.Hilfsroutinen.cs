@@ -271,10 +271,10 @@ public sealed partial class BamTeppich
         randMax.Sort(OrthoLinie.QuerComparison);
         List<OrthoStab> randMin = new(randMax);
         List<Index<int>> ignoriertMax = [], ignoriertMin = [];
-        ud(ref randMax, true, ref ignoriertMax);
-        ud(ref randMin, false, ref ignoriertMin);
-        var hirnRandMin = uf(false, randMin, OrthoLinie.PminLSKSSelektor, ref ignoriertMin, OrthoLinie.LaengsminSelektor);
-        var hirnRandMax = uf(true, randMax, OrthoLinie.PmaxLSKSSelektor, ref ignoriertMax, OrthoLinie.LaengsmaxSelektor);
+        VersenkteRandstaebeEntfernen(ref randMax, true, ref ignoriertMax);
+        VersenkteRandstaebeEntfernen(ref randMin, false, ref ignoriertMin);
+        var hirnRandMin = Hirnrandknoten(false, randMin, OrthoLinie.PminLSKSSelektor, ref ignoriertMin, OrthoLinie.LaengsminSelektor);
+        var hirnRandMax = Hirnrandknoten(true, randMax, OrthoLinie.PmaxLSKSSelektor, ref ignoriertMax, OrthoLinie.LaengsmaxSelektor);
         var knoten = new List<Punkt>(hirnRandMin.Count + hirnRandMax.Count);
         foreach (var p in hirnRandMin) knoten.Add(p.P);
         for (int i = hirnRandMax.Count - 1; i >= 0; i--) knoten.Add(hirnRandMax[i].P);

@@ -23,7 +23,7 @@ namespace Melmeren
             Span<Punkt_Index> hirnRandMin, ref List<Index<int>> idZuIgnorePmin, Span<Punkt_Index> hirnRandMax, ref List<Index<int>> idZuIgnorePmax)
         {
             // KOpie aller Randreihenpunkte:
-            List<Punkt_Index> qrpktgpyKomplett = uo(randStaebeInQuerSortiert, sgrpnschenkel,
+            List<Punkt_Index> qrpktgpyKomplett = StirnpunkteSammeln(randStaebeInQuerSortiert, sgrpnschenkel,
                 hirnRandMax, ref idZuIgnorePmax,
                 hirnRandMin, ref idZuIgnorePmin,
                 koordtoleranz.Wert);
@@ -45,7 +45,7 @@ namespace Melmeren
             List<Punkt_Index> teilrandmax = new(qrpktgpyKomplett.Count) { new(hirnRandMin.Last().P, hirnRandMin.Last().Index) };
 
             // Liste der genutzten Reihenpunkte erstellen:
-            uq(ref teilrandmax, randStaebeInQuerSortiert, qrpktgpyKomplett, 1);
+            VerbindbareStirnpunkteAnfuegen(ref teilrandmax, randStaebeInQuerSortiert, qrpktgpyKomplett, 1);
 
 
             teilrandmax.Add(new(hirnRandMax.Last().P, hirnRandMax.Last().Index));
@@ -68,14 +68,14 @@ namespace Melmeren
             }
 
             // Überflüssige Punkte, welche aus der Ortsselektierung am Rand stammen, herausfiltern bzw. ignorieren:
-            ur(ref teilrandmax, randStaebeInQuerSortiert, 1);
+            KreuzendeStirnpunkteEntfernen(ref teilrandmax, randStaebeInQuerSortiert, 1);
 
 
             // Erster LTKS-Reihenpunkt:
             List<Punkt_Index> teilrandmin = new(qrpktgpyKomplett.Count) { new(hirnRandMin.First().P, hirnRandMin.First().Index) };
 
             // Liste der genutzten Reihenpunkte erstellen:
-            uq(ref teilrandmin, randStaebeInQuerSortiert, qrpktgpyKomplett, 1);
+            VerbindbareStirnpunkteAnfuegen(ref teilrandmin, randStaebeInQuerSortiert, qrpktgpyKomplett, 1);
             teilrandmin.Add(new(hirnRandMax.First().P, hirnRandMax.First().Index));
 
             // Start- und ende der Folge ggf. abtauschen:
@@ -94,7 +94,7 @@ namespace Melmeren
             }
 
             // Überflüssige Punkte, welche aus der Ortsselektierung am Rand stammen, herausfiltern bzw. ignorieren:
-            ur(ref teilrandmin, randStaebeInQuerSortiert, 1);
+            KreuzendeStirnpunkteEntfernen(ref teilrandmin, randStaebeInQuerSortiert, 1);
             return (teilrandmax, teilrandmin);
         }
 

@@ -19,7 +19,7 @@ namespace Melmeren
         /// through inQuerSortierteSammlung. The buffers are used only when they are long enough;
         /// otherwise a new array is allocated.
         /// </summary>
-        internal static Span<OrthoStab> tz(List<BamStabgruppe> Stabgruppen, out Span<OrthoStab> inQuerSortierteSammlung, out Span<OrthoStab> randstaebe, Span<OrthoStab> pufferStaebe = default, Span<OrthoStab> pufferInQuerSortierteSammlung = default, Span<OrthoStab> pufferRandstaebe = default)
+        internal static Span<OrthoStab> StaebeSammeln(List<BamStabgruppe> Stabgruppen, out Span<OrthoStab> inQuerSortierteSammlung, out Span<OrthoStab> randstaebe, Span<OrthoStab> pufferStaebe = default, Span<OrthoStab> pufferInQuerSortierteSammlung = default, Span<OrthoStab> pufferRandstaebe = default)
         {
             var fundStaebe = BamStabgruppe_.Staebe_NurRaenderBeiRechteckigem(Stabgruppen, out var unpassbarRechteckigVollkommenSchraeg, out randstaebe, 1, pufferStaebe, pufferRandstaebe, 0.000001);
             // The sorted copy must be separate from fundStaebe, because the caller still needs the
@@ -78,7 +78,7 @@ namespace Melmeren
         /// ignored where required. The index advances only when nothing was removed, because each
         /// removal shifts the following bars into position i.
         /// </summary>
-        internal static void ud(ref List<OrthoStab> randStaebe, bool max, ref List<Index<int>> ignorierteRandStaebe)
+        internal static void VersenkteRandstaebeEntfernen(ref List<OrthoStab> randStaebe, bool max, ref List<Index<int>> ignorierteRandStaebe)
         {
             for (var i = 1; i < randStaebe.Count;)
             {
@@ -109,7 +109,7 @@ namespace Melmeren
         /// and end indices. Bars whose length coordinate jumps against the running direction are
         /// skipped and recorded as ignored. At least two vertices are always returned.
         /// </summary>
-        internal static List<Punkt_Index> uf(bool max, List<OrthoStab> randStaebe, Func<OrthoLinie, Punkt> punktSelektor, ref List<Index<int>> ignorierteRandStaebe, Func<OrthoLinie, double> laengsSelektor)
+        internal static List<Punkt_Index> Hirnrandknoten(bool max, List<OrthoStab> randStaebe, Func<OrthoLinie, Punkt> punktSelektor, ref List<Index<int>> ignorierteRandStaebe, Func<OrthoLinie, double> laengsSelektor)
         {
             var erstdefiniert = StartIndexHirnRandLTKS(max, randStaebe);
             int i = erstdefiniert;
@@ -165,7 +165,7 @@ namespace Melmeren
         /// entry is the usual case. A further search, stopping before the last entry, runs only on
         /// request. If no partner is found, the next index is returned.
         /// </summary>
-        internal static Index uh(Span<OrthoStab> randStaebeInQuerSortiert, Index anfangstabDerSgrp, bool versenkstellungDerRandstaebeGgfEinzelnPruefen)
+        internal static Index Partnerindex(Span<OrthoStab> randStaebeInQuerSortiert, Index anfangstabDerSgrp, bool versenkstellungDerRandstaebeGgfEinzelnPruefen)
         {
             OrthoStab aSt = randStaebeInQuerSortiert[anfangstabDerSgrp];
             Index i1 = anfangstabDerSgrp + 1;
@@ -183,7 +183,7 @@ namespace Melmeren
             return i1;
         }
         [MethodImpl(MethodImplOptions.AggressiveInlining)]
-        internal static bool ui((double, double) probelaengs, OrthoStab grenzedavor, OrthoStab grenzedanach)
+        internal static bool ProbeImGemeinsamenLaengsbereich((double, double) probelaengs, OrthoStab grenzedavor, OrthoStab grenzedanach)
         {
             // NaN marks an empty overlap, meaning the two bars share no length range.
             var bereichLSKS = Range.Schnittmenge(grenzedavor.Laengsbereich(), grenzedanach.Laengsbereich(), double.NaN);
@@ -200,7 +200,7 @@ namespace Melmeren
         /// only when the midpoint lies outside both groups and the neighbouring edges are
         /// horizontal. Example: X values 100 and 300 give a midpoint of 200.
         /// </summary>
-        internal static void ul(Span<Punkt_Index> vertexe, ReadOnlySpan<BamStabgruppe> stabgruppen)
+        internal static void SchraegkantenAufMitteRuecken(Span<Punkt_Index> vertexe, ReadOnlySpan<BamStabgruppe> stabgruppen)
         {
             for (int i = 0, previ = vertexe.Length - 1; i < vertexe.Length; previ = i++)
             {
@@ -222,7 +222,7 @@ namespace Melmeren
         }
 
         /// <param name="stabgruppen">Achtung: <see cref="BamStabgruppe.Id"/> wird überschrieben.</param>
-        internal static void um(Span<BamStabgruppe> stabgruppen, ReadOnlySpan<int> grpIds)
+        internal static void StabgruppenIdsSetzen(Span<BamStabgruppe> stabgruppen, ReadOnlySpan<int> grpIds)
         {
             // Entry i takes grpIds[i]. grpIds must not be longer than stabgruppen.
             for (int i = 0; i < grpIds.Length; i++)
@@ -234,7 +234,7 @@ namespace Melmeren
         /// two corners and, where its orientation matches the original, mirrored. A rectangular
         /// window advances by 4, any other by 1.
         /// </summary>
-        internal static void un(Span<Punkt_Index> stirnknoten, Orientierung urspruenglicheStrecke, double laengstoleranz = 1)
+        internal static void EntarteteRechteckeBeheben(Span<Punkt_Index> stirnknoten, Orientierung urspruenglicheStrecke, double laengstoleranz = 1)
         {
             Span<Punkt> pkete = stackalloc Punkt[4];
             for (int b = 0; b + 4 - 1 < stirnknoten.Length;)
@@ -259,7 +259,7 @@ namespace Melmeren
         /// no NP edge or end edge. Narrow recessed groups are recorded as ignored instead, so later
         /// calls skip them.
         /// </summary>
-        internal static List<Punkt_Index> uo(Span<OrthoStab> randStaebeInQuerSortiert, Span<Linie> npKanten, ReadOnlySpan<Punkt_Index> hirnRandMax, ref List<Index<int>> idZuIgnorePmax, ReadOnlySpan<Punkt_Index> hirnRandMin, ref List<Index<int>> idZuIgnorePmin, double toleranzPunktAnLinie)
+        internal static List<Punkt_Index> StirnpunkteSammeln(Span<OrthoStab> randStaebeInQuerSortiert, Span<Linie> npKanten, ReadOnlySpan<Punkt_Index> hirnRandMax, ref List<Index<int>> idZuIgnorePmax, ReadOnlySpan<Punkt_Index> hirnRandMin, ref List<Index<int>> idZuIgnorePmin, double toleranzPunktAnLinie)
         {
             // Capacity is two points per bar minus the points already on the end edges, with at
             // least 2.
@@ -293,11 +293,11 @@ namespace Melmeren
         }
 
         /// <summary>
-        /// Works like un but for trapezoids. The first two original points of a window are
+        /// Works like EntarteteRechteckeBeheben but for trapezoids. The first two original points of a window are
         /// remembered, so that after swapping and mirroring the four points are rotated to start at
         /// that adjacent pair.
         /// </summary>
-        internal static void up(Span<Punkt_Index> stirnknoten, Orientierung urspruenglicheStrecke, double laengstoleranz = 1)
+        internal static void EntarteteTrapezeBeheben(Span<Punkt_Index> stirnknoten, Orientierung urspruenglicheStrecke, double laengstoleranz = 1)
         {
             Span<Punkt> pkets = stackalloc Punkt[4];
             for (int b = 0; b + 4 - 1 < stirnknoten.Length;)
@@ -343,7 +343,7 @@ namespace Melmeren
         /// without crossing an edge bar. The list grows while it is being scanned, so points added
         /// earlier serve as anchors for later ones.
         /// </summary>
-        internal static void uq(ref List<Punkt_Index> stirnPtsEinerSeite, Span<OrthoStab> randStaebeInQuerSortiert, List<Punkt_Index> stirnPts, ushort laengstoleranz = 1)
+        internal static void VerbindbareStirnpunkteAnfuegen(ref List<Punkt_Index> stirnPtsEinerSeite, Span<OrthoStab> randStaebeInQuerSortiert, List<Punkt_Index> stirnPts, ushort laengstoleranz = 1)
         {
             for (int i = 0; i < stirnPts.Count; i++)
             {
@@ -368,7 +368,7 @@ namespace Melmeren
         /// point i-2. It then removes point i-1 while the line from i-2 to i-1 crosses an edge bar.
         /// The index advances only when nothing was removed.
         /// </summary>
-        internal static void ur(ref List<Punkt_Index> stirnPtsEinerSeite, Span<OrthoStab> randStaebeInQuerSortiert, ushort laengstoleranz = 1)
+        internal static void KreuzendeStirnpunkteEntfernen(ref List<Punkt_Index> stirnPtsEinerSeite, Span<OrthoStab> randStaebeInQuerSortiert, ushort laengstoleranz = 1)
         {
             for (int i = 3; i < stirnPtsEinerSeite.Count;)
             {

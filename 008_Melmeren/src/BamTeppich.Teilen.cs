@@ -15,7 +15,7 @@ public sealed partial class BamTeppich : ATeppichdaten, ICloneable<BamTeppich>
         LokalerOrt();
         Breite();
         var tel0 = OrtImLTKS();
-        var prioVors = tz(Stabgruppen, out Span<OrthoStab> vCent, out Span<OrthoStab> vOspan, default, default, default);
+        var prioVors = StaebeSammeln(Stabgruppen, out Span<OrthoStab> vCent, out Span<OrthoStab> vOspan, default, default, default);
         OrthoBand[]? bandlagen_ = null;
         if (pufferZur2Baenderanforderung is null) pufferZur2Baenderanforderung = new List<BamStabgruppe>();
         else pufferZur2Baenderanforderung.Clear();
@@ -69,7 +69,7 @@ public sealed partial class BamTeppich : ATeppichdaten, ICloneable<BamTeppich>
                     // vectors are rebuilt before the next check.
                     SetzeVersuchBandoffset();
                     prospekttrapezneigungsausgleichVersuchtMachen = false;
-                    prioVors = tz(Stabgruppen, out vCent, out vOspan, prioVors, vCent, vOspan);
+                    prioVors = StaebeSammeln(Stabgruppen, out vCent, out vOspan, prioVors, vCent, vOspan);
                 }
                 else break;
             }
