@@ -107,17 +107,17 @@ namespace Melmeren
             // The four address blocks occupy consecutive GenericOrderInfo slots from this start.
             // The order below (site, orderer, producer, planner) must match the order of writing.
             int iStart = (int)BamPXML.AdressbereichInGenericOrderInfo.Start;
-            nm(order, Addr.Baustelle, ref iStart);
-            nm(order, Addr.Besteller, ref iStart);
-            nm(order, Addr.Produzent, ref iStart);
-            nm(order, Addr.Planner, ref iStart);
+            KontaktLesen(order, Addr.Baustelle, ref iStart);
+            KontaktLesen(order, Addr.Besteller, ref iStart);
+            KontaktLesen(order, Addr.Produzent, ref iStart);
+            KontaktLesen(order, Addr.Planner, ref iStart);
             return order;
         }
         /// <summary>
         /// Reads four consecutive slots (name, street, postcode, town) and advances iStart by 4 for
         /// the next block.
         /// </summary>
-        internal static void nm(XmlNode quelle, Kontaktdaten ziel, ref int iStart)
+        internal static void KontaktLesen(XmlNode quelle, Kontaktdaten ziel, ref int iStart)
         {
             ziel.Name1 = quelle.GetChildNode(GenericOrderInfo_Nodename0bis20[iStart++]).InnerTxt();
             ziel.Strasse = quelle.GetChildNode(GenericOrderInfo_Nodename0bis20[iStart++]).InnerTxt();
