@@ -58,7 +58,7 @@ namespace Melmeren
         public string EinbauLagenbezeichnungSelektieren(Bewehrungslage<byte> lageEinbaureihe, (Lagen<Zeichenfolge>, bool) quelloption, out Bool3states IsPraefix,
                                                         bool defaultreturnToString = false, Bool zusammenMitQuerlage = Bool.No)
         {
-            string R = nn(lageEinbaureihe, quelloption, out IsPraefix, defaultreturnToString);
+            string R = EinbauLagenbezeichnungEinerLage(lageEinbaureihe, quelloption, out IsPraefix, defaultreturnToString);
             // The crossing layer is appended only when the own label is not empty.
             if (zusammenMitQuerlage != Bool.No && R.Length > 0)
             {
@@ -67,11 +67,11 @@ namespace Melmeren
                 var xx = ((byte)BamLage.QuerRichtung(lageEinbaureihe.Basis)).Identity(out var zy);
                 // IsPraefix is overwritten by this second lookup, so it reports the crossing
                 // layer.
-                return BamLage.ZweilagenbezeichnungenDSV((new(lageEinbaureihe.Absolut()), R), (new(xx), nn(new Bewehrungslage<byte>(zy, lageEinbaureihe.Plattenquerabschnittsoffset), quelloption, out IsPraefix, defaultreturnToString)));
+                return BamLage.ZweilagenbezeichnungenDSV((new(lageEinbaureihe.Absolut()), R), (new(xx), EinbauLagenbezeichnungEinerLage(new Bewehrungslage<byte>(zy, lageEinbaureihe.Plattenquerabschnittsoffset), quelloption, out IsPraefix, defaultreturnToString)));
             }
             return R;
         }
-        private string nn(Bewehrungslage<byte> lageEinbaureihe, (Lagen<Zeichenfolge>, bool) quelloption, out Bool3states IsPraefix, bool defaultreturnToString = false)
+        private string EinbauLagenbezeichnungEinerLage(Bewehrungslage<byte> lageEinbaureihe, (Lagen<Zeichenfolge>, bool) quelloption, out Bool3states IsPraefix, bool defaultreturnToString = false)
         {
             // User labels take precedence. Only an empty one falls back to quelloption, whose flag
             // then replaces the prefix setting.
