@@ -146,7 +146,7 @@ namespace Melmeren
         if(WertZusatzeinheit == 0 && UmrechnungsfaktorZusatzInBasis.EqualsAny(1,default))
         {
             
-            return xp(WertBasiseinheit, puffer4malGanzzahlPlus4);
+            return ZollwertSchreiben(WertBasiseinheit, puffer4malGanzzahlPlus4);
 
         }
         int i= 0;
@@ -159,7 +159,7 @@ namespace Melmeren
         if (!WertBasiseinheit.IsNullwert())
         {
             puffer4malGanzzahlPlus4[i++] = '-';
-            var spanzahl =  xp(WertBasiseinheit, puffer4malGanzzahlPlus4[i..]);
+            var spanzahl =  ZollwertSchreiben(WertBasiseinheit, puffer4malGanzzahlPlus4[i..]);
             i += spanzahl.Length;
         }
         return puffer4malGanzzahlPlus4[..i];
@@ -176,7 +176,7 @@ namespace Melmeren
     internal double EinzelwertOrChSV(byte basiseinheitNkommast = 15) => WertZusatzeinheit == 0? WertBasiseinheit.Gesamtwert(basiseinheitNkommast) : WertBasiseinheit == GemischteZahl.Nullwert() || WertBasiseinheit == default? WertZusatzeinheit : Zahlen_.New<double>(WertZusatzeinheit, Zahlen_.Ziffern<double, int>(WertBasiseinheit.Gesamtwert(basiseinheitNkommast)));
 
     [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.AggressiveInlining)]
-    internal static Span<char> xp(GemischteZahl WertBasiseinheit, Span<char> pufferteil)
+    internal static Span<char> ZollwertSchreiben(GemischteZahl WertBasiseinheit, Span<char> pufferteil)
     {
         Span<char> label = WertBasiseinheit.ToSpan(pufferteil);
         int i = label.Length;
