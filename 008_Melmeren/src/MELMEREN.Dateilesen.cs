@@ -12,7 +12,7 @@ partial class MelmeRen
 	/// Schreibt die Bandzeilen in TEC-Reihenfolge: Stabdurchmesser der Rollenstützteile, den Schaltzustand und die Stablängen
 	/// aller Bänder (ChSV) und je Band eine Zeile mit dem Korbdurchmesser. Ohne Bänder gilt der Bandstatus des Teppichs.
 	/// </summary>
-	static void ss(ref ValueStringBuilder sb, ATeppichdaten tep, float rollenstuetzteilStabdmsr, in BaenderwrapperTEC bands, scoped Span<char> zahlpuffer)
+	static void BandzeilenSchreiben(ref ValueStringBuilder sb, ATeppichdaten tep, float rollenstuetzteilStabdmsr, in BaenderwrapperTEC bands, scoped Span<char> zahlpuffer)
 	{
 		var inv = CultureInfo.InvariantCulture;
 		sb.Append(RollenstuetzteilStabdmsrPraefix.AsSpan());

@@ -245,7 +245,7 @@ partial class MelmeRen
 		sb.AppendLine(lfdNrsCSV.AsSpan());
 		sb.Append("$62 ".AsSpan());
 		sb.AppendLine(ortsxCSV.AsSpan());
-		ss(ref sb, tep, prj.Rollenstuetzkorb.Stabdmsr.Dmsr, bands, zahlpuffer);
+		BandzeilenSchreiben(ref sb, tep, prj.Rollenstuetzkorb.Stabdmsr.Dmsr, bands, zahlpuffer);
 		// Shared by the three coordinate lines; each line is appended before the next one
 		// overwrites the buffer.
 		Span<char> chstr = stackalloc char[115];
