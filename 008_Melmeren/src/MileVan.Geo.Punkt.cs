@@ -665,7 +665,7 @@ public static partial class Punkte_
 	/// Polyline length that sums four segment lengths per vector step; Geschlossen adds the closing
 	/// segment from the last point back to the first.
 	/// </summary>
-	internal static double abn(Span<Punkt3D> points, Streckenzugende endenbedingung = Streckenzugende.Offen)
+	internal static double Streckenzuglaenge(Span<Punkt3D> points, Streckenzugende endenbedingung = Streckenzugende.Offen)
 	{
 		if (points.Length == 0)
 			return 0;
