@@ -7,7 +7,7 @@ namespace Melmeren
         /// Grundbewehrungsstab (ab <paramref name="grundbewQuermin"/> im Grundbewehrungsabstand), im Umriss der Nicht-Grundbewehrung und
         /// nach Fächern geordnet. <paramref name="rechteck"/> ist der Rahmen des Umrisses.
         /// </summary>
-        private List<OrthoStab>[] pg(Hauptrichtung stabricht, double grundbewQuermin, FlaechenbewDaten grundbew, out Rechteck rechteck)
+        private List<OrthoStab>[] FuellstaebeJeStelleBilden(Hauptrichtung stabricht, double grundbewQuermin, FlaechenbewDaten grundbew, out Rechteck rechteck)
         {
             rechteck = Umriss.Rahmen();
             double abstand = (double)grundbew.Abstand;
@@ -115,6 +115,6 @@ namespace Melmeren
     public sealed partial class NichtGrundBewehrung
     {
         internal List<OrthoStab>[] FuellstaebeJeStelle(Hauptrichtung stabricht, double grundbewQuermin, FlaechenbewDaten grundbew, out Rechteck rechteck)
-            => pg(stabricht, grundbewQuermin, grundbew, out rechteck);
+            => FuellstaebeJeStelleBilden(stabricht, grundbewQuermin, grundbew, out rechteck);
     }
 }

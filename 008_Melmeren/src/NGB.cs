@@ -193,7 +193,7 @@ namespace Melmeren
             if (grundbew.IsUngueltigOrNaN())
                 grundbew = BamGlo.Bauteil.Grundbew[echteILage].Daten();
 
-            var füllstäbe = FuellstaebeVerschraenken(pg(plattenzerlegungsstabricht, grundbewQuermin, grundbew, out var rechteck)).AsSpan();
+            var füllstäbe = FuellstaebeVerschraenken(FuellstaebeJeStelleBilden(plattenzerlegungsstabricht, grundbewQuermin, grundbew, out var rechteck)).AsSpan();
             if (BamGlo.Bauteil.NGB.UebererforderlichHinausverlaengern)
                 UeberstaendeVerlaengern(echteILage, grundbew, füllstäbe);    // muss vor FastGleicheZusammenfuehren
             // Merging only looks at neighbours, so the bars must be sorted by their cross position
