@@ -182,7 +182,7 @@ public sealed partial class NichtGrundBewehrungEinerLage : List<NichtGrundBewehr
     /// </summary>
     /// <returns>Slice des angeforderten bereichs</returns>
     [MethodImpl(MethodImplOptions.AggressiveInlining)]
-    internal static Span<double> pm(List<double> pufferQuerstellenNGB, Span<OrthoStab> monoStaebe, Span<Index> ngbPositionen)
+    internal static Span<double> QuerstellenNGB(List<double> pufferQuerstellenNGB, Span<OrthoStab> monoStaebe, Span<Index> ngbPositionen)
     {
         // The returned span views the buffer's storage, so it stays valid only while the buffer is
         // not resized.
