@@ -332,14 +332,14 @@ readonly partial struct Rechteck
    /// checkPunktAufPoly is set), records the corner tagged with quellindex; the buffer is
    /// overwritten with the four corners first.
    /// </summary>
-   internal static void xx(in Rechteck container, Span<Punkt> quellknotenpuffer, in Rechteck quellknoten, int quellindex,
+   internal static void EckenImRechteck(in Rechteck container, Span<Punkt> quellknotenpuffer, in Rechteck quellknoten, int quellindex,
       List<Punkt_Index> befundsammlung, bool checkPunktAufPoly)
    {
       quellknoten.Knoten(ref quellknotenpuffer);
       foreach (ref Punkt punkt in quellknotenpuffer)
             if (punkt.IsIm(container, checkPunktAufPoly)) befundsammlung.Add(new Punkt_Index(punkt, quellindex));
    }
-   internal static void xy(in Rechteck referenzgrenze, Span<Punkt> quellknotenpuffer, in Rechteck quellknoten, int quellindex,
+   internal static void EckenAmRechteck(in Rechteck referenzgrenze, Span<Punkt> quellknotenpuffer, in Rechteck quellknoten, int quellindex,
       List<Punkt_Index> befundsammlung)
    {
       quellknoten.Knoten(ref quellknotenpuffer);
@@ -445,18 +445,18 @@ readonly partial struct Rechteck
       // Corners of rect1 are tagged 1 and corners of rect0 are tagged 0, so the index tells which
       // rectangle a found corner belongs to; Schnittart counts distinct indices to tell the
       // overlap kinds apart.
-      xx(rect0, knotenpuffer, rect1, 1, knotenImAnderenRect_iInhaber, checkPunktAufPoly);
+      EckenImRechteck(rect0, knotenpuffer, rect1, 1, knotenImAnderenRect_iInhaber, checkPunktAufPoly);
       //Falls knotenImAnderenRect[0].IndexWert==1 bzw. immer falls elem.Index==1, dann doppelt.
-      xx(rect1, knotenpuffer, rect0, 0, knotenImAnderenRect_iInhaber, checkPunktAufPoly);
+      EckenImRechteck(rect1, knotenpuffer, rect0, 0, knotenImAnderenRect_iInhaber, checkPunktAufPoly);
       return knotenImAnderenRect_iInhaber.Count > 0;
    }
    internal static bool SchneidenSichAnKanten(in Rechteck rect0, in Rechteck rect1, out List<Punkt_Index> knotenAmAnderenRect_iInhaber)
    {
       knotenAmAnderenRect_iInhaber = [];
       Span<Punkt>knotenpuffer = stackalloc Punkt[4];
-      xy(rect0, knotenpuffer, rect1, 1, knotenAmAnderenRect_iInhaber);
+      EckenAmRechteck(rect0, knotenpuffer, rect1, 1, knotenAmAnderenRect_iInhaber);
       //Falls knotenAmAnderenRect[0].IndexWert==1 bzw. immer falls elem.Index==1, dann doppelt.
-      xy(rect1, knotenpuffer, rect0, 0, knotenAmAnderenRect_iInhaber);
+      EckenAmRechteck(rect1, knotenpuffer, rect0, 0, knotenAmAnderenRect_iInhaber);
       return knotenAmAnderenRect_iInhaber.Count > 0;
    }
    #endregion SchnittBezogen
