@@ -26,7 +26,7 @@ public static partial class SIMD
 	[MethodImpl(MethodImplOptions.AggressiveInlining)]
 	//https://learn.microsoft.com/en-us/dotnet/api/system.math.round?view=net-9.0#system-math-round(system-double-system-midpointrounding)
 	[Ermittlung($"Alternativ: {nameof(EqualsApproxInMagnitude)}({nameof(fraktion)},{nameof(Create)}(0.5), {nameof(nullerweiterung)}")]
-	internal static bool abv(in Vector256<double> fraktion,
+	internal static bool EinhalbfallVorhanden(in Vector256<double> fraktion,
 							 in Vector256<double> nullerweiterung = default)
 		=> Vector256.ExtractMostSignificantBits((Vector256.LessThanOrEqual((fraktion.Abs() - Vector256.Create(0.5)).Abs(),
 																		   nullerweiterung))) != 0;
@@ -337,7 +337,7 @@ public static partial class SIMD
 		// half, all four lanes are rounded one by one with Math.Round. This applies only when the
 		// caller asks for it; otherwise the single vector rounding is used.
 		var rundungen = nachkommastellenImExponentialbereichZumEinhalbfallKontrollieren
-						&& abv(probeNkommastellenverschoben - Vector256.Truncate(probeNkommastellenverschoben),
+						&& EinhalbfallVorhanden(probeNkommastellenverschoben - Vector256.Truncate(probeNkommastellenverschoben),
 							   nkommastellenExponentialEpsilon)
 							? Vector256.Create(Math.Round(probeNkommastellenverschoben[0], 0, mode),
 											   Math.Round(probeNkommastellenverschoben[1], 0, mode),
