@@ -6,7 +6,7 @@ public static partial class Staebe_
     /// Sammelt die (gerundeten) Querabstände aufeinander folgender Mitglieder der Gruppe in <paramref name="stababstandsvarianten"/>
     /// (vorher geleert); Abstände innerhalb der <paramref name="toleranz"/> um 0 (übereinander liegende Stäbe) zählen nicht.
     /// </summary>
-    private static void aca(Gruppierung<float, OrthoStab> gruppe, List<double> stababstandsvarianten, double toleranz)
+    private static void StababstaendeSammeln(Gruppierung<float, OrthoStab> gruppe, List<double> stababstandsvarianten, double toleranz)
     {
         stababstandsvarianten.Clear();
         var m = gruppe.Mitglieder;

@@ -226,7 +226,7 @@ public static partial class Staebe_
 					}
 				}
 			}
-			aca(gruppe1, stababstandsvarianten, toleranz);
+			StababstaendeSammeln(gruppe1, stababstandsvarianten, toleranz);
 			//H8.1.3. Den/die (hoffentlich) _1_ häufigste(n) Wert(e):
 			var iden = stababstandsvarianten.Modus();
 			neuerMofid = iden.Item1;
