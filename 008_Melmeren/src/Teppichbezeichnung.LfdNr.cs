@@ -3,7 +3,7 @@ namespace Melmeren;
 public ref partial struct Teppichbezeichnung
 {
     /// <summary>Der Teil der Teppichbezeichnung hinter dem letzten <see cref="Komponententrenner"/> (laufende Nr. mit Lagenbezeichnung), getrimmt.</summary>
-    private static ReadOnlySpan<char> ut(ReadOnlySpan<char> tepbezeichnung)
+    private static ReadOnlySpan<char> LetzteKomponente(ReadOnlySpan<char> tepbezeichnung)
     {
         int i = tepbezeichnung.LastIndexOf(Komponententrenner);
         return (i < 0 ? tepbezeichnung : tepbezeichnung[(i + 1)..]).Trim();

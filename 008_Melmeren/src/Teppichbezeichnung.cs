@@ -145,7 +145,7 @@ public ref partial struct Teppichbezeichnung
                 return lfdnr;
             }
         }
-        var teppichbez = ut(tepbezeichnung.AsSpan());
+        var teppichbez = LetzteKomponente(tepbezeichnung.AsSpan());
         var erstesIntegerzeichenIdx = teppichbez.IndexOfAny(CharExts.Integerzeichen);
         if (erstesIntegerzeichenIdx == -1)
         {
