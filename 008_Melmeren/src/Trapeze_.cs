@@ -806,7 +806,7 @@ public static class Trapeze_
                 deltaLaengs1.Laenge() <= absGleichheitstoleranz.Tolerance).ToBool3states(Contra);
     }
 
-    internal static double acl<T>(Span<T> trapeze, double defaultreturnIfEmpty = double.NaN) where T : Trapez
+    internal static double MindestQuermin<T>(Span<T> trapeze, double defaultreturnIfEmpty = double.NaN) where T : Trapez
     {
         if (trapeze.Length < 1) return defaultreturnIfEmpty;
         double minQuer2 = trapeze[0].Quermin;
