@@ -358,9 +358,9 @@ namespace Melmeren
                     fragmente.Add(zlAufgeteilt[BinaryNumSys.N0]);
                     if (restfragmente_RecursionBuffer.Count > 0)
                     {
-                        var restrest = restfragmente_RecursionBuffer.Last();
+                        var letzterRest = restfragmente_RecursionBuffer.Last();
                         restfragmente_RecursionBuffer.RemoveLast();
-                        restrest.AnCuspsTeilen(stabrichtXSI, ref fragmente, ref restfragmente_RecursionBuffer);
+                        letzterRest.AnCuspsTeilen(stabrichtXSI, ref fragmente, ref restfragmente_RecursionBuffer);
                     }
                 }
                 else if (restfragmente_RecursionBuffer.Count > 0)
