@@ -31,9 +31,9 @@ namespace ZalbeVel
         /// Nach dem Wechsel der Einbaureihenfolge bekommen auch die Elemente der Querlage <paramref name="quer"/> ihre neue
         /// Bezeichnung: ihre Dateien werden gelesen, gelöscht und unter der neuen Bezeichnung wieder geschrieben.
         /// </summary>
-        internal static void gh(LageDE quer)
+        internal static void QuerlageteppicheUmbenennen(LageDE quer)
         {
-            var dateien = gd(quer).GetFiles(BamTeppich.DateiSuchmuster);
+            var dateien = LagenordnerSicherstellen(quer).GetFiles(BamTeppich.DateiSuchmuster);
             if (dateien.Length == 0) return;
             var teppiche = new List<BamTeppich>(dateien.Length);
             foreach (var datei in dateien)

@@ -41,7 +41,7 @@ namespace ZalbeVel {
 		/// <param name="aktuelleLage"></param>
 		/// <param name="eingabe">Eingabeoffset des Dialogs</param>
 		/// <param name="kopierquelle">gültig bei Result OK, sonst Undef</param>
-		internal static DialogResult fz(
+		internal static DialogResult BewehrungsquelleAbfragen(
 				vdDocument doc,
 				LageDE aktuelleLage,
 				out Optional<(float, bool)> eingabe,
@@ -57,12 +57,12 @@ namespace ZalbeVel {
 			dlg.ShowDialog();
 			DialogResult ergebnis = dlg.DialogResult;
 			eingabe = dlg.Eingabeoffset();
-			// Undef unless OK; ga treats Undef as "regenerate from grid filter".
+			// Undef unless OK; BewehrungsfelderUebernehmen treats Undef as "regenerate from grid filter".
 			kopierquelle = ergebnis == DialogResult.OK ? dlg.Kopierquelle() : LageDE.Undef;
 			return ergebnis;
 		}
 
-		internal static vdSelection ga(
+		internal static vdSelection BewehrungsfelderUebernehmen(
 					vdDocument doc,
 					LageDE aktuelleLage,
 					Optional<(float, bool)> eingabe,
@@ -93,7 +93,7 @@ namespace ZalbeVel {
 		}
 
 		/// <summary>Kopiert die Figur vom Griffpunkt um den Offset in Verlegerichtung und gibt den neuen Griffpunkt zurück.</summary>
-		internal static gPoint gb(vdFigure quelle, Vector verlegerichtung, gPoint griffpt, double offset) {
+		internal static gPoint FigurVersetztKopieren(vdFigure quelle, Vector verlegerichtung, gPoint griffpt, double offset) {
 			gPoint neuergrifpt = griffpt.NaechsterInEinheitsrichtung(verlegerichtung, offset);
 			quelle.Document.CommandAction.CmdCopy(quelle, griffpt, neuergrifpt);
 			return neuergrifpt;
@@ -105,7 +105,7 @@ namespace ZalbeVel {
 
 		/// <summary>Liest Projekt- und Bauteildaten ein und gleicht sie mit der Bibliothek ab.</summary>
 		[MethodImpl(MethodImplOptions.AggressiveInlining)]
-		internal static Vorgangssteuerung gc() {
+		internal static Vorgangssteuerung ProjektUndBauteilLesen() {
 			Gl.AktuellesProjekt.ReadFile();
 			ObnoRio_.SyncData(Projekt, Gl.AktuellesProjekt);
 			if (BamGlo.Bauteil == null) {
@@ -120,7 +120,7 @@ namespace ZalbeVel {
 		}
 
 		[MethodImpl(MethodImplOptions.AggressiveInlining)]
-		internal static DirectoryInfo gd(LageDE lage) {
+		internal static DirectoryInfo LagenordnerSicherstellen(LageDE lage) {
 			String lagenverzeichnispfad = Gl.AktuellesBauteil.Lagenordnerpfad(lage);
 			Exception? fo;
 			DirectoryInfo? lagenordner = OrdnerexistenzSicherstellen(lagenverzeichnispfad, false, out fo).Value;
@@ -132,7 +132,7 @@ namespace ZalbeVel {
 		}
 
 		[MethodImpl(MethodImplOptions.AggressiveInlining)]
-		internal static (vdLayer RandLayer, vdLayer ErrorLayer) ge(LageDE lage) {
+		internal static (vdLayer RandLayer, vdLayer ErrorLayer) RandUndFehlerlayerAuftauen(LageDE lage) {
 			vdLayer randLayer = LayerMgr.Get(Bamlayerkenner.BAMBlock, lage);
 			vdLayer fehlerLayer = LayerMgr.Get(Bamlayerkenner.Error, lage);
 			// Both layers are unfrozen so entities placed on them are shown.
@@ -144,7 +144,7 @@ namespace ZalbeVel {
 		/// <summary>Bewehrungslage wird durch andere Lage ersetzt.</summary>
 		/// <returns>false bei Cancel</returns>
 		[MethodImpl(MethodImplOptions.AggressiveInlining)]
-		internal static bool gg(in LageDE lage, List<(BamTeppich, vdSelection)> teppiche) {
+		internal static bool EinbaureihenfolgeWechseln(in LageDE lage, List<(BamTeppich, vdSelection)> teppiche) {
 			LageDE quer = lage.QuerRichtung();
 			Zeichenfolge querstring = new(LagenMgr.LageRichtString(quer));
 			string titel = BamSprache.Uebersetzung(1618, "Einbaureihenfolge wechseln");
@@ -175,7 +175,7 @@ namespace ZalbeVel {
 						Gl.IfcDaten.Bewehrungen[lagencode].Grundbew.GanzaussenUmkehren(ref Gl.IfcDaten.Bewehrungen[(int)quer].Grundbew);
 					}
 					
-					gh(quer);
+					QuerlageteppicheUmbenennen(quer);
 
 					for (Int32 i = 0; i < teppiche.Count; i++) {
 						(BamTeppich tep, _) = teppiche[i];
@@ -193,7 +193,7 @@ namespace ZalbeVel {
 
 		#region IaN
 
-		private static void gi(ref vdSelection alleSgrpn, ref vdSelection nbbSgrpn, List<(BamTeppich, vdSelection)> teppiche) {
+		private static void SelektionenFreigeben(ref vdSelection alleSgrpn, ref vdSelection nbbSgrpn, List<(BamTeppich, vdSelection)> teppiche) {
 			alleSgrpn.Dispose();
 			nbbSgrpn.Dispose();
 			foreach ((BamTeppich _,vdSelection i) in teppiche) {
@@ -201,7 +201,7 @@ namespace ZalbeVel {
 			}
 		}
 
-		internal static int gj(
+		internal static int LfdNrSelektor(
 				(BamTeppich, vdSelection) e
 			) {
 			return e.Item1.LfdNr;
@@ -209,7 +209,7 @@ namespace ZalbeVel {
 
 		/// <summary>Stabgruppen werden zu NBB.Stabgruppen, nachdem sie VDraw-Entitäten waren.</summary>
 		[MethodImpl(MethodImplOptions.AggressiveInlining)]
-		internal static void gk(
+		internal static void NBBStabgruppenUebernehmen(
 			Int32 iLage,
 			vdSelection nbb
 		) {
@@ -265,7 +265,7 @@ namespace ZalbeVel {
 		}
 
 		[MethodImpl(MethodImplOptions.AggressiveInlining)]
-		internal static String gl(TeppicheProbleme bericht, LageDE lage, out Bool3states fazitIstFehler) {
+		internal static String Problemmeldungstext(TeppicheProbleme bericht, LageDE lage, out Bool3states fazitIstFehler) {
 			// Buffer size is exactly what the loop appends: one NewLine_x2 plus the message per
 			// entry. With 3 messages of 20 chars and a NewLine_x2 of L chars, that is 3*L + 60
 			// chars.
@@ -276,7 +276,7 @@ namespace ZalbeVel {
 					sbStabzugaben.Append(meldung);
 				}
 
-				// Default means "no problem"; gn then records Production as both stages and shows
+				// Default means "no problem"; ProblemMelden then records Production as both stages and shows
 				// no message.
 				fazitIstFehler = default;
 				String fazit = String.Empty;
@@ -306,7 +306,7 @@ namespace ZalbeVel {
 		}
 
 		[MethodImpl(MethodImplOptions.AggressiveInlining)]
-		internal static void gm(vdSelection alleSgrpn) {
+		internal static void StabgruppentooltipsSetzen(vdSelection alleSgrpn) {
 			foreach (Stabgruppe sb in alleSgrpn) {
 				Int32 lfdNr = sb.ElemLfdNr();
 				// Groups without a positive running number get no tooltip.
@@ -317,7 +317,7 @@ namespace ZalbeVel {
 		}
 
 		[MethodImpl(MethodImplOptions.AggressiveInlining)]
-		internal static void gn(LageDE lage, String meldung, Bool3states problemIstFehler) {
+		internal static void ProblemMelden(LageDE lage, String meldung, Bool3states problemIstFehler) {
 			// The busy window is hidden while the message is open and shown again afterwards.
 			if (problemIstFehler.IsTrue()) {
 				Gl.SetzeZuletztProblemfreieStufe(
@@ -351,7 +351,7 @@ namespace ZalbeVel {
 
 		#region IbN
 
-		internal static void go(vdPolyline stossstrecken) {
+		internal static void SollstossUebergreifungenAnfuegen(vdPolyline stossstrecken) {
 			vdDocument doc = stossstrecken.Document;
 			Boolean imperial = doc.IsInImperialUnits();
 			// 400 mm; in imperial drawings it is converted to inches, 400 * (1/25.4) ≈ 15.75.
@@ -391,7 +391,7 @@ namespace ZalbeVel {
 
 		#region Fuellung
 
-		internal static vdSelection gp(vdDocument doc, gPoint ersteBandlageGKS, Vector stabverteilungsrichtEV, Double teppichlaenge, Vector bandabstandweg) {
+		internal static vdSelection BandlinienZeichnen(vdDocument doc, gPoint ersteBandlageGKS, Vector stabverteilungsrichtEV, Double teppichlaenge, Vector bandabstandweg) {
 
 			gPoint bandlag = ersteBandlageGKS.CloneP();
 			using Vector bandvktr = stabverteilungsrichtEV * teppichlaenge;
@@ -419,7 +419,7 @@ namespace ZalbeVel {
 		#region Stabgruppe
 
 		[MethodImpl(MethodImplOptions.AggressiveInlining)]
-		internal static vdLine gr(
+		internal static vdLine Stabgruppendiagonale(
 				BamStabgruppe zg,
 				in Matrix4x4 transMatrix,
 				out gPoint diagonaltextStartpt,
@@ -441,7 +441,7 @@ namespace ZalbeVel {
 		}
 
 		[MethodImpl(MethodImplOptions.AggressiveInlining)]
-		internal static Double gs(
+		internal static Double Stabtextwinkel(
 			BamStabgruppe zg,
 			Int32 stabindex,
 			Matrix mat,
@@ -466,7 +466,7 @@ namespace ZalbeVel {
 		#region HolePlanAnzuzeigendeLageDaten
 
 		[MethodImpl(MethodImplOptions.AggressiveInlining)]
-		internal static Vorgangssteuerung gt(
+		internal static Vorgangssteuerung TeppicheGenerieren(
 				Int32 iLage,
 				Stabfeldfamilien mono,
 				Int32 teppichnummerVersatzzahl,
@@ -497,7 +497,7 @@ namespace ZalbeVel {
 			return steuerung;
 		}
 
-		internal static Vorgangssteuerung gu(UmrissCheckbericht bericht, String generierungsmeldung, List<BamTeppich> teppiche) {
+		internal static Vorgangssteuerung GenerierungsergebnisMelden(UmrissCheckbericht bericht, String generierungsmeldung, List<BamTeppich> teppiche) {
 			if (bericht.IsFehler()) {
 				bericht.Text.InformError($"GenTeppiche {BamSprache.Fehler_}");
 				return Vorgangssteuerung.UserCancel;
@@ -513,7 +513,7 @@ namespace ZalbeVel {
 
 		#endregion HolePlanAnzuzeigendeLageDaten
 
-		internal static void gv(LageDE lage, Int32 iLage, Boolean imperial) {
+		internal static void NBBStabgruppenZeichnen(LageDE lage, Int32 iLage, Boolean imperial) {
 			NichtBamBewEinerLage nBBProjNchKlnst = BamGlo.Bauteil.NBB[iLage];
 			if (nBBProjNchKlnst.Stabgruppen.Count > 0) {
 				vdLayer sgvLayer = LayerMgr.Get(Bamlayerkenner.BarGroupsA, lage);
@@ -536,7 +536,7 @@ namespace ZalbeVel {
 
 		/// <summary>Verschiebt die Polylinien in der Zeichnungsreihenfolge nach hinten.</summary>
 		[MethodImpl(MethodImplOptions.AggressiveInlining)]
-		private static void gz(
+		private static void NachHintenVerschieben(
 				List<vdPolyline> polylinien,
 				vdDocument doc
 				) {

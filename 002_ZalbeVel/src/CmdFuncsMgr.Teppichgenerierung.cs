@@ -187,7 +187,7 @@ namespace ZalbeVel
 
             // Short-circuit: the report and decision only run when splitting itself did not end
             // the command.
-            if (gt(il, sff, Gl.AktuellesBauteil.OffsetAufTeppichnummer[einbauLageIndex], out var tap, out var generierungsmeldung)
+            if (TeppicheGenerieren(il, sff, Gl.AktuellesBauteil.OffsetAufTeppichnummer[einbauLageIndex], out var tap, out var generierungsmeldung)
                     == Melmeren.Vorgangssteuerung.TuEnde
                 || Begebenheit_Melden_FortsetzungEntscheiden(utzb, generierungsmeldung, tap)
                     == Melmeren.Vorgangssteuerung.TuEnde)

@@ -31,11 +31,11 @@ namespace ZalbeVel
 			using AnzeigefensterMehrwegwrapper wrap =
 				new AnzeigefensterMehrwegwrapper(Gl.Besetztstatusfenster);
 
-			if (gc() == Vorgangssteuerung.Abbrechen)
+			if (ProjektUndBauteilLesen() == Vorgangssteuerung.Abbrechen)
 				return true;
 
 			int idx = (int) lage;
-			var dir = gd(lage);
+			var dir = LagenordnerSicherstellen(lage);
 			var bdl = Gl.MdiParent;
 
 			var barGrpLayer = LayerMgr.Get(Bamlayerkenner.BarGroups, lage, doc);
@@ -51,7 +51,7 @@ namespace ZalbeVel
 					nonBarPlineLayer.Name.ToZeichenfolge(),
 					"Stabgruppe"));
 
-			var (_, outPutReinforcementLayer) = ge(lage);
+			var (_, outPutReinforcementLayer) = RandUndFehlerlayerAuftauen(lage);
 
 			// Groups from the second layer are appended without a duplicate check, so carpets are
 			// identified across both layers together.
@@ -67,9 +67,9 @@ namespace ZalbeVel
 			// Matching runs only while the install switch is checked. A failure returns here,
 			// before any bundle files are deleted.
 			if (Gl.MdiParent.switchEinbau.Checked)
-				if (!gg(in lage, teppiche))
+				if (!EinbaureihenfolgeWechseln(in lage, teppiche))
 				{
-					gi(ref alleSgrpn, ref nbbSgrpn, teppiche);
+					SelektionenFreigeben(ref alleSgrpn, ref nbbSgrpn, teppiche);
 					return false;
 				}
 
@@ -94,20 +94,20 @@ namespace ZalbeVel
 
 			// The existing output carpet is converted before the output layer is cleared.
 			// Reversing these two steps would leave nothing to convert.
-			gk(idx, alleStaebe);
+			NBBStabgruppenUebernehmen(idx, alleStaebe);
 
 			// Ausgabebewehrungslayer aufräumen
 			LayerMgr.LoescheObjekte(outPutReinforcementLayer);
 
 			// This reads the carpet files present in the layer folder after the loop above.
-			string msg = gl(
+			string msg = Problemmeldungstext(
 				Check_RedrawOutputReinf(doc, lage, dir.GetFiles(BamTeppich.DateiSuchmuster)),
 				lage,
 				out Bool3states status);
 
-			gm(alleSgrpn);
+			StabgruppentooltipsSetzen(alleSgrpn);
 			TeppichbewehrungsblockSichtbarkeitstasteUmschalten();
-			gn(lage, msg, status);
+			ProblemMelden(lage, msg, status);
 
 			ObnoRio_.WriteFile(BamGlo.Bauteil);
 
@@ -122,7 +122,7 @@ namespace ZalbeVel
 			// The switch is reset only after a successful run, so the next run skips matching
 			// unless it is checked again.
 			bdl.switchEinbau.Checked = false;
-			gi(ref alleSgrpn, ref nbbSgrpn, teppiche);
+			SelektionenFreigeben(ref alleSgrpn, ref nbbSgrpn, teppiche);
 
 			return true;
 		}

@@ -135,7 +135,7 @@ namespace ZalbeVel;
 
 
       var p = doc.LastEntity() as vdPolyline;
-      go(p);
+      SollstossUebergreifungenAnfuegen(p);
 
       // If no geometry data can be attached, the new polyline is marked deleted so that no bare
       // line remains.

@@ -673,7 +673,7 @@ namespace ZalbeVel
             int activeLageInt = (int)activeLage;
 
 
-            if (fz(doc, activeLage, out var benutzerauswahl, out LageDE QuellLage) != DialogResult.OK) return true;
+            if (BewehrungsquelleAbfragen(doc, activeLage, out var benutzerauswahl, out LageDE QuellLage) != DialogResult.OK) return true;
 
             var bewflayer = LayerMgr.Get(Bamlayerkenner.BewF, LagenMgr.BewehrungsLagen2CharENStr(activeLage).AsSpan(), doc, true);
 
@@ -688,7 +688,7 @@ namespace ZalbeVel
                 BamGlo.Bauteil.Stabfelder[activeLageInt].Stabfamilien = new List<List<OrthoStab>>();
             }
 
-            using (vdSelection bewufs = ga(doc, activeLage, benutzerauswahl, QuellLage, bewflayer))
+            using (vdSelection bewufs = BewehrungsfelderUebernehmen(doc, activeLage, benutzerauswahl, QuellLage, bewflayer))
             {
                 if (bewufs == null) return true;
 
