@@ -16,28 +16,28 @@ namespace ZalbeVel
 {
   internal partial class CmdFuncsMgr
   {
-    internal static Angelegenheitstand ha(vdDocument doc, LageDE lage, (bool handlehatch, bool handledim, Melmeren.Bool stumm) stumm, bool handlehatch = false)
+    internal static Angelegenheitstand NGBUmrissePruefen(vdDocument doc, LageDE lage, (bool handlehatch, bool handledim, Melmeren.Bool stumm) stumm, bool handlehatch = false)
     {
       var phase = Bamlayerkenner.NGB;
       var umrissalle = doc.GetFigurenAlsGeschlossenePolylinien(lage, phase);
 
       if (umrissalle.Count == 0)
-        return hf(lage, phase, stumm.handledim);
+        return FehlendeUmrisseMelden(lage, phase, stumm.handledim);
 
       foreach (vdPolyline umriss in umrissalle)
       {
         // A failed outline only records Grundriss as the last problem-free stage. The loop goes
         // on, and the result is decided by the checks below.
         if (umriss.CheckUmriss(stumm.handlehatch, out _, phase, lage) == false)
-          hb(false, lage, false);
+          NGBPruefergebnisSetzen(false, lage, false);
       }
-      var fam = hc(lage, Bamlayerkenner.BewF, doc, out var schneidenAndereAnKante);
+      var fam = Umrissfamilien(lage, Bamlayerkenner.BewF, doc, out var schneidenAndereAnKante);
 
       if (fam.Count == 0)
-        return hf(lage, Bamlayerkenner.BewF, stumm.handlehatch);
+        return FehlendeUmrisseMelden(lage, Bamlayerkenner.BewF, stumm.handlehatch);
 
       if (schneidenAndereAnKante.Count > 0)
-        return hg(schneidenAndereAnKante[0], lage, Bamlayerkenner.BewF);
+        return UnzulaessigenUmrissMelden(schneidenAndereAnKante[0], lage, Bamlayerkenner.BewF);
 
       var moeglicheFall = vdPolyExts.InnenumrisseZuordnen(fam, umrissalle, out var fall, true);
 
@@ -77,13 +77,13 @@ namespace ZalbeVel
         if (index < 0) index = 0;// mark the first
         // fall runs parallel to umrissalle, so the same index picks both the outline and the state
         // to report.
-        hg((umrissalle[index] as vdPolyline, fall[index]), lage, phase);
+        UnzulaessigenUmrissMelden((umrissalle[index] as vdPolyline, fall[index]), lage, phase);
       }
 
-      return hb(moeglicheFall, lage, handlehatch, umrissalle);
+      return NGBPruefergebnisSetzen(moeglicheFall, lage, handlehatch, umrissalle);
     }
 
-    internal static Angelegenheitstand hb(bool success, LageDE lage, bool hatch,
+    internal static Angelegenheitstand NGBPruefergebnisSetzen(bool success, LageDE lage, bool hatch,
       vdEntities ngbPolylinien = null)
     {
       // Success records NGB as the last problem-free stage; failure falls back to Grundriss.
@@ -101,7 +101,7 @@ namespace ZalbeVel
 
       return Angelegenheitstand.ausgefuehrt;
     }
-    internal static List<vdBamPolyfamilie> hc(LageDE lage, Bamlayerkenner phase, vdDocument doc, out List<(vdPolyline vp, Gemeinbereiche gb)> schneidenAndereAnKante)
+    internal static List<vdBamPolyfamilie> Umrissfamilien(LageDE lage, Bamlayerkenner phase, vdDocument doc, out List<(vdPolyline vp, Gemeinbereiche gb)> schneidenAndereAnKante)
     {
       using var ngbFamilien = doc.GetFigurenAlsGeschlossenePolylinien(lage, phase);
 
@@ -112,7 +112,7 @@ namespace ZalbeVel
       return ngbFamilien.ToList<vdEntities, vdPolyline>(ngbFamilien.Count).InFamilienKlassifizieren(doc, out schneidenAndereAnKante, lage, false, Melmeren.Bool.falsch);
     }
 
-    internal static Angelegenheitstand hf(LageDE lage, Bamlayerkenner phase, bool stummBeimFehler)
+    internal static Angelegenheitstand FehlendeUmrisseMelden(LageDE lage, Bamlayerkenner phase, bool stummBeimFehler)
     {
       // A message is due only when the checked phase is the current one and lies below Manual, or,
       // in Creat, for floor plan and field outlines.
@@ -148,7 +148,7 @@ namespace ZalbeVel
       return Angelegenheitstand.nichtAusgefuehrt;
     }
 
-    internal static Angelegenheitstand hg((vdPolyline polyfall, Gemeinbereiche gbs) fall, LageDE lage, Bamlayerkenner phase)
+    internal static Angelegenheitstand UnzulaessigenUmrissMelden((vdPolyline polyfall, Gemeinbereiche gbs) fall, LageDE lage, Bamlayerkenner phase)
     {
       // The offending outline is zoomed to before the message, so it is in view when reported.
       fall.polyfall.ZoomTo(true);
@@ -175,7 +175,7 @@ namespace ZalbeVel
       return Angelegenheitstand.ausgefuehrt | Angelegenheitstand.fehlerhaft;
     }
 
-    internal static vdDocument hh(Lage2CharsEN dir, Bamlayerkenner phase, bool neuesDocumentErstellen)
+    internal static vdDocument CADDokumentVorbereiten(Lage2CharsEN dir, Bamlayerkenner phase, bool neuesDocumentErstellen)
     {
       var cadDateipfad = Gl.AktuellesBauteil.DateipfadCAD();
       Gl.VD.Text = cadDateipfad;
@@ -207,7 +207,7 @@ namespace ZalbeVel
 
       return doc;
     }
-    internal static bool hi(string cadDateipfad, out bool neuErstellt)
+    internal static bool CADDateiSicherstellen(string cadDateipfad, out bool neuErstellt)
     {
       neuErstellt = false;
       // An existing file is kept. neuErstellt is true only when the template was copied.
@@ -232,7 +232,7 @@ namespace ZalbeVel
       MsgBox.InformError("Error copying template file", "OpenDoc");
       return false;
     }
-    internal static void hj(vdDocument doc, bool docIsNeuErstellt)
+    internal static void SetzeEinheitsbezogenen(vdDocument doc, bool docIsNeuErstellt)
     {
       var (un, ldun, ad) = Gl.AktuellesProjekt.Imperialeinheiten
           ? (LUnits.LUnitType.lutArchitectural, LUnits.LUnitType.lutArchitectural, LUnits.LUnitType.lutArchitectural)
@@ -249,7 +249,7 @@ namespace ZalbeVel
                   : ((float)0.25, 1000f);
 
     }
-    internal static void hk(vdDocument doc)
+    internal static void SetzeAktiverSchriftart(vdDocument doc)
     {
       // An existing ARIAL_bold style is reused; a new one is created only when it is missing.
       doc.ActiveTextStyle = doc.TextStyles.FindName_("ARIAL_bold");

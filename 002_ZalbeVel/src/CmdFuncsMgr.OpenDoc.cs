@@ -29,7 +29,7 @@ partial class CmdFuncsMgr
         if (neudoc == null || cadDateipfad != Gl.ZuletztgesetzterDateipfadCAD)
         {
             // Returns false before any document is opened or changed.
-            if (!hi(cadDateipfad, out bool docIsNeuErstellt))
+            if (!CADDateiSicherstellen(cadDateipfad, out bool docIsNeuErstellt))
                 return false;
 
             // Dokument neu erstellen

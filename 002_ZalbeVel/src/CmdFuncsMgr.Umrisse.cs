@@ -301,19 +301,19 @@ namespace ZalbeVel {
 
             // NGB is handled on its own and leaves the outlines list empty.
             if (phase == Bamlayerkenner.NGB) {
-                return ha(doc, lage, stumm, true);
+                return NGBUmrissePruefen(doc, lage, stumm, true);
             }
 
 
             List<(vdPolyline poly, Gemeinbereiche fuellNGBinGGF)> gleichgefuelleNGBs;
-            umrisse = hc(lage, phase, doc, out gleichgefuelleNGBs);
+            umrisse = Umrissfamilien(lage, phase, doc, out gleichgefuelleNGBs);
 
             if (umrisse.Count == 0) {
-                return hf(lage, phase, stumm.stumm);
+                return FehlendeUmrisseMelden(lage, phase, stumm.stumm);
             }
             // Only the first entry is evaluated, even if there are several.
             if (gleichgefuelleNGBs.Count > 0) {
-                return hg(gleichgefuelleNGBs[0], lage, phase);
+                return UnzulaessigenUmrissMelden(gleichgefuelleNGBs[0], lage, phase);
             }
 
             if (phase == Bamlayerkenner.Grundriss || phase == Bamlayerkenner.UeberrolLoch) {
@@ -344,7 +344,7 @@ namespace ZalbeVel {
                 bool isvalidBfu = CheckUmriss(umrisse, stumm.stumm, Bamlayerkenner.BewF, lage);
                 // The hole counts of the field outlines are compared against the families of the
                 // UeberrolLoch phase fetched without a Lage.
-                var doknochList = hc(LageDE.UNBESTIMMT, Bamlayerkenner.UeberrolLoch, doc, out _);
+                var doknochList = Umrissfamilien(LageDE.UNBESTIMMT, Bamlayerkenner.UeberrolLoch, doc, out _);
                 if (isvalidBfu) {
                     string bedingungstitel = BamSprache.Uebersetzung(922, "Bewehrungsfeldumriss");
                     // lochanzahl des Bewehrungsfeldumrisses mit der des Grundrisses vergleichen
@@ -504,7 +504,7 @@ namespace ZalbeVel {
                     }
                 }
 
-                vdDocument doc = hh(dir, phase, neuesDocumentErstellen);
+                vdDocument doc = CADDokumentVorbereiten(dir, phase, neuesDocumentErstellen);
 
                 (ToolStripDropDownButton button, Tastenstatus clrBtn)[] buttons = {
                 (Gl.MdiParent.ortho,Tastenstatus.Betaetigbarer(doc.OrthoMode)  )
