@@ -108,7 +108,7 @@ namespace ZalbeVel
 			vdDocument doc = Gl.Doc();
 			// Old dimensions are erased before the carpets are checked, so an empty layer or a
 			// failed generation leaves these layers without automatic dimensions.
-			hl(lage, doc, out var layerAutoDim, out var layerElemToElem, out var layerQuerrichtungsteppiche, out var layerRollout);
+			AutomatischeBemaszungenLoeschen(lage, doc, out var layerAutoDim, out var layerElemToElem, out var layerQuerrichtungsteppiche, out var layerRollout);
 
 			if (teppiche.IsEmpty) teppiche = TeppichMgr.GetTeppiche(lage);
 			if (teppiche.IsNullOrEmpty()) return;
@@ -381,7 +381,7 @@ namespace ZalbeVel
 		/// Makes the five automatic dimension layers non-selectable and erases every dimension on
 		/// them, including the extra layer that Generieren does not refill.
 		/// </summary>
-		internal static void hl(LageDE lage, vdDocument doc, out vdLayer layerAutoDim, out vdLayer layerElemToElem, out vdLayer layerTeppicheZuQuerrichtungsteppiche, out vdLayer layerRollout)
+		internal static void AutomatischeBemaszungenLoeschen(LageDE lage, vdDocument doc, out vdLayer layerAutoDim, out vdLayer layerElemToElem, out vdLayer layerTeppicheZuQuerrichtungsteppiche, out vdLayer layerRollout)
 		{
 			Layers(lage, doc, Schaltzustand.Aus, out layerAutoDim, out layerElemToElem, out layerTeppicheZuQuerrichtungsteppiche, out layerRollout, out var layerextra);
 			using (vdSelection otherDims = doc.GetObjects(new string[] { layerAutoDim.Name, layerextra.Name, layerElemToElem.Name,
