@@ -126,7 +126,7 @@ public static class vdPolyExts
         };
         using (verschiebungswege)
         {
-            var punkt = fn(pli, bereich, verschiebungswege);
+            var punkt = ErsterVerschobenerPunktIm(pli, bereich, verschiebungswege);
             verschiebungswege.DisposeItems();
             punkt ??= pli.VertexList.ElementAt(defaultreturnknoten);
             return punkt;
@@ -626,9 +626,9 @@ public static class vdPolyExts
     [Melmeren.Ermittlung("Indexe gemäß Eingangsorientierung")]
     public static Melmeren.Orientierung Eingangsorientierung(this vdPolyline pli, [Optional, DefaultParameterValue(QuadratToleranzPunktGleichheit)] Melmeren.TasksunguenstigeToleranz<double> kollinearitaetsbegünstigendeFlaechentoleranz)
     {
-        // fp uses only the first three vertices after the inverse ECS transform, so this is the
+        // Eingangsflaeche uses only the first three vertices after the inverse ECS transform, so this is the
         // turning sense at the first corner, not of the whole outline.
-        var fläche = fp(pli); // Da die Polilyen über einen ECS verfügen der anders indiziert ist als der lokale weil die lokale aus Standardsicht zum Weltkoordinaten z0 Ebene ist. Das Objekt selber über Erstellungsflächenposition mimimiert z=0 positioniert ist.
+        var fläche = Eingangsflaeche(pli); // Da die Polilyen über einen ECS verfügen der anders indiziert ist als der lokale weil die lokale aus Standardsicht zum Weltkoordinaten z0 Ebene ist. Das Objekt selber über Erstellungsflächenposition mimimiert z=0 positioniert ist.
         if (fläche.Abs() <= kollinearitaetsbegünstigendeFlaechentoleranz.Tolerance)
             return Melmeren.Orientierung.Kolliniar;
         return fläche > 0 ? Melmeren.Orientierung.Positiv : Melmeren.Orientierung.Negativ;
@@ -933,7 +933,7 @@ public static class vdPolyExts
     }
 
     #region Hilfsroutinen
-    internal static gPoint fn(vdPolyline pli, Melmeren.Bereichssatz bereich, Vectors verschiebungswege)
+    internal static gPoint ErsterVerschobenerPunktIm(vdPolyline pli, Melmeren.Bereichssatz bereich, Vectors verschiebungswege)
     {
         bool drinFuerRichtigkeit = bereich is Melmeren.Bereichssatz.Innen;
         foreach (var p_intern in pli.VertexList)
@@ -947,7 +947,7 @@ public static class vdPolyExts
             }
         return null;
     }
-    internal static System.Span<double> fo(vdPolyline polyline)
+    internal static System.Span<double> Bulgewerte(vdPolyline polyline)
     {
         List<double> bos = [];
         foreach (var vtx in polyline.VertexList)
@@ -957,7 +957,7 @@ public static class vdPolyExts
         return bos.AsSpan();
     }
     [Melmeren.Ermittlung("Area")]
-    internal static double fp(vdPolyline pli, bool CheckSelfIntersect = false)
+    internal static double Eingangsflaeche(vdPolyline pli, bool CheckSelfIntersect = false)
     {
         // With fewer than three vertices there is no triangle, so the area is 0 and the caller
         // gets Kolliniar.
