@@ -447,7 +447,7 @@ internal partial class CmdFuncsMgr
                         return false;
                     }
                     if (checkdist)
-                        if (!poliCrossSource.IsTooNear(poliCrossTarg, !silent))
+                        if (!poliCrossSource.IsFarEnoughFrom(poliCrossTarg, !silent))
                         {
                             return false;
                         }

@@ -386,7 +386,7 @@ public static class vdPolyExts
     /// Returns false as soon as two vertices of the two outlines are closer than 1 unit (squared
     /// tolerance 1), and true otherwise.
     /// </summary>
-    public static bool IsTooNear(this vdPolyline pli, vdPolyline other, bool warn = true)
+    public static bool IsFarEnoughFrom(this vdPolyline pli, vdPolyline other, bool warn = true)
     {
         double tol = Math.Pow(1, 2);
         foreach (var p1 in pli.VertexList)
