@@ -367,8 +367,8 @@ namespace ZalbeVel {
 				Punkt recht = stossstrecken.VertexList[1].ToPunkt();
 				stoss = AB_AnfKn.LinieZu(ref recht, -1);
 			}
-			Punkt eee = vtxStossendknoten.ToPunkt();
-			var (anfang, ende) = Sollstoss.UebergreifungszeigerKnotenbeitrag(ref stoss, ref eee, true, ueberl);
+			Punkt stossende = vtxStossendknoten.ToPunkt();
+			var (anfang, ende) = Sollstoss.UebergreifungszeigerKnotenbeitrag(ref stoss, ref stossende, true, ueberl);
 			vdPolyline pl = stossstrecken;
 			// The overlap points are put before the first and after the last vertex. vtxAnfang and
 			// vtxStossendknoten were read earlier, so the shifted indices do not affect them.

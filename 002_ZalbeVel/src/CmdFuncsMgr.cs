@@ -241,21 +241,21 @@ namespace ZalbeVel
 
 
 
-            string  sendfnamefnamefname = UseOffset ?
+            string  eingabethema = UseOffset ?
                                 BamSprache.Uebersetzung(1890, "Bereichslänge")
                               : BamSprache.Uebersetzung(260, "Offset Abstand");
 
             var verlegeabstand = 
                 UseOffset ? new Melmeren.Beschreibungssatz<char>('+', "+"): new Melmeren.Beschreibungssatz<char>('±', "+-");
 
-            double verlegeabstaaannd = doc.GetBenutzerZahl<double>("", verlegeabstand.Kenner + " " + sendfnamefnamefname + " [" + Melmeren.Einheiten.Bezeichnung(stufe) + "]");
+            double eingabewert = doc.GetBenutzerZahl<double>("", verlegeabstand.Kenner + " " + eingabethema + " [" + Melmeren.Einheiten.Bezeichnung(stufe) + "]");
 
 
             // The entered sign must appear in the allowed set. Range mode ("+") rejects negative
             // lengths, while offset mode ("+-") accepts either side.
-            if (double.IsNaN(verlegeabstaaannd) || verlegeabstand.Beschreibung.Contains(verlegeabstaaannd.SignSymbol()) == false)
+            if (double.IsNaN(eingabewert) || verlegeabstand.Beschreibung.Contains(eingabewert.SignSymbol()) == false)
             {
-                MsgBox.InformError(SprachenMgr.Eingabefehler, sendfnamefnamefname);
+                MsgBox.InformError(SprachenMgr.Eingabefehler, eingabethema);
                 return true;
             }
 
@@ -269,7 +269,7 @@ namespace ZalbeVel
             {
                 float uebergreifungslaenge = doc.BenutzerUebergreifungslaenge(stufe);
                 var üLänge = new Melmeren.WertvorzeichenAngabe<double>(uebergreifungslaenge, true);
-                var sgmt = Melmeren.Sollstoss.Verteilungslayout(verlegeabstaaannd, üLänge, Gl.AktuellesBauteil.MaxTeppichbreite);
+                var sgmt = Melmeren.Sollstoss.Verteilungslayout(eingabewert, üLänge, Gl.AktuellesBauteil.MaxTeppichbreite);
 
                 // The copy count is the number of division points minus one, because the template
                 // already occupies one division point.
@@ -290,7 +290,7 @@ namespace ZalbeVel
                 }
                 // The layout spacing is always positive. The sign of the lap direction factor
                 // decides which side of the outline the copies go.
-                verlegeabstaaannd = Math.CopySign(sgmt.Verlegeabstand, (int)üLänge.Faktor);
+                eingabewert = Math.CopySign(sgmt.Verlegeabstand, (int)üLänge.Faktor);
             }
             else
             {
@@ -311,7 +311,7 @@ namespace ZalbeVel
                 // Each copy is taken from the same template with a displacement of spacing ×
                 // counter, so copies land at whole multiples of the spacing from the template.
                 // With spacing 1.5 and three copies, they sit at 1.5, 3.0 and 4.5.
-                startPunctum = KopiePlazieren(vorlagenzeichnung, einheitlichernormaleinheitsvektor, startPunctum, verlegeabstaaannd * zerotwo);
+                startPunctum = KopiePlazieren(vorlagenzeichnung, einheitlichernormaleinheitsvektor, startPunctum, eingabewert * zerotwo);
             }
 
             return true;
@@ -635,11 +635,11 @@ namespace ZalbeVel
             }
 
             // Angles are accepted from -360 to 360 degrees.
-            Grenzwerte<double> aglrä = new(-360, 360);
-            float xgrad = doc.GetBenutzerZahl<float>(aglrä.Bereichsatz("°", " ... "),xAXISGRADTITEL2);
+            Grenzwerte<double> winkelbereich = new(-360, 360);
+            float xgrad = doc.GetBenutzerZahl<float>(winkelbereich.Bereichsatz("°", " ... "),xAXISGRADTITEL2);
             var fig = polygon.Value as vdFigure;
             bool ojb = true;
-            if (float.IsNaN(xgrad) || aglrä.Miteinschliesst(xgrad)==false)
+            if (float.IsNaN(xgrad) || winkelbereich.Miteinschliesst(xgrad)==false)
             {
                 if (MsgBox.Ask(SprachenMgr.Eingabefehler + "!" + Environment.NewLine + Environment.NewLine + BamSprache.Uebersetzung(582, "Löschen"), grundtitel) != DialogResult.Yes)
                 {
