@@ -122,7 +122,7 @@ namespace ZalbeVel
         public void SupercomboFuellen(SuperCombo sc, XmlDocument doc, Lage2CharsEN constantAttributeVal, bool addarg, bool imperial)
         {
             string _;
-            // Skip also returns through _ a text that fg uses as the fallback value when the XML
+            // Skip also returns through _ a text that XmlWertLesen uses as the fallback value when the XML
             // has none.
             if (sc.Skip(out _))
                 return;
@@ -131,7 +131,7 @@ namespace ZalbeVel
             if (Entity == null)
             {
                 // das Füllen des Feldes erfolgt aus der xml
-                string t = fg(sc, doc, _, BamLage.ToStr(constantAttributeVal), out bool isDefaultVal);
+                string t = XmlWertLesen(sc, doc, _, BamLage.ToStr(constantAttributeVal), out bool isDefaultVal);
                 if (t == null)
                     return;
                 switch (sc.Input)
@@ -260,7 +260,7 @@ namespace ZalbeVel
         }
 
         [MethodImpl(MethodImplOptions.AggressiveInlining)]
-        internal static string fg(SuperCombo sc, XmlDocument doc, string tagStr, string constantAttributeVal, out bool isDefaultVal)
+        internal static string XmlWertLesen(SuperCombo sc, XmlDocument doc, string tagStr, string constantAttributeVal, out bool isDefaultVal)
         {
             isDefaultVal = false;
             var np = sc.XmlAdressenkomponenten(("id", constantAttributeVal), out var attributnamen);
@@ -291,7 +291,7 @@ namespace ZalbeVel
             return xmlWert;
         }
 
-        internal static void fh((XmlDocument doc, string path) xml, (string fieldName, Kontaktdaten kontakt) kontakt, object _controlTag)
+        internal static void KontaktdatenUndVersionSchreiben((XmlDocument doc, string path) xml, (string fieldName, Kontaktdaten kontakt) kontakt, object _controlTag)
         {
             // _controlTag must not be null. Contact data is added only for the program-defaults
             // tag or the current project's tag, and only if both the field name and the contact
@@ -373,7 +373,7 @@ namespace ZalbeVel
                 {
                     // Stamps the program version into the globs node before saving, so a failure
                     // here is logged and reported as FileSaveError just like a failed save.
-                    fh((doc, zielXml.nameXml), kontakt, Tag);
+                    KontaktdatenUndVersionSchreiben((doc, zielXml.nameXml), kontakt, Tag);
 
                     doc.Save(zielXml.nameXml);
                 }

@@ -25,7 +25,7 @@ public sealed class ProjektDlg : GenericForm
     public ProjektDlg()
     {
         Name = nameof(ProjektDlg);
-        // Kennung dieses Dialogs für das Schreiben der Kontaktdaten in die Projektdatei (GenericForm.fh).
+        // Kennung dieses Dialogs für das Schreiben der Kontaktdaten in die Projektdatei (GenericForm.KontaktdatenUndVersionSchreiben).
         Tag = "Project";
         FormBorderStyle = FormBorderStyle.None;
         ControlBox = false;
