@@ -12,7 +12,7 @@ namespace ZalbeVel {
         private string MaschinendateienImportthema() => gbTecImport.Text;
 
         /// <summary>Die Hinweistexte der IFC-Gruppierungsverfahren, wie sie die Auswahlliste anbietet.</summary>
-        private string dv() => string.Join(String_.NewLine_x2, comboIfcLagenGrpsverfahren.Items.Cast<object>());
+        private string IfcGruppierungsverfahrenHinweistext() => string.Join(String_.NewLine_x2, comboIfcLagenGrpsverfahren.Items.Cast<object>());
 
         /// <summary>
         /// Liest die Maschinendateien (.pxml, .tec) der vier Lagenquellordner unter MachineFileImport ("{Lagennummer}-{Basisname}") als

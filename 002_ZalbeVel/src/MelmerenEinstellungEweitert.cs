@@ -510,7 +510,7 @@ namespace ZalbeVel {
             return r;
         }
         private void BtnHinweis_Click(object sender, EventArgs e) {
-            using var dlg = Infodialog("ifcHinweis", ("IfcHinweisAnzeige", dv()));
+            using var dlg = Infodialog("ifcHinweis", ("IfcHinweisAnzeige", IfcGruppierungsverfahrenHinweistext()));
             dlg.ShowDialog();
         }
         private void cbIfc_CheckedChanged(object sender, EventArgs e) {
