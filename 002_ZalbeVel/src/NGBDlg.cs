@@ -362,7 +362,7 @@ namespace ZalbeVel
          return vorschlaege;
       }
 
-      internal static void en()
+      internal static void FehlenderNGBvorschlagMelden()
       {
          Melmeren.MsgBox.Inform(Melmeren.String_.Concat_Max100kChars(SprachenMgr.Uebersetze("Keine Bewehrungsvorschläge für innere AS-Höhenlinien vorhanden").AsSpan(), "\n\n".AsSpan(), SprachenMgr.Uebersetze("Bitte Bewehrung für tiefer liegende Höhenlinie ändern!").AsSpan(), "\n".AsSpan(), SprachenMgr.Uebersetze("oder Stababstand der Grundbewehrung vergrößern,").AsSpan(), "\n".AsSpan(), SprachenMgr.Uebersetze("oder Nichtgrundbewehrungsumriss löschen!").AsSpan()), Melmeren.BamSprache.Uebersetzung(24, "Nichtgrundbewehrungen"));
       }
