@@ -31,7 +31,7 @@ public static partial class ObnoRio_
     }
 
     /// <summary>The outline nodes of the polyline in drawing units; a last node repeating the first is left out.</summary>
-    internal static Punkt[] fl(vdPolyline vdPoly) => vdPoly.VertexList.ToPolygon().Knoten;
+    internal static Punkt[] Umrissknoten(vdPolyline vdPoly) => vdPoly.VertexList.ToPolygon().Knoten;
 
     /// <summary>
     /// A rectangle of <paramref name="breite"/> × <paramref name="hoehe"/>, the width inclined by <paramref name="breitenneigungRad"/>;

@@ -486,14 +486,14 @@ public static partial class ObnoRio_
             bamBt.WandquerstaebeInLaengsstossbereicheNBB = bt.WandquerstaebeInLaengsstossbereicheNBB;
             bool isIfc = bt.BewQuelle.IsIFC() && Gl.IfcDaten != null;
             // For the slab split, base reinforcement comes from IFC or a clone of the component,
-            // and conversion and validation follow here. Otherwise fi copies the valid layers from
+            // and conversion and validation follow here. Otherwise GrundbewehrungFuellen copies the valid layers from
             // the component and does the conversion itself.
             if (zurPlattenzerlegung)
             {
                 // This sets the global library component, not bamBt.
                 BamGlo.Bauteil.Hauptbewehrung = bt.BewQuelle;
                 if (isIfc)
-                    fi(bamBt, imperial, null, isIfc);
+                    GrundbewehrungFuellen(bamBt, imperial, null, isIfc);
                 else
                     bamBt.Grundbew = bt.Grundbew.Clone();
 
@@ -508,7 +508,7 @@ public static partial class ObnoRio_
                 if (Ok == Bool3states.Fehler) return Bool3states.Fehler;
             }
             else
-                fi(bamBt, imperial, bt, isIfc);
+                GrundbewehrungFuellen(bamBt, imperial, bt, isIfc);
             return Ok;
         }
         catch (Exception ex)
@@ -583,7 +583,7 @@ public static partial class ObnoRio_
         {
             vdBamPolyfamilie polyfamilie = polyfamilien[i];
 
-            // The outer outline gets the flag offset >= 0, while fk passes offset < 0 for holes,
+            // The outer outline gets the flag offset >= 0, while LochumrisseBilden passes offset < 0 for holes,
             // so the same offset has opposite direction flags for outer and inner outlines.
             vdPolyline outerPolyCL = polyfamilie.Aussenumriss.BfuOffset(offsetDbl, offsetDbl >= 0, doc);
             BFUvertexlists.Add(outerPolyCL);
@@ -592,15 +592,15 @@ public static partial class ObnoRio_
             if (zurBFUundBewehrung == Bewehrungsquellen.IFC && i < Gl.IfcDaten.Bauteile.Count) SharedVDraw.XProperties.SetXPropZahl<double>(outerPolyCL, "xaxis", Gl.IfcDaten.Bauteile[i].StabQuerrichtungsInklinationen[ilage]);
             BamPolyfamilie<Bewehrungsfeld> apply = new(
                 outerPolyCL.ToBewehrungsfeld(),
-                fk(polyfamilie.Normalloecher, false, offsetDbl, doc, ref fehleranzahl, ref BFUvertexlists),
-                fk(polyfamilie.Ueberrollloecher, true, offsetDbl, doc, ref fehleranzahl, ref BFUvertexlists));
+                LochumrisseBilden(polyfamilie.Normalloecher, false, offsetDbl, doc, ref fehleranzahl, ref BFUvertexlists),
+                LochumrisseBilden(polyfamilie.Ueberrollloecher, true, offsetDbl, doc, ref fehleranzahl, ref BFUvertexlists));
             // Only the library copy is converted to mm (rounded to three decimals); the returned
             // drawing polylines stay in drawing units.
             if (!imperialeToMetrische.IsEinsDBL)
                 apply.EinheitenUmrechnen(imperialeToMetrische, 3);
             bamBfus.Add(apply);
         }
-        // Empty holes and holes whose outline failed are only counted in fk. One message after the
+        // Empty holes and holes whose outline failed are only counted in LochumrisseBilden. One message after the
         // loop reports them, and the file is still written.
         if (fehleranzahl != 0)
             System.Windows.Forms.MessageBox.Show(
@@ -894,7 +894,7 @@ public static partial class ObnoRio_
     public static Polygon ToPolygon(this vdPolyline poly) => poly.VertexList.ToPolygon();
     public static Punkt[] ToBewFU(this vdPolyline vdPoly)
     {
-        return fl(vdPoly);
+        return Umrissknoten(vdPoly);
     }
     /// <summary>
     /// fl: Bezeichnung wurde der Konvention aus ObnoRio_Base.prg bewußt übernommen.

@@ -306,7 +306,7 @@ public static partial class ObnoRio_
     /// Fills base reinforcement for layers 1 to 4. If both the IFC flag and the component are
     /// missing, nothing changes.
     /// </summary>
-    internal static void fi(BamBauteil bpb, bool imperial, Bauteil? bt_AusIfcFallsNull, bool fallIFC = false)
+    internal static void GrundbewehrungFuellen(BamBauteil bpb, bool imperial, Bauteil? bt_AusIfcFallsNull, bool fallIFC = false)
     {
 
         // The IFC-only branch does not convert units; SyncDataOk converts after it returns.
@@ -346,7 +346,7 @@ public static partial class ObnoRio_
     /// Same rules as the validation inside SyncDataOk: warnings give Nein, and the first error
     /// returns Fehler.
     /// </summary>
-    internal static Melmeren.Bool3states fj(BamBauteil bpb)
+    internal static Melmeren.Bool3states EingabenPruefen(BamBauteil bpb)
     {
             Melmeren.LageDE akt_lage = LagenMgr.Lage();
             Melmeren.Bool3states ok = Melmeren.Bool3states.Ja;
@@ -375,7 +375,7 @@ public static partial class ObnoRio_
     /// Builds library hole outlines and adds the drawing outlines to the caller's selection. Failed
     /// holes are only counted, so the result can be shorter than the input.
     /// </summary>
-    internal static Polygone fk(List<vdPolyline> vdLoecher, bool sindUeberrollbar, double offset, vdDocument doc, ref int fehleranzahl, ref vdSelection vdBFUs)
+    internal static Polygone LochumrisseBilden(List<vdPolyline> vdLoecher, bool sindUeberrollbar, double offset, vdDocument doc, ref int fehleranzahl, ref vdSelection vdBFUs)
     {
         Polygone loecher = new(vdLoecher.Count);
         for (int i = 0; i < vdLoecher.Count; i++)
