@@ -270,7 +270,7 @@ namespace ZalbeVel
                 if (obj is vdPolyline pl && pl.VertexList.Count > 0 && pl.HatGeschlosseneEndenflag())
                 {
                     var kreis = new vdCircle(doc, pl.Mitte(),
-                        nc(pl, kreisParameter).Laenge() / 2) { PenColor = obj.PenColor, Layer = obj.Layer };
+                        AusdehnungInX(pl, kreisParameter).Laenge() / 2) { PenColor = obj.PenColor, Layer = obj.Layer };
                     doc.ActiveLayOut.Entities.Add(kreis);
                     pl.Deleted = true;
                 }

@@ -165,7 +165,7 @@ public sealed partial class ParentMDI
 
 	/// <summary>Durchmesser eines als Polygon gezeichneten Kreises: die Ausdehnung seiner Knoten in x-Richtung.</summary>
 	/// <param name="knotenX">Puffer für die x-Koordinaten, wird für jedes Polygon neu gefüllt.</param>
-	private static Grenzwerte<double> nc(MiviTro.Professional.vdFigures.vdPolyline polygon, List<double> knotenX)
+	private static Grenzwerte<double> AusdehnungInX(MiviTro.Professional.vdFigures.vdPolyline polygon, List<double> knotenX)
 	{
 		knotenX.Clear();
 		foreach (MiviTro.Geometry.gPoint knoten in polygon.VertexList)
