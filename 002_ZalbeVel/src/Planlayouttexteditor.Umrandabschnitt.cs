@@ -24,9 +24,9 @@ namespace ZalbeVel
             {
                 var beschreibungen = Xproperties.AsSpan().ToArray().Select_(Beschreibungssatz<string>.BeschreibungSelektor);
                 Xpropertybeschreibungen.ComboBoxErneutSetzen(beschreibungen[0], beschreibungen);
-                Xpropertybeschreibungen.ComboBoxxSelectedIndexChanged(eo, Schaltzustand.Ein);
+                Xpropertybeschreibungen.ComboBoxxSelectedIndexChanged(Xpropertybeschreibungen_SelectedIndexChanged, Schaltzustand.Ein);
             }
-            else daten = ep(umrandabschnitt);
+            else daten = UmrandabschnittstexteLesen(umrandabschnitt);
             Subjekt = (umrandabschnitt, daten);
             SetzeEingabefeld(false);
         }
@@ -53,18 +53,18 @@ namespace ZalbeVel
             bool schriftgroesse = cboxEingabefeldIsFuerSchriftgroesse.Checked;
             if (Subjekt.TryPickT0(out var text, out var abschnitt))
             {
-                if (!schriftgroesse) er(gewaehlt.Ungueltig() ? default : gewaehlt, text);
+                if (!schriftgroesse) TextUebernehmen(gewaehlt.Ungueltig() ? default : gewaehlt, text);
                 else if (Zahlen_.TryParse<double>(Eingabefeld.StringBzwComboboxText(), out var hoehe) && hoehe > 0) text.Height = hoehe;
                 text.Update();
             }
             else if (UmrandabschnittIsKopfOrStatuszeile)
             {
                 if (gewaehlt.Ungueltig() || gewaehlt == default) return;
-                if (!schriftgroesse) es(gewaehlt, abschnitt.umrandabschnitt);
+                if (!schriftgroesse) KennertexteUebernehmen(gewaehlt, abschnitt.umrandabschnitt);
                 else if (Zahlen_.TryParse<double>(Eingabefeld.StringBzwComboboxText(), out var hoehe) && hoehe > 0)
-                    eq(abschnitt.umrandabschnitt, hoehe, new("0", Xproperties[gewaehlt].Kenner));
+                    SchriftgroesseSetzen(abschnitt.umrandabschnitt, hoehe, new("0", Xproperties[gewaehlt].Kenner));
             }
-            else if (et(abschnitt))
+            else if (DatenIndizesGueltig(abschnitt))
             {
                 if (gewaehlt.IsValid(abschnitt.Daten.Count)) UpdateTexteigensft(abschnitt.Daten, gewaehlt, true, Eingabefeld.StringBzwComboboxText());
                 for (int i = 0; i < abschnitt.Daten.Count; i++)

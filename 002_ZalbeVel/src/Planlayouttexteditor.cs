@@ -38,7 +38,7 @@ namespace ZalbeVel
 
         public Planlayouttexteditor(vdText text)
         {
-            // Set to empty before anything else so that et and the single-text path see an empty
+            // Set to empty before anything else so that DatenIndizesGueltig and the single-text path see an empty
             // collection rather than null.
             UnbekannteUmrandabschnittstexte = [];
             this.InitializeComponent();
@@ -54,7 +54,7 @@ namespace ZalbeVel
             var xpropertyWertIndex = (Index)xpsbsaetze.FindIndex(Beschreibungssatz<string>.KennerSelektor,
                                                                  text.GetXPropStr("0", ""),
                                                                  1);
-            // An unknown or missing Kenner falls back to default(Index), which er treats as "not
+            // An unknown or missing Kenner falls back to default(Index), which TextUebernehmen treats as "not
             // linked".
             if (xpropertyWertIndex.Ungueltig())
             {
@@ -82,8 +82,8 @@ namespace ZalbeVel
                     if (auchUnbekannteUmrandabschnittstexte)
                     {
                         // This writes to the block text directly and relies on
-                        // UnbekannteUmrandabschnittstexte and quelle sharing indices, because ep
-                        // fills both in one loop. et checks that their counts are equal.
+                        // UnbekannteUmrandabschnittstexte and quelle sharing indices, because UmrandabschnittstexteLesen
+                        // fills both in one loop. DatenIndizesGueltig checks that their counts are equal.
                         UnbekannteUmrandabschnittstexte[ziel].Height = schriftgroesse;
                     }
                     // The entry must be non-null. Value tuples are copies, so the whole entry is
@@ -292,7 +292,7 @@ namespace ZalbeVel
         );
 
         /// <summary>
-        /// A position in this list is a combo index that er and es use to look up the Kenner.
+        /// A position in this list is a combo index that TextUebernehmen and KennertexteUebernehmen use to look up the Kenner.
         /// Position 0 stands for "no link". Reordering the list changes which field a selection
         /// links to.
         /// </summary>
@@ -338,7 +338,7 @@ namespace ZalbeVel
         private static readonly string SyncDeaktivierungAnfangskenner = $"{VorhangZurSyncDeaktivierung}{'$'}";
         private const char VorhangZurSyncDeaktivierung = '/';
 
-        private void eo(object sender, EventArgs e)
+        private void Xpropertybeschreibungen_SelectedIndexChanged(object sender, EventArgs e)
         {
             if (SuperCombo.EreignisaufruferAlsSuperCombo(sender) == Xpropertybeschreibungen)
             {
@@ -346,7 +346,7 @@ namespace ZalbeVel
             }
         }
 
-        private List<(string String, double Schriftgoesse)?> ep(vdInsert umrandabschnitt)
+        private List<(string String, double Schriftgoesse)?> UmrandabschnittstexteLesen(vdInsert umrandabschnitt)
         {
             var datenextraktion = new List<(string String, double Schriftgoesse)?>(umrandabschnitt.Block.Entities.Count);
             var unbekannte = new List<vdText>(datenextraktion.Capacity);
@@ -365,7 +365,7 @@ namespace ZalbeVel
 
             // The handler is registered before index 0 is selected, and the edit field is filled
             // from that selection afterwards.
-            Xpropertybeschreibungen.ComboBoxxSelectedIndexChanged(eo, Schaltzustand.Ein);
+            Xpropertybeschreibungen.ComboBoxxSelectedIndexChanged(Xpropertybeschreibungen_SelectedIndexChanged, Schaltzustand.Ein);
             Xpropertybeschreibungen.SetzeComboboxIndex(0);
 
             Eingabefeld.SText = Xpropertybeschreibungen.StringBzwComboboxText();
@@ -388,7 +388,7 @@ namespace ZalbeVel
             }
         }
 
-        internal static void eq(vdInsert umrandabschnitt,
+        internal static void SchriftgroesseSetzen(vdInsert umrandabschnitt,
                                 double schriftgoesse,
                                 KeyValuePair<string, string> zielXprop)
         {
@@ -411,7 +411,7 @@ namespace ZalbeVel
         /// literally with xPropWert. By default this is the empty value, which unlinks the text.
         /// Otherwise the Kenner is stored and the text is regenerated from the model.
         /// </summary>
-        private void er(Index iXproperty, vdText ziel, string xPropWert = "")
+        private void TextUebernehmen(Index iXproperty, vdText ziel, string xPropWert = "")
         {
             var lage = LagenMgr.Lage();
             var eingabetext = Eingabefeld.StringBzwComboboxText();
@@ -436,11 +436,11 @@ namespace ZalbeVel
         }
 
         /// <summary>
-        /// Texts linked to the Kenner are passed to er with the "/" marker, so a manual edit
+        /// Texts linked to the Kenner are passed to TextUebernehmen with the "/" marker, so a manual edit
         /// deactivates their sync. Texts that are already deactivated are visited only when sync is
         /// kept, and are then relinked with the plain Kenner.
         /// </summary>
-        private void es(Index indx, vdInsert Umrandabschnitt)
+        private void KennertexteUebernehmen(Index indx, vdInsert Umrandabschnitt)
         {
             var paar1 = new KeyValuePair<string, string>("0", Xproperties[indx].Kenner);
             var paar2 = new KeyValuePair<string, string>(paar1.Key,
@@ -463,7 +463,7 @@ namespace ZalbeVel
                     }
                 }
 
-                er(indx, iText, wert);
+                TextUebernehmen(indx, iText, wert);
             }
 
             Umrandabschnitt.Block.Update();
@@ -477,7 +477,7 @@ namespace ZalbeVel
         /// list and data list are non-empty and of equal length. Only then are indices valid in
         /// both lists.
         /// </summary>
-        private bool et((vdInsert umrandabschnitt, IList<(string String, double Schriftgoesse)?> Daten) insertsdaten)
+        private bool DatenIndizesGueltig((vdInsert umrandabschnitt, IList<(string String, double Schriftgoesse)?> Daten) insertsdaten)
         {
             return !UmrandabschnittIsKopfOrStatuszeile
                     && !UnbekannteUmrandabschnittstexte.IsNullOrEmpty()
