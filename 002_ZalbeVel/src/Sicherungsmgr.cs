@@ -25,7 +25,7 @@ static class Sicherungsmgr
    /// true means either attempt saved.
    /// </summary>
    [MethodImpl(MethodImplOptions.AggressiveInlining)]
-   internal static bool jr(MiviTro.Professional.vdObjects.vdDocument doc)
+   internal static bool SpeichernMitWiederholung(MiviTro.Professional.vdObjects.vdDocument doc)
    {
       if (Dateispeichernunter(doc))
          return true;
@@ -48,7 +48,7 @@ static class Sicherungsmgr
    /// Cancel changes nothing. Yes or No is passed to SetModus, and either one sets ImAbsturzmodus,
    /// which turns off the prompt and backup branch in SpeicherungBeiBedarfCAD.
    /// </summary>
-   internal static void js()
+   internal static void AbsturzmodusAbfragen()
    {
       var mldgResult = MessageBox.Show(
         BamSprache.Uebersetzung(1845,
@@ -68,7 +68,7 @@ static class Sicherungsmgr
    /// reset. With Yes, only this layer's slot changes. With No, nothing is written.
    /// </summary>
    [MethodImpl(MethodImplOptions.AggressiveInlining)]
-   internal static void jt(string dateipfad, XmlDocument doc, LageDE lage)
+   internal static void PlanstatusAktualisieren(string dateipfad, XmlDocument doc, LageDE lage)
    {
       var planstatus = Gl.AktuellesBauteil.Revisionsstand;
       if (!Gl.GrundbewDlg.PlanstatusNeuzugewiesen(planstatus, out var neuerPlanstatus))
@@ -165,7 +165,7 @@ static class Sicherungsmgr
 
       // After a failed save the emergency copy is taken, and control still falls through to the
       // backup branch below.
-      if (!jr(document))
+      if (!SpeichernMitWiederholung(document))
       {
          SbGlo.Einsatzmgr.SchreibeLog("F", nameof(Sicherungsmgr), "CAD_Speichern", "SaveAs: false");
          NotfallSicherung(document.FileName);
@@ -303,7 +303,7 @@ static class Sicherungsmgr
 
                var lage = LagenMgr.BewehrungslageAusLage2CharEN(dateiname, LageDE.Keine); ;
 
-               jt(bewehrung.Tag.ToString(), pxgl, lage);
+               PlanstatusAktualisieren(bewehrung.Tag.ToString(), pxgl, lage);
 
                if (Gl.GrundbewDlg.HasDlgChanged())
                   NGBDlg.BewehrungsparameterChangedHandler(lage == default ? LageDE.Ansicht : lage);
