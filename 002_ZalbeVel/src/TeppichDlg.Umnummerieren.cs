@@ -76,7 +76,7 @@ public partial class TeppichDlg
 	/// held by other elements are skipped, or with <c>regel.vorhandeneErsetzen</c> taken over, and those elements then get
 	/// numbers after the highest one in use.
 	/// </summary>
-	private static void ez(ref int[] neueLfdNrn, UniqueList<int> ausgewaehlteLfdNrn, (int anfangsnummer, bool vorhandeneErsetzen) regel)
+	private static void LfdNrnUmnummerieren(ref int[] neueLfdNrn, UniqueList<int> ausgewaehlteLfdNrn, (int anfangsnummer, bool vorhandeneErsetzen) regel)
 	{
 		var alte = (int[])neueLfdNrn.Clone();
 		var andere = new HashSet<int>(alte.Where(nr => !ausgewaehlteLfdNrn.Contains(nr)));
@@ -99,7 +99,7 @@ public partial class TeppichDlg
 	}
 
 	/// <summary>The band status from the band check boxes: per band of the element '1' (active) or '0', ';'-separated.</summary>
-	private string ew()
+	private string BandstatusAusKontrollkaestchen()
 	{
 		int bandanzahl = AktTep?.BandAnzahl() ?? 0;
 		var aktiv = Enumerable.Repeat(true, bandanzahl).ToArray();

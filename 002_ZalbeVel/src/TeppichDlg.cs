@@ -298,7 +298,7 @@ public partial class TeppichDlg : vdFigDatenDlg
 			// NaN tells UpdateAll to leave the roll-symbol shift as it is. This happens when the
 			// text does not parse or lies outside −0.5…0.5.
 			if (!RollsymEccentricityProportionOK(out float newRollsymEccentricity)) newRollsymEccentricity = float.NaN;
-			UpdateAll(neueTeppichLfdNr, newOffset, ew(), newRollsymEccentricity);
+			UpdateAll(neueTeppichLfdNr, newOffset, BandstatusAusKontrollkaestchen(), newRollsymEccentricity);
 		}
 		Close();
 	}
@@ -767,7 +767,7 @@ public partial class TeppichDlg : vdFigDatenDlg
 			// Without a valid start number, the selected elements are numbered on from the last
 			// number in the list plus one.
 			int anfangsnummer = (int)AnfangsnummereingabeOr(new LaufendeNr<int>(CollectionExts.Last<int>(alleUrsprungLfdNrn.AsSpan()) + 1));
-			ez(ref neueLfdNrn, ausgewaehlteLfdNrn, (anfangsnummer, cbReplaceExistingLfdNr.Checked));
+			LfdNrnUmnummerieren(ref neueLfdNrn, ausgewaehlteLfdNrn, (anfangsnummer, cbReplaceExistingLfdNr.Checked));
 		}
 
 		return Delegaten.TruePredikat_<int>;
