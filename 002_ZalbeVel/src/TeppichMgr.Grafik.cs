@@ -83,7 +83,7 @@ namespace ZalbeVel
 		/// Draws the bands along their axes; stopped bands (status '0') get the stop line type. The returned status has one
 		/// digit per band.
 		/// </summary>
-		internal static void kx(BamTeppich t, Teppichgrafikkonturstile styles, Teppichgrafiklayer layers, bool prodplan, OrthoBand[] bands,
+		internal static void BaenderZeichnen(BamTeppich t, Teppichgrafikkonturstile styles, Teppichgrafiklayer layers, bool prodplan, OrthoBand[] bands,
 			in Grafikfaktor<double> faktor, gd transMat, Blockersteller bb, bool diagonaleHinzufuegen, double maszstabnenner, out string bandsStatus)
 		{
 			bandsStatus = Bandstelledaten.Schaltungszustand.ChSV_IsGueltig(t.BandstatusChSV, bands.Length)
@@ -111,7 +111,7 @@ namespace ZalbeVel
 		/// Labels each bar group at the middle of its diagonal (of its bar for one bar) with bar size and spacing, readable from
 		/// below, in the group's colour.
 		/// </summary>
-		internal static void la(BamTeppich t, Teppichgrafikkonturstile styles, bool prodplan, Teppichgrafiklayer layers, bool istImperial,
+		internal static void StabgruppenBeschriften(BamTeppich t, Teppichgrafikkonturstile styles, bool prodplan, Teppichgrafiklayer layers, bool istImperial,
 			in Grafikfaktor<double> faktor, vdLine[] diagonalen, Blockersteller bb,
 			(string stabedangabe, byte stababstandgerundetOhneEinheiten, vdColor farbe)[] stabgruppendaten)
 		{

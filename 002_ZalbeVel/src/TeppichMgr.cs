@@ -578,7 +578,7 @@ namespace ZalbeVel
 			bands ??= t.GetBandsImLTKS(bars);
 			var masseTeppich = BandProd(t, bars, bands, gesamtstabmasse, istImperial);
 			var maszstabnenner = Gl.AktuellesBauteil.Maszstabnenner(prodplan);
-			kx(t, styles, layers, prodplan, bands, sKTepBin_InEinheit, symbolstandardeingpktUrsprng__kooSys2_2_Evo,
+			BaenderZeichnen(t, styles, layers, prodplan, bands, sKTepBin_InEinheit, symbolstandardeingpktUrsprng__kooSys2_2_Evo,
 				bb, diagonaleHinzufuegen, maszstabnenner, out var bandsStatus);
 
 			var rahmen = t.Rahmen().KoordinatenMal(sKTepBin_InEinheit.Produktwert);
@@ -590,7 +590,7 @@ namespace ZalbeVel
 					rollsymbolGrafikfaktorModifikationsbeiwert,
 					Gl.AktuellesBauteil.Typ.HasFlag(MelmerenArten.Naturfaserbewehrung));
 			var teppichAbmInEinheit = TeppichAbmessungen(t, sKTepBin_InEinheit.Einheiten, out var teppichAbmMM);
-			// Diagonals, and the la step that needs them, are only drawn when side labels are
+			// Diagonals, and the StabgruppenBeschriften step that needs them, are only drawn when side labels are
 			// requested.
 			var diagonalen = nebenBeschriftungen
 				? StabgruppendiagonalenZeichnen(t, layers, sKTepBin_InEinheit.Produktwert, bb, symbolstandardeingpktUrsprng__kooSys2_2_Evo, stabgruppendaten)
@@ -605,7 +605,7 @@ namespace ZalbeVel
 					offsetSymbolStandardanfangpunkt__koorSys2Evo, rahmen,
 					(teppichAbmInEinheit, masseTeppich), nebenBeschriftungen).Item2;
 			if (diagonalen != null)
-				la(t, styles, prodplan, layers, istImperial, sKTepBin_InEinheit, diagonalen, bb, stabgruppendaten);
+				StabgruppenBeschriften(t, styles, prodplan, layers, istImperial, sKTepBin_InEinheit, diagonalen, bb, stabgruppendaten);
 			rollsymbol.Dispose();
 			if (layIstInternesObj) layers.Dispose();
 			return (ort_KoorEVOben, bandsStatus, teppichAbmInEinheit, symbolAttrBlkLayoutsgeom_index);
