@@ -9,8 +9,6 @@ using MiviTro.Professional.vdFigures;
 using MiviTro.Professional.vdObjects;
 using MiviTro.Professional.vdPrimaries;
 
-using gd = MiviTro.Geometry.Matrix;
-
 namespace ZalbeVel
 {
 	// The parts of the element block: placement, bars, bands and the bar group labels.
@@ -21,7 +19,7 @@ namespace ZalbeVel
 		/// inclination of the first bar group and moved to the element location, or unrotated at the origin for production
 		/// plans. Returns the element location in mm, the block's insertion point.
 		/// </summary>
-		internal static gPoint Positionierungsdaten(BamTeppich t, bool prodplan, double faktor, out Matrix4x4 teppichKSys, out gd vdTeppichKSys)
+		internal static gPoint Positionierungsdaten(BamTeppich t, bool prodplan, double faktor, out Matrix4x4 teppichKSys, out Matrix vdTeppichKSys)
 		{
 			if (prodplan)
 			{
@@ -53,7 +51,7 @@ namespace ZalbeVel
 		/// Draws the bars in the colour of their diameter. Per bar group: bar size, spacing in cm (inch in inch drawings) and
 		/// colour; diagonals are worth adding when a group has more than one bar.
 		/// </summary>
-		internal static void StaebeZeichnen_(BamTeppich t, Teppichgrafiklayer layers, bool prodplan, OrthoStab[] bars, gd transMat,
+		internal static void StaebeZeichnen_(BamTeppich t, Teppichgrafiklayer layers, bool prodplan, OrthoStab[] bars, Matrix transMat,
 			in Grafikfaktor<double> faktor, Blockersteller bb,
 			out (string stabedangabe, byte stababstandgerundetOhneEinheiten, vdColor farbe)[] stabgruppendaten, out bool diagonaleHinzufuegen)
 		{
@@ -84,7 +82,7 @@ namespace ZalbeVel
 		/// digit per band.
 		/// </summary>
 		internal static void BaenderZeichnen(BamTeppich t, Teppichgrafikkonturstile styles, Teppichgrafiklayer layers, bool prodplan, OrthoBand[] bands,
-			in Grafikfaktor<double> faktor, gd transMat, Blockersteller bb, bool diagonaleHinzufuegen, double maszstabnenner, out string bandsStatus)
+			in Grafikfaktor<double> faktor, Matrix transMat, Blockersteller bb, bool diagonaleHinzufuegen, double maszstabnenner, out string bandsStatus)
 		{
 			bandsStatus = Bandstelledaten.Schaltungszustand.ChSV_IsGueltig(t.BandstatusChSV, bands.Length)
 				? t.BandstatusChSV

@@ -13,7 +13,6 @@ using MiviTro.Professional.vdFigures;
 using MiviTro.Professional.vdObjects;
 using MiviTro.Professional.vdPrimaries;
 
-using gd = MiviTro.Geometry.Matrix;
 using M = System.Runtime.CompilerServices.MethodImplAttribute;
 using O = System.Runtime.CompilerServices.MethodImplOptions;
 
@@ -318,13 +317,13 @@ namespace ZalbeVel
 
 		public static gPoint Teppichort(vdSelection stabgruppen, float stabQuerrichtungsInklination = float.NaN)
 		{
-			var matDieText_InMiviTroDrawingKoord = gd.Identity;
+			var matDieText_InMiviTroDrawingKoord = Matrix.Identity;
 			// Four corner points are kept per bar group.
 			Span<Punkt> eckpunkte = stackalloc Punkt[stabgruppen.Count * 4];
 
 			using (var enkk = new gPoints(4))
 			{
-				gd matDieRe_InMiviTroDrawingKoord = null;
+				Matrix matDieRe_InMiviTroDrawingKoord = null;
 
 				var numI = 0;
 				foreach (Stabgruppe sg in stabgruppen)
@@ -819,7 +818,7 @@ namespace ZalbeVel
 		}
 
 		[M(O.AggressiveInlining)]
-		internal static vdLine[] StabgruppendiagonalenZeichnen(BamTeppich t, Teppichgrafiklayer layers, double grafikMalEinheitsfaktor, Blockersteller bb, gd transMat,
+		internal static vdLine[] StabgruppendiagonalenZeichnen(BamTeppich t, Teppichgrafiklayer layers, double grafikMalEinheitsfaktor, Blockersteller bb, Matrix transMat,
 			(string stabedangabe, byte stababstandgerundetOhneEinheiten, vdColor farbe)[] stabgruppendaten)
 		{
 			var stabEckPtn = new vdLine[t.AnzahlStabgruppen];
