@@ -6,7 +6,6 @@ using System.IO;
 using System.Linq; 
 using System.Runtime.CompilerServices;
 using Melmeren;
-using SOp = System.IO.FileSystemInfo;
 
 namespace ZalbeVel;
 /// <summary>
