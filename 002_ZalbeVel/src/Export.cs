@@ -15,13 +15,11 @@ using MiviTro.Professional.vdObjects;
 using MiviTro.Professional.vdPrimaries;
 using MiviTro.Serialize;
 
-using S = System.String;
-
 namespace ZalbeVel;
 
 internal partial class Export {
 
-    internal static void PolyLinien(vdEntities entities = null, bool user = true, S filename = null) {
+    internal static void PolyLinien(vdEntities entities = null, bool user = true, string filename = null) {
         var doc = Gl.Doc();
         var benutzerauswahl=false;
         if (user) {
@@ -470,13 +468,13 @@ internal partial class Export {
 
         }
 
-        S insert;
+        string insert;
         if (!einbaulageDE || string.IsNullOrEmpty(auslassungKnotentyp)) insert = string.Empty;
         else insert = "_" + auslassungKnotentyp;
         var auslassungStattLageBezeichnung = (mengentFfokusImMassenAbrechnungsNeueHöhenverlegung || !einbaulageDE) ? string.Empty : ("_" + Ausgabeortsbezeichnung(phase, lage));
 
-        S plangattungsbezeichnung = mengentFfokusImMassenAbrechnungsNeueHöhenverlegung ? "MassTable_All"
-            : plan == AbgeleiteterPlan.Wandmattenvormontageplan ? "WallPre-assembly" : (S)phase;
+        string plangattungsbezeichnung = mengentFfokusImMassenAbrechnungsNeueHöhenverlegung ? "MassTable_All"
+            : plan == AbgeleiteterPlan.Wandmattenvormontageplan ? "WallPre-assembly" : (string)phase;
 
         // Example: component "Wall 1/2" with mass-table focus, no node-type suffix and ".dxf"
         // gives "Wall 1-2_MassTable_All.dxf". Characters invalid in a file name are replaced by
@@ -491,7 +489,7 @@ internal partial class Export {
         => SystempfadMgr.JoinToFilepath(zielordnerpfad, SystempfadMgr.UngueltigeZeichen.ImOrtsnameErsetzen(Gl.AktuellesBauteil.Plannr(lage, typ), '-'), dateiendung);
 
     internal static vdSelection Stabgruppenauswahl(vdDocument doc, LageDE lage,
-        S thema,out bool setzeStartLfdNr,out vdSelection alleLagestrabgruppe) {
+        string thema,out bool setzeStartLfdNr,out vdSelection alleLagestrabgruppe) {
         // Set before the prompt, so after Cancel the out selection is an empty selection, not
         // null.
         alleLagestrabgruppe = new vdSelection();
@@ -527,7 +525,7 @@ internal partial class Export {
         var istImperial_ = Melmeren.Rundstahlmasz.IsImperialBarDiameter(stabgruppen[0].Dmsr);
 
         var pmmperInch = new Melmeren.MehrpraezisionsZahl<double, float>(istImperial_ ? 25.4 : 1);
-        S[] _zusatzbeschriftung = stabgruppen.SelectToArray(BamStabgruppe.ZusatzbeschriftungSelektor);
+        string[] _zusatzbeschriftung = stabgruppen.SelectToArray(BamStabgruppe.ZusatzbeschriftungSelektor);
         Melmeren.Stabplatzierung[][] stabplatzierungen_ = new Melmeren.Stabplatzierung[stabgruppen.Count][];
 
         // Both sync calls copy the current project and component state before the
