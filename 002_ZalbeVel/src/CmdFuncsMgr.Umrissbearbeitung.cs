@@ -169,7 +169,7 @@ namespace ZalbeVel
 		private static bool DoCutBar(vdDocument doc)
 			=> StabgruppeMgr.StaebeTeilen();
 		private static bool CutElemBars(vdDocument doc)
-			=> StabgruppeMgr.TepppichStaebeTeilen();
+			=> StabgruppeMgr.TeppichStaebeTeilen();
 		private static bool SgrpInZweiAbwechselndeVerteilungen(vdDocument doc)
 			=> StabgruppeMgr.AbwechselndeVerteilungen(doc);
 		private static bool SgrpUnterteilenUmLoch(vdDocument doc)

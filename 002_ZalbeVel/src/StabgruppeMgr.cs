@@ -2260,7 +2260,7 @@ internal static class StabgruppeMgr
     /// Splits a picked element at a picked edge with the lap length of its layer: the part beyond the edge becomes a new
     /// element with the next free number. Both parts are written and drawn anew, the old groups and block are deleted.
     /// </summary>
-    internal static bool TepppichStaebeTeilen()
+    internal static bool TeppichStaebeTeilen()
     {
         var doc = Gl.Doc();
         var thema = Melmeren.BamSprache.Uebersetzung(1813, "Teilen");
