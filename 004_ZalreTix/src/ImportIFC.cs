@@ -853,16 +853,16 @@ public static partial class ImportIFC
         {
             return nehme.layoutebene.Offset - nehme.layoutebene.VerschobenAuf(ref p).Offset;
         }, 0d);
-        Vorzeichen dggggg = 0;
+        Vorzeichen vorzeichen = 0;
         // A negative distance means the second face lies on the other side of the plane. The
         // magnitude is kept as the thickness, and the sign moves the reference offset. Example:
         // offset 2.0 and distance -0.3 give thickness 0.3 and offset 2.0 - 0.3 = 1.7.
         if (Math.Sign(plattendicke) == -1)
         {
             plattendicke *= -1d;
-            dggggg = Vorzeichen.Negativ;
+            vorzeichen = Vorzeichen.Negativ;
         }
-        return new(nehme.layoutoberflaechen, (float)plattendicke, nehme.layoutebene.Offset + Enum_.Integralwert(dggggg) * plattendicke) { Plane = nehme.layoutebene };
+        return new(nehme.layoutoberflaechen, (float)plattendicke, nehme.layoutebene.Offset + Enum_.Integralwert(vorzeichen) * plattendicke) { Plane = nehme.layoutebene };
     }
 
     internal static IIfcBuilding? SelectBuilding(IIfcProject project)
