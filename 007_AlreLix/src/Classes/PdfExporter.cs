@@ -265,8 +265,8 @@ public static class PdfExporter
         // The percentage is the total saving relative to the conventional hours. If the
         // conventional total is missing, unparsable or zero, the percentage falls back to 0, which
         // rates red.
-        double ersparnisPercent = zz(calc.TotalStundenBar) > 0
-            ? zz(calc.TotalErsparnis) / zz(calc.TotalStundenBar) * 100
+        double ersparnisPercent = ParseOrZero(calc.TotalStundenBar) > 0
+            ? ParseOrZero(calc.TotalErsparnis) / ParseOrZero(calc.TotalStundenBar) * 100
             : 0;
         // The x position is the sum of the first four column widths, which is the left edge of the
         // savings column.
@@ -277,8 +277,8 @@ public static class PdfExporter
         DrawRow(gfx, new[] { $"≈ {LocalizationManager.Get("WorkingDays")} ({calc.StundenProTag} h)", "-", calc.TotalTageBar, calc.TotalTageMelmeren, calc.TotalTageErsparnis },
                 colWidths, ref y, PdfFonts.Normal, false, margin, rowHeight);
 
-        double ersparnisTagePercent = zz(calc.TotalTageBar) > 0
-            ? zz(calc.TotalTageErsparnis) / zz(calc.TotalTageBar) * 100
+        double ersparnisTagePercent = ParseOrZero(calc.TotalTageBar) > 0
+            ? ParseOrZero(calc.TotalTageErsparnis) / ParseOrZero(calc.TotalTageBar) * 100
             : 0;
         // DrawRow has already moved y past the working-days row, so y - rowHeight is that row's
         // top.
@@ -348,7 +348,7 @@ public static class PdfExporter
         // formatted with two decimals in the current culture.
         string CalcSaving(string bar, string bam)
         {
-            return (zz(bar) - zz(bam)).ToString("F2");
+            return (ParseOrZero(bar) - ParseOrZero(bam)).ToString("F2");
         }
 
         if (calc.UseMaterialCosts)
@@ -379,14 +379,14 @@ public static class PdfExporter
         }
 
         if (!string.IsNullOrWhiteSpace(calc.UmplanungsHonorar)
-         && zz(calc.UmplanungsHonorar) > 0)
+         && ParseOrZero(calc.UmplanungsHonorar) > 0)
         {
             EnsureSpace(doc, ref page, ref gfx, ref y, rowHeight + 10);
             // A per-mass fee is multiplied by the total mass. For example, 12.5 t at 40 per t
             // gives 500. The fee only applies to MELMEREN, so its saving is shown negated.
             double honorarTotal = calc.UmplanungsHonorarIsPauschal
-                ? zz(calc.UmplanungsHonorar)
-                : zz(calc.TotalMasseT) * zz(calc.UmplanungsHonorar);
+                ? ParseOrZero(calc.UmplanungsHonorar)
+                : ParseOrZero(calc.TotalMasseT) * ParseOrZero(calc.UmplanungsHonorar);
             DrawRow(gfx, new[] { LocalizationManager.Get("ReplanningFee") ?? "", "-",
         honorarTotal.ToString("F2"), (-honorarTotal).ToString("F2") },
                     cw, ref y, PdfFonts.Normal, false, margin, rowHeight);
@@ -403,8 +403,8 @@ public static class PdfExporter
 
         // The cost rating uses the stated savings relative to the conventional cost total. A total
         // of zero or less gives 0%, which rates red.
-        double ersparnisPercent = zz(calc.TotalCostBar) > 0
-            ? zz(calc.CostSavings) / zz(calc.TotalCostBar) * 100
+        double ersparnisPercent = ParseOrZero(calc.TotalCostBar) > 0
+            ? ParseOrZero(calc.CostSavings) / ParseOrZero(calc.TotalCostBar) * 100
             : 0;
         double ersparnisColX = margin + cw[0] + cw[1] + cw[2];
         gfx.DrawString(calc.CostSavings, PdfFonts.Bold, GetCostEfficiencyBrush(ersparnisPercent),
@@ -518,12 +518,12 @@ public static class PdfExporter
 
         y += 10;
 
-        // The overview totals are recomputed from each element's strings through zz. Unparsable
+        // The overview totals are recomputed from each element's strings through ParseOrZero. Unparsable
         // values count as 0 and do not stop the export.
-        double totalMasse = calculations.Sum(c => zz(c.TotalMasseT));
-        double totalBar = calculations.Sum(c => zz(c.TotalStundenBar));
-        double totalMelmeren = calculations.Sum(c => zz(c.TotalStundenMelmeren));
-        double totalErsparnis = calculations.Sum(c => zz(c.TotalErsparnis));
+        double totalMasse = calculations.Sum(c => ParseOrZero(c.TotalMasseT));
+        double totalBar = calculations.Sum(c => ParseOrZero(c.TotalStundenBar));
+        double totalMelmeren = calculations.Sum(c => ParseOrZero(c.TotalStundenMelmeren));
+        double totalErsparnis = calculations.Sum(c => ParseOrZero(c.TotalErsparnis));
 
         double ersparnisRowY = y;
         DrawRow(gfx, new[] { "Gesamt", totalMasse.ToString("F2"), totalBar.ToString("F2"), totalMelmeren.ToString("F2"), totalErsparnis.ToString("F2") },
@@ -767,7 +767,7 @@ public static class PdfExporter
         }
     }
 
-    internal static double zz(string s)
+    internal static double ParseOrZero(string s)
     {
         // Null, empty or whitespace-only input counts as 0.
         if (string.IsNullOrWhiteSpace(s)) return 0;
