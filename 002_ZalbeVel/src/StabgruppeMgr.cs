@@ -1684,8 +1684,8 @@ internal static class StabgruppeMgr
         var liste = $"0:{Melmeren.BamSprache.Uebersetzung(1578, "Keine")}, 1:{
             Melmeren.BamSprache.Bewehrungsverlegungkategorien[1]}, 2:{
             Melmeren.BamSprache.Bewehrungsverlegungkategorien[2]}";
-        var msggg = Melmeren.BamSprache.Uebersetzung(225, "Bitte Auswahl treffen!") + $" :";
-        var auswahl = doc.GetBenutzerGanzzahl(liste, msggg);
+        var meldung = Melmeren.BamSprache.Uebersetzung(225, "Bitte Auswahl treffen!") + $" :";
+        var auswahl = doc.GetBenutzerGanzzahl(liste, meldung);
         // Only 0, 1 and 2 are accepted.
         if(!new Melmeren.Grenzwerte<int>(0, 2).Miteinschliesst(auswahl))
         {
@@ -2260,7 +2260,7 @@ internal static class StabgruppeMgr
     /// Splits a picked element at a picked edge with the lap length of its layer: the part beyond the edge becomes a new
     /// element with the next free number. Both parts are written and drawn anew, the old groups and block are deleted.
     /// </summary>
-    internal static bool TepppichStaebeTeilen()
+    internal static bool TeppichStaebeTeilen()
     {
         var doc = Gl.Doc();
         var thema = Melmeren.BamSprache.Uebersetzung(1813, "Teilen");

@@ -13,7 +13,6 @@ using MiviTro.Professional.vdFigures;
 using MiviTro.Professional.vdObjects;
 using MiviTro.Professional.vdPrimaries;
 
-using gd = MiviTro.Geometry.Matrix;
 using M = System.Runtime.CompilerServices.MethodImplAttribute;
 using O = System.Runtime.CompilerServices.MethodImplOptions;
 
@@ -318,13 +317,13 @@ namespace ZalbeVel
 
 		public static gPoint Teppichort(vdSelection stabgruppen, float stabQuerrichtungsInklination = float.NaN)
 		{
-			var matDieText_InMiviTroDrawingKoord = gd.Identity;
+			var matDieText_InMiviTroDrawingKoord = Matrix.Identity;
 			// Four corner points are kept per bar group.
 			Span<Punkt> eckpunkte = stackalloc Punkt[stabgruppen.Count * 4];
 
 			using (var enkk = new gPoints(4))
 			{
-				gd matDieRe_InMiviTroDrawingKoord = null;
+				Matrix matDieRe_InMiviTroDrawingKoord = null;
 
 				var numI = 0;
 				foreach (Stabgruppe sg in stabgruppen)
@@ -578,7 +577,7 @@ namespace ZalbeVel
 			bands ??= t.GetBandsImLTKS(bars);
 			var masseTeppich = BandProd(t, bars, bands, gesamtstabmasse, istImperial);
 			var maszstabnenner = Gl.AktuellesBauteil.Maszstabnenner(prodplan);
-			kx(t, styles, layers, prodplan, bands, sKTepBin_InEinheit, symbolstandardeingpktUrsprng__kooSys2_2_Evo,
+			BaenderZeichnen(t, styles, layers, prodplan, bands, sKTepBin_InEinheit, symbolstandardeingpktUrsprng__kooSys2_2_Evo,
 				bb, diagonaleHinzufuegen, maszstabnenner, out var bandsStatus);
 
 			var rahmen = t.Rahmen().KoordinatenMal(sKTepBin_InEinheit.Produktwert);
@@ -590,7 +589,7 @@ namespace ZalbeVel
 					rollsymbolGrafikfaktorModifikationsbeiwert,
 					Gl.AktuellesBauteil.Typ.HasFlag(MelmerenArten.Naturfaserbewehrung));
 			var teppichAbmInEinheit = TeppichAbmessungen(t, sKTepBin_InEinheit.Einheiten, out var teppichAbmMM);
-			// Diagonals, and the la step that needs them, are only drawn when side labels are
+			// Diagonals, and the StabgruppenBeschriften step that needs them, are only drawn when side labels are
 			// requested.
 			var diagonalen = nebenBeschriftungen
 				? StabgruppendiagonalenZeichnen(t, layers, sKTepBin_InEinheit.Produktwert, bb, symbolstandardeingpktUrsprng__kooSys2_2_Evo, stabgruppendaten)
@@ -605,7 +604,7 @@ namespace ZalbeVel
 					offsetSymbolStandardanfangpunkt__koorSys2Evo, rahmen,
 					(teppichAbmInEinheit, masseTeppich), nebenBeschriftungen).Item2;
 			if (diagonalen != null)
-				la(t, styles, prodplan, layers, istImperial, sKTepBin_InEinheit, diagonalen, bb, stabgruppendaten);
+				StabgruppenBeschriften(t, styles, prodplan, layers, istImperial, sKTepBin_InEinheit, diagonalen, bb, stabgruppendaten);
 			rollsymbol.Dispose();
 			if (layIstInternesObj) layers.Dispose();
 			return (ort_KoorEVOben, bandsStatus, teppichAbmInEinheit, symbolAttrBlkLayoutsgeom_index);
@@ -819,7 +818,7 @@ namespace ZalbeVel
 		}
 
 		[M(O.AggressiveInlining)]
-		internal static vdLine[] StabgruppendiagonalenZeichnen(BamTeppich t, Teppichgrafiklayer layers, double grafikMalEinheitsfaktor, Blockersteller bb, gd transMat,
+		internal static vdLine[] StabgruppendiagonalenZeichnen(BamTeppich t, Teppichgrafiklayer layers, double grafikMalEinheitsfaktor, Blockersteller bb, Matrix transMat,
 			(string stabedangabe, byte stababstandgerundetOhneEinheiten, vdColor farbe)[] stabgruppendaten)
 		{
 			var stabEckPtn = new vdLine[t.AnzahlStabgruppen];
