@@ -21,7 +21,7 @@ namespace ZalbeVel
         {
             // Millimetre defaults are converted to inches in imperial projects. For example, 150
             // mm × 0.03937 ≈ 5.91 and 600 mm × 0.03937 ≈ 23.62 before the integer cast.
-            double m_ = Gl.AktuellesProjekt.UsingImperialSystem() ? 0.03937007874015748 : 1.0;
+            double m_ = Gl.AktuellesProjekt.UsingImperialSystem() ? Einheiten.FactorMmToIn : 1.0;
             Grundbew = new BamGrundbewehrungen(Gl.AktuellesProjekt.DefaultBetonstab().Dmsr, Zahlen_.CastToInt32(150.0 * m_, 0.5), new ValueTuple<bool, int>(item1: true, Zahlen_.CastToInt32(600.0 * m_, 0.0)));
             LageKopieren = new BamLagenRichtZwillingXtrueOR_Mgr();
             DateiSchreibPhase = 0;

@@ -82,7 +82,7 @@ namespace ZalbeVel
         static void StabfelderZeichnen_Einzelncore(vdDocument doc, int iLage, Stabfeldfamilien sff, vdLayer layer, bool imperial, bool ifcUrsprung)
         {
             if (sff.Stabfamilien is null) return;
-            var f = imperial ? 0.03937007874015748 : 1d;
+            var f = imperial ? Einheiten.FactorMmToIn : 1d;
             layer.Lock = false;
             for (int k = 0; k < sff.Stabfamilien.Count; k++)
                 foreach (var stab in sff.Stabfamilien[k])
@@ -110,7 +110,7 @@ namespace ZalbeVel
         internal static void TeppichVerwalten(this TeppicheProbleme probleme, BamTeppich teppich, ReadOnlySpan<BamTepPruefungsbericht> berichte,
             vdDocument doc, vdLayer fehlerlayer)
         {
-            var f = doc.IsInImperialUnits() ? 0.03937007874015748 : 1d;
+            var f = doc.IsInImperialUnits() ? Einheiten.FactorMmToIn : 1d;
             TeppichMgr.Positionierungsdaten(teppich, false, f, out _, out var transMat);
             var radius = Planlayout.LayoutmaszToModellmasz(5d) * f;
             bool betroffen = false;

@@ -355,7 +355,7 @@ namespace ZalbeVel {
 			vdDocument doc = stossstrecken.Document;
 			Boolean imperial = doc.IsInImperialUnits();
 			// 400 mm; in imperial drawings it is converted to inches, 400 * (1/25.4) ≈ 15.75.
-			Double ueberl = 400; if (imperial) { ueberl *= 0.03937007874015748; }
+			Double ueberl = 400; if (imperial) { ueberl *= Einheiten.FactorMmToIn; }
 			Vertex vtxAnfang = stossstrecken.VertexList[0];
 			Vertexes vertexes = stossstrecken.VertexList;
 			Vertex vtxStossendknoten = vertexes[vertexes.Count - 1];
@@ -520,7 +520,7 @@ namespace ZalbeVel {
 				foreach (BamStabgruppe sg in nBBProjNchKlnst.Stabgruppen) {
 					if (imperial) {
 						// Stored millimetre values are converted to inches before drawing.
-						sg.Skalieren(0.03937007874015748);
+						sg.Skalieren(Einheiten.FactorMmToIn);
 					}
 					if (!sg.IsPunkt()) {
 						StabgruppeMgr.NeueNBB(sg, sgvLayer);

@@ -112,7 +112,7 @@ namespace ZalbeVel
                     {
                         // Imperial drawings scale the bar groups from millimetres to inches
                         // (1/25.4). This changes the groups held in BamGlo.Bauteil in place.
-                        if (imperial) sg.Skalieren((Melmeren.MehrpraezisionsZahl<double, float>)0.03937007874015748);
+                        if (imperial) sg.Skalieren((Melmeren.MehrpraezisionsZahl<double, float>)Einheiten.FactorMmToIn);
                         // Point groups are not drawn but stay in nbb for the table below.
                         if (!sg.IsPunkt())
                             StabgruppeMgr.NeueNBB(sg, l_);

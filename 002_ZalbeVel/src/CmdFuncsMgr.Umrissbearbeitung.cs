@@ -578,7 +578,7 @@ namespace ZalbeVel
 
 			// 200 mm times 0.03937 gives 7.87 in, which rounds up to 8.
 			if (VdDocumentExts.IsInImperialUnits(doc))
-				randDefault = (0.03937007874015748 * randDefault).Ceiling();
+				randDefault = (Einheiten.FactorMmToIn * randDefault).Ceiling();
 
 			double randabstand = doc.GetBenutzerZahl<double>(
 				randDefault.ToStringEN(),

@@ -138,7 +138,7 @@ namespace ZalbeVel
 			if (imperialUnits)
 			{
 				// 1 / 25.4, mm to inches.
-				masslin_ScaleFactor = 0.03937007874015748;
+				masslin_ScaleFactor = Einheiten.FactorMmToIn;
 			}
 			var darstellungsvielfaches = (Gl.AktuellesBauteil.Maszliniendarstellungsvielfaches.Wert, imperialUnits);
 			AddDimensions(masse.Ueberlappungen.AsSpan(), doc, layerAutoDim, masslin_ScaleFactor, 1d, darstellungsvielfaches);
@@ -275,12 +275,12 @@ namespace ZalbeVel
 		/// <summary>
 		/// The default converts mm to inches.
 		/// </summary>
-		internal static double ZusatzhoeheFuerBruchschreibweise(this vdDimstyle dim, out double bruchzwischenraum, double mmZurZEinh = 0.03937007874015748)
+		internal static double ZusatzhoeheFuerBruchschreibweise(this vdDimstyle dim, out double bruchzwischenraum, double mmZurZEinh = Einheiten.FactorMmToIn)
 		{
 			bruchzwischenraum = Bruchzahlentrennraum(dim, dim.DimLineLineWeight.Millimeter() * mmZurZEinh);
 			return Textumfeldhoehe(dim) + bruchzwischenraum;
 		}
-		internal static double ZusatzhoeheFuerBruchschreibweise(this vdDimension dim, out double bruchzwischenraum, double mmZurZEinh = 0.03937007874015748)
+		internal static double ZusatzhoeheFuerBruchschreibweise(this vdDimension dim, out double bruchzwischenraum, double mmZurZEinh = Einheiten.FactorMmToIn)
 		{
 			bruchzwischenraum = Bruchzahlentrennraum(dim, dim.PenWidth == 0 ? dim.LineWeight.Millimeter() * mmZurZEinh : dim.PenWidth);
 			return Textumfeldhoehe(dim) + bruchzwischenraum;

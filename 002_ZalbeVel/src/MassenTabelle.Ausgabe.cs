@@ -156,7 +156,7 @@ namespace ZalbeVel
         /// </summary>
         private static (double Stahl, double Band) Teppichmassen(BamTeppich t, bool imperial, Auswertung stat, Func<double, double, double> rechner, ref int spiralen)
         {
-            double einheitsfaktor = imperial ? 0.03937007874015748 : 1;
+            double einheitsfaktor = imperial ? Einheiten.FactorMmToIn : 1;
             double masseFaktor = imperial ? 2.2046227 : 1;
             var staebe = GetStaebe(t, out var positionen, out _, out var massebew);
             var baender = GetBands(t, staebe, 0).AsSpan();

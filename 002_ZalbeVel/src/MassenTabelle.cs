@@ -89,7 +89,7 @@ namespace ZalbeVel
             {
                 // Under imperial units this is 1/25.4. It is passed as the conversion factor into
                 // AddTeppichdaten.
-                SchlankeUmrechnungsFaktor = 0.03937007874015748;
+                SchlankeUmrechnungsFaktor = Einheiten.FactorMmToIn;
                 // Under imperial units this converts kilograms to pounds, e.g. 10 kg gives 22.05.
                 // The variables ending in _kg then hold pound values.
                 i3HMultiplikator = 2.2046227f;

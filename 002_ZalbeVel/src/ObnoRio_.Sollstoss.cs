@@ -46,7 +46,7 @@ public static partial class ObnoRio_
         var knoten = stosszug.VertexList.Select(v => new gPoint(v.x, v.y, v.z)).ToList();
         if (zeigerErgaenzen && knoten.Count >= 2 && knoten.Count < Sollstoss.MinKnotenanzahlEinesGesamtstosszugs)
         {
-            var laenge = Sollstoss.IdealeUebergreifungszeigerlaengeMM * (stosszug.Document.IsInImperialUnits() ? 0.03937007874015748 : 1);
+            var laenge = Sollstoss.IdealeUebergreifungszeigerlaengeMM * (stosszug.Document.IsInImperialUnits() ? Einheiten.FactorMmToIn : 1);
             gPoint a = knoten[0], b = knoten[^1];
             var richtung = new Vector(b.x - a.x, b.y - a.y, 0);
             var links = new Vector(-richtung.y, richtung.x, 0);

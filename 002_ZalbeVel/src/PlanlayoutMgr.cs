@@ -543,7 +543,7 @@ internal static partial class PlanlayoutMgr
         {
             // Logo margins are 3 and 2 mm, or about 0.118 and 0.079 in on imperial paper, before
             // conversion to model units.
-            var uMmtoLayoutMaszFact = paper.IsImperial() ? 0.03937007874015748 : 1d;
+            var uMmtoLayoutMaszFact = paper.IsImperial() ? Einheiten.FactorMmToIn : 1d;
             double bamlogoRandabstandRechst = (3 * uMmtoLayoutMaszFact).LayoutmaszToModellmasz(), bamlogoRandabstandUnten = (2 * uMmtoLayoutMaszFact).LayoutmaszToModellmasz();
             var insPt_BamLogoUnten = bamlogoRandabstandRechst;
             // The content point drops by the logo height plus margin, the logo is placed there
@@ -632,7 +632,7 @@ internal static partial class PlanlayoutMgr
     /// </summary>
     internal static (vdPolyline? Aussenrahmen, vdPolyline? Innenrahmen) Einfuegen(vdDocument doc, AbgeleiteterPlan plan, [ConstantExpected] string dateiname, gPoint? insertionPt = null, vdDocument? docPlanlayout = null, bool docRedraw = true)
     {
-        double einheitFakt = doc.IsInImperialUnits() ? 0.03937007874015748 : 1;
+        double einheitFakt = doc.IsInImperialUnits() ? Einheiten.FactorMmToIn : 1;
         // Derived plans use the A4 equivalent of Papier.Item1; the main layout uses Papier.Item2.
         var prodplan = plan == AbgeleiteterPlan.Nicht ? default : (true, Gl.AktuellesBauteil.Papier.Item1.A4Equiv());
         var paper = prodplan.Item1 ? prodplan.Item2 : Gl.AktuellesBauteil.Papier.Item2;
@@ -1097,7 +1097,7 @@ internal static partial class PlanlayoutMgr
 
         if (blckvdExist == null)
         {
-            newB = doc.InsertBlock(Traversedateipfad.ToZeichenfolge(), TraverseBlockname, TraverseEinfuegepunkt(doc, iLage, out bWasinserted), doc.IsInImperialUnits() ? 0.03937007874015748 : 1);
+            newB = doc.InsertBlock(Traversedateipfad.ToZeichenfolge(), TraverseBlockname, TraverseEinfuegepunkt(doc, iLage, out bWasinserted), doc.IsInImperialUnits() ? Einheiten.FactorMmToIn : 1);
             if (newB == null) return;
             // The renamed block is what the lookup by per-layer name finds next time.
             newB.Block.Name = blockname;

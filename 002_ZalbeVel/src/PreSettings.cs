@@ -313,7 +313,7 @@ namespace ZalbeVel
             Lagerstablaenge = BamMaschinendaten.Laengen[0].Item2;
             // Multiplies by 1/25.4 (millimetres to inches) and truncates toward zero. For example,
             // 6000 gives 236.22 and is stored as 236.
-            if (imperial) Lagerstablaenge = (int)(Lagerstablaenge * 0.03937007874015748);
+            if (imperial) Lagerstablaenge = (int)(Lagerstablaenge * Einheiten.FactorMmToIn);
             Stahlbez = normmgr.Stahlbez(normmgr.DefaultStahlgueteIndex, "", imperial ? Bool3states.True : Bool3states.False);
             Stabendebandoffset = BamMaschinendaten.DefaultBandoffsetVomStabende(imperial: imperial, dezimal: 2);
             MaxTepBreite = BamTeppich.DefaultZulBreite(imperial);

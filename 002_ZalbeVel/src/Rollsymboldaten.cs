@@ -156,7 +156,7 @@ internal partial record Rollsymboldaten : IDisposable
     {
         // Only this exact unit value counts as imperial. Any other value, even a differently
         // rounded one, is treated as metric.
-        bool isImperial = rahmensgrafik.Einheiten == 0.03937007874015748;
+        bool isImperial = rahmensgrafik.Einheiten == Einheiten.FactorMmToIn;
 
         Rolloutgerade = ObnoRio_.Rolloutgerade(t, in rahmenSkaliertZEinh);
         

@@ -1021,7 +1021,7 @@ internal static class StabgruppeMgr
             // 0.03937007874015748 × 25.4 = 1, so this undoes the enlargement applied before the
             // split.
             MehrpraezisionsZahl<double, float> faktor = imperial
-                    ? new MehrpraezisionsZahl<double, float>(0.03937007874015748)
+                    ? new MehrpraezisionsZahl<double, float>(Einheiten.FactorMmToIn)
                     : MehrpraezisionsZahl<double, float>.Eins;
             for(var i = 0; i < fragmente.Count; i++)
             {
@@ -2386,12 +2386,11 @@ internal static class StabgruppeMgr
     {
         (var stababstandsMin, var stababstandTol) = BamTeppich.Stababstandpruefungsdaten();
         double minLen = BamGlo.Bauteil.ZulMinBamStablaenge();
-        const double mm2inch = 0.03937007874015748;
         if(isImperial)
         {
             (stababstandsMin, stababstandTol, minLen) = (stababstandsMin,
                                                          stababstandTol,
-                                                         minLen).Faktorisiert(mm2inch);
+                                                         minLen).Faktorisiert(Einheiten.FactorMmToIn);
         }
 
         for(var i = 0; i < probesgrpn.Count; i++)

@@ -14,8 +14,6 @@ namespace ZalbeVel
 	// Between the element files (bar groups in the element system, mm) and the bar groups of the drawing.
 	static partial class TeppichMgr
 	{
-		private const double Mm2Zoll = 0.03937007874015748;
-
 		/// <summary>
 		/// Draws the element's bar groups in the drawing (inch drawings: converted from mm) on <paramref name="layer"/>, by
 		/// default the BarGroups layer of the element's layer, with its number, band offset and roll symbol eccentricity.
@@ -24,7 +22,7 @@ namespace ZalbeVel
 		{
 			var doc = Gl.Doc();
 			layer ??= LayerMgr.Get(Bamlayerkenner.BarGroups, (LageDE)t.ILage, doc);
-			var f = imperial ? Mm2Zoll : 1d;
+			var f = imperial ? Einheiten.FactorMmToIn : 1d;
 			var stabstaerke = Gl.AktuellesBauteil.Stablinienstaerke();
 			var bandoffset = Bandoffset.Runden((float)(t.Bandoffset0.Offset * f));
 			var ursprung = LTKSUrsprung(t);
@@ -102,7 +100,7 @@ namespace ZalbeVel
 				MsgBox.Inform(TeppicheProbleme.ElementNixHerstellbarStr, thema);
 				return true;
 			}
-			ModifyBand(ins, imperial ? Bandoffset.Runden((float)(mitte * Mm2Zoll)) : mitte, t);
+			ModifyBand(ins, imperial ? Bandoffset.Runden((float)(mitte * Einheiten.FactorMmToIn)) : mitte, t);
 			doc.Redraw(true);
 			return true;
 		}

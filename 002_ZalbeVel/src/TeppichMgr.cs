@@ -500,7 +500,7 @@ namespace ZalbeVel
 		{
 			var zeiEinheitfa = skalierfaktorGrafik;
 			// In inch drawings the graphic scale also converts mm to inches (÷25.4).
-			if (doc.IsInImperialUnits()) zeiEinheitfa *= 0.03937007874015748;
+			if (doc.IsInImperialUnits()) zeiEinheitfa *= Einheiten.FactorMmToIn;
 
 			// [0] Initialisierung
 			var lageEnum = (LageDE)t.ILage;
@@ -549,7 +549,7 @@ namespace ZalbeVel
 				istImperial = true;
 				// The scale is kept apart from the unit factor: Produktwert is their product and
 				// Einheiten is the unit factor alone.
-				sKTepBin_InEinheit = new Grafikfaktor<double>(sKTepBin_InEinheit.Skalierung, 0.03937007874015748);
+				sKTepBin_InEinheit = new Grafikfaktor<double>(sKTepBin_InEinheit.Skalierung, Einheiten.FactorMmToIn);
 			}
 			var zeichnungsintervall = new EinheitenMLT(doc.IsInImperialUnits());
 
@@ -839,13 +839,13 @@ namespace ZalbeVel
 		/// <summary>
 		/// mm to inches, then rounded with the bar-spacing rule.
 		/// </summary>
-		internal static double StababstandInZollRunden(double stababstand) => Flaechenbew.AbstandRunden(stababstand * 0.03937007874015748);
+		internal static double StababstandInZollRunden(double stababstand) => Flaechenbew.AbstandRunden(stababstand * Einheiten.FactorMmToIn);
 
 		internal static Rollsymboldaten Produktionsrollsymbol(Teppichgrafikkonturstile styles, bool isImperial,
 								   double grafikMalEinheitsfaktor, Blockersteller bb, gPoint ort, double layoutMassstab,
 								   in Abmessungen<double> teppichAbmMM)
 		{
-			var cal = isImperial ? 0.03937007874015748 : 1;
+			var cal = isImperial ? Einheiten.FactorMmToIn : 1;
 			var teppichEckPtn = bb.Begrenzungsgeom.LowerRight();
 
 			bb.AddBlock(null, Rollsymboldaten.Blocknamen.Item5, ort, 1 * cal, 0d);

@@ -54,7 +54,7 @@ public readonly partial struct BamMaschinendaten
 	}
 
 	/// <returns>wie zB 49, 60</returns>
-	public short LaengeInZollUmgerechnet() => (short)(Laenge * 0.03937007874015748);
+	public short LaengeInZollUmgerechnet() => (short)(Laenge * Einheiten.FactorMmToIn);
 
 	public static float DefaultBandoffsetVomStabende(bool imperial, byte dezimal = 2) =>
 		imperial ? (BandoffsetVomStabende.Ideal * 0.03937008f).Gerundet(dezimal) : BandoffsetVomStabende.Ideal;

@@ -237,5 +237,5 @@ public sealed class BamProjekt : IProjekt
 	public bool SpirallaengeNachAngabe => Rollenstuetzkorb.Stablaengenangabe is { NachBerechnung: false, Wert: > 0 };
 	public CircaGleichheit<double, double> StabpositionLaengentoleranzGR() => CircaGleichheit<double, double>.Zahlrechner(StabpositionLaengentoleranz);
 	/// <summary>Zoll</summary>
-	public CircaGleichheit<double, double> StabpositionLaengentoleranzZollGR() => CircaGleichheit<double, double>.Zahlrechner(StabpositionLaengentoleranz * 0.03937007874015748);
+	public CircaGleichheit<double, double> StabpositionLaengentoleranzZollGR() => CircaGleichheit<double, double>.Zahlrechner(StabpositionLaengentoleranz * Einheiten.FactorMmToIn);
 }

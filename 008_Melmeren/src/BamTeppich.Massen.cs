@@ -143,7 +143,7 @@ public static float DefaultZulBreite(bool imperial)
 {
   // In imperial mode the metric maximum is converted with 1/25.4 (0.03937…) and cut to whole
   // units, for example 300 becomes 11.
-  return imperial ? (int) (BamMaschinendaten.Laengen.First().Laenge * 0.03937007874015748)
+  return imperial ? (int) (BamMaschinendaten.Laengen.First().Laenge * Einheiten.FactorMmToIn)
                   : BamMaschinendaten.Laengen.First().Laenge;
 }
 

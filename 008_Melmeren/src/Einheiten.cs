@@ -138,7 +138,7 @@ namespace Melmeren
         public const string AreaReinforcement_Imperial = "in²/ft";
         public const string LiniearDensity_SI = "kg/m";
         public const string LiniearDensity_Imperial = "lb/ft";
-        internal const double LaengeneinheitBasisSItoImperial = 0.03937007874015748;
+        internal const double LaengeneinheitBasisSItoImperial = FactorMmToIn;
         public const double MmInMeter = 0.001;
         public const double KubikMmInKubikmeter = 1e-09;
         public const byte MaxZeichenanzahlFuerLaenge = 13;
@@ -283,7 +283,7 @@ namespace Melmeren
         /// 0.03937... is inches per millimetre, so dividing converts dots per mm into dots per
         /// inch. Example: 1 dot/mm gives 25.4 DPI.
         /// </summary>
-        public static double DotPerMmToDotPerInch(double dotPerMm) => dotPerMm / 0.03937007874015748;
+        public static double DotPerMmToDotPerInch(double dotPerMm) => dotPerMm / FactorMmToIn;
 
 
         /// <summary>

@@ -241,7 +241,7 @@ public partial class Flaechenbew : IStabdurchmesser
 		{
 			// Severity 3 with the final flag set makes this a warning rather than an error.
 			// 0.03937… converts mm to inches.
-			var aersterBericht = new Aufgabenbericht(3, $"{BamSprache.Uebersetzung(659)} = {(BamGlo.Imperialeinheiten ? $"{BamGlo.Bauteil.Grundbew.RuettelgasseOben * 0.03937007874015748} in. " : $"{BamGlo.Bauteil.Grundbew.RuettelgasseOben} mm. ")}{BamSprache.Uebersetzung(889)}", FehlerTitel(lage), true);
+			var aersterBericht = new Aufgabenbericht(3, $"{BamSprache.Uebersetzung(659)} = {(BamGlo.Imperialeinheiten ? $"{BamGlo.Bauteil.Grundbew.RuettelgasseOben * Einheiten.FactorMmToIn} in. " : $"{BamGlo.Bauteil.Grundbew.RuettelgasseOben} mm. ")}{BamSprache.Uebersetzung(889)}", FehlerTitel(lage), true);
 			BamGlo.Einsatzmgr.SchreibeLog("D", nameof (BamGrundbewehrungen), nameof (ValidateAbstand), aersterBericht.Text);
 			return aersterBericht;
 		}

@@ -61,7 +61,7 @@ namespace Melmeren
             if (Rundstahlmasz.BarDiameterIsInInch(dmsr))
             {
                 dmsr = Rundstahlmasz.Runden(dmsr * 25.4f);
-                faktor = 0.03937007874015748;
+                faktor = Einheiten.FactorMmToIn;
             }
             // The spacing never goes below 50 mm. Example: diameter 12 plus 25 clear gives 37,
             // which is raised to 50.

@@ -202,7 +202,7 @@ public static class PapierExts
         if (papier.IsImperial())
         {
             // The margin is given in mm; 1/25.4 converts it to inches for imperial sheets.
-            spielabstandMM *= 0.03937007874015748D;
+            spielabstandMM *= Einheiten.FactorMmToIn;
         }
 
         return papier.Papiermasze(querformat).Hoehe + spielabstandMM;
@@ -228,7 +228,7 @@ public static class PapierExts
         return std
                .A4Equiv()
                .Papiermasze().Breite +
-               spielabstandMM * 0.03937007874015748D;
+               spielabstandMM * Einheiten.FactorMmToIn;
     }
     #region Standard
 

@@ -71,7 +71,7 @@ namespace Melmeren
             // range check; a value outside short range fails like an out-of-range one.
             if (!lapLenMM.CastToInt32(0.5).TryConvertTo(out short lapLenMMInt) || !IStab.Uebergreifungslaenge.Miteinschliesst(lapLenMMInt))
                 return new Aufgabenbericht(3, BamLage.Seite_Bew_InRichtTxt(iLage, true) + " " + Environment.NewLine + Aufgabenbericht.ErrorInfo(713, IStab.Uebergreifungslaenge.Min, IStab.Uebergreifungslaenge.Max, Einheiten.LaengeneinheitStufePaar()),
-                    BamSprache.Uebersetzung(719) + ": " + (BamGlo.Imperialeinheiten ? (lapLenMM * 0.03937007874015748).ToStringEN(3) + " in" : lapLenMM.ToStringEN(3) + " mm"));
+                    BamSprache.Uebersetzung(719) + ": " + (BamGlo.Imperialeinheiten ? (lapLenMM * Einheiten.FactorMmToIn).ToStringEN(3) + " in" : lapLenMM.ToStringEN(3) + " mm"));
 
             return new Aufgabenbericht();
         }
