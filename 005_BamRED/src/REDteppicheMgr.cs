@@ -17,7 +17,7 @@ namespace BamRED;
                     /// Thread pitch of the belt layer in mm; the pattern repeats every 1550 mm, so
                     /// shifts move in whole multiples of it.
                     /// </summary>
-                    const double Bandlagenfadenabstand=1550;
+                    const double Bandlagenfadenabstand=BamTeppich.Bandabstand;
         internal static     BamMaschinendaten Maschinendatenreferenz
                             =>BamGlo.Einstell.BamMaschine;
 

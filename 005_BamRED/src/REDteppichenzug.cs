@@ -89,7 +89,7 @@ public partial class REDteppichenzug : Teppichdaten
         float produktionlenkoord = MaschinenProduktionslaengskoord();
         // 1550 is the band pitch and the upper bound for the result; with no qualifying bars the
         // method returns 1550.
-        var maxBarShiftFromCenter = 1550d;
+        double maxBarShiftFromCenter = BamTeppich.Bandabstand;
         foreach (Stab3D stab in Staebe)
         {
             // Bars longer than 3100 cross at least two band pitches and never limit the shift, so
@@ -98,10 +98,10 @@ public partial class REDteppichenzug : Teppichdaten
             // Start position of the bar on the production axis, reduced below 1550 by the loop;
             // 525 is the middle-band position and 50 is the margin kept from the next band.
             // Example: start 1800 gives 250, so the allowed shift is 200.
-            var start = stab.Axis.P0.X + produktionlenkoord + stab.Laengenpuffer - 525;
-            while (start >= 1550)
+            var start = stab.Axis.P0.X + produktionlenkoord + stab.Laengenpuffer - BamMaschinendaten.Bandlage0;
+            while (start >= BamTeppich.Bandabstand)
             {
-                start -= 1550;
+                start -= BamTeppich.Bandabstand;
             }
             var tmp = start - 50;
             if (tmp < maxBarShiftFromCenter) maxBarShiftFromCenter = tmp;
@@ -197,7 +197,7 @@ public partial class REDteppichenzug : Teppichdaten
         {
             // In PXML the first band is skipped when the offset lies outside 0..525, the range of
             // the middle band.
-            return Bandoffset0PXML < 0 || Bandoffset0PXML > 525;
+            return Bandoffset0PXML < 0 || Bandoffset0PXML > BamMaschinendaten.Bandlage0;
         }
 
         return Bandoffset0TEC < 0;
@@ -229,14 +229,14 @@ public partial class REDteppichenzug : Teppichdaten
             // A negative offset is moved up one band pitch, e.g. min X 700 gives 525-700 = -175,
             // then 1375.
             if (stabsoffset < 0)
-                stabsoffset += 1550;
+                stabsoffset += BamTeppich.Bandabstand;
 
             // If the carpet starts after 525, the first band lies at 525+1550 = 2075 instead of
             // 525.
-            var TeppichmitteAbstandVonStabsanfang = stabsmindestlaengsstelle > 525;
-            var mittelbandlaufmeterstelle = 525;
+            var TeppichmitteAbstandVonStabsanfang = stabsmindestlaengsstelle > BamMaschinendaten.Bandlage0;
+            int mittelbandlaufmeterstelle = BamMaschinendaten.Bandlage0;
             if (TeppichmitteAbstandVonStabsanfang)
-                mittelbandlaufmeterstelle += 1550;
+                mittelbandlaufmeterstelle += BamTeppich.Bandabstand;
             foreach (BandPXML band in Baender)
             {
                 band.BewQuerschnitteAmBand = 0;
@@ -273,8 +273,8 @@ public partial class REDteppichenzug : Teppichdaten
                 band.Offset = (short)stabsoffset;
                 // Each next band lies one pitch (1550) further along, for both the offset and the
                 // test position.
-                stabsoffset += 1550;
-                mittelbandlaufmeterstelle += 1550;
+                stabsoffset += BamTeppich.Bandabstand;
+                mittelbandlaufmeterstelle += BamTeppich.Bandabstand;
             }
         }
         // Band coordinates must be set before the bands are finished and before the masses are
@@ -340,8 +340,8 @@ public partial class REDteppichenzug : Teppichdaten
         // coordinates.
         if (!shiftpossible || !Ispxml) return;
         var sollbandoffset = (float)MittelbandabstandVon(stabsmindestlaengsstelle);
-        if (stabsmindestlaengsstelle > 525)
-            sollbandoffset += 1550;
+        if (stabsmindestlaengsstelle > BamMaschinendaten.Bandlage0)
+            sollbandoffset += BamTeppich.Bandabstand;
         // No shift when the offset already matches, which avoids moving the bars again by zero.
         if (Bandoffset0PXML == sollbandoffset) return;
         var neueProduktionslaengskoord = Produktionslaengskoord(sollbandoffset);
@@ -356,7 +356,7 @@ public partial class REDteppichenzug : Teppichdaten
     {
         // 525 is the position of the middle band; the result is the distance from the leftmost bar
         // to it and may be negative.
-        return 525 - stabsmindestlaengsstelle;
+        return BamMaschinendaten.Bandlage0 - stabsmindestlaengsstelle;
     }
 
     private string Maschinendateikennung(bool forceTEC)
@@ -455,7 +455,7 @@ public partial class REDteppichenzug : Teppichdaten
         {
             var moveby = xMin * -1;
             float oldproduktionlenkoord = MaschinenProduktionslaengskoord();
-            if (oldproduktionlenkoord >= moveby) if (Bandoffset0TEC < 525f)
+            if (oldproduktionlenkoord >= moveby) if (Bandoffset0TEC < BamMaschinendaten.Bandlage0)
                     ShiftBarsby(moveby, (float)(Bandoffset0TEC + moveby));
         }
     }

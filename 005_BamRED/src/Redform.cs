@@ -308,7 +308,7 @@ public partial class Redform : Form
         void BandstellenBeschriften(REDteppichenzug bs, bool isimperial, float toptextgap, float xscale, BinaryNumSys anfangsbandstelle)
         {
             Color tcol = pboxSvgfeld.ForeColor;
-            int xval = 525;
+            int xval = BamMaschinendaten.Bandlage0;
             int anzParkBaender = REDteppicheMgr.Maschinendatenreferenz.MaxBandanzahl;
             int retainBandcount = Enum_.Integralwert(anfangsbandstelle);
             for (int i = 0; i < anzParkBaender; i++)
@@ -323,7 +323,7 @@ public partial class Redform : Form
                 {
                     _ = TextMask.TextV2(xval.ToString(), ref tcol, new PointF(curx, cury));
                 }
-                xval += 1550;
+                xval += BamTeppich.Bandabstand;
 
                 // Only PXML carpets carry band data. With the first band slot skipped, band list
                 // index 0 maps to slot 1, so slots outside the range from retainBandcount to

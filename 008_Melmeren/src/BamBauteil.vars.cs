@@ -444,7 +444,7 @@ partial class BamBauteil
   /// The minimum bar length is the band offset at both ends plus 1550. An offset of 30 gives 30 +
   /// 1550 + 30 = 1610, the same as MinStablaenge.
   /// </summary>
-  public float ZulMinBamStablaenge() => ZulStabendeBandoffset + 1550 + ZulStabendeBandoffset;
+  public float ZulMinBamStablaenge() => ZulStabendeBandoffset + BamTeppich.Bandabstand + ZulStabendeBandoffset;
   /// <param name="iLage"></param>
   /// <returns></returns>
   internal int ZulMinStablaenge(int iLage, float stabdmsr, double stababstand)

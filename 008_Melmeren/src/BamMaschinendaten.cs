@@ -65,7 +65,7 @@ public readonly partial struct BamMaschinendaten
 	/// <param name="i">wie wenn i = 8, ist die Bandstelle die 9. Stelle von links</param>
 	/// <returns>mm</returns>
 	public int Bandstellenentfernung(ZahlensinnLinksNachRechts<Index> i, bool ursprungsptAmPxmlTepOrt)
-		=> VonlinksgemesseneEntfernungNormalisiertFuer<int>(ursprungsptAmPxmlTepOrt, Bandlage0 + i.Zahl * 1550);
+		=> VonlinksgemesseneEntfernungNormalisiertFuer<int>(ursprungsptAmPxmlTepOrt, Bandlage0 + i.Zahl * BamTeppich.Bandabstand);
 
 	/// <returns> desirable lage (mm)</returns>
 	internal static float NxtMaschinenbandlageAmOrNach(float stabproduktionslage)
@@ -74,7 +74,7 @@ public readonly partial struct BamMaschinendaten
 		// returns 2075.
 		short laenge = Bandlage0;
 		while (stabproduktionslage > laenge)
-			laenge += 1550;
+			laenge += BamTeppich.Bandabstand;
 		return laenge;
 	}
 
@@ -85,7 +85,7 @@ public readonly partial struct BamMaschinendaten
 	public static float Teppichproduktionslage(float bandoffset0)
 	{
 		float dist = BamTeppich.UeberstandAmBandoffset0<float>(bandoffset0);
-		return dist <= Bandlage0 ? Bandlage0 - dist : 1550 - dist + Bandlage0;
+		return dist <= Bandlage0 ? Bandlage0 - dist : BamTeppich.Bandabstand - dist + Bandlage0;
 	}
 
 	public static Grenzwerte<double> Stabproduktionslage(Grenzwerte<double> stab, float teppichsbandoffset0) => stab.VerschobenUm(Teppichproduktionslage(teppichsbandoffset0));
@@ -94,7 +94,7 @@ public readonly partial struct BamMaschinendaten
 	/// With the default offset on a 15000 mm machine, the first band is at 525, which gives 1 +
 	/// (int)(14475 / 1550) = 10 bands.
 	/// </summary>
-	static int Bandanzahl(float bandoffset, short maschinenlaenge) => 1 + (int)((maschinenlaenge - NxtMaschinenbandlageAmOrNach(Teppichproduktionslage(bandoffset))) / 1550f);
+	static int Bandanzahl(float bandoffset, short maschinenlaenge) => 1 + (int)((maschinenlaenge - NxtMaschinenbandlageAmOrNach(Teppichproduktionslage(bandoffset))) / BamTeppich.Bandabstand);
 
 	/// <summary>
 	/// Capped by the stored MaxBandanzahl of the current machine settings, so the offset can lower

@@ -104,7 +104,7 @@ public static class BamProduktion
             }
 
             // Bands are spaced 1550 apart. Example: offsets 100, 1650 and 3200.
-            offset += 1550f;
+            offset += BamTeppich.Bandabstand;
         }
 
         BamTeppich.NeugenerierteBaenderFertigstellen(resultBaender.AsSpan(), prodstaebePXML, bandstatuskombi, out _, stablaengenBerechnungsgrundlage);

@@ -28,7 +28,7 @@ public partial class BamStabgruppe
     /// Bänder (<paramref name="zulStabendeBandoffset"/> an beiden Enden, dazwischen 1550 wie <see cref="BamBauteil.ZulMinBamStablaenge"/>).
     /// </summary>
     public bool IsGenugTeppichZuWerden(float zulStabendeBandoffset, int minStabanzahl)
-        => Stabanzahl >= minStabanzahl && MinStablaenge() >= zulStabendeBandoffset + 1550 + zulStabendeBandoffset;
+        => Stabanzahl >= minStabanzahl && MinStablaenge() >= zulStabendeBandoffset + BamTeppich.Bandabstand + zulStabendeBandoffset;
 
     /// <summary>Masse aller Stäbe, in kg oder (bei Zollmaßen der Gruppe) in lb.</summary>
     public double Masse(bool imperial)

@@ -310,20 +310,20 @@ namespace Melmeren
         public Span<float> Bandlagen(Span<float> puffer,  int bandanzahl = -1)
         {
             if (!Anzahl<int>.IsValid(bandanzahl)) bandanzahl = BandAnzahl();
-            puffer.Range(Bandoffset0, bandanzahl, 1550f);
+            puffer.Range(Bandoffset0, bandanzahl, Bandabstand);
             return bandanzahl > puffer.Length ? puffer : puffer[..bandanzahl];
         }
         internal float Bandlage(Index bandIndex, float defaultreturn = float.NaN)
         { 
             if (bandIndex.Ungueltig((int)BamGlo.Einstell.BamMaschine.MaxBandanzahl)) return defaultreturn;
             float masz = Bandoffset0;
-            while (masz < 0) masz += 1550f;
-            while (masz > 1550f) masz -= 1550f;
-            return masz + bandIndex.Value * 1550;
+            while (masz < 0) masz += Bandabstand;
+            while (masz > Bandabstand) masz -= Bandabstand;
+            return masz + bandIndex.Value * Bandabstand;
         }
 
-        internal float NxtBandlageAmOrNach(double masz) => (float)(Bandoffset0 + (float)(1550d * Math.Ceiling(Math.Max(masz - Bandoffset0, 0) / 1550d)));
-        internal float NxtBandlageAmOrVor(double masz) => (float)(Bandoffset0 + (float)(1550d * Math.Floor(Math.Max(masz - Bandoffset0, 0) / 1550d)));
+        internal float NxtBandlageAmOrNach(double masz) => (float)(Bandoffset0 + (float)(Bandabstand * Math.Ceiling(Math.Max(masz - Bandoffset0, 0) / Bandabstand)));
+        internal float NxtBandlageAmOrVor(double masz) => (float)(Bandoffset0 + (float)(Bandabstand * Math.Floor(Math.Max(masz - Bandoffset0, 0) / Bandabstand)));
         #endregion
 
         #endregion

@@ -554,7 +554,7 @@ namespace Melmeren
             sb.AppendZahlLineEN(Builddaten.LibraryVersion.Zahl, 18);
 
             sb.Append(DateizeilenpraefixC);
-            sb.AppendNumLine<short>(1550, 11);
+            sb.AppendNumLine<short>(Bandabstand, 11);
 
             // 'Bandoffset0'
             sb.Append(DateizeilenpraefixC);

@@ -413,7 +413,7 @@ public sealed partial class BamTeppich : ATeppichdaten, ICloneable<BamTeppich>
 
     internal void LueckeInLTKoordEntf() => BamStabgruppe_.LueckeInLTKoordEntf(Stabgruppen);
 
-    internal static float MinBreite_(float bandoffsetVomStabende = 30) => 2 * bandoffsetVomStabende + 1550f;
+    internal static float MinBreite_(float bandoffsetVomStabende = 30) => 2 * bandoffsetVomStabende + Bandabstand;
 
     internal ListBis2<BamTeppich> TeilenBeiLaenge(double maszEntlangLaenge, bool offsetAnpassen = true)
     {

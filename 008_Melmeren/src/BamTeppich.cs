@@ -306,7 +306,7 @@ public sealed partial class BamTeppich :ATeppichdaten, ICloneable<BamTeppich>
   /// <returns></returns>
   internal bool BreitenpassbarkeitAnMaschPruefen() => !BreitenpassbarkeitAnMaschPruefen((float)Bandoffset0);
 
-  internal static bool BreitenpassbarkeitAnMaschPruefen(double bandoffset0) => Zahlen_.EqualsApprox(bandoffset0, 525d, 0.1);
+  internal static bool BreitenpassbarkeitAnMaschPruefen(double bandoffset0) => Zahlen_.EqualsApprox(bandoffset0, BamMaschinendaten.Bandlage0, 0.1);
 
   public static bool ErstesBandoffsetOK(float bandoffset0) => Bandoffset.ErstesInnenextreme.Miteinschliesst(bandoffset0);
 

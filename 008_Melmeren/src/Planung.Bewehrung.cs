@@ -32,7 +32,7 @@ namespace Melmeren
                                && lang.Laenge() >= 50)
                     banner.Add(lang);
 
-                bandOffsetAktuell += 1550f; // Abstand alle 1540 mm aber +10 mm extra (Messleiste etc.)
+                bandOffsetAktuell += BamTeppich.Bandabstand; // Abstand alle 1540 mm aber +10 mm extra (Messleiste etc.)
             }
 
             return banner;

@@ -181,7 +181,7 @@ public static partial class Staebe_
 			&& stab.LaengsMiteinschliesst(band.Axis.Quer);
 		// If they enclose each other, the distance 1550 minus the overhang must also meet the
 		// minimum offset, not only the overhang itself.
-		return !gegenseitigEingeschlossen || OffsetVomEndeAusreichend(1550 - stabsueberstandAmBand.stabsueberstandAmBand, mindestoffsetVomEnde);
+		return !gegenseitigEingeschlossen || OffsetVomEndeAusreichend(BamTeppich.Bandabstand - stabsueberstandAmBand.stabsueberstandAmBand, mindestoffsetVomEnde);
 	}
 
 	[MethodImpl(MethodImplOptions.AggressiveInlining)]
