@@ -715,7 +715,7 @@ namespace ZalbeVel
             {
                 return defaultMM;
             }
-            return defaultMM * 0.03937008f;
+            return defaultMM * Einheiten.FLT_FactorMmToIn;
         }
 
         public string GetRevisionsindex(int iLage, string defaultreturn = "", bool nurBeiGleicheIndexeDerEinzellagen = false)

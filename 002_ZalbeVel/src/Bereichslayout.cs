@@ -10,8 +10,6 @@ namespace ZalbeVel
     /// </summary>
     sealed partial class Bereichslayout
     {
-        const float FaktorMillimeterZuInch = 0.03937008f;
-
         readonly float Einheitenfaktor;
 
         Abmessungen<double> Layout;
@@ -33,7 +31,7 @@ namespace ZalbeVel
         {
             // Sizes are passed in millimetres and imperial layouts multiply them by this factor,
             // so 1000 mm becomes about 39.37.
-            Einheitenfaktor = imperial ? FaktorMillimeterZuInch : 1;
+            Einheitenfaktor = imperial ? Einheiten.FLT_FactorMmToIn : 1;
             HauptinhaltsinnenabstandZEinh = innenabstaendeZumGrafikobjektZEinh;
             BasisMaszstab = Gl.AktuellesBauteil.Maszstabnenner(getBasisMaszstabnenner: true);
             SetzeLayoutmasze(width, height, default(Vektor), true);
@@ -66,7 +64,7 @@ namespace ZalbeVel
         {
             // Only imperial mode converts the metric denominators. The exact equality holds
             // because Einheitenfaktor is assigned this very constant.
-            if (Einheitenfaktor == FaktorMillimeterZuInch)
+            if (Einheitenfaktor == Einheiten.FLT_FactorMmToIn)
                 for (int i = 0; i < maszstabNenner.Length; i++)
                     maszstabNenner[i] = (short)Maszstab.ImperialAusMetrischemNenner(maszstabNenner[i]).NormalisierterNenner();
             NormalisierteMaszstabNenner.EnsureCapacityToAdd(maszstabNenner.Length);

@@ -31,9 +31,9 @@ namespace ZalbeVel
 		{
 			// 0.03937008 converts mm to inches: 1.8 mm is about 0.0709 in, so the factor is about
 			// 0.12 / 0.0709 = 1.69.
-			LesbarkeitsfaktorISOzuImperial = MinSchriftgrößeImperial / (MinSchriftgrößeISO * 0.03937008f);
+			LesbarkeitsfaktorISOzuImperial = MinSchriftgrößeImperial / (MinSchriftgrößeISO * Einheiten.FLT_FactorMmToIn);
 			// 2.5 mm is about 0.0984 in, so the factor is about 0.18 / 0.0984 = 1.83.
-			LesbarkeitsfaktorISOzuImperialCAD = StdSchriftgrößeACADImperial / (StdSchriftgrößeACAD * 0.03937008f);
+			LesbarkeitsfaktorISOzuImperialCAD = StdSchriftgrößeACADImperial / (StdSchriftgrößeACAD * Einheiten.FLT_FactorMmToIn);
 
 			// Text height 5 plus a 0.3 × 5 gap above and below the fraction bar plus the bar's
 			// line weight: 5 + 1.5 + 1.5 + weight.

@@ -62,7 +62,7 @@ internal sealed class TableBuilder : IDisposable
         var istImperial = papier.IsImperial();
         // 0.03937008 is 1/25.4, so paper millimetres become inches on imperial paper. A 20 mm
         // column becomes 0.787 in.
-        Einheitenfaktor = istImperial ? 0.03937008f : 1f;
+        Einheitenfaktor = istImperial ? Einheiten.FLT_FactorMmToIn : 1f;
         papierHPlusToleranz = papier.HoehePlusSpielraum(querformat: false);
         // 0 selects the default, which is the A4 writable width of 210 - 2 × 15 = 180 mm scaled to
         // the model.

@@ -172,8 +172,8 @@ public partial class TeppichDlg : vdFigDatenDlg
 			// In inch mode the spinner step and both offset bounds are converted from millimetres.
 			// The designer step of 50 becomes round(50 × 0.03937) = round(1.97) = 2 inches.
 			numUpDownOffset.Increment = (int)Math.Round(numUpDownOffset.Increment * 0.0393700787401575m);
-			var temp = MaxBandoffset.Angabe * 0.03937008f;
-			            var temp1 = MinBandoffset.Angabe * 0.03937008f;
+			var temp = MaxBandoffset.Angabe * Einheiten.FLT_FactorMmToIn;
+			            var temp1 = MinBandoffset.Angabe * Einheiten.FLT_FactorMmToIn;
 			MaxBandoffset = new(temp, BandoffsetFLTzuDCM);
 			            MinBandoffset = new(temp1, BandoffsetFLTzuDCM);
 			lbBandoffsetUnit.Text = $"[{Einheiten.Bezeichnung(LaengeneinheitStufe.ZOLL)}]:";

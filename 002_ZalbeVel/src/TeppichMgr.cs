@@ -206,7 +206,7 @@ namespace ZalbeVel
 				if (elmtGrps.Count == 0) using (var stgn = StabgruppeMgr.GetStabgruppenNachLayer(lage, false)) { stgn.RemoveItems(sg => !lfdNrn.Contains(sg.GetXPropInt("E"))); elmtGrps.AddRange(stgn); }
 				var msp = new VorzeichensintervallStelle<float>(rmAntPt);
 				var chPosGrps = new List<BamStabgruppe>();
-				var xFactor = doc.IsInImperialUnits() ? 0.03937008f : 1f;
+				var xFactor = doc.IsInImperialUnits() ? Einheiten.FLT_FactorMmToIn : 1f;
 				foreach (var t in teppiche)
 				{
 					if (!float.IsNaN(rmAntPt)) t.RollsymbolachsenMittenabweichungsanteil = msp;
@@ -741,7 +741,7 @@ namespace ZalbeVel
 			{
 				// Bar groups get the offset in drawing units: mm ÷25.4 and rounded in inch
 				// drawings.
-				var symboleinf = imperial ? (teppich.Bandoffset0 * 0.03937008f).Gerundet() : teppich.Bandoffset0;
+				var symboleinf = imperial ? (teppich.Bandoffset0 * Einheiten.FLT_FactorMmToIn).Gerundet() : teppich.Bandoffset0;
 				vdSelection sgrpn = null;
 				TeppichDlg.SetzeNeuesOffsetAnSgrpn((float)symboleinf, lage, ref sgrpn, teppich.LfdNr);
 				teppich.Dateischreiben(lagenordner, false);

@@ -80,7 +80,7 @@ namespace ZalbeVel
             Linie montagelinie, Teppichgrafiklayer layers, vdLayer planlayoutlayer, vdDocument layoutvorlage)
         {
             bool imperial = doc.IsInImperialUnits();
-            float faktorMmZurZEinh = imperial ? 0.03937008f : 1f;
+            float faktorMmZurZEinh = imperial ? Einheiten.FLT_FactorMmToIn : 1f;
             var innenrahmen = PlanlayoutEinfuegen(doc, planlayoutlayer, bezeichnung, inspt, blatt.Papier, faktorMmZurZEinh, out var planlayoutObjekte, out var plankopfAbmZEinh, layoutvorlage);
             if (innenrahmen is null) return;
             foreach (var fig in planlayoutObjekte)

@@ -350,7 +350,7 @@ namespace ZalbeVel
         {
             // 0.03937008 is 1/25.4, which converts millimetres to inches; metric drawing units
             // stay millimetres.
-            float faktorMmZurZEinh = imperial ? 0.03937008f : 1f;
+            float faktorMmZurZEinh = imperial ? Einheiten.FLT_FactorMmToIn : 1f;
             float randabstand = 250f * faktorMmZurZEinh;
 
             var dimstyle = innenrahmen.Document.ActiveDimStyle;

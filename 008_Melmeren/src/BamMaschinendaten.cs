@@ -57,7 +57,7 @@ public readonly partial struct BamMaschinendaten
 	public short LaengeInZollUmgerechnet() => (short)(Laenge * Einheiten.FactorMmToIn);
 
 	public static float DefaultBandoffsetVomStabende(bool imperial, byte dezimal = 2) =>
-		imperial ? (BandoffsetVomStabende.Ideal * 0.03937008f).Gerundet(dezimal) : BandoffsetVomStabende.Ideal;
+		imperial ? (BandoffsetVomStabende.Ideal * Einheiten.FLT_FactorMmToIn).Gerundet(dezimal) : BandoffsetVomStabende.Ideal;
 
 	public static bool BandoffsetVomStabendeOK(float offset, bool asImperial)
 		=> Validierung.BandoffsetVomStabendeOK(asImperial ? offset * 25.4f : offset);

@@ -44,7 +44,7 @@ public static partial class BamSprache
         {
             // This converts millimetres to inches: 1 mm × 0.03937008 ≈ 0.0394 in, so 25.4 mm gives
             // 1 in.
-            ruettelgasse *= 0.03937008f;
+            ruettelgasse *= Einheiten.FLT_FactorMmToIn;
             einheit = " in: ";
         }
         // The first element is the message and the second is the caption, which reuses sentence

@@ -398,9 +398,9 @@ namespace Melmeren
             /// 0.03937008 converts millimetres to inches. The nearest imperial bar sizes to the ISO
             /// limits set the ASTM range.
             /// </summary>
-            public static Grenzwerte<float> ASTM { get; } = new(Rundstahlmasz.FindImperialEquivOf(ISO.Min, Rundstahlmasz.AmNaechstenStabgrosseZum(ISO.Min * 0.03937008f)), Rundstahlmasz.FindImperialEquivOf(ISO.Max, Rundstahlmasz.AmNaechstenStabgrosseZum(ISO.Max * 0.03937008f)));
+            public static Grenzwerte<float> ASTM { get; } = new(Rundstahlmasz.FindImperialEquivOf(ISO.Min, Rundstahlmasz.AmNaechstenStabgrosseZum(ISO.Min * Einheiten.FLT_FactorMmToIn)), Rundstahlmasz.FindImperialEquivOf(ISO.Max, Rundstahlmasz.AmNaechstenStabgrosseZum(ISO.Max * Einheiten.FLT_FactorMmToIn)));
             public static Grenzwerte<byte> BarNrASTM { get; } = new(Rundstahlmasz.ImperialBarNrOf(ASTM.Min), Rundstahlmasz.ImperialBarNrOf(ASTM.Max));
-            public static RebarMapAstmToISO AutoStabzufuehrungMaxMap { get; } = Rundstahlmasz.AmNaechstenStabgrosseZum(AutoStabzufuehrungMax * 0.03937008f);
+            public static RebarMapAstmToISO AutoStabzufuehrungMaxMap { get; } = Rundstahlmasz.AmNaechstenStabgrosseZum(AutoStabzufuehrungMax * Einheiten.FLT_FactorMmToIn);
         }
         private static class ZulAbweichungRollenmasseProLaenge
         {

@@ -22,14 +22,13 @@ public struct Bandoffset
 
     /// <summary>Erstes Bandoffset: Mindestabstand vom Stabende, Maschinenbandlage 525 mm, ein Bandabstand.</summary>
     public static IdealGrenzwerte<float> Erstes { get; } = new(BamMaschinendaten.BandoffsetVomStabende.Ideal, BamMaschinendaten.Bandlage0, BamTeppich.Bandabstand);
-    public static IdealGrenzwerte<float> _ErstesZoll { get; } = new(Erstes.Min * Zollfaktor, Erstes.Ideal * Zollfaktor, Erstes.Max * Zollfaktor);
+    public static IdealGrenzwerte<float> _ErstesZoll { get; } = new(Erstes.Min * Einheiten.FLT_FactorMmToIn, Erstes.Ideal * Einheiten.FLT_FactorMmToIn, Erstes.Max * Einheiten.FLT_FactorMmToIn);
     /// <summary>Bereich, in den jedes erste Bandoffset durch Verschieben um ganze Bandabstände gebracht werden kann.</summary>
     public static Grenzwerte<float> ErstesExtreme { get; } = new(BamMaschinendaten.MinBandoffsetVomStabende, BamMaschinendaten.MinBandoffsetVomStabende + BamTeppich.Bandabstand);
-    public static Grenzwerte<float> _ErstesExtremeZoll { get; } = new(ErstesExtreme.Min * Zollfaktor, ErstesExtreme.Max * Zollfaktor);
+    public static Grenzwerte<float> _ErstesExtremeZoll { get; } = new(ErstesExtreme.Min * Einheiten.FLT_FactorMmToIn, ErstesExtreme.Max * Einheiten.FLT_FactorMmToIn);
     /// <summary>Zulässiger Bereich des ersten Bandoffsets.</summary>
     public static Grenzwerte<float> ErstesInnenextreme { get; } = new(Erstes.Min, Erstes.Max);
     public static string ErstesInnenextreme_Semikolongetrennt { get; } = $"{ErstesInnenextreme.Min.ToStringEN()};{ErstesInnenextreme.Max.ToStringEN()}";
-    private const float Zollfaktor = 0.03937008f;
     private const byte Nachkommastellen = 1;
 
     public static float Runden(float offset, MidpointRounding modus = MidpointRounding.AwayFromZero) => MathF.Round(offset, Nachkommastellen, modus);
