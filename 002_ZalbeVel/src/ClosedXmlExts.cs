@@ -177,7 +177,7 @@ public static class ClosedXmlExts
     internal int CurrPage(int currIrow)
     {
       // 48 rows per page. Row 48 gives page 1, row 49 gives page 2, and row 0 gives 0.
-      return (int)Math.Ceiling((double)currIrow / (double)48);
+      return (int)Math.Ceiling((double)currIrow / 48);
     }
     /// <summary>
     /// In Einheiten Point (1 cm = 28,35... pt)

@@ -245,8 +245,8 @@ namespace ZalbeVel
       if (docIsNeuErstellt && Path.GetFileName(doc.FileName).SequenceEqual("CADFile.vdcl"))
         (doc.ActiveDimStyle.TextHeight, doc.ActiveDimStyle.ScaleFactor)
               = doc.IsInImperialUnits()
-                  ? ((float)0.875, 12f)
-                  : ((float)0.25, 1000f);
+                  ? (0.875f, 12f)
+                  : (0.25f, 1000f);
 
     }
     internal static void hk(vdDocument doc)

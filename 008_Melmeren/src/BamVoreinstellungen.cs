@@ -580,13 +580,13 @@ public sealed partial class BamVoreinstellungen {
         Firma2 = Addresses.Planner.Name2;
         Logopfad = "";
         SpiralformBez = "Spiral";
-        SpiralStabdmsr = (float)12;
+        SpiralStabdmsr = 12;
         Spirallaenge = BamRollenstuetzteil.Stablaengenbereich.Ideal;
         RollenstuetzteilTyp = Rollenstuetzteil.SchweissHelikal;
         AnzahlHelixwindung = 2f;
         // The default steel grade and the diameter list both come from Eurocode2.
         Eurocode2 eurocode2 = new();
-        Stahldichte = (float)7850;
+        Stahldichte = 7850;
         Stahlguetebez = eurocode2.DefaultStahl.Bezeichnung;
         Stabdmsrn = Array.AsReadOnly((float[])RebarDiameter.DmsrnKopierenAus(eurocode2.Dmsrn, true, true));
         // A version of 0 marks the values as factory defaults. Dateischreiben still stores the

@@ -41,28 +41,28 @@ public static partial class Zahlen_
 	public const byte MaxZeichenlaenge_sByte = (byte)(MaxZeichenlaengeInt16 - 2);
 
 
-	internal const byte HLF_MaxSignifikandGenau = (byte)3;
-	internal const byte HLF_MaxSignifikandGgf = (byte)4;
-	internal const byte FLT_MaxSignifikandGenau = (byte)6;
+	internal const byte HLF_MaxSignifikandGenau = 3;
+	internal const byte HLF_MaxSignifikandGgf = 4;
+	internal const byte FLT_MaxSignifikandGenau = 6;
 	internal const byte FLT_MaxSignifikandGgf = (byte)(FLT_MaxSignifikandGenau + 1);
 	internal const byte FLT_MaxSignifikandUngenau = (byte)(FLT_MaxSignifikandGenau + 2);
-	internal const byte DBL_MaxSignifikandGenau = (byte)15;
+	internal const byte DBL_MaxSignifikandGenau = 15;
 	internal const byte DBL_MaxSignifikandGgf = (byte)(DBL_MaxSignifikandGenau + 1);
 	internal const byte DBL_MaxSignifikandUngenau = (byte)(DBL_MaxSignifikandGenau + 2);
-	internal const byte DCM_MaxSignifikandGenau = (byte)28;
+	internal const byte DCM_MaxSignifikandGenau = 28;
 	internal const byte DCM_MaxSignifikandGgf = (byte)(DCM_MaxSignifikandGenau + 1);
 
 
 	[Ermittlung("Epsilon")]
-	internal const byte HLF_MaxExponentenbetrag = (byte)8;
+	internal const byte HLF_MaxExponentenbetrag = 8;
 	[Ermittlung("Epsilon")]
 	internal const byte HLF_MaxBetragszifferanzahlAusNotationE = (byte)(HLF_MaxExponentenbetrag + 1);
 	[Ermittlung("Epsilon")]
-	internal const byte FLT_MaxExponentenbetrag = (byte)45;
+	internal const byte FLT_MaxExponentenbetrag = 45;
 	[Ermittlung("Epsilon")]
 	internal const byte FLT_MaxBetragszifferanzahlAusNotationE = (byte)(FLT_MaxExponentenbetrag + 1);
 	[Ermittlung("Epsilon")]
-	internal const ushort DBL_MaxExponentenbetrag = (ushort)324;
+	internal const ushort DBL_MaxExponentenbetrag = 324;
 	[Ermittlung("Epsilon")]
 	internal const ushort DBL_MaxBetragszifferanzahlAusNotationE = (ushort)(DBL_MaxExponentenbetrag + 1);
 	[Ermittlung("DCM_MaxSignifikandGenau")]
@@ -86,10 +86,10 @@ public static partial class Zahlen_
 	public const byte DCM_MaxRundungsNkommastellen = 28;
 
 
-	internal const byte VernuenftigeMaxZeichenanzahlHLF = (byte)10;
-	public const byte VernuenftigeMaxZeichenanzahlFLT = (byte)18,
-	VernuenftigeMaxZeichenanzahlDBL = (byte)36;
-	internal const byte VernuenftigeMaxZeichenanzahlDCM = (byte)30;
+	internal const byte VernuenftigeMaxZeichenanzahlHLF = 10;
+	public const byte VernuenftigeMaxZeichenanzahlFLT = 18,
+	VernuenftigeMaxZeichenanzahlDBL = 36;
+	internal const byte VernuenftigeMaxZeichenanzahlDCM = 30;
 
 
 	/// <summary>
