@@ -1684,8 +1684,7 @@ internal static class StabgruppeMgr
         var liste = $"0:{Melmeren.BamSprache.Uebersetzung(1578, "Keine")}, 1:{
             Melmeren.BamSprache.Bewehrungsverlegungkategorien[1]}, 2:{
             Melmeren.BamSprache.Bewehrungsverlegungkategorien[2]}";
-        var msggg = Melmeren.BamSprache.Uebersetzung(225, "Bitte Auswahl treffen!") + $" :";
-        var auswahl = doc.GetBenutzerGanzzahl(liste, msggg);
+        var auswahl = doc.GetBenutzerGanzzahl(liste, Melmeren.BamSprache.Uebersetzung(225, "Bitte Auswahl treffen!") + $" :");
         // Only 0, 1 and 2 are accepted.
         if(!new Melmeren.Grenzwerte<int>(0, 2).Miteinschliesst(auswahl))
         {
