@@ -203,7 +203,7 @@ partial class BamBauteil
     // Values outside 0.3 to 1.5 are clamped instead of rejected, so 2.0 is stored as 1.5 and 0.1
     // as 0.3. File reads also go through this setter, so out-of-range factors stored in a file
     // come back clamped.
-    set => ne = float.Clamp(value, 0.3f, 1.5f);
+    set => ne = float.Clamp(value, ABaunorm.MinStabstosslaengsversatzfaktor, 1.5f);
   }
 
   public Lagen<Beschreibungssatz<string>>
