@@ -205,7 +205,7 @@ namespace ZalbeVel
 				if (elmtGrps.Count == 0) using (var stgn = StabgruppeMgr.GetStabgruppenNachLayer(lage, false)) { stgn.RemoveItems(sg => !lfdNrn.Contains(sg.GetXPropInt("E"))); elmtGrps.AddRange(stgn); }
 				var msp = new VorzeichensintervallStelle<float>(rmAntPt);
 				var chPosGrps = new List<BamStabgruppe>();
-				var xFactor = doc.IsInImperialUnits() ? 0.03937008f : 1f;
+				var xFactor = doc.IsInImperialUnits() ? Einheiten.FLT_FactorMmToIn : 1f;
 				foreach (var t in teppiche)
 				{
 					if (!float.IsNaN(rmAntPt)) t.RollsymbolachsenMittenabweichungsanteil = msp;
@@ -499,7 +499,7 @@ namespace ZalbeVel
 		{
 			var zeiEinheitfa = skalierfaktorGrafik;
 			// In inch drawings the graphic scale also converts mm to inches (÷25.4).
-			if (doc.IsInImperialUnits()) zeiEinheitfa *= 0.03937007874015748;
+			if (doc.IsInImperialUnits()) zeiEinheitfa *= Einheiten.FactorMmToIn;
 
 			// [0] Initialisierung
 			var lageEnum = (LageDE)t.ILage;
@@ -548,7 +548,7 @@ namespace ZalbeVel
 				istImperial = true;
 				// The scale is kept apart from the unit factor: Produktwert is their product and
 				// Einheiten is the unit factor alone.
-				sKTepBin_InEinheit = new Grafikfaktor<double>(sKTepBin_InEinheit.Skalierung, 0.03937007874015748);
+				sKTepBin_InEinheit = new Grafikfaktor<double>(sKTepBin_InEinheit.Skalierung, Einheiten.FactorMmToIn);
 			}
 			var zeichnungsintervall = new EinheitenMLT(doc.IsInImperialUnits());
 
@@ -740,7 +740,7 @@ namespace ZalbeVel
 			{
 				// Bar groups get the offset in drawing units: mm ÷25.4 and rounded in inch
 				// drawings.
-				var symboleinf = imperial ? (teppich.Bandoffset0 * 0.03937008f).Gerundet() : teppich.Bandoffset0;
+				var symboleinf = imperial ? (teppich.Bandoffset0 * Einheiten.FLT_FactorMmToIn).Gerundet() : teppich.Bandoffset0;
 				vdSelection sgrpn = null;
 				TeppichDlg.SetzeNeuesOffsetAnSgrpn((float)symboleinf, lage, ref sgrpn, teppich.LfdNr);
 				teppich.Dateischreiben(lagenordner, false);
@@ -838,13 +838,13 @@ namespace ZalbeVel
 		/// <summary>
 		/// mm to inches, then rounded with the bar-spacing rule.
 		/// </summary>
-		internal static double StababstandInZollRunden(double stababstand) => Flaechenbew.AbstandRunden(stababstand * 0.03937007874015748);
+		internal static double StababstandInZollRunden(double stababstand) => Flaechenbew.AbstandRunden(stababstand * Einheiten.FactorMmToIn);
 
 		internal static Rollsymboldaten Produktionsrollsymbol(Teppichgrafikkonturstile styles, bool isImperial,
 								   double grafikMalEinheitsfaktor, Blockersteller bb, gPoint ort, double layoutMassstab,
 								   in Abmessungen<double> teppichAbmMM)
 		{
-			var cal = isImperial ? 0.03937007874015748 : 1;
+			var cal = isImperial ? Einheiten.FactorMmToIn : 1;
 			var teppichEckPtn = bb.Begrenzungsgeom.LowerRight();
 
 			bb.AddBlock(null, Rollsymboldaten.Blocknamen.Item5, ort, 1 * cal, 0d);
