@@ -30,7 +30,7 @@ namespace Melmeren
             return fundStaebe;
         }
         [MethodImpl(MethodImplOptions.AggressiveInlining)]
-        BamTepPruefungsbericht ua(Span<OrthoStab> bars, Span<OrthoStab> randstaebe, Span<OrthoStab> inQuerSortierteStaebe, ref OrthoBand[] bands, string bandStatusAlleAktiv, float deltaOffset1, Angelegenheitstand fallbehandlungMinBandoffsetVomStabende, BamTepPruefungsbericht berichtpuffer)
+        BamTepPruefungsbericht BandoffsetSuchen(Span<OrthoStab> bars, Span<OrthoStab> randstaebe, Span<OrthoStab> inQuerSortierteStaebe, ref OrthoBand[] bands, string bandStatusAlleAktiv, float deltaOffset1, Angelegenheitstand fallbehandlungMinBandoffsetVomStabende, BamTepPruefungsbericht berichtpuffer)
         {
             // Steps the band offset from Bandoffset0 while it stays inside the first inner extreme
             // of Bandoffset. A positive deltaOffset1 is needed, or the loop never ends.

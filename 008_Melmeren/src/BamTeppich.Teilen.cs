@@ -30,7 +30,7 @@ public sealed partial class BamTeppich : ATeppichdaten, ICloneable<BamTeppich>
         while (Stabgruppen.Count > 0)
         {
             ogBandoffs = (float)Bandoffset0;
-            pruefberpuffer = ua(prioVors, vOspan, vCent, ref bandlagen_, schaltzustand, deltaBisMinb, fallbehandlungMinBandoffsetVomStabende, berichtpuffer);
+            pruefberpuffer = BandoffsetSuchen(prioVors, vOspan, vCent, ref bandlagen_, schaltzustand, deltaBisMinb, fallbehandlungMinBandoffsetVomStabende, berichtpuffer);
             if (Validierung.IsNullOrKeinFehler(pruefberpuffer)) break;
             if (!prospekttrapezneigungsausgleichVersuchtMachen)
             {
@@ -44,7 +44,7 @@ public sealed partial class BamTeppich : ATeppichdaten, ICloneable<BamTeppich>
                     // The mirrored offset is used only if it stays inside the first inner limit;
                     // otherwise the failing groups are moved out directly.
                     Bandoffset0 = Bandoffset0.NeuesMit(bandoffsVersuch);
-                    pruefberpuffer = ua(prioVors, vOspan, vCent, ref bandlagen_, schaltzustand, deltaBisMinb, fallbehandlungMinBandoffsetVomStabende, berichtpuffer);
+                    pruefberpuffer = BandoffsetSuchen(prioVors, vOspan, vCent, ref bandlagen_, schaltzustand, deltaBisMinb, fallbehandlungMinBandoffsetVomStabende, berichtpuffer);
                     if (Validierung.IsNullOrKeinFehler(pruefberpuffer)) break;
                 }
             }
