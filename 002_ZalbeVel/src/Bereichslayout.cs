@@ -10,6 +10,8 @@ namespace ZalbeVel
     /// </summary>
     sealed partial class Bereichslayout
     {
+        const float FaktorMillimeterZuInch = Einheiten.FLT_FactorMmToIn;
+
         readonly float Einheitenfaktor;
 
         Abmessungen<double> Layout;
@@ -31,7 +33,7 @@ namespace ZalbeVel
         {
             // Sizes are passed in millimetres and imperial layouts multiply them by this factor,
             // so 1000 mm becomes about 39.37.
-            Einheitenfaktor = imperial ? Einheiten.FLT_FactorMmToIn : 1;
+            Einheitenfaktor = imperial ? FaktorMillimeterZuInch : 1;
             HauptinhaltsinnenabstandZEinh = innenabstaendeZumGrafikobjektZEinh;
             BasisMaszstab = Gl.AktuellesBauteil.Maszstabnenner(getBasisMaszstabnenner: true);
             SetzeLayoutmasze(width, height, default(Vektor), true);
@@ -64,7 +66,7 @@ namespace ZalbeVel
         {
             // Only imperial mode converts the metric denominators. The exact equality holds
             // because Einheitenfaktor is assigned this very constant.
-            if (Einheitenfaktor == Einheiten.FLT_FactorMmToIn)
+            if (Einheitenfaktor == FaktorMillimeterZuInch)
                 for (int i = 0; i < maszstabNenner.Length; i++)
                     maszstabNenner[i] = (short)Maszstab.ImperialAusMetrischemNenner(maszstabNenner[i]).NormalisierterNenner();
             NormalisierteMaszstabNenner.EnsureCapacityToAdd(maszstabNenner.Length);

@@ -2385,11 +2385,12 @@ internal static class StabgruppeMgr
     {
         (var stababstandsMin, var stababstandTol) = BamTeppich.Stababstandpruefungsdaten();
         double minLen = BamGlo.Bauteil.ZulMinBamStablaenge();
+        const double mm2inch = Einheiten.FactorMmToIn;
         if(isImperial)
         {
             (stababstandsMin, stababstandTol, minLen) = (stababstandsMin,
                                                          stababstandTol,
-                                                         minLen).Faktorisiert(Einheiten.FactorMmToIn);
+                                                         minLen).Faktorisiert(mm2inch);
         }
 
         for(var i = 0; i < probesgrpn.Count; i++)
