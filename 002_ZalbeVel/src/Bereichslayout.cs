@@ -10,7 +10,7 @@ namespace ZalbeVel
     /// </summary>
     sealed partial class Bereichslayout
     {
-        const float FaktorMillimeterZuInch = 0.03937008f;
+        const float FaktorMillimeterZuInch = Einheiten.FLT_FactorMmToIn;
 
         readonly float Einheitenfaktor;
 

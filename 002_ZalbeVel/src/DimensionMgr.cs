@@ -31,9 +31,9 @@ namespace ZalbeVel
 		{
 			// 0.03937008 converts mm to inches: 1.8 mm is about 0.0709 in, so the factor is about
 			// 0.12 / 0.0709 = 1.69.
-			LesbarkeitsfaktorISOzuImperial = MinSchriftgrößeImperial / (MinSchriftgrößeISO * 0.03937008f);
+			LesbarkeitsfaktorISOzuImperial = MinSchriftgrößeImperial / (MinSchriftgrößeISO * Einheiten.FLT_FactorMmToIn);
 			// 2.5 mm is about 0.0984 in, so the factor is about 0.18 / 0.0984 = 1.83.
-			LesbarkeitsfaktorISOzuImperialCAD = StdSchriftgrößeACADImperial / (StdSchriftgrößeACAD * 0.03937008f);
+			LesbarkeitsfaktorISOzuImperialCAD = StdSchriftgrößeACADImperial / (StdSchriftgrößeACAD * Einheiten.FLT_FactorMmToIn);
 
 			// Text height 5 plus a 0.3 × 5 gap above and below the fraction bar plus the bar's
 			// line weight: 5 + 1.5 + 1.5 + weight.
@@ -108,7 +108,7 @@ namespace ZalbeVel
 			vdDocument doc = Gl.Doc();
 			// Old dimensions are erased before the carpets are checked, so an empty layer or a
 			// failed generation leaves these layers without automatic dimensions.
-			hl(lage, doc, out var layerAutoDim, out var layerElemToElem, out var layerQuerrichtungsteppiche, out var layerRollout);
+			AutomatischeBemaszungenLoeschen(lage, doc, out var layerAutoDim, out var layerElemToElem, out var layerQuerrichtungsteppiche, out var layerRollout);
 
 			if (teppiche.IsEmpty) teppiche = TeppichMgr.GetTeppiche(lage);
 			if (teppiche.IsNullOrEmpty()) return;
@@ -138,7 +138,7 @@ namespace ZalbeVel
 			if (imperialUnits)
 			{
 				// 1 / 25.4, mm to inches.
-				masslin_ScaleFactor = 0.03937007874015748;
+				masslin_ScaleFactor = Einheiten.FactorMmToIn;
 			}
 			var darstellungsvielfaches = (Gl.AktuellesBauteil.Maszliniendarstellungsvielfaches.Wert, imperialUnits);
 			AddDimensions(masse.Ueberlappungen.AsSpan(), doc, layerAutoDim, masslin_ScaleFactor, 1d, darstellungsvielfaches);
@@ -275,12 +275,12 @@ namespace ZalbeVel
 		/// <summary>
 		/// The default converts mm to inches.
 		/// </summary>
-		internal static double ZusatzhoeheFuerBruchschreibweise(this vdDimstyle dim, out double bruchzwischenraum, double mmZurZEinh = 0.03937007874015748)
+		internal static double ZusatzhoeheFuerBruchschreibweise(this vdDimstyle dim, out double bruchzwischenraum, double mmZurZEinh = Einheiten.FactorMmToIn)
 		{
 			bruchzwischenraum = Bruchzahlentrennraum(dim, dim.DimLineLineWeight.Millimeter() * mmZurZEinh);
 			return Textumfeldhoehe(dim) + bruchzwischenraum;
 		}
-		internal static double ZusatzhoeheFuerBruchschreibweise(this vdDimension dim, out double bruchzwischenraum, double mmZurZEinh = 0.03937007874015748)
+		internal static double ZusatzhoeheFuerBruchschreibweise(this vdDimension dim, out double bruchzwischenraum, double mmZurZEinh = Einheiten.FactorMmToIn)
 		{
 			bruchzwischenraum = Bruchzahlentrennraum(dim, dim.PenWidth == 0 ? dim.LineWeight.Millimeter() * mmZurZEinh : dim.PenWidth);
 			return Textumfeldhoehe(dim) + bruchzwischenraum;
@@ -381,7 +381,7 @@ namespace ZalbeVel
 		/// Makes the five automatic dimension layers non-selectable and erases every dimension on
 		/// them, including the extra layer that Generieren does not refill.
 		/// </summary>
-		internal static void hl(LageDE lage, vdDocument doc, out vdLayer layerAutoDim, out vdLayer layerElemToElem, out vdLayer layerTeppicheZuQuerrichtungsteppiche, out vdLayer layerRollout)
+		internal static void AutomatischeBemaszungenLoeschen(LageDE lage, vdDocument doc, out vdLayer layerAutoDim, out vdLayer layerElemToElem, out vdLayer layerTeppicheZuQuerrichtungsteppiche, out vdLayer layerRollout)
 		{
 			Layers(lage, doc, Schaltzustand.Aus, out layerAutoDim, out layerElemToElem, out layerTeppicheZuQuerrichtungsteppiche, out layerRollout, out var layerextra);
 			using (vdSelection otherDims = doc.GetObjects(new string[] { layerAutoDim.Name, layerextra.Name, layerElemToElem.Name,

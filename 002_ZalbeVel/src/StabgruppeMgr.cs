@@ -1021,7 +1021,7 @@ internal static class StabgruppeMgr
             // 0.03937007874015748 × 25.4 = 1, so this undoes the enlargement applied before the
             // split.
             MehrpraezisionsZahl<double, float> faktor = imperial
-                    ? new MehrpraezisionsZahl<double, float>(0.03937007874015748)
+                    ? new MehrpraezisionsZahl<double, float>(Einheiten.FactorMmToIn)
                     : MehrpraezisionsZahl<double, float>.Eins;
             for(var i = 0; i < fragmente.Count; i++)
             {
@@ -1684,8 +1684,7 @@ internal static class StabgruppeMgr
         var liste = $"0:{Melmeren.BamSprache.Uebersetzung(1578, "Keine")}, 1:{
             Melmeren.BamSprache.Bewehrungsverlegungkategorien[1]}, 2:{
             Melmeren.BamSprache.Bewehrungsverlegungkategorien[2]}";
-        var msggg = Melmeren.BamSprache.Uebersetzung(225, "Bitte Auswahl treffen!") + $" :";
-        var auswahl = doc.GetBenutzerGanzzahl(liste, msggg);
+        var auswahl = doc.GetBenutzerGanzzahl(liste, Melmeren.BamSprache.Uebersetzung(225, "Bitte Auswahl treffen!") + $" :");
         // Only 0, 1 and 2 are accepted.
         if(!new Melmeren.Grenzwerte<int>(0, 2).Miteinschliesst(auswahl))
         {
@@ -2260,7 +2259,7 @@ internal static class StabgruppeMgr
     /// Splits a picked element at a picked edge with the lap length of its layer: the part beyond the edge becomes a new
     /// element with the next free number. Both parts are written and drawn anew, the old groups and block are deleted.
     /// </summary>
-    internal static bool TepppichStaebeTeilen()
+    internal static bool TeppichStaebeTeilen()
     {
         var doc = Gl.Doc();
         var thema = Melmeren.BamSprache.Uebersetzung(1813, "Teilen");
@@ -2386,7 +2385,7 @@ internal static class StabgruppeMgr
     {
         (var stababstandsMin, var stababstandTol) = BamTeppich.Stababstandpruefungsdaten();
         double minLen = BamGlo.Bauteil.ZulMinBamStablaenge();
-        const double mm2inch = 0.03937007874015748;
+        const double mm2inch = Einheiten.FactorMmToIn;
         if(isImperial)
         {
             (stababstandsMin, stababstandTol, minLen) = (stababstandsMin,

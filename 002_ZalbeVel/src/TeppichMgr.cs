@@ -13,7 +13,6 @@ using MiviTro.Professional.vdFigures;
 using MiviTro.Professional.vdObjects;
 using MiviTro.Professional.vdPrimaries;
 
-using gd = MiviTro.Geometry.Matrix;
 using M = System.Runtime.CompilerServices.MethodImplAttribute;
 using O = System.Runtime.CompilerServices.MethodImplOptions;
 
@@ -206,7 +205,7 @@ namespace ZalbeVel
 				if (elmtGrps.Count == 0) using (var stgn = StabgruppeMgr.GetStabgruppenNachLayer(lage, false)) { stgn.RemoveItems(sg => !lfdNrn.Contains(sg.GetXPropInt("E"))); elmtGrps.AddRange(stgn); }
 				var msp = new VorzeichensintervallStelle<float>(rmAntPt);
 				var chPosGrps = new List<BamStabgruppe>();
-				var xFactor = doc.IsInImperialUnits() ? 0.03937008f : 1f;
+				var xFactor = doc.IsInImperialUnits() ? Einheiten.FLT_FactorMmToIn : 1f;
 				foreach (var t in teppiche)
 				{
 					if (!float.IsNaN(rmAntPt)) t.RollsymbolachsenMittenabweichungsanteil = msp;
@@ -318,13 +317,13 @@ namespace ZalbeVel
 
 		public static gPoint Teppichort(vdSelection stabgruppen, float stabQuerrichtungsInklination = float.NaN)
 		{
-			var matDieText_InMiviTroDrawingKoord = gd.Identity;
+			var matDieText_InMiviTroDrawingKoord = Matrix.Identity;
 			// Four corner points are kept per bar group.
 			Span<Punkt> eckpunkte = stackalloc Punkt[stabgruppen.Count * 4];
 
 			using (var enkk = new gPoints(4))
 			{
-				gd matDieRe_InMiviTroDrawingKoord = null;
+				Matrix matDieRe_InMiviTroDrawingKoord = null;
 
 				var numI = 0;
 				foreach (Stabgruppe sg in stabgruppen)
@@ -500,7 +499,7 @@ namespace ZalbeVel
 		{
 			var zeiEinheitfa = skalierfaktorGrafik;
 			// In inch drawings the graphic scale also converts mm to inches (÷25.4).
-			if (doc.IsInImperialUnits()) zeiEinheitfa *= 0.03937007874015748;
+			if (doc.IsInImperialUnits()) zeiEinheitfa *= Einheiten.FactorMmToIn;
 
 			// [0] Initialisierung
 			var lageEnum = (LageDE)t.ILage;
@@ -549,7 +548,7 @@ namespace ZalbeVel
 				istImperial = true;
 				// The scale is kept apart from the unit factor: Produktwert is their product and
 				// Einheiten is the unit factor alone.
-				sKTepBin_InEinheit = new Grafikfaktor<double>(sKTepBin_InEinheit.Skalierung, 0.03937007874015748);
+				sKTepBin_InEinheit = new Grafikfaktor<double>(sKTepBin_InEinheit.Skalierung, Einheiten.FactorMmToIn);
 			}
 			var zeichnungsintervall = new EinheitenMLT(doc.IsInImperialUnits());
 
@@ -578,7 +577,7 @@ namespace ZalbeVel
 			bands ??= t.GetBandsImLTKS(bars);
 			var masseTeppich = BandProd(t, bars, bands, gesamtstabmasse, istImperial);
 			var maszstabnenner = Gl.AktuellesBauteil.Maszstabnenner(prodplan);
-			kx(t, styles, layers, prodplan, bands, sKTepBin_InEinheit, symbolstandardeingpktUrsprng__kooSys2_2_Evo,
+			BaenderZeichnen(t, styles, layers, prodplan, bands, sKTepBin_InEinheit, symbolstandardeingpktUrsprng__kooSys2_2_Evo,
 				bb, diagonaleHinzufuegen, maszstabnenner, out var bandsStatus);
 
 			var rahmen = t.Rahmen().KoordinatenMal(sKTepBin_InEinheit.Produktwert);
@@ -590,7 +589,7 @@ namespace ZalbeVel
 					rollsymbolGrafikfaktorModifikationsbeiwert,
 					Gl.AktuellesBauteil.Typ.HasFlag(MelmerenArten.Naturfaserbewehrung));
 			var teppichAbmInEinheit = TeppichAbmessungen(t, sKTepBin_InEinheit.Einheiten, out var teppichAbmMM);
-			// Diagonals, and the la step that needs them, are only drawn when side labels are
+			// Diagonals, and the StabgruppenBeschriften step that needs them, are only drawn when side labels are
 			// requested.
 			var diagonalen = nebenBeschriftungen
 				? StabgruppendiagonalenZeichnen(t, layers, sKTepBin_InEinheit.Produktwert, bb, symbolstandardeingpktUrsprng__kooSys2_2_Evo, stabgruppendaten)
@@ -605,7 +604,7 @@ namespace ZalbeVel
 					offsetSymbolStandardanfangpunkt__koorSys2Evo, rahmen,
 					(teppichAbmInEinheit, masseTeppich), nebenBeschriftungen).Item2;
 			if (diagonalen != null)
-				la(t, styles, prodplan, layers, istImperial, sKTepBin_InEinheit, diagonalen, bb, stabgruppendaten);
+				StabgruppenBeschriften(t, styles, prodplan, layers, istImperial, sKTepBin_InEinheit, diagonalen, bb, stabgruppendaten);
 			rollsymbol.Dispose();
 			if (layIstInternesObj) layers.Dispose();
 			return (ort_KoorEVOben, bandsStatus, teppichAbmInEinheit, symbolAttrBlkLayoutsgeom_index);
@@ -741,7 +740,7 @@ namespace ZalbeVel
 			{
 				// Bar groups get the offset in drawing units: mm ÷25.4 and rounded in inch
 				// drawings.
-				var symboleinf = imperial ? (teppich.Bandoffset0 * 0.03937008f).Gerundet() : teppich.Bandoffset0;
+				var symboleinf = imperial ? (teppich.Bandoffset0 * Einheiten.FLT_FactorMmToIn).Gerundet() : teppich.Bandoffset0;
 				vdSelection sgrpn = null;
 				TeppichDlg.SetzeNeuesOffsetAnSgrpn((float)symboleinf, lage, ref sgrpn, teppich.LfdNr);
 				teppich.Dateischreiben(lagenordner, false);
@@ -819,7 +818,7 @@ namespace ZalbeVel
 		}
 
 		[M(O.AggressiveInlining)]
-		internal static vdLine[] StabgruppendiagonalenZeichnen(BamTeppich t, Teppichgrafiklayer layers, double grafikMalEinheitsfaktor, Blockersteller bb, gd transMat,
+		internal static vdLine[] StabgruppendiagonalenZeichnen(BamTeppich t, Teppichgrafiklayer layers, double grafikMalEinheitsfaktor, Blockersteller bb, Matrix transMat,
 			(string stabedangabe, byte stababstandgerundetOhneEinheiten, vdColor farbe)[] stabgruppendaten)
 		{
 			var stabEckPtn = new vdLine[t.AnzahlStabgruppen];
@@ -839,13 +838,13 @@ namespace ZalbeVel
 		/// <summary>
 		/// mm to inches, then rounded with the bar-spacing rule.
 		/// </summary>
-		internal static double StababstandInZollRunden(double stababstand) => Flaechenbew.AbstandRunden(stababstand * 0.03937007874015748);
+		internal static double StababstandInZollRunden(double stababstand) => Flaechenbew.AbstandRunden(stababstand * Einheiten.FactorMmToIn);
 
 		internal static Rollsymboldaten Produktionsrollsymbol(Teppichgrafikkonturstile styles, bool isImperial,
 								   double grafikMalEinheitsfaktor, Blockersteller bb, gPoint ort, double layoutMassstab,
 								   in Abmessungen<double> teppichAbmMM)
 		{
-			var cal = isImperial ? 0.03937007874015748 : 1;
+			var cal = isImperial ? Einheiten.FactorMmToIn : 1;
 			var teppichEckPtn = bb.Begrenzungsgeom.LowerRight();
 
 			bb.AddBlock(null, Rollsymboldaten.Blocknamen.Item5, ort, 1 * cal, 0d);

@@ -61,7 +61,7 @@ namespace Melmeren
             if (Rundstahlmasz.BarDiameterIsInInch(dmsr))
             {
                 dmsr = Rundstahlmasz.Runden(dmsr * 25.4f);
-                faktor = 0.03937007874015748;
+                faktor = Einheiten.FactorMmToIn;
             }
             // The spacing never goes below 50 mm. Example: diameter 12 plus 25 clear gives 37,
             // which is raised to 50.
@@ -193,7 +193,7 @@ namespace Melmeren
             if (grundbew.IsUngueltigOrNaN())
                 grundbew = BamGlo.Bauteil.Grundbew[echteILage].Daten();
 
-            var füllstäbe = FuellstaebeVerschraenken(pg(plattenzerlegungsstabricht, grundbewQuermin, grundbew, out var rechteck)).AsSpan();
+            var füllstäbe = FuellstaebeVerschraenken(FuellstaebeJeStelleBilden(plattenzerlegungsstabricht, grundbewQuermin, grundbew, out var rechteck)).AsSpan();
             if (BamGlo.Bauteil.NGB.UebererforderlichHinausverlaengern)
                 UeberstaendeVerlaengern(echteILage, grundbew, füllstäbe);    // muss vor FastGleicheZusammenfuehren
             // Merging only looks at neighbours, so the bars must be sorted by their cross position

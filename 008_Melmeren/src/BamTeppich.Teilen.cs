@@ -15,7 +15,7 @@ public sealed partial class BamTeppich : ATeppichdaten, ICloneable<BamTeppich>
         LokalerOrt();
         Breite();
         var tel0 = OrtImLTKS();
-        var prioVors = tz(Stabgruppen, out Span<OrthoStab> vCent, out Span<OrthoStab> vOspan, default, default, default);
+        var prioVors = StaebeSammeln(Stabgruppen, out Span<OrthoStab> vCent, out Span<OrthoStab> vOspan, default, default, default);
         OrthoBand[]? bandlagen_ = null;
         if (pufferZur2Baenderanforderung is null) pufferZur2Baenderanforderung = new List<BamStabgruppe>();
         else pufferZur2Baenderanforderung.Clear();
@@ -30,7 +30,7 @@ public sealed partial class BamTeppich : ATeppichdaten, ICloneable<BamTeppich>
         while (Stabgruppen.Count > 0)
         {
             ogBandoffs = (float)Bandoffset0;
-            pruefberpuffer = ua(prioVors, vOspan, vCent, ref bandlagen_, schaltzustand, deltaBisMinb, fallbehandlungMinBandoffsetVomStabende, berichtpuffer);
+            pruefberpuffer = BandoffsetSuchen(prioVors, vOspan, vCent, ref bandlagen_, schaltzustand, deltaBisMinb, fallbehandlungMinBandoffsetVomStabende, berichtpuffer);
             if (Validierung.IsNullOrKeinFehler(pruefberpuffer)) break;
             if (!prospekttrapezneigungsausgleichVersuchtMachen)
             {
@@ -44,7 +44,7 @@ public sealed partial class BamTeppich : ATeppichdaten, ICloneable<BamTeppich>
                     // The mirrored offset is used only if it stays inside the first inner limit;
                     // otherwise the failing groups are moved out directly.
                     Bandoffset0 = Bandoffset0.NeuesMit(bandoffsVersuch);
-                    pruefberpuffer = ua(prioVors, vOspan, vCent, ref bandlagen_, schaltzustand, deltaBisMinb, fallbehandlungMinBandoffsetVomStabende, berichtpuffer);
+                    pruefberpuffer = BandoffsetSuchen(prioVors, vOspan, vCent, ref bandlagen_, schaltzustand, deltaBisMinb, fallbehandlungMinBandoffsetVomStabende, berichtpuffer);
                     if (Validierung.IsNullOrKeinFehler(pruefberpuffer)) break;
                 }
             }
@@ -69,7 +69,7 @@ public sealed partial class BamTeppich : ATeppichdaten, ICloneable<BamTeppich>
                     // vectors are rebuilt before the next check.
                     SetzeVersuchBandoffset();
                     prospekttrapezneigungsausgleichVersuchtMachen = false;
-                    prioVors = tz(Stabgruppen, out vCent, out vOspan, prioVors, vCent, vOspan);
+                    prioVors = StaebeSammeln(Stabgruppen, out vCent, out vOspan, prioVors, vCent, vOspan);
                 }
                 else break;
             }
@@ -413,7 +413,7 @@ public sealed partial class BamTeppich : ATeppichdaten, ICloneable<BamTeppich>
 
     internal void LueckeInLTKoordEntf() => BamStabgruppe_.LueckeInLTKoordEntf(Stabgruppen);
 
-    internal static float MinBreite_(float bandoffsetVomStabende = 30) => 2 * bandoffsetVomStabende + 1550f;
+    internal static float MinBreite_(float bandoffsetVomStabende = 30) => 2 * bandoffsetVomStabende + Bandabstand;
 
     internal ListBis2<BamTeppich> TeilenBeiLaenge(double maszEntlangLaenge, bool offsetAnpassen = true)
     {

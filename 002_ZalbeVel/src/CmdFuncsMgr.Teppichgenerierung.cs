@@ -112,7 +112,7 @@ namespace ZalbeVel
                     {
                         // Imperial drawings scale the bar groups from millimetres to inches
                         // (1/25.4). This changes the groups held in BamGlo.Bauteil in place.
-                        if (imperial) sg.Skalieren((Melmeren.MehrpraezisionsZahl<double, float>)0.03937007874015748);
+                        if (imperial) sg.Skalieren((Melmeren.MehrpraezisionsZahl<double, float>)Einheiten.FactorMmToIn);
                         // Point groups are not drawn but stay in nbb for the table below.
                         if (!sg.IsPunkt())
                             StabgruppeMgr.NeueNBB(sg, l_);
@@ -187,7 +187,7 @@ namespace ZalbeVel
 
             // Short-circuit: the report and decision only run when splitting itself did not end
             // the command.
-            if (gt(il, sff, Gl.AktuellesBauteil.OffsetAufTeppichnummer[einbauLageIndex], out var tap, out var generierungsmeldung)
+            if (TeppicheGenerieren(il, sff, Gl.AktuellesBauteil.OffsetAufTeppichnummer[einbauLageIndex], out var tap, out var generierungsmeldung)
                     == Melmeren.Vorgangssteuerung.TuEnde
                 || Begebenheit_Melden_FortsetzungEntscheiden(utzb, generierungsmeldung, tap)
                     == Melmeren.Vorgangssteuerung.TuEnde)
