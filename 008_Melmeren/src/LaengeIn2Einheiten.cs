@@ -155,7 +155,7 @@ namespace Melmeren
         i += ReadOnlySpan.Length;
         // Character 39 is the foot sign ('). The inch part follows after a '-' only when it is not
         // zero, for example 5'-3".
-        puffer4malGanzzahlPlus4[i++] = (char)39;
+        puffer4malGanzzahlPlus4[i++] = '\'';
         if (!WertBasiseinheit.IsNullwert())
         {
             puffer4malGanzzahlPlus4[i++] = '-';
@@ -182,7 +182,7 @@ namespace Melmeren
         int i = label.Length;
         // Character 34 is the inch sign ("). The buffer needs one free slot after the number for
         // it.
-        pufferteil[i++] = (char)34;
+        pufferteil[i++] = '"';
 
         return pufferteil[..i];
     }
