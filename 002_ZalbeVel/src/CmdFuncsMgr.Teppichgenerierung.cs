@@ -499,7 +499,7 @@ namespace ZalbeVel
                 // Imperial values are converted with the factor 25.4 between inches and
                 // millimetres.
                 if (imperial)
-                    grob.EinheitenUmrechnen((Melmeren.MehrpraezisionsZahl<double, float>)25.4);
+                    grob.EinheitenUmrechnen((Melmeren.MehrpraezisionsZahl<double, float>)Einheiten.FactorInToMm);
 
                 mirrored = Melmeren.Bool.TrueB;
                 sff.Generieren(il, ((VdDocumentExts.Layer_0(doc).GetXPropBool("stabfeldzentrieren", true))), mirrored.Flipped(),false);

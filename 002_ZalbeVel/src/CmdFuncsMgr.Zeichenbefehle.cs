@@ -222,7 +222,7 @@ namespace ZalbeVel;
       using(var stabrichtung_EV = ObnoRio_.ToVector(teppich.StabrichtungAusSgrp_EV())) {
         // The band spacing is 1550 in millimetres, or 1550/25.4 ≈ 61.02 when the project uses
         // imperial units.
-        var bandabstandweg_EV = usingImperialSystem ? BamTeppich.Bandabstand / 25.4d : BamTeppich.Bandabstand;
+        var bandabstandweg_EV = usingImperialSystem ? BamTeppich.Bandabstand / Einheiten.FactorInToMm : BamTeppich.Bandabstand;
 
         using(var bandabstandweg = stabrichtung_EV * bandabstandweg_EV) {
           using(var stabgrpweg = stabrichtung_EV * bandbreite_Band) {

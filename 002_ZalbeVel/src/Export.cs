@@ -524,7 +524,7 @@ internal partial class Export {
         // applies to every group of this layer; a factor of 1 skips conversion.
         var istImperial_ = Melmeren.Rundstahlmasz.IsImperialBarDiameter(stabgruppen[0].Dmsr);
 
-        var pmmperInch = new Melmeren.MehrpraezisionsZahl<double, float>(istImperial_ ? 25.4 : 1);
+        var pmmperInch = new Melmeren.MehrpraezisionsZahl<double, float>(istImperial_ ? Einheiten.FactorInToMm : 1);
         string[] _zusatzbeschriftung = stabgruppen.SelectToArray(BamStabgruppe.ZusatzbeschriftungSelektor);
         Melmeren.Stabplatzierung[][] stabplatzierungen_ = new Melmeren.Stabplatzierung[stabgruppen.Count][];
 

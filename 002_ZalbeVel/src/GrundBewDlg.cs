@@ -406,7 +406,7 @@ namespace ZalbeVel
             // The imperial branch needs the project itself in imperial units. An imperial document
             // alone is judged by the metric 50 minimum.
             if (Gl.AktuellesProjekt.UsingImperialSystem()
-                && stababstand >= 50d / 25.4
+                && stababstand >= 50d / Einheiten.FactorInToMm
             )
             {
                 if (Melmeren.Rundstahlmasz.ExceedsImperialBarDiameter(stabdmsr))

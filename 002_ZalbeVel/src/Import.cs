@@ -799,13 +799,13 @@ namespace ZalbeVel
             double GlInsUnitToDXF = 1;             
             if (imperial)
             {
-                if (insUnit == vdDocument.InsUnitsEnum.Millimeters)       GlInsUnitToDXF =    1 / 25.4;
-                else if (insUnit == vdDocument.InsUnitsEnum.Centimeters)  GlInsUnitToDXF =   10 / 25.4;  
-                else if (insUnit == vdDocument.InsUnitsEnum.Meters)       GlInsUnitToDXF = 1000 / 25.4;  
+                if (insUnit == vdDocument.InsUnitsEnum.Millimeters)       GlInsUnitToDXF =    1 / Einheiten.FactorInToMm;
+                else if (insUnit == vdDocument.InsUnitsEnum.Centimeters)  GlInsUnitToDXF =   10 / Einheiten.FactorInToMm;  
+                else if (insUnit == vdDocument.InsUnitsEnum.Meters)       GlInsUnitToDXF = 1000 / Einheiten.FactorInToMm;  
             } 
             else
             {
-                if (insUnit == vdDocument.InsUnitsEnum.Inches)            GlInsUnitToDXF =   25.4;          
+                if (insUnit == vdDocument.InsUnitsEnum.Inches)            GlInsUnitToDXF =   Einheiten.FactorInToMm;          
                 else if (insUnit == vdDocument.InsUnitsEnum.Centimeters)  GlInsUnitToDXF =   10;   
                 else if (insUnit == vdDocument.InsUnitsEnum.Meters)       GlInsUnitToDXF = 1000;   
             }

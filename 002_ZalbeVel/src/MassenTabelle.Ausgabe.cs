@@ -13,7 +13,7 @@ namespace ZalbeVel
     {
         /// <summary>Mass of a bar of diameter d and length l: kg from mm, lb from inches.</summary>
         private static Func<double, double, double> Massenrechner(bool imperial)
-            => imperial ? (d, l) => Rundstahlmasz.MasseKg(d * 25.4, l * 25.4) * 2.2046226 : Rundstahlmasz.MasseKg;
+            => imperial ? (d, l) => Rundstahlmasz.MasseKg(d * Einheiten.FactorInToMm, l * Einheiten.FactorInToMm) * 2.2046226 : Rundstahlmasz.MasseKg;
 
         private static LageDE[] LagenInEinbaureihenfolge()
             => [.. LagenMgr.EinzelBewehrungslagenDE.OrderBy(l => Gl.AktuellesBauteil.EinbauLageIndex(l))];

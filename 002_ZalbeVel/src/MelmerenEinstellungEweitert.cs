@@ -82,7 +82,7 @@ namespace ZalbeVel {
             // serves both unit systems. For example, 0.5 inch becomes 12.7 mm. A value that fails
             // the check is replaced by the combo's default and is not kept.
             double a = this.tbIfcStabAusrichtToleranz.GetDBL(-32400d);
-            if (!Validierung.StabquerAusrichtungstoleranzOK(imperial ? a * 25.4 : a)) {
+            if (!Validierung.StabquerAusrichtungstoleranzOK(imperial ? a * Einheiten.FactorInToMm : a)) {
                 return SuperCombo.SetNumericComboDefault(this.tbIfcStabAusrichtToleranz, imperial, double.NaN);
             }
             return a;

@@ -350,7 +350,7 @@ namespace ZalbeVel
          {
             // Base reinforcement is converted by 1/25.4 so proposals and totals match the imperial
             // display.
-            grundbewInZeichEinh = grundbewInZeichEinh.EinheitenUmgerechnet((MehrpraezisionsZahl<double, float>)(1 / 25.4));
+            grundbewInZeichEinh = grundbewInZeichEinh.EinheitenUmgerechnet((MehrpraezisionsZahl<double, float>)(1 / Einheiten.FactorInToMm));
          }
          var vorschlaege = nGewLage.Vorschlaege(ngbIndex, Plattenzerlegungsstabricht, grundbewInZeichEinh, out extraVorschlaegeBeiKeinemStoss);
          // With fewer than two proposals the user is told, but the list is still returned. With

@@ -20,7 +20,7 @@ public static partial class ObnoRio_
     internal static bool SetzeSollstoss(this BamBauteil bpb, vdDocument doc, LageDE lage)
     {
         int ilage = (int)lage;
-        var faktor = doc.IsInImperialUnits() ? 25.4 : 1;
+        var faktor = doc.IsInImperialUnits() ? Einheiten.FactorInToMm : 1;
         using var stosszuege = doc.GetContours(Bamlayerkenner.SollSt, lage, false, "vdPolyline");
         var stoesse = new Sollstoss[stosszuege.Count];
         for (int i = 0; i < stoesse.Length; i++)

@@ -25,7 +25,7 @@ public static partial class ObnoRio_
         T aussen = (T)(istBfu ? polyfamilie.Aussenumriss.ToBewehrungsfeld() : polyfamilie.Aussenumriss.ToPolygon());
         BamPolyfamilie<T> familie = new(aussen, Loecher(polyfamilie.Normalloecher), Loecher(polyfamilie.Ueberrollloecher));
         if (polyfamilie.Aussenumriss.Document.IsInImperialUnits())
-            familie.EinheitenUmrechnen(new MehrpraezisionsZahl<double, float>(25.4), 3);
+            familie.EinheitenUmrechnen(new MehrpraezisionsZahl<double, float>(Einheiten.FactorInToMm), 3);
         var ziel = istBfu ? bpb.Bewehrungsumrisse[(int)lage] as BamPolyfamilien<T> : bpb.Betonumrisse[(int)lage] as BamPolyfamilien<T>;
         ziel.Add(familie);
     }

@@ -271,7 +271,7 @@ public static partial class ObnoRio_
             AbstandZumGrundbewstab = ngb.NGBumriss.XPropZahl<double>("offsBrb", double.NaN),
             Umriss = ngb.NGBumriss.BulgenUmgewandelt().ToPolygon()
         };
-        if (doconversion) ngb_.EinheitenUmrechnen(new MehrpraezisionsZahl<double, float>(25.4));
+        if (doconversion) ngb_.EinheitenUmrechnen(new MehrpraezisionsZahl<double, float>(Einheiten.FactorInToMm));
         // The slot is chosen by the running number within the layer; the array must be sized
         // beforehand, as SetzeNGBs does.
         bpb.NGB[(int)lage].SetAt((int)ngb.LfdNrInLage, ngb_);
@@ -320,7 +320,7 @@ public static partial class ObnoRio_
         foreach (vdLine TGRline in TGRlines)
         {
             Teppichgrenze tgr = new Teppichgrenze(TGRline.ToLinie());
-            if (doconversion) tgr.EinheitenUmrechnen(25.4, 3);
+            if (doconversion) tgr.EinheitenUmrechnen(Einheiten.FactorInToMm, 3);
             Aufgabenbericht tgrTest = tgr.Validate(ilage);
             if (tgrTest.Fall.Status > 0)
             {
@@ -352,7 +352,7 @@ public static partial class ObnoRio_
             // When fallsImperialUmrechnen is false, only a clone is converted for validation, and
             // the returned boundary stays in drawing units.
             tgr_ = fallsImperialUmrechnen ? tgr : tgr.Clone();
-            tgr_.EinheitenUmrechnen(25.4, 3);
+            tgr_.EinheitenUmrechnen(Einheiten.FactorInToMm, 3);
         }
         else tgr_ = tgr;
         Aufgabenbericht ok = tgr_.Validate(iLage);
@@ -390,7 +390,7 @@ public static partial class ObnoRio_
         // Conversion comes last so that it scales the values just copied; it also converts the
         // support basket diameter to its metric equivalent.
         if (prj.Imperialeinheiten)
-            ((IProjekt)bamPrj).EinheitenUmrechnen(new MehrpraezisionsZahl<double, float>(25.4), prj.Rollenstuetzkorb.Stabdmsr.MetrischEquiv());
+            ((IProjekt)bamPrj).EinheitenUmrechnen(new MehrpraezisionsZahl<double, float>(Einheiten.FactorInToMm), prj.Rollenstuetzkorb.Stabdmsr.MetrischEquiv());
         return true;
     }
     /// <summary>
@@ -524,14 +524,14 @@ public static partial class ObnoRio_
     public static void ImperialInSIUmrechnen(this BamBauteil bpb)
     {
         // Scales the component once from inch to mm; a second call would scale again.
-        MehrpraezisionsZahl<double, float> zinchZuMm = new(25.4);
+        MehrpraezisionsZahl<double, float> zinchZuMm = new(Einheiten.FactorInToMm);
         bpb.Co *= zinchZuMm;
         bpb.Cu *= zinchZuMm;
         bpb.BewFUmrRandabstand *= zinchZuMm;
         bpb.Dicke *= zinchZuMm;
         bpb.Grundbew.EinheitenUmrechnen(zinchZuMm);
         // HkoteOK already holds inches (feet × 12 in SyncDataOk), so × 25.4 gives mm.
-        bpb.HkoteOK *= 25.4;
+        bpb.HkoteOK *= Einheiten.FactorInToMm;
         bpb.ZulStabendeBandoffset *= zinchZuMm;
         // Example: 100 lb → 45.36 kg.
         bpb.ZulTeppichmasse *= 0.45359236001968384D; //lb->kg
@@ -578,7 +578,7 @@ public static partial class ObnoRio_
         BamPolyfamilien<Bewehrungsfeld> bamBfus = bpb.Bewehrungsumrisse[ilage] = new();
         int fehleranzahl = 0;
         // A factor of 1 for metric drawings lets the conversion below be skipped.
-        MehrpraezisionsZahl<double, float> imperialeToMetrische = new(doconversion ? 25.4 : 1);
+        MehrpraezisionsZahl<double, float> imperialeToMetrische = new(doconversion ? Einheiten.FactorInToMm : 1);
         for (int i = 0; i < polyfamilien.Count; ++i)
         {
             vdBamPolyfamilie polyfamilie = polyfamilien[i];
@@ -710,7 +710,7 @@ public static partial class ObnoRio_
         // dropped.
         t.Stabgruppen.Clear();
         t.Stabgruppen.Capacity = selStabgruppen.Count;
-        MehrpraezisionsZahl<double, float> imperialeToMetrische = new(doconversion ? 25.4 : 1);
+        MehrpraezisionsZahl<double, float> imperialeToMetrische = new(doconversion ? Einheiten.FactorInToMm : 1);
         using (gPoints piple = new())
         {
             Matrix transformation = null, transformation0 = null;

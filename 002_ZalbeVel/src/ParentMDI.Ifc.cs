@@ -163,7 +163,7 @@ namespace ZalbeVel
 
 			// Text height is 8 layout units at scale 50. In imperial drawings the 8 is divided by
 			// 25.4 first (about 0.315) before the layout-to-model conversion.
-			double inchumrechungsfaktor = !doc.IsInImperialUnits() ? 1 : 1/25.4;
+			double inchumrechungsfaktor = !doc.IsInImperialUnits() ? 1 : 1/Einheiten.FactorInToMm;
 			double textzeichenhoehe = Planlayout.LayoutmaszToModellmasz(8*inchumrechungsfaktor, 50d);
 
 			foreach (var rasterlinieAchs in Gl.IfcDaten.Raster)

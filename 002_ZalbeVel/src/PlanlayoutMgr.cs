@@ -455,7 +455,7 @@ internal static partial class PlanlayoutMgr
     /// returns A4 with factor 1.
     /// </summary>
     internal static (Papierformat plpapierformat, float maszKorrekturFuersGrafikfenster_imperilSuitable) A4orEquiv(bool imperial) 
-        => imperial ? (Gl.AktuellesBauteil.Papier.Item1.A4Equiv().Identity(out var plfA4equiv), Einheiten.FLT_FactorMmToIn * plfA4equiv.Papiermasze(false).Breite * 25.4f / Papierformat.A4.Papiermasze(false).Breite) : (Papierformat.A4, 1);
+        => imperial ? (Gl.AktuellesBauteil.Papier.Item1.A4Equiv().Identity(out var plfA4equiv), Einheiten.FLT_FactorMmToIn * plfA4equiv.Papiermasze(false).Breite * Einheiten.FLT_FactorInToMm / Papierformat.A4.Papiermasze(false).Breite) : (Papierformat.A4, 1);
     
     /// <summary>
     /// Product of MaszstabnennerVerhaeltnisZuBasis and the paper size relative to its standard

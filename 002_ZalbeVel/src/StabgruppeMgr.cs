@@ -1063,13 +1063,13 @@ internal static class StabgruppeMgr
                 polyobj.JedeKanteAlsLinieErzwingen();
                 if(imperial)
                 {
-                    polyobj.EinheitenUmrechnen(25.4, 3);
+                    polyobj.EinheitenUmrechnen(Einheiten.FactorInToMm, 3);
                 }
 
                 BamStabgruppe geschlitzenZuTeil = stabgruppe.BamStabgrp();
                 if(imperial)
                 {
-                    geschlitzenZuTeil.Skalieren(new MehrpraezisionsZahl<double, float>(25.4));
+                    geschlitzenZuTeil.Skalieren(new MehrpraezisionsZahl<double, float>(Einheiten.FactorInToMm));
                 }
                 
                 geschlitzenZuTeil.OffsetEntfernen(true);
@@ -1439,7 +1439,7 @@ internal static class StabgruppeMgr
                 bsg.Id = i;
                 if(isImperial)
                 {
-                    bsg.Skalieren(new MehrpraezisionsZahl<double, float>(25.4));
+                    bsg.Skalieren(new MehrpraezisionsZahl<double, float>(Einheiten.FactorInToMm));
                 }
 
                 melmerenStgrpn[i] = bsg;
@@ -2278,7 +2278,7 @@ internal static class StabgruppeMgr
         }
 
         var imperial = doc.IsInImperialUnits();
-        var f = imperial ? 25.4 : 1d;
+        var f = imperial ? Einheiten.FactorInToMm : 1d;
         TeppichMgr.Positionierungsdaten(teppich, false, 1, out var teppichKSys, out _);
         Span<Punkt3D> p = [new(kante.StartPoint.x * f, kante.StartPoint.y * f, 0), new(kante.EndPoint.x * f, kante.EndPoint.y * f, 0)];
         teppichKSys.Kehrmatrix().Transformiere(p);
@@ -2419,7 +2419,7 @@ internal static class StabgruppeMgr
             bsg.Id = i;
             if(isImperial)
             {
-                bsg.Skalieren(new MehrpraezisionsZahl<double, float>(25.4));
+                bsg.Skalieren(new MehrpraezisionsZahl<double, float>(Einheiten.FactorInToMm));
             }
 
             melmerenStgrpn[i] = bsg;

@@ -75,7 +75,7 @@ internal sealed class TableBuilder : IDisposable
         // the maximum table width (converted back to paper mm via 25.4 and the scale) minus the
         // 180 mm A4 writable width. An explicit 0 is kept.
         ExtraErsteSpaltenbreiteMM = !float.IsNaN(extraErsteSpaltenbreiteMM) ? extraErsteSpaltenbreiteMM
-            : istImperial ? MaxTabellenbreiteImModell * 25.4f / Maszstab - SchreibbareTabellenbreiteA4
+            : istImperial ? MaxTabellenbreiteImModell * Einheiten.FLT_FactorInToMm / Maszstab - SchreibbareTabellenbreiteA4
             : 0;
 
         Spaltenbreiten = [];

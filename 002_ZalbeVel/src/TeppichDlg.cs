@@ -393,7 +393,7 @@ public partial class TeppichDlg : vdFigDatenDlg
 		// Bandoffset0 is always kept in millimetres, so an inch value is scaled and rounded: 2 in
 		// becomes 50.8 mm. The bar groups still receive the unconverted drawing-unit value as
 		// "tOffs".
-		var newBandoffsetDU = imperial ? Bandoffset.Runden(newBandoffsetInDrawingUnit * 25.4f) : newBandoffsetInDrawingUnit;
+		var newBandoffsetDU = imperial ? Bandoffset.Runden(newBandoffsetInDrawingUnit * Einheiten.FLT_FactorInToMm) : newBandoffsetInDrawingUnit;
 		// The default parameter value is only a marker meaning "no number passed"; the element's
 		// current number is used instead.
 		if (lfdNr == -123_45_67_890) lfdNr = tep.LfdNr;

@@ -63,7 +63,7 @@ namespace ZalbeVel
 		/// Takes the element's bar groups anew from the drawing's bar groups <paramref name="sgrpn"/> carrying its number, with
 		/// the location at their lower left corner (inch drawings: times <paramref name="zollfaktor"/>), and writes its files.
 		/// </summary>
-		internal static void Redefine(BamTeppich t, vdSelection sgrpn, LageDE lage, double zollfaktor = 25.4, bool dateischreiben = true)
+		internal static void Redefine(BamTeppich t, vdSelection sgrpn, LageDE lage, double zollfaktor = Einheiten.FactorInToMm, bool dateischreiben = true)
 		{
 			var doc = Gl.Doc();
 			using var eigene = new vdSelection();

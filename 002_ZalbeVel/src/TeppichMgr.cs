@@ -149,7 +149,7 @@ namespace ZalbeVel
 			// In inch drawings the input is converted to mm (×25.4) and rounded. The element file
 			// keeps mm.
 			var newOff = Gl.AktuellesProjekt.UsingImperialSystem()
-				? Bandoffset.Runden(newBandoffsetInDrawingUnit * 25.4f)
+				? Bandoffset.Runden(newBandoffsetInDrawingUnit * Einheiten.FLT_FactorInToMm)
 				: newBandoffsetInDrawingUnit;
 			t.Bandoffset0 = t.Bandoffset0.NeuesMit(newOff);
 
@@ -687,7 +687,7 @@ namespace ZalbeVel
 			t.Projektbez = Gl.AktuellesProjekt.Vollname;
 			t.RollsymbolachsenMittenabweichungsanteil = rollsymbolachsenMittenabweichung;
 			t.Bezeichnung();
-			if (!sgrpn.IsNullOrEmpty()) Redefine(t, sgrpn, lage, 25.4, false);
+			if (!sgrpn.IsNullOrEmpty()) Redefine(t, sgrpn, lage, Einheiten.FactorInToMm, false);
 			// On a write failure the message is shown and the element is still returned.
 			if (schreibeTeppichdatei)
 				if (!t.Dateischreiben(lageordnerpfad ?? bauteil.Lagenordnerpfad(lage)))

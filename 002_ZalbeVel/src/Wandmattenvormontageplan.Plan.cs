@@ -24,7 +24,7 @@ namespace ZalbeVel
         }
 
         /// <summary>Rounding step in inches for a step given in mm (at least 1): 50 mm gives 2 in.</summary>
-        static T DifferenzenfolgeMMzuZoll<T>(T mm) where T : System.Numerics.INumber<T> => T.Max(T.One, T.CreateChecked(Math.Round(double.CreateChecked(mm) / 25.4)));
+        static T DifferenzenfolgeMMzuZoll<T>(T mm) where T : System.Numerics.INumber<T> => T.Max(T.One, T.CreateChecked(Math.Round(double.CreateChecked(mm) / Einheiten.FactorInToMm)));
 
         /// <summary>
         /// The bar the hooks are put on: the <see cref="PfeiferHaken.RegelAnschlagstabtiefenanzahl"/>th

@@ -177,7 +177,7 @@ public static partial class BamFarben
     /// Converts inches to millimetres at 25.4 mm per inch, so 0.5 in becomes 12.7 mm before
     /// rounding to the nearest metric size.
     /// </summary>
-    public static Color Stab_ASTM(float dmsrInch) => Stab(dmsrInch * 25.4f);
+    public static Color Stab_ASTM(float dmsrInch) => Stab(dmsrInch * Einheiten.FLT_FactorInToMm);
 
     public static Color Stab(float dmsrMM, Func<float, Color> farbenErmittler) => farbenErmittler(dmsrMM);
 
@@ -188,7 +188,7 @@ public static partial class BamFarben
     /// </summary>
     public static Color Stab(float barSize, bool isImperialBarNum) => isImperialBarNum
         ? Stab_ASTM(Rundstahlmasz.FindImperialBarD_InchOf((byte)barSize))
-        : Rundstahlmasz.BarDiameterIsInInch(barSize) ? Stab(barSize * 25.4f) : Stab(barSize);
+        : Rundstahlmasz.BarDiameterIsInInch(barSize) ? Stab(barSize * Einheiten.FLT_FactorInToMm) : Stab(barSize);
 
     #endregion Rundstahl nach "ISO"(im Grunde DIN) ODER Baraufmachung EN 1792 
 

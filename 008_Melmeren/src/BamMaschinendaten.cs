@@ -60,7 +60,7 @@ public readonly partial struct BamMaschinendaten
 		imperial ? (BandoffsetVomStabende.Ideal * Einheiten.FLT_FactorMmToIn).Gerundet(dezimal) : BandoffsetVomStabende.Ideal;
 
 	public static bool BandoffsetVomStabendeOK(float offset, bool asImperial)
-		=> Validierung.BandoffsetVomStabendeOK(asImperial ? offset * 25.4f : offset);
+		=> Validierung.BandoffsetVomStabendeOK(asImperial ? offset * Einheiten.FLT_FactorInToMm : offset);
 
 	/// <param name="i">wie wenn i = 8, ist die Bandstelle die 9. Stelle von links</param>
 	/// <returns>mm</returns>

@@ -54,7 +54,7 @@ public readonly partial struct BamRollenstuetzteil(RebarDiameter stabdmsr, Zahlw
             return Stablaengenbereich.Ideal;
         // The mm ideal is converted to inches and rounded to a step of 10. An ideal of about 1260
         // mm is about 49.6 in before rounding.
-        return Zahlen_.GerundetAufNxtArithmFolger(Stablaengenbereich.Ideal * (1 / 25.4), 10);
+        return Zahlen_.GerundetAufNxtArithmFolger(Stablaengenbereich.Ideal * (1 / Einheiten.FactorInToMm), 10);
     }
 
     /// <summary>
@@ -66,7 +66,7 @@ public readonly partial struct BamRollenstuetzteil(RebarDiameter stabdmsr, Zahlw
     {
         // Imperial input is in inches and is converted to mm, because Stablaengenbereich is held
         // in mm.
-        float computedStablg = asImperial ? laenge * 25.4f : laenge;
+        float computedStablg = asImperial ? laenge * Einheiten.FLT_FactorInToMm : laenge;
         return Stablaengenbereich.Min <= computedStablg && Stablaengenbereich.Max >= computedStablg;
     }
 

@@ -35,7 +35,7 @@ public partial class BamStabgruppe
     {
         if (!imperial) return MasseKg();
         var mm = Clone();
-        mm.Skalieren(new MehrpraezisionsZahl<double, float>(25.4));
+        mm.Skalieren(new MehrpraezisionsZahl<double, float>(Einheiten.FactorInToMm));
         return mm.MasseKg() * 2.20462262185;
     }
 

@@ -10,7 +10,7 @@ public sealed partial class BamTeppich
 {
     /// <summary>Maßtext des Wertes in mm, bei imperialen Einheiten in Zoll.</summary>
     private static string Massangabe(float wertMM, bool imperial)
-        => imperial ? LaengeIn2Einheiten.ImperialLaengenformat_Zolleingabe(wertMM / 25.4f) : $"{wertMM.ToStringEN()} mm";
+        => imperial ? LaengeIn2Einheiten.ImperialLaengenformat_Zolleingabe(wertMM / Einheiten.FLT_FactorInToMm) : $"{wertMM.ToStringEN()} mm";
 
     private static double Rnd(double wert, byte nkommastellen = MassenNkommastellen) => Math.Round(wert, nkommastellen, MidpointRounding.AwayFromZero);
 

@@ -60,7 +60,7 @@ namespace Melmeren
             double faktor = 1;
             if (Rundstahlmasz.BarDiameterIsInInch(dmsr))
             {
-                dmsr = Rundstahlmasz.Runden(dmsr * 25.4f);
+                dmsr = Rundstahlmasz.Runden(dmsr * Einheiten.FLT_FactorInToMm);
                 faktor = Einheiten.FactorMmToIn;
             }
             // The spacing never goes below 50 mm. Example: diameter 12 plus 25 clear gives 37,

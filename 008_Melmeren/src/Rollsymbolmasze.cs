@@ -125,13 +125,13 @@ public readonly record struct Rollsymbolmasze:IEquatable<Rollsymbolmasze>
     }
 
     [Obsolete("06.08.2026, Funktioniert, Ersatz: Basislaengenreduktion", true)]
-    public static double RelativSkalierfaktor(double teppichlaenge, bool inImperial_Zoll, double referenzskala = 1) => System.Math.Min(referenzskala, teppichlaenge * (inImperial_Zoll ? 25.4 : 1) / 4000) / (inImperial_Zoll ? 25.4 : 1);
+    public static double RelativSkalierfaktor(double teppichlaenge, bool inImperial_Zoll, double referenzskala = 1) => System.Math.Min(referenzskala, teppichlaenge * (inImperial_Zoll ? Einheiten.FactorInToMm : 1) / 4000) / (inImperial_Zoll ? Einheiten.FactorInToMm : 1);
     /// <summary>
     /// For imperial input the length is in inches. For example, 100 in gives min(1, 2540 / 4000) =
     /// 0.635, paired with 1 / 25.4.
     /// </summary>
     public static Grafikfaktor<double> Basislaengenreduktion(double laenge, bool inImperialZoll, double maxSkalierfaktor = 1) {
-        double teileProMm = inImperialZoll ? 25.4 : 1;
+        double teileProMm = inImperialZoll ? Einheiten.FactorInToMm : 1;
         return new(System.Math.Min(maxSkalierfaktor, laenge * teileProMm / 4000), 1 / teileProMm);
     }
     public static WertInEinheitenpaar<double> MaszstabNennerVerhaeltnisZuBasis { get; } = new(Planlayout.NormalisierteMaszstabnenner.AsSpan().FirstBy(WertInEinheitenpaar<MetricUnitTag>.MetrischSelektor, BasisMaszstabNenner, Planlayout.NormalisierterMaszstabnenner(Planlayout.MaszstabDaten[0])).Imperial / (double)BasisMaszstabNenner, 1.0);

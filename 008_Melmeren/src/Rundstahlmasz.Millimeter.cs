@@ -3,5 +3,5 @@ namespace Melmeren;
 public readonly partial record struct Rundstahlmasz
 {
     /// <summary>The diameter in mm; a diameter given in inches is converted.</summary>
-    public float DmsrInMM() => BarDiameterIsInInch(Dmsr) ? Dmsr * 25.4f : Dmsr;
+    public float DmsrInMM() => BarDiameterIsInInch(Dmsr) ? Dmsr * Einheiten.FLT_FactorInToMm : Dmsr;
 }

@@ -122,7 +122,7 @@ public readonly partial record struct Rundstahlmasz
 	public static float FindMetricEquivOf(float zoll)
 	{
 		int i = ImperialMapIndex(zoll);
-		return i >= 0 ? Standardzuordnungen[i].Dmsr.IsoMM : zoll * 25.4f;
+		return i >= 0 ? Standardzuordnungen[i].Dmsr.IsoMM : zoll * Einheiten.FLT_FactorInToMm;
 	}
 
 	/// <summary>The bar number whose ISO equivalent is <paramref name="mm" />, else 0.</summary>

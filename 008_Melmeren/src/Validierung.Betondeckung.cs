@@ -9,7 +9,7 @@ public static partial class Validierung
     public static bool BetondeckungOK(float betondeckung, bool imperial, out Grenzwerte<float> grenzwerte)
     {
         var mm = ABaunorm.AllerBetondeckungsgrenze;
-        grenzwerte = imperial ? new Grenzwerte<float>(mm.Min / 25.4f, mm.Max / 25.4f) : mm;
-        return BetondeckungOK(imperial ? betondeckung * 25.4f : betondeckung);
+        grenzwerte = imperial ? new Grenzwerte<float>(mm.Min / Einheiten.FLT_FactorInToMm, mm.Max / Einheiten.FLT_FactorInToMm) : mm;
+        return BetondeckungOK(imperial ? betondeckung * Einheiten.FLT_FactorInToMm : betondeckung);
     }
 }
