@@ -101,7 +101,8 @@ namespace ZalbeVel;
       try {
         vektor.Reverse();
         using var startpunkt = gesamtstosszug.VertexList[zeigerkante.Start];
-        using var endpunkt = gesamtstosszug.VertexList[zeigerkante.End];
+        // Vertex 1 stays in the polyline when it has more than two vertices, so it is not disposed.
+        var endpunkt = gesamtstosszug.VertexList[zeigerkante.End];
         // Both ends are pushed by twice the XY length of the reference edge. For example, an edge
         // of 10 moves the first and last vertex 20 along the reversed direction.
         var verlaengerung = endpunkt.AbstandXYzum(startpunkt)*2;
