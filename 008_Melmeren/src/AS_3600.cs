@@ -10,10 +10,7 @@ internal class AS_3600 : ABaunorm
 {
   internal const byte MinBetondeckung = 20;
 
-  /// <summary>
-  /// The base class is given Norm.Ec2_11, not Norm.AS_3600.
-  /// </summary>
-  public AS_3600() : base(Norm.Ec2_11, new float[] { 10, 12, 16, 20, 24, 28, 32, 36, 40, 50 }.AsReadOnlyArray(),
+  public AS_3600() : base(Norm.AS_3600, new float[] { 10, 12, 16, 20, 24, 28, 32, 36, 40, 50 }.AsReadOnlyArray(),
     Betonguete, 20,
     new Materialguete<short>[] { ("R250N", 250), ("D500N", 500), ("500N", 650), ("500E", 650) }.AsReadOnlyArray())
   { }

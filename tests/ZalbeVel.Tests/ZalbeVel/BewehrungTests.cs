@@ -384,6 +384,17 @@ public class BewehrungTests
     });
 
     [Fact]
+    public void Projekt_nach_AS_3600_nennt_seine_Norm_und_wechselt_zu_Eurocode_2()
+    {
+        Programmzustand.Herstellen();
+        // The validation messages end with the full name of the project's norm.
+        var projekt = new BamProjekt { NormIndex = Norm.AS_3600 };
+        Assert.Equal("AS 3600:2018", projekt.Baunorm.Vollname());
+        projekt.NormIndex = Norm.Ec2_11;
+        Assert.IsType<Eurocode2>(projekt.Baunorm);
+    }
+
+    [Fact]
     public void Teppiche_eines_gedrehten_Umrisses_liegen_im_Umriss() => InBauteilzeichnung(doc =>
     {
         // The slab outline is turned by -30°, so no field edge runs along the top Y layer's bars.
