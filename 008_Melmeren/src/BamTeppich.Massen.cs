@@ -428,17 +428,14 @@ public void MaschinendateienLoeschen()
 try
  { if( !File.Exists(dateipfad) ) return false;
    var lines = File.ReadAllLines(dateipfad);
-   // The file is deleted before the new lines are written, so a failure between the delete and
-   // WriteAllLines loses the original file; the lines live only in memory at that point.
-   File.Delete(dateipfad);
-   // An out-of-range zeilennummer throws here and ends in the message box, and by then the file is
-   // already deleted.
+   // An out-of-range zeilennummer throws here and ends in the message box; the file is left as it was.
    var laenge = lines[iIndex].Length;
    // The first zeilenfeldpraefix.Length characters of the old line are kept and the rest is
    // replaced. LaengeSicherstellen is given the old line length, so the record width can stay the
    // same.
    lines[iIndex] = $"{lines[iIndex].AsSpan(0, zeilenfeldpraefix.Length)}{neuerZeilenfeldwert}"
                             .LaengeSicherstellen(laenge);
+   File.Delete(dateipfad);
    File.WriteAllLines(dateipfad, lines);
    return true;
  }catch(Exception ex)

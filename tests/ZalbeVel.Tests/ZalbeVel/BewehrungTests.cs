@@ -395,6 +395,23 @@ public class BewehrungTests
     }
 
     [Fact]
+    public void Misslungene_Zeilenaenderung_laesst_die_Elementdatei_stehen()
+    {
+        Programmzustand.Herstellen();
+        var datei = Path.GetTempFileName();
+        File.WriteAllLines(datei, ["   12.21", "   500"]);
+        using var ende = new CancellationTokenSource();
+        var beantworter = Task.Run(() => AusgabeTests.MeldungenBestaetigen(ende.Token));
+        try
+        {
+            // The file ends before line 3, the band offset's line: the change fails with a message and the file stays.
+            Assert.False(BamTeppich.UpdateDateizeile(datei, "275", 3));
+            Assert.Equal(["   12.21", "   500"], File.ReadAllLines(datei));
+        }
+        finally { ende.Cancel(); beantworter.Wait(); File.Delete(datei); }
+    }
+
+    [Fact]
     public void Teppiche_eines_gedrehten_Umrisses_liegen_im_Umriss() => InBauteilzeichnung(doc =>
     {
         // The slab outline is turned by -30°, so no field edge runs along the top Y layer's bars.
