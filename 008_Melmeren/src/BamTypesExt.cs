@@ -6,7 +6,7 @@ namespace Melmeren;
 public static class BamTypesExt
 {
 
-	internal static string ToStringEN<T>(this ReadonlyOnInstance<T> se) where T : System.Numerics.IFloatingPoint<T> => ToStringEN<T>(se);
+	internal static string ToStringEN<T>(this ReadonlyOnInstance<T> se) where T : System.Numerics.IFloatingPoint<T> => Zahlen_.ToStringEN<T>(se);
 	public static string ToStringEN<T>(in this EinmaligerSetter<T> se) where T : System.Numerics.IFloatingPoint<T> => se.Wert.ToString(null, System.Globalization.CultureInfo.InvariantCulture);
 	public static ReadOnlySpan<char> AsSpan(in this EinmaligerSetter<string> se) => se.Wert.AsSpan();
 
