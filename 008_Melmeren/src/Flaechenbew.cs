@@ -150,11 +150,11 @@ public partial class Flaechenbew : IStabdurchmesser
 			for (i = 0; i < quersGrundBewSortiert.Length; i++)
 			{
 				var maszQ = quersGrundBewSortiert[i];
-				// If the very first entry already exceeds the lower bound, i is 0 and reading i -
-				// 1 leaves the array. A caller must not pass a list that starts above the bounding
-				// box.
+				// If the very first entry already exceeds the lower bound, no entry lies before
+				// the outline.
 				if (maszQ > minGrenze)
 				{
+					if (i == 0) break;
 					erfolg = true;
 					return quersGrundBewSortiert[i - 1];
 				}
