@@ -157,11 +157,9 @@ public readonly partial struct Vektor3D : IKoord3D<Vektor3D>, IKoord<Vektor3D>, 
     public override int GetHashCode() => HashCode.Combine(X, Y, Z);
     public override string ToString() => $"({X}, {Y}, {Z})";
     /// <summary>
-    /// A vector with NaN counts as invalid. Equals(X, Y) here resolves to the static object.Equals
-    /// on boxed doubles, so a vector whose three components are all equal, including (0, 0, 0),
-    /// also counts as invalid.
+    /// A vector with NaN counts as invalid, and so does the zero vector (0, 0, 0).
     /// </summary>
-    public bool IsUngueltig() => HasNaN() || Equals(X, Y) && Equals(X, Z);
+    public bool IsUngueltig() => HasNaN() || X == 0d && Y == 0d && Z == 0d;
 
     public bool HasNaN() => double.IsNaN(X) || double.IsNaN(Y) || double.IsNaN(Z);
 

@@ -108,6 +108,16 @@ public class GeometrieTests
     }
 
     [Fact]
+    public void StabFolgtDerPlatzierungEntlangDerRaumdiagonale()
+    {
+        // Stabrichtung (1, 1, 1)/√3: ein gültiger Einheitsvektor, der 3 lange Stab liegt danach von (0, 0, 0) bis (√3, √3, √3).
+        var (d, e) = (1 / Math.Sqrt(3), 1 / Math.Sqrt(2));
+        Stab3D[] staebe = [new(12, new Linie3D(new Punkt3D(0, 0, 0), new Punkt3D(3, 0, 0)), laenge_Buffer: 3)];
+        new Bewehrungsplatzierung(new Punkt3D(0, 0, 0), e, -e, 0, d, d, d).UmsetzenAuf(staebe);
+        Assert.Equal(Math.Sqrt(3), staebe[0].Axis.P1.Z, 9);
+    }
+
+    [Fact]
     public void PunktKnappUeberDerEinspringendenKanteLiegtAusserhalb()
     {
         // L-Umriss in mm; (3500, 2020) liegt 20 mm über der einspringenden Kante y = 2000, also außerhalb.
