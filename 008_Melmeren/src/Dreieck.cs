@@ -273,8 +273,8 @@ public readonly struct Dreieck
 				if(!knoten.Equals(anfangPunkt))
 				{
 					// Unlike NxtPunktVom, this requires the same direction, not merely parallel;
-					// the vector points from the corner toward anfangPunkt.
-					if(richtung.IsInGleicherRichtungWie(knoten.VektorZu(anfangPunkt),0.001))
+					// the vector points from anfangPunkt toward the corner.
+					if(richtung.IsInGleicherRichtungWie(anfangPunkt.VektorZu(knoten),0.001))
 					{
 						erfolgreich=true;
 						return knoten;

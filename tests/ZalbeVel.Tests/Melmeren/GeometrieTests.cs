@@ -118,6 +118,16 @@ public class GeometrieTests
     }
 
     [Fact]
+    public void NaechsterDreieckspunktLiegtInDerGegebenenRichtungVomAnfang()
+    {
+        object[] args = [new Punkt(0, 0), new Vektor(1, 0), false];
+        var p = typeof(Dreieck).GetMethod("NxtPunktInBestimmteRichtVom", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance)!
+            .Invoke(new Dreieck(new Punkt(0, 0), new Punkt(4, 0), new Punkt(0, 3)), args);
+        Assert.True((bool)args[2]);
+        Assert.Equal(new Punkt(4, 0), p);
+    }
+
+    [Fact]
     public void PunktKnappUeberDerEinspringendenKanteLiegtAusserhalb()
     {
         // L-Umriss in mm; (3500, 2020) liegt 20 mm über der einspringenden Kante y = 2000, also außerhalb.
