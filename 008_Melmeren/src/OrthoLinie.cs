@@ -641,13 +641,13 @@ namespace Melmeren
 
         /// <summary>
         /// With ohneQuerLuecke, Quer must lie within the trapezoid's Quer range. Laengsmax is
-        /// compared with the larger of the two Laengsmin values at the Quer sides: with 10 and 14,
-        /// a line ending at 12 counts as in front.
+        /// compared with the smaller of the two Laengsmin values at the Quer sides: with 10 and 14,
+        /// Laengsmax must be at most 10.
         /// </summary>
         internal bool StehtVorne(Trapez t, bool ohneQuerLuecke = true)
         {
             return ((!ohneQuerLuecke || Quer.IsZwischenT(t.Quermin, t.Quermax)) &&
-                Laengsmax <= (Math.Max(t.LaengsminQmin, t.LaengsminQmax)));
+                Laengsmax <= (Math.Min(t.LaengsminQmin, t.LaengsminQmax)));
         }
 
         /// <summary>
