@@ -108,6 +108,36 @@ public class GeometrieTests
     }
 
     [Fact]
+    public void StabFolgtDerPlatzierungEntlangDerRaumdiagonale()
+    {
+        // Stabrichtung (1, 1, 1)/√3: ein gültiger Einheitsvektor, der 3 lange Stab liegt danach von (0, 0, 0) bis (√3, √3, √3).
+        var (d, e) = (1 / Math.Sqrt(3), 1 / Math.Sqrt(2));
+        Stab3D[] staebe = [new(12, new Linie3D(new Punkt3D(0, 0, 0), new Punkt3D(3, 0, 0)), laenge_Buffer: 3)];
+        new Bewehrungsplatzierung(new Punkt3D(0, 0, 0), e, -e, 0, d, d, d).UmsetzenAuf(staebe);
+        Assert.Equal(Math.Sqrt(3), staebe[0].Axis.P1.Z, 9);
+    }
+
+    [Fact]
+    public void NaechsterDreieckspunktLiegtInDerGegebenenRichtungVomAnfang()
+    {
+        object[] args = [new Punkt(0, 0), new Vektor(1, 0), false];
+        var p = typeof(Dreieck).GetMethod("NxtPunktInBestimmteRichtVom", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance)!
+            .Invoke(new Dreieck(new Punkt(0, 0), new Punkt(4, 0), new Punkt(0, 3)), args);
+        Assert.True((bool)args[2]);
+        Assert.Equal(new Punkt(4, 0), p);
+    }
+
+    [Fact]
+    public void LinieInDenTrapezHineinStehtNichtDavor()
+    {
+        // Das Trapez beginnt längs bei 10 (Quer 0) bis 14 (Quer 10); bei Quer 2 beginnt es bei 10,8, die Linie bis 12 ragt hinein.
+        var t = new Trapez(0, 10, 20, 10, 24, 14, true);
+        var vorne = typeof(OrthoLinie).GetMethod("StehtVorne", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance)!
+            .Invoke(new OrthoLinie(2, 12, 5, true), [t, true]);
+        Assert.False((bool)vorne!);
+    }
+
+    [Fact]
     public void PunktKnappUeberDerEinspringendenKanteLiegtAusserhalb()
     {
         // L-Umriss in mm; (3500, 2020) liegt 20 mm über der einspringenden Kante y = 2000, also außerhalb.
