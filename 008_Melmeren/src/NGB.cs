@@ -199,7 +199,7 @@ namespace Melmeren
             // Merging only looks at neighbours, so the bars must be sorted by their cross position
             // first.
             füllstäbe.Sort(OrthoLinie.QuerComparison<OrthoStab>);
-            FastGleicheZusammenfuehren(füllstäbe);  // Merge alle "direkt" nebeneinander generierten Stäbe
+            FastGleicheZusammenfuehren(ref füllstäbe);  // Merge alle "direkt" nebeneinander generierten Stäbe
             // hier sanity-check for equidistantness
             Span<double> abstände = stackalloc double[füllstäbe.Length];
             CollectionExts.Select(füllstäbe, OrthoLinie.QuerSelektor<OrthoStab>, ref abstände);
@@ -330,7 +330,7 @@ namespace Melmeren
             return füllstäbe;
         }
 
-        internal static /*Mutating*/ void FastGleicheZusammenfuehren(Span<OrthoStab> bars)
+        internal static /*Mutating*/ void FastGleicheZusammenfuehren(ref Span<OrthoStab> bars)
         {
             if (bars.Length == 0)
                 return;
@@ -359,7 +359,7 @@ namespace Melmeren
                     ++i;
                 }
             }
-            // Only shortens the local span; the caller's span keeps its full length.
+            // Shortens the caller's span to the kept bars.
             if (newEnd > alias.Depth)
                 bars = bars[alias.Standbereich()];
         }
