@@ -467,8 +467,8 @@ public static class Trapeze_
         }
         double lngsmin = trapeze[0].LaengsminQmin,
                lngsmax = lngsmin,
-               quermax = lngsmax, 
-               quermin = lngsmax;
+               quermax = trapeze[0].LaengsminQmax, 
+               quermin = quermax;
         for (int i = 0; i < trapeze.Length; i++)
         {
             var tpz = trapeze[i];
