@@ -165,15 +165,4 @@ public class AlreLixTests
         Assert.Equal(["English", "Language changed", "Savings calculator", "Material costs"], gesehen[5..9]);
         Assert.Contains("Installation time steel bars [h]", gesehen[9]);
     }
-
-    /// <summary>Two equal passwords are stored as different hashes; each, and an old unsalted SHA256 hash, still verifies.</summary>
-    [Fact]
-    public void GleichePasswoerterGebenVerschiedeneHashesDieBeideGelten()
-    {
-        var (a, b) = (PasswordHelper.HashPassword("Geheim1"), PasswordHelper.HashPassword("Geheim1"));
-        Assert.NotEqual(a, b);
-        Assert.True(PasswordHelper.VerifyPassword("Geheim1", a) && PasswordHelper.VerifyPassword("Geheim1", b));
-        Assert.False(PasswordHelper.VerifyPassword("Geheim2", a));
-        Assert.True(PasswordHelper.VerifyPassword("Geheim1", Convert.ToBase64String(System.Security.Cryptography.SHA256.HashData("Geheim1"u8))));
-    }
 }

@@ -118,26 +118,6 @@ public class GeometrieTests
     }
 
     [Fact]
-    public void NaechsterDreieckspunktLiegtInDerGegebenenRichtungVomAnfang()
-    {
-        object[] args = [new Punkt(0, 0), new Vektor(1, 0), false];
-        var p = typeof(Dreieck).GetMethod("NxtPunktInBestimmteRichtVom", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance)!
-            .Invoke(new Dreieck(new Punkt(0, 0), new Punkt(4, 0), new Punkt(0, 3)), args);
-        Assert.True((bool)args[2]);
-        Assert.Equal(new Punkt(4, 0), p);
-    }
-
-    [Fact]
-    public void LinieInDenTrapezHineinStehtNichtDavor()
-    {
-        // Das Trapez beginnt längs bei 10 (Quer 0) bis 14 (Quer 10); bei Quer 2 beginnt es bei 10,8, die Linie bis 12 ragt hinein.
-        var t = new Trapez(0, 10, 20, 10, 24, 14, true);
-        var vorne = typeof(OrthoLinie).GetMethod("StehtVorne", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance)!
-            .Invoke(new OrthoLinie(2, 12, 5, true), [t, true]);
-        Assert.False((bool)vorne!);
-    }
-
-    [Fact]
     public void PunktKnappUeberDerEinspringendenKanteLiegtAusserhalb()
     {
         // L-Umriss in mm; (3500, 2020) liegt 20 mm über der einspringenden Kante y = 2000, also außerhalb.

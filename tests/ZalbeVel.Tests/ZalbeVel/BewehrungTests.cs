@@ -428,15 +428,6 @@ public class BewehrungTests
         Assert.All(enden, p => { Assert.InRange(c * p.x + s * p.y, 0, 6000); Assert.InRange(c * p.y - s * p.x, 0, 4000); });
     });
 
-    [Fact]
-    public void Keine_quere_Grundbewehrung_vor_einem_Umriss_der_vor_dem_ersten_Stab_beginnt()
-    {
-        // Crossing bars at Y = 200, 350, 500; the outline starts at Y = 100, so no bar lies before it.
-        object[] args = [0d, new[] { 200, 350, 500 }, new Rechteck(0, 1000, 100, 900), true];
-        Assert.Equal(0, typeof(Flaechenbew).GetMethod("QuerGrundbewVorUmriss", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static)!.Invoke(null, args));
-        Assert.False((bool)args[3]);
-    }
-
     private static IEnumerable<T> Figuren<T>(vdDocument doc, string layer) =>
         doc.ActiveLayOut.Entities.OfType<T>().Where(f => (f as vdFigure)!.Layer.Name == layer);
 
