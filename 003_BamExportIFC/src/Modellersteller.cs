@@ -531,7 +531,7 @@ public class Modellersteller
         IfcSurfaceStyle presStylAss, List<IfcLayeredItem> layeredItems)
     {
         var iFaces = Zeichengrafik.CreateIfcFaceFromLoops(polyloops);
-        IfcOpenShell openShell = new([iFaces]);
+        IfcOpenShell openShell = new(iFaces);
         IfcShellBasedSurfaceModel shellBasedSurfaceModel = new(openShell);
 
         IfcStyledItem styledItem = new(shellBasedSurfaceModel, presStylAss);

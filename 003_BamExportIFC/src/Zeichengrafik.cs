@@ -92,54 +92,111 @@ namespace BamExportIFC
             return new IfcPolyLoop(ifcPoints);
         }
 
+        /// <summary>
+        /// For each loop the indices of the other loops around it, tested at its first point by
+        /// the even-odd rule. A loop inside an odd number of others is a hole of the innermost of
+        /// them; every other loop, such as the dot of an i beside its stem, bounds a face of its own.
+        /// </summary>
+        private static List<int>[] UmgebendeSchleifen(List<List<(double X, double Y)>> loops)
+        {
+            var umgebende = new List<int>[loops.Count];
+            for (int k = 0; k < loops.Count; k++)
+            {
+                umgebende[k] = new List<int>();
+                var p = loops[k][0];
+                for (int a = 0; a < loops.Count; a++)
+                {
+                    if (a == k)
+                        continue;
+                    var loop = loops[a];
+                    bool innen = false;
+                    for (int i = 0, j = loop.Count - 1; i < loop.Count; j = i++)
+                        if ((loop[j].Y > p.Y) != (loop[i].Y > p.Y) && p.X < loop[j].X + (loop[i].X - loop[j].X) * (p.Y - loop[j].Y) / (loop[i].Y - loop[j].Y))
+                            innen = !innen;
+                    if (innen)
+                        umgebende[k].Add(a);
+                }
+            }
+            return umgebende;
+        }
+
         // Wandelt IfcCartesianPoint-Schleifen in IfcFace (Außen- und Innenschleifen)
-        public static IfcFace CreateIfcFaceFromLoops(List<List<IfcCartesianPoint>> loops)
+        public static List<IfcFace> CreateIfcFaceFromLoops(List<List<IfcCartesianPoint>> loops)
         {
             // This returns null for null or empty input, so callers must handle a missing face.
             if (loops == null || loops.Count == 0)
                 return null;
-            
-            // Only loops[0] becomes the outer bound, and every later loop is treated as a hole.
-            var outer = new IfcFaceOuterBound(new IfcPolyLoop(loops[0]), true);
-            var faceBounds = new List<IfcFaceBound>{outer};
-            
-            // Remaining loops as inner bounds
-            for (int i = 1; i < loops.Count; i++)
-            {
-                var innerLoop = loops[i];
-                var innerBound = new IfcFaceBound(new IfcPolyLoop(innerLoop), false);
-                faceBounds.Add(innerBound);
-            }
 
-            // Create IfcFace
-            return new IfcFace(faceBounds);
+            // The loops lie in one plane; they are compared as seen along the axis that its normal
+            // (Newell's, of the first loop) leans to most.
+            double nx = 0, ny = 0, nz = 0;
+            var l0 = loops[0];
+            for (int i = 0, j = l0.Count - 1; i < l0.Count; j = i++)
+            {
+                nx += (l0[j].Y - l0[i].Y) * (l0[j].Z + l0[i].Z);
+                ny += (l0[j].Z - l0[i].Z) * (l0[j].X + l0[i].X);
+                nz += (l0[j].X - l0[i].X) * (l0[j].Y + l0[i].Y);
+            }
+            var umgebende = UmgebendeSchleifen(loops.ConvertAll(l => l.ConvertAll(p => Math.Abs(nz) >= Math.Max(Math.Abs(nx), Math.Abs(ny)) ? (p.X, p.Y)
+                : Math.Abs(ny) >= Math.Abs(nx) ? (p.X, p.Z) : (p.Y, p.Z))));
+            var faces = new List<IfcFace>();
+            for (int a = 0; a < loops.Count; a++)
+            {
+                if (umgebende[a].Count % 2 == 1)
+                    continue;
+                var outer = new IfcFaceOuterBound(new IfcPolyLoop(loops[a]), true);
+                var faceBounds = new List<IfcFaceBound>{outer};
+
+                // The loops right inside it as inner bounds
+                for (int i = 0; i < loops.Count; i++)
+                {
+                    if (umgebende[i].Count != umgebende[a].Count + 1 || !umgebende[i].Contains(a))
+                        continue;
+                    var innerLoop = loops[i];
+                    var innerBound = new IfcFaceBound(new IfcPolyLoop(innerLoop), false);
+                    faceBounds.Add(innerBound);
+                }
+
+                // Create IfcFace
+                faces.Add(new IfcFace(faceBounds));
+            }
+            return faces;
         }
         // Wandelt PointF (GDI+) in IfcFace (Außen- und Innenschleifen)
-        public static IfcFace CreateIfcFaceFromLoops(DatabaseIfc db, List<List<PointF>> loops)
+        public static List<IfcFace> CreateIfcFaceFromLoops(DatabaseIfc db, List<List<PointF>> loops)
         {
             if (loops == null || loops.Count == 0)
                 return null;
 
-            // Outer loop
-            var outerLoopPoints = loops[0];
-            var outerPolyLoop = CreateIfcPolyLoop(db, outerLoopPoints);
-            var outerBound = new IfcFaceOuterBound(outerPolyLoop, true);
-
-            var faceBounds = new List<IfcFaceBound> { outerBound };
-
-            // Remaining loops as inner bounds
-            for (int i = 1; i < loops.Count; i++)
+            var umgebende = UmgebendeSchleifen(loops.ConvertAll(l => l.ConvertAll(p => ((double)p.X, (double)p.Y))));
+            var faces = new List<IfcFace>();
+            for (int a = 0; a < loops.Count; a++)
             {
-                var innerLoopPoints = loops[i];
-                var innerPolyLoop = CreateIfcPolyLoop(db, innerLoopPoints);
-                var innerBound = new IfcFaceBound(innerPolyLoop, false);
-                faceBounds.Add(innerBound);
+                if (umgebende[a].Count % 2 == 1)
+                    continue;
+                // Outer loop
+                var outerLoopPoints = loops[a];
+                var outerPolyLoop = CreateIfcPolyLoop(db, outerLoopPoints);
+                var outerBound = new IfcFaceOuterBound(outerPolyLoop, true);
+
+                var faceBounds = new List<IfcFaceBound> { outerBound };
+
+                // The loops right inside it as inner bounds
+                for (int i = 0; i < loops.Count; i++)
+                {
+                    if (umgebende[i].Count != umgebende[a].Count + 1 || !umgebende[i].Contains(a))
+                        continue;
+                    var innerLoopPoints = loops[i];
+                    var innerPolyLoop = CreateIfcPolyLoop(db, innerLoopPoints);
+                    var innerBound = new IfcFaceBound(innerPolyLoop, false);
+                    faceBounds.Add(innerBound);
+                }
+
+                // Create IfcFace
+                faces.Add(new IfcFace(faceBounds));
             }
 
-            // Create IfcFace
-            var face = new IfcFace(faceBounds);
-
-            return face;
+            return faces;
         }
     }
 }
