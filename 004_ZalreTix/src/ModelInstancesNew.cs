@@ -23,101 +23,100 @@ namespace ZalreTix {
     static class ModelInstancesNew {
         internal static IIfcDimensionalExponents NewIfcDimensionalExponents(this IModel model)
         {
-            // Only Ifc4x1 selects the Ifc4 classes; every other schema version, including plain
-            // Ifc4, gets the Ifc2x3 class. Every factory below repeats this same test, so a new
-            // version must be handled in all of them alike.
-            if (model.SchemaVersion != Xbim.Common.Step21.XbimSchemaVersion.Ifc4x1) 
+            // Only an Ifc2X3 model gets the Ifc2x3 class; every other schema version, plain Ifc4
+            // included, gets the Ifc4 class. Every factory below repeats this same test.
+            if (model.SchemaVersion == Xbim.Common.Step21.XbimSchemaVersion.Ifc2X3)
                 return model.Instances.New<Xbim.Ifc2x3.MeasureResource.IfcDimensionalExponents>();
 
             return model.Instances.New<IfcDimensionalExponents>();
         }
 
         internal static IIfcMeasureWithUnit NewIfcMeasureWithUnit(this IModel model) {
-            if (model.SchemaVersion != Xbim.Common.Step21.XbimSchemaVersion.Ifc4x1)
+            if (model.SchemaVersion == Xbim.Common.Step21.XbimSchemaVersion.Ifc2X3)
                 return model.Instances.New<Xbim.Ifc2x3.MeasureResource.IfcMeasureWithUnit>();
 
             return model.Instances.New<IfcMeasureWithUnit>();
         }
         internal static IIfcSIUnit NewIfcSIUnit(this IModel model) {
-            if (model.SchemaVersion != Xbim.Common.Step21.XbimSchemaVersion.Ifc4x1)
+            if (model.SchemaVersion == Xbim.Common.Step21.XbimSchemaVersion.Ifc2X3)
                 return model.Instances.New<Xbim.Ifc2x3.MeasureResource.IfcSIUnit>();
 
             return model.Instances.New<IfcSIUnit>();
         }
         internal static IIfcConversionBasedUnit NewIfcConversionBasedUnit(this IModel model) {
-            if (model.SchemaVersion != Xbim.Common.Step21.XbimSchemaVersion.Ifc4x1)
+            if (model.SchemaVersion == Xbim.Common.Step21.XbimSchemaVersion.Ifc2X3)
                 return model.Instances.New<Xbim.Ifc2x3.MeasureResource.IfcConversionBasedUnit>();
 
             return model.Instances.New<IfcConversionBasedUnit>();
         }
         internal static IIfcDerivedUnit NewIfcDerivedUnit(this IModel model) {
-            if (model.SchemaVersion != Xbim.Common.Step21.XbimSchemaVersion.Ifc4x1)
+            if (model.SchemaVersion == Xbim.Common.Step21.XbimSchemaVersion.Ifc2X3)
                 return model.Instances.New<Xbim.Ifc2x3.MeasureResource.IfcDerivedUnit>();
 
             return model.Instances.New<IfcDerivedUnit>();
         }
         internal static IIfcDerivedUnitElement NewIfcDerivedUnitElement(this IModel model) {
-            if (model.SchemaVersion != Xbim.Common.Step21.XbimSchemaVersion.Ifc4x1)
+            if (model.SchemaVersion == Xbim.Common.Step21.XbimSchemaVersion.Ifc2X3)
                 return model.Instances.New<Xbim.Ifc2x3.MeasureResource.IfcDerivedUnitElement>();
 
             return model.Instances.New<IfcDerivedUnitElement>();
         }
         internal static IIfcUnitAssignment NewIfcUnitAssignment(this IModel model) {
-            if (model.SchemaVersion != Xbim.Common.Step21.XbimSchemaVersion.Ifc4x1)
+            if (model.SchemaVersion == Xbim.Common.Step21.XbimSchemaVersion.Ifc2X3)
                 return model.Instances.New<Xbim.Ifc2x3.MeasureResource.IfcUnitAssignment>();
 
             return model.Instances.New<IfcUnitAssignment>();
         }
         internal static IIfcProject NewIfcProject(this IModel model) {
-            if (model.SchemaVersion != Xbim.Common.Step21.XbimSchemaVersion.Ifc4x1)
+            if (model.SchemaVersion == Xbim.Common.Step21.XbimSchemaVersion.Ifc2X3)
                 return model.Instances.New<Xbim.Ifc2x3.Kernel.IfcProject>();
 
             return model.Instances.New<IfcProject>();
         }
         internal static IIfcBuilding NewIfcBuilding(this IModel model) {
-            if (model.SchemaVersion != Xbim.Common.Step21.XbimSchemaVersion.Ifc4x1)
+            if (model.SchemaVersion == Xbim.Common.Step21.XbimSchemaVersion.Ifc2X3)
                 return model.Instances.New<Xbim.Ifc2x3.ProductExtension.IfcBuilding>();
 
             return model.Instances.New<IfcBuilding>();
         }
         internal static IIfcReinforcingBar NewIfcReinforcingBar(this IModel model) {
-            if (model.SchemaVersion != Xbim.Common.Step21.XbimSchemaVersion.Ifc4x1)
+            if (model.SchemaVersion == Xbim.Common.Step21.XbimSchemaVersion.Ifc2X3)
                 return model.Instances.New<Xbim.Ifc2x3.StructuralElementsDomain.IfcReinforcingBar>();
 
             return model.Instances.New<IfcReinforcingBar>();
         }
         internal static IIfcSweptDiskSolid NewIfcSweptDiskSolid(this IModel model) {
-            if (model.SchemaVersion != Xbim.Common.Step21.XbimSchemaVersion.Ifc4x1)
+            if (model.SchemaVersion == Xbim.Common.Step21.XbimSchemaVersion.Ifc2X3)
                 return model.Instances.New<Xbim.Ifc2x3.GeometricModelResource.IfcSweptDiskSolid>();
 
             return model.Instances.New<IfcSweptDiskSolid>();
         }
         internal static IIfcLine NewIfcLine(this IModel model) {
-            if (model.SchemaVersion != Xbim.Common.Step21.XbimSchemaVersion.Ifc4x1)
+            if (model.SchemaVersion == Xbim.Common.Step21.XbimSchemaVersion.Ifc2X3)
                 return model.Instances.New<Xbim.Ifc2x3.GeometryResource.IfcLine>();
 
             return model.Instances.New<IfcLine>();
         }
         internal static IIfcPolyline NewIfcPolyline(this IModel model) {
-            if (model.SchemaVersion != Xbim.Common.Step21.XbimSchemaVersion.Ifc4x1)
+            if (model.SchemaVersion == Xbim.Common.Step21.XbimSchemaVersion.Ifc2X3)
                 return model.Instances.New<Xbim.Ifc2x3.GeometryResource.IfcPolyline>();
 
             return model.Instances.New<IfcPolyline>();
         }
         internal static IIfcShapeRepresentation NewIfcShapeRepresentation(this IModel model) {
-            if (model.SchemaVersion != Xbim.Common.Step21.XbimSchemaVersion.Ifc4x1)
+            if (model.SchemaVersion == Xbim.Common.Step21.XbimSchemaVersion.Ifc2X3)
                 return model.Instances.New<Xbim.Ifc2x3.RepresentationResource.IfcShapeRepresentation>();
 
             return model.Instances.New<IfcShapeRepresentation>();
         }
         internal static IIfcProductDefinitionShape NewIfcProductDefinitionShape(this IModel model) {
-            if (model.SchemaVersion != Xbim.Common.Step21.XbimSchemaVersion.Ifc4x1)
+            if (model.SchemaVersion == Xbim.Common.Step21.XbimSchemaVersion.Ifc2X3)
                 return model.Instances.New<Xbim.Ifc2x3.RepresentationResource.IfcProductDefinitionShape>();
 
             return model.Instances.New<IfcProductDefinitionShape>();
         }
         internal static IIfcPresentationLayerAssignment NewIfcPresentationLayerAssignment(this IModel model) {
-            if (model.SchemaVersion != Xbim.Common.Step21.XbimSchemaVersion.Ifc4x1)
+            if (model.SchemaVersion == Xbim.Common.Step21.XbimSchemaVersion.Ifc2X3)
                 return model.Instances.New<Xbim.Ifc2x3.PresentationOrganizationResource.IfcPresentationLayerAssignment>();
 
             return model.Instances.New<IfcPresentationLayerAssignment>();
@@ -128,7 +127,7 @@ namespace ZalreTix {
         /// and no Z.
         /// </summary>
         internal static IIfcCartesianPoint NewIfcCartesianPoint(this IModel model, double x, double y) {
-            if (model.SchemaVersion != Xbim.Common.Step21.XbimSchemaVersion.Ifc4x1)
+            if (model.SchemaVersion == Xbim.Common.Step21.XbimSchemaVersion.Ifc2X3)
                 return model.Instances.New<Xbim.Ifc2x3.GeometryResource.IfcCartesianPoint>(pt => pt.SetXY(x, y));
 
             return model.Instances.New<IfcCartesianPoint>(pt => pt.SetXY(x, y));
@@ -138,7 +137,7 @@ namespace ZalreTix {
         /// Three-coordinate point for placements and 3D curves.
         /// </summary>
         internal static IIfcCartesianPoint NewIfcCartesianPoint(this IModel model, double x, double y, double z) {
-            if (model.SchemaVersion != Xbim.Common.Step21.XbimSchemaVersion.Ifc4x1)
+            if (model.SchemaVersion == Xbim.Common.Step21.XbimSchemaVersion.Ifc2X3)
                 return model.Instances.New<Xbim.Ifc2x3.GeometryResource.IfcCartesianPoint>(pt => pt.SetXYZ(x, y, z));
 
             return model.Instances.New<IfcCartesianPoint>(pt => pt.SetXYZ(x, y, z));
@@ -156,7 +155,7 @@ namespace ZalreTix {
         }
 
         internal static IIfcLocalPlacement NewIfcLocalPlacement(this IModel model) {
-            if (model.SchemaVersion != Xbim.Common.Step21.XbimSchemaVersion.Ifc4x1)
+            if (model.SchemaVersion == Xbim.Common.Step21.XbimSchemaVersion.Ifc2X3)
                 return model.Instances.New<Xbim.Ifc2x3.GeometricConstraintResource.IfcLocalPlacement>();
 
             return model.Instances.New<IfcLocalPlacement>();
@@ -187,21 +186,21 @@ namespace ZalreTix {
         }
 
         internal static IIfcAxis2Placement3D NewIfcAxis2Placement3D(this IModel model) {
-            if (model.SchemaVersion != Xbim.Common.Step21.XbimSchemaVersion.Ifc4x1)
+            if (model.SchemaVersion == Xbim.Common.Step21.XbimSchemaVersion.Ifc2X3)
                 return model.Instances.New<Xbim.Ifc2x3.GeometryResource.IfcAxis2Placement3D>();
 
             return model.Instances.New<IfcAxis2Placement3D>();
         }
 
         internal static IIfcAxis2Placement2D NewIfcAxis2Placement2D(this IModel model) {
-            if (model.SchemaVersion != Xbim.Common.Step21.XbimSchemaVersion.Ifc4x1)
+            if (model.SchemaVersion == Xbim.Common.Step21.XbimSchemaVersion.Ifc2X3)
                 return model.Instances.New<Xbim.Ifc2x3.GeometryResource.IfcAxis2Placement2D>();
 
             return model.Instances.New<IfcAxis2Placement2D>();
         }
 
         internal static IIfcVector NewIfcVector(this IModel model) {
-            if (model.SchemaVersion != Xbim.Common.Step21.XbimSchemaVersion.Ifc4x1)
+            if (model.SchemaVersion == Xbim.Common.Step21.XbimSchemaVersion.Ifc2X3)
                 return model.Instances.New<Xbim.Ifc2x3.GeometryResource.IfcVector>();
 
             return model.Instances.New<IfcVector>();
@@ -212,7 +211,7 @@ namespace ZalreTix {
         /// (3,4) means the same direction as (0.6,0.8).
         /// </summary>
         internal static IIfcDirection NewIfcDirection(this IModel model, double x, double y) {
-            if (model.SchemaVersion != Xbim.Common.Step21.XbimSchemaVersion.Ifc4x1)
+            if (model.SchemaVersion == Xbim.Common.Step21.XbimSchemaVersion.Ifc2X3)
                 return model.Instances.New<Xbim.Ifc2x3.GeometryResource.IfcDirection>(pt => pt.SetXY(x, y));
 
             return model.Instances.New<IfcDirection>(pt => pt.SetXY(x, y));
@@ -223,14 +222,14 @@ namespace ZalreTix {
         /// Three-ratio direction, used for Axis and RefDirection of 3D placements.
         /// </summary>
         internal static IIfcDirection NewIfcDirection(this IModel model, double x, double y, double z) {
-            if (model.SchemaVersion != Xbim.Common.Step21.XbimSchemaVersion.Ifc4x1)
+            if (model.SchemaVersion == Xbim.Common.Step21.XbimSchemaVersion.Ifc2X3)
                 return model.Instances.New<Xbim.Ifc2x3.GeometryResource.IfcDirection>(pt => pt.SetXYZ(x, y, z));
 
             return model.Instances.New<IfcDirection>(pt => pt.SetXYZ(x, y, z));
         }
 
         internal static IIfcCompositeCurve NewIfcCompositeCurve(this IModel model) {
-            if (model.SchemaVersion != Xbim.Common.Step21.XbimSchemaVersion.Ifc4x1)
+            if (model.SchemaVersion == Xbim.Common.Step21.XbimSchemaVersion.Ifc2X3)
                 return model.Instances.New<Xbim.Ifc2x3.GeometryResource.IfcCompositeCurve>();
 
             return model.Instances.New<IfcCompositeCurve>();
@@ -249,53 +248,53 @@ namespace ZalreTix {
         }
 
         internal static IIfcCompositeCurveSegment NewIfcCompositeCurveSegment(this IModel model) {
-            if (model.SchemaVersion != Xbim.Common.Step21.XbimSchemaVersion.Ifc4x1)
+            if (model.SchemaVersion == Xbim.Common.Step21.XbimSchemaVersion.Ifc2X3)
                 return model.Instances.New<Xbim.Ifc2x3.GeometryResource.IfcCompositeCurveSegment>();
 
             return model.Instances.New<IfcCompositeCurveSegment>();
         }
 
         internal static IIfcTrimmedCurve NewIfcTrimmedCurve(this IModel model) {
-            if (model.SchemaVersion != Xbim.Common.Step21.XbimSchemaVersion.Ifc4x1)
+            if (model.SchemaVersion == Xbim.Common.Step21.XbimSchemaVersion.Ifc2X3)
                 return model.Instances.New<Xbim.Ifc2x3.GeometryResource.IfcTrimmedCurve>();
 
             return model.Instances.New<IfcTrimmedCurve>();
         }
 
         internal static IIfcCircle NewIfcCircle(this IModel model) {
-            if (model.SchemaVersion != Xbim.Common.Step21.XbimSchemaVersion.Ifc4x1)
+            if (model.SchemaVersion == Xbim.Common.Step21.XbimSchemaVersion.Ifc2X3)
                 return model.Instances.New<Xbim.Ifc2x3.GeometryResource.IfcCircle>();
 
             return model.Instances.New<IfcCircle>();
         }
 
         internal static IIfcMaterialLayerSetUsage NewIfcMaterialLayerSetUsage(this IModel model) {
-            if (model.SchemaVersion != Xbim.Common.Step21.XbimSchemaVersion.Ifc4x1)
+            if (model.SchemaVersion == Xbim.Common.Step21.XbimSchemaVersion.Ifc2X3)
                 return model.Instances.New<Xbim.Ifc2x3.MaterialResource.IfcMaterialLayerSetUsage>();
 
             return model.Instances.New<IfcMaterialLayerSetUsage>();
         }
 
         internal static IIfcMaterialLayerSet NewIfcMaterialLayerSet(this IModel model) {
-            if (model.SchemaVersion != Xbim.Common.Step21.XbimSchemaVersion.Ifc4x1)
+            if (model.SchemaVersion == Xbim.Common.Step21.XbimSchemaVersion.Ifc2X3)
                 return model.Instances.New<Xbim.Ifc2x3.MaterialResource.IfcMaterialLayerSet>();
 
             return model.Instances.New<IfcMaterialLayerSet>();
         }
         internal static IIfcMaterialLayer NewIfcMaterialLayer(this IModel model) {
-            if (model.SchemaVersion != Xbim.Common.Step21.XbimSchemaVersion.Ifc4x1)
+            if (model.SchemaVersion == Xbim.Common.Step21.XbimSchemaVersion.Ifc2X3)
                 return model.Instances.New<Xbim.Ifc2x3.MaterialResource.IfcMaterialLayer>();
 
             return model.Instances.New<IfcMaterialLayer>();
         }
         internal static IIfcMaterial NewIfcMaterial(this IModel model) {
-            if (model.SchemaVersion != Xbim.Common.Step21.XbimSchemaVersion.Ifc4x1)
+            if (model.SchemaVersion == Xbim.Common.Step21.XbimSchemaVersion.Ifc2X3)
                 return model.Instances.New<Xbim.Ifc2x3.MaterialResource.IfcMaterial>();
 
             return model.Instances.New<IfcMaterial>();
         }
         internal static IIfcRelAssociatesMaterial NewIfcRelAssociatesMaterial(this IModel model) {
-            if (model.SchemaVersion != Xbim.Common.Step21.XbimSchemaVersion.Ifc4x1)
+            if (model.SchemaVersion == Xbim.Common.Step21.XbimSchemaVersion.Ifc2X3)
                 return model.Instances.New<Xbim.Ifc2x3.ProductExtension.IfcRelAssociatesMaterial>();
 
             return model.Instances.New<IfcRelAssociatesMaterial>();
