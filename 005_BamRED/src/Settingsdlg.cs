@@ -160,6 +160,10 @@ namespace BamRED
                                 i = (int)wertvorschlag;
                                 s = wertvorschlag.ToStringEN();
                             }
+                            // An accepted lb/ft input is stored in kg/m as well, rounded so that
+                            // the next load shows the same lb/ft.
+                            else if (IsImperial.Checked)
+                                i = (int)MathF.Round(s.Parse<float>(0f) * Einheiten.FactorLbPerFtToKgPerM);
                         }
                         else if (n == "MaxLen")
                             if (!TeppichlaengeOK(tb.Text, IsImperial.Checked, out float wertvorschlag, out string wertvorschlagImFormat))
@@ -174,8 +178,8 @@ namespace BamRED
                     }
                     else
                         i = SafeInt(tb);
-                    // MaxMassm carries the "i" tag and is stored as the truncated integer; MaxLen
-                    // has no tag and is stored as the text in s.
+                    // MaxMassm carries the "i" tag and is stored as the integer in i; MaxLen has no
+                    // tag and is stored as the text in s.
                     if (IsInt(tb))
                         Program.Registrynode.SetzeEintrag(new KeyValuePair<string, int>(n, i));
                     else

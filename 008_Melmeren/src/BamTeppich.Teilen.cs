@@ -124,9 +124,9 @@ public sealed partial class BamTeppich : ATeppichdaten, ICloneable<BamTeppich>
                                                  (byte)Math.Ceiling(BamBauteil.IdealRollenmasseProLaenge),
                                                  (byte)Math.Max(1, (((byte)Math.Ceiling(BamBauteil.ZulMaxRollenmasseProLaenge)) - 1)));
     /// <summary>
-    /// Converts the per-metre range to a per-foot range using the factor 0.3046.
+    /// The per-metre range in lb/ft, as the settings show and check it (kg/m divided by 1.4882).
     /// </summary>
-    public static IdealGrenzwerte<float> /*kg/ft*/ _RollenmasseProFtlenBereich { get; } = new(RollenmasseProMlenBereich * 0.3046f);
+    public static IdealGrenzwerte<float> /*lb/ft*/ _RollenmasseProFtlenBereich { get; } = new(RollenmasseProMlenBereich * (1 / Einheiten.FactorLbPerFtToKgPerM));
     public static IdealGrenzwerte<short> /*kg*/ Massenbereich { get; } = new(BamBauteil.MindestTeppichmasse, BamBauteil.IdealTeppichmasse, BamBauteil.ZulMaxTeppichmasse);
     public static IdealGrenzwerte<float> /*m*/ Laengenbereich { get; } = new(BamBauteil.MinTeppichlaenge, BamBauteil.IdealTeppichlaenge, BamBauteil.ZulTeppichlaenge);
 

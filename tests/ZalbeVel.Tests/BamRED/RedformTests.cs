@@ -50,6 +50,35 @@ public class RedformTests
         Assert.Contains("S1.pxml (Nr 1) + S2.pxml (Nr 2): combined weight would be", bericht);
     }
 
+    [Fact]
+    public void ImperialEingegebeneRollenmasseWirdInKgProMGespeichert()
+    {
+        // 100 lb/ft are 148.82 kg/m.
+        Assert.Equal(149, ImperialGespeichert("MaxMassm", "100"));
+    }
+
+    /// <summary>Enters <paramref name="text"/> into the settings field in imperial mode and saves; the stored value.</summary>
+    private static object ImperialGespeichert(string feld, string text)
+    {
+        Programmzustand.Herstellen();
+        var kontext = SynchronizationContext.Current;
+        using var schluessel = Registry.CurrentUser.CreateSubKey(@"Software\MELMEREN\BamRED");
+        try
+        {
+            using var einstellungen = new Settingsdlg();
+            einstellungen.LoadFromReg();
+            ((CheckBox)einstellungen.Controls.Find("IsImperial", true)[0]).Checked = true;
+            einstellungen.Controls.Find(feld, true)[0].Text = text;
+            einstellungen.SaveToReg(false);
+            return schluessel.GetValue(feld);
+        }
+        finally
+        {
+            schluessel.SetValue("IsImperial", 0);
+            SynchronizationContext.SetSynchronizationContext(kontext);
+        }
+    }
+
     private static string NeuerOrdner() => Directory.CreateDirectory(Path.Combine(Path.GetTempPath(), "BamRED" + Guid.NewGuid().ToString("N"))).FullName;
 
     /// <summary>A carpet of <paramref name="anzahl"/> bars 2 m long, 150 apart, written by the suite's PXML writer.</summary>
