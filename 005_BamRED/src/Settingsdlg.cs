@@ -175,6 +175,9 @@ namespace BamRED
                                 i = (int)wertvorschlag;
                                 s = wertvorschlag.ToStringEN();
                             }
+                            // An accepted feet-and-inches input is stored in metres as well.
+                            else if (IsImperial.Checked)
+                                s = (FootInchFractionSys.ParseTotalFoot<float>(s, 0f) * Einheiten.FLT_FactorFtToM).ToStringEN();
                     }
                     else
                         i = SafeInt(tb);

@@ -57,6 +57,12 @@ public class RedformTests
         Assert.Equal(149, ImperialGespeichert("MaxMassm", "100"));
     }
 
+    [Fact]
+    public void ImperialEingegebeneHoechstlaengeWirdInMGespeichert()
+    {
+        Assert.Equal(30.48, double.Parse((string)ImperialGespeichert("MaxLen", "100' 0\""), System.Globalization.CultureInfo.InvariantCulture), 3);
+    }
+
     /// <summary>Enters <paramref name="text"/> into the settings field in imperial mode and saves; the stored value.</summary>
     private static object ImperialGespeichert(string feld, string text)
     {
