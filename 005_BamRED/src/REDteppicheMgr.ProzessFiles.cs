@@ -70,13 +70,15 @@ public static partial class REDteppicheMgr
 
     /// <summary>
     /// A combined carpet is written as RED file; its path and numbers go to the files of its
-    /// components. A carpet left alone keeps its source file.
+    /// components. A carpet left alone, or whose RED file could not be written, keeps its source file.
     /// </summary>
     static void REDdateiSchreiben(REDteppichenzug teppich, StreamWriter protokollant)
     {
         if (teppich == null || teppich.Komponentteppiche.Count == 0)
             return;
         string redpfad = teppich.WriteAsRed(REDdateinamensanhang);
+        if (redpfad.Length == 0)
+            return;
         string lfdnrn = teppich.KomponentteppicheLfdnrChSV();
         foreach (var dateibez in KomponentDateien(teppich))
         {

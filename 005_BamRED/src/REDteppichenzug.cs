@@ -525,8 +525,8 @@ public partial class REDteppichenzug : Teppichdaten
             }
             MelmerenTypenKontrollieren();
             BamRedKomponente = RedKomponentdatenSammeln();
-            MelmeRen.Dateischreiben(this, Maschinendateiformat.TEC, Bauteil, Staebe, path, BamGlo.Projekt);
-            return true;
+            // The writer catches its own failures into its report, which is shown here.
+            return MelmeRen.Dateischreiben(this, Maschinendateiformat.TEC, Bauteil, Staebe, path, BamGlo.Projekt).GgfMelden() == Vorgangssteuerung.Fortfahren;
         }
         catch (Exception e)
         {
@@ -676,6 +676,9 @@ public partial class REDteppichenzug : Teppichdaten
         return WriteTec(path);
     }
 
+    /// <summary>
+    /// The path of the RED file written; empty when it could not be written (the writer has shown why).
+    /// </summary>
     public string WriteAsRed(ReadOnlySpan<char> stammdateinamensanhang)
     {
         var path = Maschinendateipfad(stammdateinamensanhang, false);
@@ -684,14 +687,16 @@ public partial class REDteppichenzug : Teppichdaten
             // Before writing PXML the bars may be shifted so the middle band lands where the
             // computed offset places it.
             BandstelledatenAktualisieren(true);
-            WritePXML(path);
+            if (!WritePXML(path))
+                return "";
             if (BamGlo.Einstell.SchreibTEC)
                 WriteTec(Maschinendateipfad(stammdateinamensanhang, true));
         }
         else
         {
             CorrigateTec();
-            WriteTec(path);
+            if (!WriteTec(path))
+                return "";
         }
 
         return path;
@@ -717,8 +722,8 @@ public partial class REDteppichenzug : Teppichdaten
             Staebe.SetPositionen(in laengentoleranz);
             MelmerenTypenKontrollieren();
             BamRedKomponente = RedKomponentdatenSammeln();
-            BamPXML.DateiSchreibe(this, Bauteil, BamGlo.Einstell.AnzahlHelixwindung, Staebe.AsSpan(), new(path.ToZeichenfolge(), false), false, 0, BamGlo.Projekt);
-            return true;
+            // The writer catches its own failures into its report, which is shown here.
+            return BamPXML.DateiSchreibe(this, Bauteil, BamGlo.Einstell.AnzahlHelixwindung, Staebe.AsSpan(), new(path.ToZeichenfolge(), false), false, 0, BamGlo.Projekt).GgfMelden() == Vorgangssteuerung.Fortfahren;
         }
         catch (Exception e)
         {

@@ -51,6 +51,23 @@ public class RedformTests
     }
 
     [Fact]
+    public void NichtGeschriebeneREDDateiWirdKeinemTeppichZugeordnet()
+    {
+        string ordner = NeuerOrdner();
+        Teppichdatei(ordner, "T1", 1, 10, 3);
+        Teppichdatei(ordner, "T2", 2, 10, 3);
+        // The RED file is held open by another program: it can't be written.
+        Directory.CreateDirectory(Path.Combine(ordner, "Red_PXML"));
+        using (File.Open(Path.Combine(ordner, "Red_PXML", "T2-RED.pxml"), FileMode.Create, FileAccess.ReadWrite, FileShare.None))
+        {
+            var dateien = OeffnenUndKombinieren(ordner);
+
+            Assert.All(dateien, d => Assert.Equal("", d.REDpfad));
+        }
+        Assert.DoesNotContain("RED file", File.ReadAllText(Path.Combine(ordner, "Combination_report.txt")));
+    }
+
+    [Fact]
     public void ImperialEingegebeneRollenmasseWirdInKgProMGespeichert()
     {
         // 100 lb/ft are 148.82 kg/m.
