@@ -50,6 +50,58 @@ public class RedformTests
         Assert.Contains("S1.pxml (Nr 1) + S2.pxml (Nr 2): combined weight would be", bericht);
     }
 
+    [Fact]
+    public void NichtGeschriebeneREDDateiWirdKeinemTeppichZugeordnet()
+    {
+        string ordner = NeuerOrdner();
+        Teppichdatei(ordner, "T1", 1, 10, 3);
+        Teppichdatei(ordner, "T2", 2, 10, 3);
+        // The RED file is held open by another program: it can't be written.
+        Directory.CreateDirectory(Path.Combine(ordner, "Red_PXML"));
+        using (File.Open(Path.Combine(ordner, "Red_PXML", "T2-RED.pxml"), FileMode.Create, FileAccess.ReadWrite, FileShare.None))
+        {
+            var dateien = OeffnenUndKombinieren(ordner);
+
+            Assert.All(dateien, d => Assert.Equal("", d.REDpfad));
+        }
+        Assert.DoesNotContain("RED file", File.ReadAllText(Path.Combine(ordner, "Combination_report.txt")));
+    }
+
+    [Fact]
+    public void ImperialEingegebeneRollenmasseWirdInKgProMGespeichert()
+    {
+        // 100 lb/ft are 148.82 kg/m.
+        Assert.Equal(149, ImperialGespeichert("MaxMassm", "100"));
+    }
+
+    [Fact]
+    public void ImperialEingegebeneHoechstlaengeWirdInMGespeichert()
+    {
+        Assert.Equal(30.48, double.Parse((string)ImperialGespeichert("MaxLen", "100' 0\""), System.Globalization.CultureInfo.InvariantCulture), 3);
+    }
+
+    /// <summary>Enters <paramref name="text"/> into the settings field in imperial mode and saves; the stored value.</summary>
+    private static object ImperialGespeichert(string feld, string text)
+    {
+        Programmzustand.Herstellen();
+        var kontext = SynchronizationContext.Current;
+        using var schluessel = Registry.CurrentUser.CreateSubKey(@"Software\MELMEREN\BamRED");
+        try
+        {
+            using var einstellungen = new Settingsdlg();
+            einstellungen.LoadFromReg();
+            ((CheckBox)einstellungen.Controls.Find("IsImperial", true)[0]).Checked = true;
+            einstellungen.Controls.Find(feld, true)[0].Text = text;
+            einstellungen.SaveToReg(false);
+            return schluessel.GetValue(feld);
+        }
+        finally
+        {
+            schluessel.SetValue("IsImperial", 0);
+            SynchronizationContext.SetSynchronizationContext(kontext);
+        }
+    }
+
     private static string NeuerOrdner() => Directory.CreateDirectory(Path.Combine(Path.GetTempPath(), "BamRED" + Guid.NewGuid().ToString("N"))).FullName;
 
     /// <summary>A carpet of <paramref name="anzahl"/> bars 2 m long, 150 apart, written by the suite's PXML writer.</summary>
