@@ -94,15 +94,15 @@ namespace BamRED
             if (IsImperial.Checked)
             {
                 // Registry values are kept in metric units; imperial display divides by 1.4882
-                // (kg/m to lb/ft), e.g. 190 kg/m shows as 128 lb/ft.
+                // (kg/m to lb/ft), e.g. 190 kg/m shows as 127.7 lb/ft.
                 MaxMassm.Text = Math
-                    .Round(Program.Registrynode.EintragswertParsen<float>("MaxMassm", false, (float)BamTeppich.RollenmasseProMlenBereich.Max) / 1.4882f)
+                    .Round(Program.Registrynode.EintragswertParsen<float>("MaxMassm", false, (float)BamTeppich.RollenmasseProMlenBereich.Max) / 1.4882f, 1)
                     .ToStringEN();
                 const byte maxLenDefMeters = 50;
                 // 50 m / 0.3048 = 164.04, shown as 164 ft.
                 float maxLenDefFt = MathF.Round(maxLenDefMeters / 0.3048f);
-                MaxLen.Text = LaengeIn2Einheiten.ImperialLaengenwert((Program.Registrynode.EintragswertParsen<float>("MaxLen", false, maxLenDefFt) / 0.3048, true), 3).ToImperialLaengenFormat();
-                MaxWeight.Text = $"<= {Math.Round(BamTeppich.RollenmasseProMlenBereich.Max / 1.4882f)} [lb/ft]";
+                MaxLen.Text = LaengeIn2Einheiten.ImperialLaengenwert((Program.Registrynode.EintragswertParsen<float>("MaxLen", false, maxLenDefMeters) / 0.3048, true), 3).ToImperialLaengenFormat();
+                MaxWeight.Text = $"<= {Math.Round(BamTeppich.RollenmasseProMlenBereich.Max / 1.4882f, 1)} [lb/ft]";
                 MaxLength.Text = $"<= {maxLenDefFt} [{Einheiten.Bezeichnung(LaengeneinheitStufe.Fuss)}]";
             }
             else

@@ -75,23 +75,33 @@ public class RedformTests
     }
 
     [Fact]
+    public void ImperialUnveraendertGespeicherteRollenmasseBleibt()
+    {
+        // 199 kg/m show as 133.7 lb/ft, within the range's 133.72 lb/ft.
+        Assert.Equal(199, ImperialGespeichert("MaxMassm", null, 199));
+    }
+
+    [Fact]
     public void ImperialEingegebeneHoechstlaengeWirdInMGespeichert()
     {
         Assert.Equal(30.48, double.Parse((string)ImperialGespeichert("MaxLen", "100' 0\""), System.Globalization.CultureInfo.InvariantCulture), 3);
     }
 
-    /// <summary>Enters <paramref name="text"/> into the settings field in imperial mode and saves; the stored value.</summary>
-    private static object ImperialGespeichert(string feld, string text)
+    /// <summary>Enters <paramref name="text"/> into the settings field in imperial mode (or, without a text, stores <paramref name="gespeichert"/> before) and saves; the stored value.</summary>
+    private static object ImperialGespeichert(string feld, string text, int gespeichert = 0)
     {
         Programmzustand.Herstellen();
         var kontext = SynchronizationContext.Current;
         using var schluessel = Registry.CurrentUser.CreateSubKey(@"Software\MELMEREN\BamRED");
         try
         {
+            if (text == null)
+                schluessel.SetValue(feld, gespeichert);
             using var einstellungen = new Settingsdlg();
             einstellungen.LoadFromReg();
             ((CheckBox)einstellungen.Controls.Find("IsImperial", true)[0]).Checked = true;
-            einstellungen.Controls.Find(feld, true)[0].Text = text;
+            if (text != null)
+                einstellungen.Controls.Find(feld, true)[0].Text = text;
             einstellungen.SaveToReg(false);
             return schluessel.GetValue(feld);
         }
