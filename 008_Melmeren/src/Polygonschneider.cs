@@ -7,10 +7,11 @@ namespace Melmeren;
 public partial class Polygonschneider
 {
     /// <summary>
-    /// Fragment storage. Kante pointers elsewhere point into this list's backing array, so the list
-    /// must not grow past its capacity while those pointers are in use, or they would dangle.
+    /// Fragment storage, allocated pinned: Kante pointers elsewhere point into this array, so the GC
+    /// must not move it, and it must not be replaced while those pointers are in use, or they would dangle.
     /// </summary>
-    readonly List<Kante> Kantenfragmente;
+    Kante[] Kantenfragmente;
+    int Kantenfragmentanzahl;
     /// <summary>
     /// These are the fragments whose start point lies on the cutting line. After
     /// AufTrennlinieLiegendenSortieren they are in sorted order.
@@ -60,10 +61,10 @@ public partial class Polygonschneider
     /// </summary>
     internal unsafe void KantenTeilen(Span<Punkt> polygon, in Linie splittline)
     {
-        Kantenfragmente.Clear();
+        Kantenfragmentanzahl = 0;
         // Each vertex yields at most two fragments, and Verbinde adds two per joined pair.
-        // Reserving four per vertex keeps those later adds from reallocating under the pointers.
-        Kantenfragmente.EnsureCapacity(polygon.Length * 2 * 2);
+        // Reserving four per vertex leaves room for those later adds in the same array.
+        if (Kantenfragmente.Length < polygon.Length * 2 * 2) Kantenfragmente = GC.AllocateArray<Kante>(polygon.Length * 2 * 2, pinned: true);
 
         List<Index> auftrennlinieLiegendeFragmente = [];
         for (int i = 0; i < polygon.Length; i++)
@@ -72,7 +73,7 @@ public partial class Polygonschneider
             Linie l = new Linie(polygon[i], polygon[(i + 1) % polygon.Length]);
             Halbebenenorientierung L0Seite = l.P0.StandortseiteVon(splittline, (RechtsoffenIntervall01stelle<double>)0.1);
             Halbebenenorientierung L1Seite = l.P1.StandortseiteVon(splittline, (RechtsoffenIntervall01stelle<double>)0.1);
-            Kantenfragmente.Add(new Kante(polygon[i], L0Seite));
+            Kantenfragmente[Kantenfragmentanzahl++] = new Kante(polygon[i], L0Seite);
 
             // A crossing is inserted only when the edge changes sides and does not end on the
             // line. An edge that ends on the line is covered by the next vertex, which is tagged
@@ -81,16 +82,16 @@ public partial class Polygonschneider
                 l.Intercepts(splittline, out Punkt schnittpt) == Geradenreferenzbezug.Schnittstelle)
             {
                 if (L0Seite != Halbebenenorientierung.Randgerade || !schnittpt.Equals(l.P0, 1e-3))
-                    Kantenfragmente.Add(new Kante(schnittpt, Halbebenenorientierung.Randgerade));
-                // Count - 1 is the crossing just added, or the vertex itself when none was added.
-                auftrennlinieLiegendeFragmente.Add(Kantenfragmente.Count - 1);
+                    Kantenfragmente[Kantenfragmentanzahl++] = new Kante(schnittpt, Halbebenenorientierung.Randgerade);
+                // Kantenfragmentanzahl - 1 is the crossing just added, or the vertex itself when none was added.
+                auftrennlinieLiegendeFragmente.Add(Kantenfragmentanzahl - 1);
             }
             else if (L0Seite == Halbebenenorientierung.Randgerade)
-                auftrennlinieLiegendeFragmente.Add(Kantenfragmente.Count - 1);
+                auftrennlinieLiegendeFragmente.Add(Kantenfragmentanzahl - 1);
         }
 
-        Span<Kante> tmp = Kantenfragmente.AsSpan();
-        // Links neighbours into a doubly linked ring through raw pointers into the list's storage.
+        Span<Kante> tmp = Kantenfragmente.AsSpan(0, Kantenfragmentanzahl);
+        // Links neighbours into a doubly linked ring through raw pointers into the pinned storage.
         ref Kante nfragmenteRef = ref MemoryMarshal.GetReference<Kante>(tmp);
         for (int i = 0; i < tmp.Length - 1; i++)
         {
@@ -196,7 +197,7 @@ public partial class Polygonschneider
     unsafe List<Punkt[]> FragmenteSammeln()
     {
         List<Punkt[]> polygone = [];
-        Span<Kante> tmp = Kantenfragmente.AsSpan();
+        Span<Kante> tmp = Kantenfragmente.AsSpan(0, Kantenfragmentanzahl);
         ref Kante fragmenteRef = ref MemoryMarshal.GetReference<Kante>(tmp);
         for (int i = 0; i < tmp.Length; i++)
         {
@@ -228,7 +229,7 @@ public partial class Polygonschneider
     /// </summary>
     unsafe void VerifyCycles()
     {
-        Span<Kante> tmp = Kantenfragmente.AsSpan();
+        Span<Kante> tmp = Kantenfragmente.AsSpan(0, Kantenfragmentanzahl);
         ref Kante fragmenteRef = ref MemoryMarshal.GetReference<Kante>(tmp);
         for (int i = 0; i < tmp.Length; i++)
         {
@@ -251,9 +252,9 @@ public partial class Polygonschneider
     unsafe void Verbinde(Kante* anfang, Kante* ende)
     {
         // The appended copies keep Startpt, side and flags. Their links are overwritten below.
-        Kantenfragmente.Add(*anfang);
-        Kantenfragmente.Add(*ende);
-        Span<Kante> tmp = Kantenfragmente.AsSpan();
+        Kantenfragmente[Kantenfragmentanzahl++] = *anfang;
+        Kantenfragmente[Kantenfragmentanzahl++] = *ende;
+        Span<Kante> tmp = Kantenfragmente.AsSpan(0, Kantenfragmentanzahl);
         ref Kante fragmenteRef = ref MemoryMarshal.GetReference<Kante>(tmp);
         fixed (Kante* kopiaAnfang = &Unsafe.Add(ref fragmenteRef, tmp.Length - 2),
                kopiaEnde = &Unsafe.Add(ref fragmenteRef, tmp.Length - 1))
