@@ -129,8 +129,8 @@ namespace Melmeren
         internal static OrthoLinie ZsfgVerbundeneLinien(this OrthoLinie[] linienSortiertInQuer, int umIndex)
         {
             // The input is expected to be sorted by Quer, so runs with the same Quer lie next to
-            // each other. The last index has no forward neighbour and is returned unchanged.
-            if (umIndex == linienSortiertInQuer.Length - 1) return linienSortiertInQuer[umIndex];//alleiniger Erhalt der letzten Linie
+            // each other. A single line has no neighbour and is returned unchanged.
+            if (linienSortiertInQuer.Length == 1) return linienSortiertInQuer[umIndex];//alleiniger Erhalt der letzten Linie
             List<OrthoLinie> linien = [linienSortiertInQuer[umIndex]];
             OrthoLinie last = linienSortiertInQuer[umIndex];
             for (int len = umIndex + 1; len < linienSortiertInQuer.Length; len++)

@@ -1,3 +1,4 @@
+using System.Reflection;
 using Melmeren;
 using Xunit;
 using ZalbeVel.Tests.Melmeren;
@@ -131,5 +132,13 @@ public class GeometrieTests
 
         Assert.Equal(2, teile.Count);
         Assert.All(teile, t => { Assert.Equal(3, t.Length); Assert.Equal(8d, Math.Abs(Polygon.Flaeche(t).Rohwert), 9); });
+    }
+
+    [Fact]
+    public void LetzteLinieWirdMitUebergreifendemVorgaengerZusammengefasst()
+    {
+        OrthoLinie[] linien = [new(0, 5, 0, false), new(0, 10, 4, false)];
+        var z = (OrthoLinie)typeof(Linien_).GetMethod("ZsfgVerbundeneLinien", BindingFlags.NonPublic | BindingFlags.Static)!.Invoke(null, [linien, 1])!;
+        Assert.Equal((0d, 10d), (z.Laengsmin, z.Laengsmax));
     }
 }
