@@ -51,7 +51,7 @@ public static partial class Punkte_
 	internal static T EinerMitGroessterKoordB_BeiGleicherKoordA<T, F1, F2>(this Span<T> nodesSortiertInKoordA, F1 koordAselector, F2 koordBselector, bool abLetzte) where T : struct
 		 where F1 : ISelektor<T, double>
 		 where F2 : ISelektor<T, double>
-		=> nodesSortiertInKoordA.EinerMitMindersterKoordB_BeiGleicherKoordA(koordAselector.Selekt, koordBselector.Selekt, abLetzte);
+		=> nodesSortiertInKoordA.EinerMitGroessterKoordB_BeiGleicherKoordA(koordAselector.Selekt, koordBselector.Selekt, abLetzte);
 	[Obsolete]
 	internal static T EinerMitGroessterKoordB_BeiGleicherKoordA<T>(this Span<T> nodesSortiertInKoordA, Func<T, double> koordAselector, Func<T, double> koordBselector, bool abLetzte)
 	{
