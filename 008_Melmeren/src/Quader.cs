@@ -33,7 +33,7 @@ internal readonly struct Quader
    {
        Span<Punkt> grundflaechenknoten = stackalloc Punkt[4];
        InlineSammlung4<Punkt3D> deckflaeche =
-       Grundflaeche.KnotenExtrudiertInEinheitsrichtung(Vektor3D.CartesianZ(), Hoehe);
+       Grundflaeche.KnotenExtrudiertInEinheitsrichtung(Vektor3D.CartesianZ(), Hoehe, ref grundflaechenknoten);
        grundflaeche = [.. grundflaechenknoten];
        return deckflaeche;
    }

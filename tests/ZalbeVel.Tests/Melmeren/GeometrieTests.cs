@@ -1,4 +1,5 @@
 using System.Reflection;
+using System.Runtime.CompilerServices;
 using Melmeren;
 using Xunit;
 using ZalbeVel.Tests.Melmeren;
@@ -150,5 +151,13 @@ public class GeometrieTests
         var suche = typeof(Punkte_).GetMethods(BindingFlags.NonPublic | BindingFlags.Static).Single(m => m.Name == "EinerMitGroessterKoordB_BeiGleicherKoordA" && m.GetGenericArguments().Length == 3)
             .MakeGenericMethod(typeof(Punkt), typeof(Selektor<Punkt, double>), typeof(Selektor<Punkt, double>)).CreateDelegate<Punktsuche>();
         Assert.Equal(new Punkt(0, 5), suche([new(0, 1), new(0, 5), new(0, 3)], new(p => p.X), new(p => p.Y), false));
+    }
+
+    [Fact]
+    public void QuaderknotenBeginnenMitDenGrundknoten()
+    {
+        var quader = Activator.CreateInstance(typeof(Punkt3D).Assembly.GetType("Melmeren.Quader")!, new OrientRechteck(new Punkt(1, 2), 3, 4), 5d)!;
+        var knoten = (InlineArray8<Punkt3D>)quader.GetType().GetMethod("Knoten", BindingFlags.NonPublic | BindingFlags.Instance)!.Invoke(quader, null)!;
+        Assert.Equal((4d, 6d, 0d), (knoten[2].X, knoten[2].Y, knoten[2].Z));
     }
 }
