@@ -374,9 +374,8 @@ public static partial class Winkel
 	[MethodImpl(MethodImplOptions.AggressiveInlining)]
 	public static double Orientierung(in Punkt start, in Punkt ende)
 	{
-		// The arguments are passed as (X, Y), unlike the other overloads, so this measures the
-		// angle from the Y axis: a vector (1, 0) gives π/2.
-		return Math.Atan2(ende.X - start.X, ende.Y - start.Y);
+		// Like the double overload: Atan2(ΔY, ΔX), so a vector (1, 0) gives 0.
+		return Math.Atan2(ende.Y - start.Y, ende.X - start.X);
 	}
 	/// <summary>
 	/// Orientierung angibt wie spitz die Gerade zwischen s und e im jeweiligen Quadranten liegt

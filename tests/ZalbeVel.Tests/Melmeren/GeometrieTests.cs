@@ -160,4 +160,8 @@ public class GeometrieTests
         var knoten = (InlineArray8<Punkt3D>)quader.GetType().GetMethod("Knoten", BindingFlags.NonPublic | BindingFlags.Instance)!.Invoke(quader, null)!;
         Assert.Equal((4d, 6d, 0d), (knoten[2].X, knoten[2].Y, knoten[2].Z));
     }
+
+    [Fact]
+    public void OrientierungAusPunktenWieAusDeltas()
+        => Assert.Equal(Winkel.Orientierung(4, 0), Winkel.Orientierung(new Punkt(1, 1), new Punkt(5, 1)));
 }
