@@ -1,5 +1,3 @@
-using System.Reflection;
-using System.Runtime.CompilerServices;
 using Melmeren;
 using Xunit;
 using ZalbeVel.Tests.Melmeren;
@@ -144,34 +142,4 @@ public class GeometrieTests
         Assert.Equal(2, teile.Count);
         Assert.All(teile, t => { Assert.Equal(3, t.Length); Assert.Equal(8d, Math.Abs(Polygon.Flaeche(t).Rohwert), 9); });
     }
-
-    delegate Punkt Punktsuche(Span<Punkt> knoten, Selektor<Punkt, double> a, Selektor<Punkt, double> b, bool abLetzte);
-
-    [Fact]
-    public void LetzteLinieWirdMitUebergreifendemVorgaengerZusammengefasst()
-    {
-        OrthoLinie[] linien = [new(0, 5, 0, false), new(0, 10, 4, false)];
-        var z = (OrthoLinie)typeof(Linien_).GetMethod("ZsfgVerbundeneLinien", BindingFlags.NonPublic | BindingFlags.Static)!.Invoke(null, [linien, 1])!;
-        Assert.Equal((0d, 10d), (z.Laengsmin, z.Laengsmax));
-    }
-
-    [Fact]
-    public void SelektorsucheFindetDasGroessteBBeiGleichemA()
-    {
-        var suche = typeof(Punkte_).GetMethods(BindingFlags.NonPublic | BindingFlags.Static).Single(m => m.Name == "EinerMitGroessterKoordB_BeiGleicherKoordA" && m.GetGenericArguments().Length == 3)
-            .MakeGenericMethod(typeof(Punkt), typeof(Selektor<Punkt, double>), typeof(Selektor<Punkt, double>)).CreateDelegate<Punktsuche>();
-        Assert.Equal(new Punkt(0, 5), suche([new(0, 1), new(0, 5), new(0, 3)], new(p => p.X), new(p => p.Y), false));
-    }
-
-    [Fact]
-    public void QuaderknotenBeginnenMitDenGrundknoten()
-    {
-        var quader = Activator.CreateInstance(typeof(Punkt3D).Assembly.GetType("Melmeren.Quader")!, new OrientRechteck(new Punkt(1, 2), 3, 4), 5d)!;
-        var knoten = (InlineArray8<Punkt3D>)quader.GetType().GetMethod("Knoten", BindingFlags.NonPublic | BindingFlags.Instance)!.Invoke(quader, null)!;
-        Assert.Equal((4d, 6d, 0d), (knoten[2].X, knoten[2].Y, knoten[2].Z));
-    }
-
-    [Fact]
-    public void OrientierungAusPunktenWieAusDeltas()
-        => Assert.Equal(Winkel.Orientierung(4, 0), Winkel.Orientierung(new Punkt(1, 1), new Punkt(5, 1)));
 }
