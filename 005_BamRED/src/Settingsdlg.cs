@@ -94,15 +94,15 @@ namespace BamRED
             if (IsImperial.Checked)
             {
                 // Registry values are kept in metric units; imperial display divides by 1.4882
-                // (kg/m to lb/ft), e.g. 190 kg/m shows as 128 lb/ft.
+                // (kg/m to lb/ft), e.g. 190 kg/m shows as 127.7 lb/ft.
                 MaxMassm.Text = Math
-                    .Round(Program.Registrynode.EintragswertParsen<float>("MaxMassm", false, (float)BamTeppich.RollenmasseProMlenBereich.Max) / 1.4882f)
+                    .Round(Program.Registrynode.EintragswertParsen<float>("MaxMassm", false, (float)BamTeppich.RollenmasseProMlenBereich.Max) / 1.4882f, 1)
                     .ToStringEN();
                 const byte maxLenDefMeters = 50;
                 // 50 m / 0.3048 = 164.04, shown as 164 ft.
                 float maxLenDefFt = MathF.Round(maxLenDefMeters / 0.3048f);
-                MaxLen.Text = LaengeIn2Einheiten.ImperialLaengenwert((Program.Registrynode.EintragswertParsen<float>("MaxLen", false, maxLenDefFt) / 0.3048, true), 3).ToImperialLaengenFormat();
-                MaxWeight.Text = $"<= {Math.Round(BamTeppich.RollenmasseProMlenBereich.Max / 1.4882f)} [lb/ft]";
+                MaxLen.Text = LaengeIn2Einheiten.ImperialLaengenwert((Program.Registrynode.EintragswertParsen<float>("MaxLen", false, maxLenDefMeters) / 0.3048, true), 3).ToImperialLaengenFormat();
+                MaxWeight.Text = $"<= {Math.Round(BamTeppich.RollenmasseProMlenBereich.Max / 1.4882f, 1)} [lb/ft]";
                 MaxLength.Text = $"<= {maxLenDefFt} [{Einheiten.Bezeichnung(LaengeneinheitStufe.Fuss)}]";
             }
             else
@@ -160,6 +160,10 @@ namespace BamRED
                                 i = (int)wertvorschlag;
                                 s = wertvorschlag.ToStringEN();
                             }
+                            // An accepted lb/ft input is stored in kg/m as well, rounded so that
+                            // the next load shows the same lb/ft.
+                            else if (IsImperial.Checked)
+                                i = (int)MathF.Round(s.Parse<float>(0f) * Einheiten.FactorLbPerFtToKgPerM);
                         }
                         else if (n == "MaxLen")
                             if (!TeppichlaengeOK(tb.Text, IsImperial.Checked, out float wertvorschlag, out string wertvorschlagImFormat))
@@ -171,11 +175,14 @@ namespace BamRED
                                 i = (int)wertvorschlag;
                                 s = wertvorschlag.ToStringEN();
                             }
+                            // An accepted feet-and-inches input is stored in metres as well.
+                            else if (IsImperial.Checked)
+                                s = (FootInchFractionSys.ParseTotalFoot<float>(s, 0f) * Einheiten.FLT_FactorFtToM).ToStringEN();
                     }
                     else
                         i = SafeInt(tb);
-                    // MaxMassm carries the "i" tag and is stored as the truncated integer; MaxLen
-                    // has no tag and is stored as the text in s.
+                    // MaxMassm carries the "i" tag and is stored as the integer in i; MaxLen has no
+                    // tag and is stored as the text in s.
                     if (IsInt(tb))
                         Program.Registrynode.SetzeEintrag(new KeyValuePair<string, int>(n, i));
                     else
