@@ -269,7 +269,7 @@ public readonly struct Dreieck
 			//-
 			foreach(Punkt knoten in refKnoten)
 			{
-				//andere->aktueller Punkt
+				//aktueller Punkt->andere
 				if(!knoten.Equals(anfangPunkt))
 				{
 					// Unlike NxtPunktVom, this requires the same direction, not merely parallel;
