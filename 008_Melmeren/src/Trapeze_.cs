@@ -125,15 +125,12 @@ public static class Trapeze_
                laengsminQminNeu = tpz.LaengsminQmin - deltaLaengsmin,
                laengsminQmaxNeu = tpz.LaengsminQmax - deltaLaengsmin;
         // With beimUmkehrenAbbrechen set, a shrink (negative delta) large enough to make a new
-        // edge cross the opposite old edge leaves all four values unchanged. Example:
-        // LaengsminQmin 0, LaengsmaxQmin 10, delta -6 gives new max 4 and new min 6; the check
-        // fails at 4 <= 0? no, but 6 >= 10? no, so it applies. With delta -11 the new max of -1 <=
-        // 0 aborts.
+        // edge cross the opposite new edge leaves all four values unchanged. Example:
+        // LaengsminQmin 0, LaengsmaxQmin 10, delta -4 gives new max 6 and new min 4 and applies;
+        // delta -6 gives new max 4 below new min 6 and aborts.
         if (beimUmkehrenAbbrechen && 
-            (laengsmaxQminNeu <= tpz.LaengsminQmin ||
-             laengsmaxQmaxNeu <= tpz.LaengsminQmax ||
-             laengsminQminNeu >= tpz.LaengsmaxQmin ||
-             laengsminQmaxNeu >= tpz.LaengsmaxQmax))
+            (laengsmaxQminNeu <= laengsminQminNeu ||
+             laengsmaxQmaxNeu <= laengsminQmaxNeu))
             return;  
         tpz.LaengsmaxQmin = laengsmaxQminNeu;
         tpz.LaengsminQmin = laengsminQminNeu;
@@ -149,8 +146,7 @@ public static class Trapeze_
         double querminNeu = tpz.Quermin - delta,
                quermaxNeu = tpz.Quermax + delta;
         if (beimUmkehrenAbbrechen &&
-            (querminNeu >= tpz.Quermax ||
-             quermaxNeu <= tpz.Quermin))
+            querminNeu >= quermaxNeu)
             return;  
         tpz.Quermin = querminNeu;
         tpz.Quermax = quermaxNeu;
