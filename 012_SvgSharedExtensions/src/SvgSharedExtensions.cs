@@ -255,8 +255,8 @@ namespace SvgSharedExtensions
                 while (path.PathData.Count > keepsegs) path.PathData.RemoveAt(path.PathData.Count - 1);
 
                 SvgPathSegmentList dd = path.PathData;
-                // The last kept segment must be a line or arc. Any other segment makes LastPt
-                // return null and .Value throw. keepsegs must be at least 1 and the path
+                // The last kept segment must be a move, line or arc. Any other segment makes
+                // LastPt return null and .Value throw. keepsegs must be at least 1 and the path
                 // non-empty, or indexing fails. For example, keepsegs 2 on M,L,L,L keeps M,L, and
                 // BD_lastpt becomes that L's end.
                 BD_lastpt = dd[dd.Count - 1].LastPt().Value;
@@ -285,10 +285,11 @@ namespace SvgSharedExtensions
         }
 
         /// <summary>
-        /// Move, curve and close segments give null.
+        /// Curve and close segments give null.
         /// </summary>
         public static Vector2? LastPt(this SvgPathSegment genseg)
         {
+            if (genseg is SvgMoveToSegment moved) return moved.End.Ortsvektor();
             if (genseg is SvgLineSegment lined) return lined.End.Ortsvektor();
             if (genseg is SvgArcSegment arcd) return arcd.End.Ortsvektor();
             return null;
