@@ -134,10 +134,11 @@ namespace BamRED
                 string n = dg.Name;
                 if (dg is ComboBox combo)
                 {
-                    if (IsInt(combo))
+                    // LoadFromReg reads "i" combos and the language combo as an index, others as text.
+                    if (IsInt(combo) || combo == LangCombo)
                         Program.Registrynode.SetzeEintrag(new KeyValuePair<string, int>(n, combo.SelectedIndex));
                     else
-                        Program.Registrynode.SetzeEintrag(new KeyValuePair<string, int>(n, combo.SelectedIndex));
+                        Program.Registrynode.SetzeEintrag(new KeyValuePair<string, string>(n, combo.Text), false);
                 }
                 else if (dg is CheckBox cb)
                     Program.Registrynode.SetzeEintrag(new KeyValuePair<string, int>(n, cb.Checked ? 1 : 0));
