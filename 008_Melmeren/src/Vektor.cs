@@ -302,7 +302,7 @@ namespace Melmeren
         /// Eingeschlossener ungerichteter Winkel in [rad].<br/>
         /// 0 bis Pi.
         /// </returns>
-        internal double WinkelMit(in Vektor v2) => Math.Acos((this * v2) / Math.Sqrt(Betragsquadrat() * v2.Betragsquadrat()));
+        internal double WinkelMit(in Vektor v2) => Math.Acos(Math.Clamp((this * v2) / Math.Sqrt(Betragsquadrat() * v2.Betragsquadrat()), -1d, 1d));
         #endregion
 
         #region Allgemeine Kommentare

@@ -269,9 +269,9 @@ public readonly partial struct Vektor3D : IKoord3D<Vektor3D>, IKoord<Vektor3D>, 
         var dotprodukt = DotProdukt(this, v);
         // The product of the two lanes is |this|·|v|, obtained with a single square root call.
         var betraege = Vector128.Sqrt(Vector128.Create(Betragsquadrat(), v.Betragsquadrat()));
-        // Rounding can push the quotient slightly past ±1, and then Acos returns NaN for nearly
-        // parallel vectors.
-        return Math.Acos(dotprodukt / SIMD.Produkt(betraege));
+        // Rounding can push the quotient slightly past ±1 for nearly parallel vectors; the clamp
+        // keeps Acos from returning NaN there.
+        return Math.Acos(Math.Clamp(dotprodukt / SIMD.Produkt(betraege), -1d, 1d));
     }
     /// <summary>
     /// (Sin, Cos) des Winkels zu <paramref name="v"/>
